@@ -1,0 +1,34 @@
+using System;
+using System.CodeDom;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+
+using IServiceProvider = System.IServiceProvider;
+using System.ComponentModel.Design;
+
+namespace DevExpress.XtraLayout.DesignTime {
+	internal static class DesignerUtils {
+		/// <summary>
+		/// Size.Empty marks the value as not yet computed, so it is worked out once and cached.
+		/// Each side takes the larger value, for example drag 4x4 and double-click 6x2 give 6x4.
+		/// </summary>
+		public static Size MinDragSize {
+			get {
+				if(minDragSize == Size.Empty) {
+					Size double2 = SystemInformation.DragSize;
+					Size double1 = SystemInformation.DoubleClickSize;
+					minDragSize.Width = Math.Max(double2.Width, double1.Width);
+					minDragSize.Height = Math.Max(double2.Height, double1.Height);
+				}
+				return minDragSize;
+			}
+		}
+
+		public static int HANDLEOVERLAP = 3;
+		public static int HANDLESIZE = 6;
+
+		static Size minDragSize;
+	}
+}

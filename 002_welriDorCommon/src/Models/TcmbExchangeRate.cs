@@ -1,0 +1,15 @@
+namespace welriDor.Common.Models;
+
+/// <summary>
+/// The exchange date is kept as a string and never parsed here.
+/// </summary>
+public class TcmbExchangeRate
+{
+    public string Curreny { get; set; }
+
+    public string BuyOrSale { get; set; }
+
+    public double Amount { get; set; }
+
+    public string ExchangeDate { get; set; }
+}

@@ -1,0 +1,530 @@
+using DevExpress.XtraBars;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraLayout;
+using DevExpress.XtraLayout.Customization;
+using welriDor.Common.Models;
+using welriDor.Common.Models.Enums;
+using welriDor.Common.Services;
+using welriDor.Common.Utility;
+using welriDor.Data.Models;
+using fenmeLia.Models;
+using fenmeLia.Process;
+using fenmeLia.Repositories;
+using Logo.Common.Error;
+using Logo.Common.Localization;
+using Logo.Common.Parameter;
+using Logo.DataAccess.Entity;
+using Logo.DataAccess.Report;
+using Logo.UI.Common.Form;
+using Logo.UI.Common.MessageForm;
+using NAF.Core.Rest.Client;
+using NAF.Core.UI.Layout.Serialization;
+using NAF.Logging;
+using NAF.Plugin.UI;
+using NAF.Registry;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Net.Http;
+using System.Web;
+using System.Windows.Forms;
+using GridColumn = DevExpress.XtraGrid.Columns.GridColumn;
+using LayoutControlItem = DevExpress.XtraLayout.LayoutControlItem;
+using StyleFormatCondition = DevExpress.XtraGrid.StyleFormatCondition;
+using Timer = System.Windows.Forms.Timer;
+using welriDor.Common.Exceptions;
+using Logo.Common.Dump;
+using Logo.Common.Template;
+using System.Windows.Forms.VisualStyles;
+using Control = System.Windows.Forms.Control;
+using DevExpress.XtraGrid.Columns;
+using Microsoft.Web.WebView2.Core;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
+
+namespace fenmeLia
+{
+    public partial class AccountSummary : LogoBaseForm
+    {
+        /// <summary>
+        /// Returns the rate for the given Dorlevel currency on the given date, or null for the local
+        /// currency. The source comes from the firm's CurrencyGetOption and defaults to "MB" when
+        /// it is empty. The out parameter reports which source applies, and it is always assigned
+        /// on every path.
+        /// </summary>
+        public double? GetCurrencyValue(DateTime _date, int dovizTipi, out UserCurrencyResourceType oppositeCurrencyResourceType)
+        {
+            string un = !string.IsNullOrEmpty(_firmSettings.CurrencySettings?.CurrencyGetOption) ? _firmSettings.CurrencySettings?.CurrencyGetOption : "MB";
+            int er = _firmSettings.CurrencySettings != null ? _firmSettings.CurrencySettings.CurrencyERPType : -1;
+            // The Dorlevel currency code is mapped to a sequence number before the name lookup.
+            // First throws if the number has no entry in DorlevelCurrencyTypes.
+            int _dorlevelSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(dovizTipi);
+            string _currName = Constant.DorlevelCurrencyTypes.First(p => p.Key == _dorlevelSiraNo).Value;
+            // Local currency has no rate. The caller gets null, and the source is reported as ERP.
+            if(_currName == "TL" || _currName == "TRY")
+            {
+                oppositeCurrencyResourceType = UserCurrencyResourceType.ERP;
+                return null;
+            }
+            else if (un == "MB")
+            {
+                oppositeCurrencyResourceType = UserCurrencyResourceType.MB;
+                if (_exchanges != null && _exchanges.Count > 0)
+                {
+                    // A cached rate for the same currency and calendar day is used first. Only the
+                    // date part is compared, so a time of day in either value does not matter.
+                    var exchanage = _exchanges.Where(p => p.Currency == _currName && Convert.ToDateTime(p.Date).Date == _date.Date).FirstOrDefault();
+                    if(exchanage != null)
+                        return Math.Round(Convert.ToDouble(exchanage.ExchangeRate), _firmSettings.CurrencySettings.CurrencyDecimal);
+                }
+                var tcmbResult = FintechEhoCloudService.GetExchangeRateFromTCMB(_currName, _date);
+                // When the service returns "IdmError", the dashboard is refreshed and this form is
+                // closed.
+                if(tcmbResult.ErrorMessage == "IdmError")
+                {
+                    _refreshDashboard();
+                    Close();
+                }
+                // Rounding uses CurrencyDecimal. For example, with 4 decimals, 32.123456 becomes
+                // 32.1235.
+                var result = Math.Round(tcmbResult.ExchangeRate, _firmSettings.CurrencySettings.CurrencyDecimal);                
+                return result;
+            }
+            else if (un == "ERP")
+            {
+                oppositeCurrencyResourceType = UserCurrencyResourceType.ERP;
+                var exchangeRate = ProcessHelper.GetCurrencyValueFromERP(dovizTipi, _date, er);
+                var result = Math.Round(Convert.ToDouble(exchangeRate), _firmSettings.CurrencySettings.CurrencyDecimal);
+                return result;
+            }
+            else
+            {
+                // Any option other than "MB" or "ERP" returns 0, not null, and reports MB as the
+                // source.
+                oppositeCurrencyResourceType = UserCurrencyResourceType.MB;
+                return 0;
+            }
+        }
+
+        private void GetErpCustomerCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            DorlevelAccountSummaryData dorlevelAccountSummaryData = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
+            // Rows that already have an ERP slip number are locked against customer code changes.
+            // A null ErpFicheNo cell throws here.
+            if (!string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString())) { return; }
+            if (e.Button.Kind == ButtonPredefines.Delete)
+            {
+                // Clearing the customer also clears the derived currency and report fields. The
+                // sales rep falls back to the slip settings default.
+                gridView.SetFocusedRowCellValue("ErpCustomerCode", string.Empty);
+                gridView.SetFocusedRowCellValue("PlasiyerCode", dorlevelAccountSummaryData.TransactionSlipSettings?.PlasiyerCode);
+                gridView.SetFocusedRowCellValue("OppositeCurrAmount", string.Empty);
+                gridView.SetFocusedRowCellValue("OppositeCurr", string.Empty);
+                gridView.SetFocusedRowCellValue("CurrentReportCode", string.Empty);
+                gridView.SetFocusedRowCellValue("CurrentReportCode2", string.Empty);
+            }
+            else
+            {
+                int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
+                // A customer code can only be picked for collection receipts, wire transfers and
+                // EFT rows.
+                if (voucherType == TransactionVoucherType.TahsilatMakbuzu.Int() || 
+                    voucherType == TransactionVoucherType.Havale.Int() ||
+                    voucherType == TransactionVoucherType.Eft.Int()) 
+                { 
+                    string _erpCustomerCode = ProcessHelper.GetErpCustomerCodeFromLookUp();
+                    if (!String.IsNullOrEmpty(_erpCustomerCode))
+                    {
+                        // The customer code and the bank code or accounting code are mutually
+                        // exclusive on a row, so choosing a customer clears the other two.
+                        gridView.SetFocusedRowCellValue("ErpCustomerCode", _erpCustomerCode);
+                        gridView.SetFocusedRowCellValue("CustomerCodeManual", true);
+                        gridView.SetFocusedRowCellValue("ErpBankCode", "");
+                        gridView.SetFocusedRowCellValue("AccountingCode", "");
+                        gridView.SetFocusedRowCellValue("PlasiyerCode", ProcessHelper.GetPlasiyerCodeFromCurrentAccount(_erpCustomerCode));
+
+                        if (colPlasiyerCode.Visible && dorlevelAccountSummaryData.TransactionSlipSettings != null)
+                        {
+                            // The sales rep taken from the current account is overridden by the
+                            // slip default when the settings say not to take it from the account,
+                            // but only while the column is visible.
+                            if (!dorlevelAccountSummaryData.TransactionSlipSettings.IsPlasiyerCodeFromCurrentAccount)
+                            {
+                                gridView.SetFocusedRowCellValue("PlasiyerCode", dorlevelAccountSummaryData.TransactionSlipSettings.PlasiyerCode);
+                            }
+                        }
+                        // The opposite-currency fields are recomputed from the row after the code
+                        // changes.
+                        var currencyKeys = GetCurrencyValuesFromRow(dorlevelAccountSummaryData);
+
+                        gridView.SetFocusedRowCellValue("OppositeCurrType", currencyKeys.OppositeCurrencyType);
+                        gridView.SetFocusedRowCellValue("OppositeCurr", currencyKeys.OppositeCurrencyName);
+                        gridView.SetFocusedRowCellValue("OppositeCurrAmount", currencyKeys.OppositeCurrencyAmount);
+                        gridView.SetFocusedRowCellValue("OppositeCurrencyCanChange", currencyKeys.OppositeCurrencyCanChange);
+                    }
+                }
+                gridView.CloseEditor();
+            }
+        }
+
+        private void GetErpBankCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
+            var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
+
+            // Rows already transferred, and voucher types 8 and 10, cannot take a bank code.
+            if (!string.IsNullOrEmpty(row.ErpFicheNo) || voucherType == 8 || voucherType == 10)
+            {
+                gridView.CloseEditor();
+                return;
+            }
+
+            if (e.Button.Kind == ButtonPredefines.Delete)
+            {
+                gridView.SetFocusedRowCellValue("ErpBankCode", string.Empty);
+                return;
+            }
+                               
+            if (voucherType == TransactionVoucherType.OdemeMakbuzu.Int() ||
+                voucherType == TransactionVoucherType.TahsilatMakbuzu.Int() ||
+                voucherType == TransactionVoucherType.Havale.Int() ||
+                voucherType == TransactionVoucherType.Eft.Int())
+            {
+                string _erpBankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, voucherType);
+                if (!String.IsNullOrEmpty(_erpBankCode))
+                {
+                    // Choosing a bank code clears the customer and accounting codes along with the
+                    // customer report codes.
+                    gridView.SetFocusedRowCellValue("ErpBankCode", _erpBankCode);
+                    gridView.SetFocusedRowCellValue("BankCodeManual", true);
+                    gridView.SetFocusedRowCellValue("ErpCustomerCode", "");
+                    gridView.SetFocusedRowCellValue("AccountingCode", "");
+                    gridView.SetFocusedRowCellValue("CurrentReportCode", "");
+                    gridView.SetFocusedRowCellValue("CurrentReportCode2", "");
+                    var currencyKeys = GetCurrencyValuesFromRow(row);
+
+                    gridView.SetFocusedRowCellValue("OppositeCurrType", currencyKeys.OppositeCurrencyType);
+                    gridView.SetFocusedRowCellValue("OppositeCurr", currencyKeys.OppositeCurrencyName);
+                    gridView.SetFocusedRowCellValue("OppositeCurrAmount", currencyKeys.OppositeCurrencyAmount);
+                    gridView.SetFocusedRowCellValue("OppositeCurrencyCanChange", currencyKeys.OppositeCurrencyCanChange);
+                }
+            }
+            gridView.CloseEditor();
+        }
+
+        private void GetProjectCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
+            if (voucherType == TransactionVoucherType.Cek.Int() || voucherType == TransactionVoucherType.Senet.Int()) return;
+            if (e.Button.Kind == ButtonPredefines.Delete)
+            {
+                gridView.SetFocusedRowCellValue("ProjectCode", string.Empty);
+            }
+            else
+            {
+                string _projectCode = ProcessHelper.GetProjectCodeFromLookUp();
+                if (!string.IsNullOrEmpty(_projectCode))
+                {
+                    gridView.SetFocusedRowCellValue("ProjectCode", _projectCode);
+                }
+                gridView.CloseEditor();
+            }
+        }
+
+        private void GetMuhRefCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
+            if (voucherType == TransactionVoucherType.Cek.Int() || voucherType == TransactionVoucherType.Senet.Int()) return;
+
+            if (e.Button.Kind == ButtonPredefines.Delete)
+            {
+                gridView.SetFocusedRowCellValue("MuhRefCode", string.Empty);
+            }
+            else
+            {
+                string muhRefCode = ProcessHelper.GetMuhRefCodeFromLookUp();
+                if (!string.IsNullOrEmpty(muhRefCode))
+                {
+                    gridView.SetFocusedRowCellValue("MuhRefCode", muhRefCode);
+                }
+                gridView.CloseEditor();
+            }
+        }
+
+        private void GetPlasiyerCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
+            // EFT cash rows are excluded here in addition to cheques and promissory notes.
+            if (voucherType == TransactionVoucherType.Cek.Int() || voucherType == TransactionVoucherType.Senet.Int() || voucherType == TransactionVoucherType.EftNakit.Int()) return;
+            if (e.Button.Kind == ButtonPredefines.Delete)
+            {
+                gridView.SetFocusedRowCellValue("PlasiyerCode", string.Empty);
+            }
+            else
+            {
+                string plasiyerCode = ProcessHelper.GetPlasiyerCodeFromLookUp();
+                if (!string.IsNullOrEmpty(plasiyerCode))
+                {
+                    gridView.SetFocusedRowCellValue("PlasiyerCode", plasiyerCode);
+                }
+                gridView.CloseEditor();
+            }
+        }
+
+
+        private void GetErpCheckBillNoRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            var row = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
+            // A cheque or promissory note can only be attached to Cek or Senet rows.
+            if (row.VoucherType != TransactionVoucherType.Cek.Int() && row.VoucherType != TransactionVoucherType.Senet.Int()) return;
+            if (e.Button.Kind == ButtonPredefines.Delete)
+            {
+                gridView.SetFocusedRowCellValue("ErpCheckBillNo", string.Empty);
+                gridView.SetFocusedRowCellValue("ProjectCode", string.Empty);
+                gridView.SetFocusedRowCellValue("PlasiyerCode", string.Empty);
+                gridView.SetFocusedRowCellValue("MuhRefCode", string.Empty);
+                // Removing the attached documents clears the fields filled from them and resets
+                // the row status to ready.
+                gridView.SetFocusedRowCellValue("Status", DataStatus.DataReady.GetDescription());
+            }
+            else
+            {
+                var description = row.AccountCurrency;
+
+                var checkBillForm = new CheckBillForm(row.Type, (TransactionVoucherType)row.VoucherType);
+                checkBillForm.ShowDialog();
+                foreach (var item in checkBillForm.selectedCheckBills)
+                {
+                    // "TRY" and "YTL" are normalised to "TL" on both sides so that the currency
+                    // comparison below treats them as equal.
+                    item.Currency = item.Currency == "TRY" || item.Currency == "YTL" ? "TL" : item.Currency;
+                    item.DovCinsi = item.DovCinsi == "TRY" || item.DovCinsi == "YTL" ? "TL" : item.DovCinsi;
+                }
+                description = description == "TRY" || description == "YTL" ? "TL" : description;
+                // Every selected document must be in the same currency as the transaction. If any
+                // differs, nothing is written.
+                if (checkBillForm.selectedCheckBills.Exists(x => x.DovCinsi != description))
+                {
+                    InfoMessage.Show("Hareket para birimi ile Çek/Senet para birimi uyuşmamaktadır.");
+                }
+                else
+                {
+                    if (row.TransactionSlipSettings?.IsCheckBillControlEnable ?? false)
+                    {
+                        // The amount of each document is taken in the transaction currency. When
+                        // the Currency field matches, Amount is used, otherwise DovTutar is used.
+                        // The total is compared to the absolute row amount, so outgoing negative
+                        // amounts still match.
+                        var totalAmount = checkBillForm.selectedCheckBills.Select(x => description == x.Currency ? x.Amount : x.DovTutar).Sum();
+                        // An empty selection skips the check and leaves the row unchanged.
+                        if(totalAmount !=Math.Abs(row.Amount) &&  checkBillForm.selectedCheckBills.Count > 0)
+                        {
+                            InfoMessage.Show("Hareket tutarı ile Çek/Senet tutarı uyuşmamaktadır.");
+                            return;
+                        }
+                    }
+                
+                    if (checkBillForm.selectedCheckBills.Count > 0)
+                    {
+                        // Multiple documents are stored as one ";"-joined string. The project,
+                        // sales rep and accounting codes are de-duplicated, but the document
+                        // numbers are not.
+                        var ErpFicheNo = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.CheckBillNo));
+                        var ProjeKodu = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.ProjectCode).Distinct().ToList());
+                        var PlasiyerKodu = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.PlasiyerCode).Distinct().ToList());
+                        var MuhasebeKodu = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.MuhRefCode).Distinct().ToList());
+                        gridView.SetFocusedRowCellValue("ErpCheckBillNo", ErpFicheNo);
+                        gridView.SetFocusedRowCellValue("ProjectCode", ProjeKodu);
+                        gridView.SetFocusedRowCellValue("PlasiyerCode", PlasiyerKodu);
+                        gridView.SetFocusedRowCellValue("MuhRefCode", MuhasebeKodu);
+                        var currencyKeys = GetCurrencyValuesFromRow(row);
+
+                        gridView.SetFocusedRowCellValue("OppositeCurrType", currencyKeys.OppositeCurrencyType);
+                        gridView.SetFocusedRowCellValue("OppositeCurr", currencyKeys.OppositeCurrencyName);
+                        gridView.SetFocusedRowCellValue("OppositeCurrAmount", currencyKeys.OppositeCurrencyAmount);
+                        gridView.SetFocusedRowCellValue("OppositeCurrencyCanChange", currencyKeys.OppositeCurrencyCanChange);
+                    }
+                    checkBillForm.Dispose();
+                    gridView.CloseEditor();
+                }               
+            }
+        }
+
+        private void getOppositeCurrencyRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            var row = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
+            // Rows flagged as having a fixed opposite currency ignore both edit buttons.
+            if (!row.OppositeCurrencyCanChange) return;
+            if (e.Button.Kind == ButtonPredefines.Delete)
+                return;
+            string dorlevelDovizTuru = ProcessHelper.GetErpCurrencyFromLookUp();
+
+            int res = 0;
+            // A lookup result that is not an integer leaves the row unchanged.
+            if (Int32.TryParse(dorlevelDovizTuru, out res))
+            {
+                int _dorlevelSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(res);
+                string _currName = Constant.DorlevelCurrencyTypes.First(p => p.Key == _dorlevelSiraNo).Value;
+                gridView.SetFocusedRowCellValue("OppositeCurrType", dorlevelDovizTuru);
+                gridView.SetFocusedRowCellValue("OppositeCurr", _currName);
+                // This test reads the row object before the cell values set above are necessarily
+                // reflected on it.
+                if (row.Currency != row.OppositeCurr && row.OppositeCurr != "TL" && row.OppositeCurr != "TRY")
+                {
+                    var amount = GetCurrencyValue(row.Date, res, out var oppositeCurrencyResourceType);
+                    gridView.SetFocusedRowCellValue("OppositeCurrAmount", amount);
+                }
+                else gridView.SetFocusedRowCellValue("OppositeCurrAmount", "");
+            }
+
+            gridView.CloseEditor();
+        }
+        private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
+        {
+            // With no focused row, the menu is not shown at all.
+            if (gridView.GetFocusedRow() == null)
+            {
+                e.Cancel = true;
+            }
+            else if(gridView.RowCount == 0)
+            {
+                // With an empty grid, every row action is disabled.
+                fisDegistirToolStripMenuItem.Enabled = false;
+                ficInceleToolStripMenuItem.Enabled = false;
+                changeSlipTypeMenuItem.Enabled = false;
+                viewDekontPdfMenuItem.Enabled = false;
+                setTransactionNonTransferableMenuItem.Enabled = false;
+                setTransactionTransferableMenuItem.Enabled = false;
+                setAllCustomerCodeMenuItem.Enabled = false;
+                setAllBankCodeMenuItem.Enabled = false;
+                setAllProjectCodeMenuItem.Enabled = false;
+                setAllAccountingRefCodeMenuItem.Enabled = false;
+                setAllPlasiyerCodeMenuItem.Enabled = false;
+                setAllBankCodeForTransferMenuItem.Enabled = false;
+                setAllBankCodeForHavaleEftMenuItem.Enabled = false;
+                setAllAccountingCodeMenuItem.Enabled = false;
+                setAllBankCodeForCreditCardMenuItem.Enabled = false;
+                setAllBankCodeForOtherMenuItem.Enabled = false;
+            }
+            else
+            {
+                // These flags start true and are cleared row by row. isAllTransferable stays true
+                // only if every selected row has IsNonTransferable set, and isAllNonTransferable
+                // stays true only if none do.
+                bool isAllNonTransferable = true;
+                bool isAllTransferable = true;
+                changeSlipTypeMenuItem.Enabled = gridView.SelectedRowsCount != 0;
+
+                ficInceleToolStripMenuItem.Enabled = false;
+                fisDegistirToolStripMenuItem.Enabled = false;
+                // ErpFicheNo may be null, and calling ToString on it throws. The empty catch
+                // leaves both items disabled in that case.
+                try
+                {
+                    ficInceleToolStripMenuItem.Enabled = !string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString());
+                    fisDegistirToolStripMenuItem.Enabled = !string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString());
+                }
+                catch (Exception ex)
+                { }
+                var data = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
+                // Enum.Parse throws if AccountBankCode is not an EhoBanks name, and this call is
+                // outside the try block.
+                var logoBank = (EhoBanks)Enum.Parse(typeof(EhoBanks), data.AccountBankCode);
+                viewDekontPdfMenuItem.Visible = logoBank == EhoBanks.ZIRAAT || logoBank == EhoBanks.YKB || logoBank == EhoBanks.PTT;
+                // The receipt PDF can only be shown for a single row, so selecting two or more
+                // rows disables it.
+                viewDekontPdfMenuItem.Enabled = gridView.SelectedRowsCount < 2;
+                // All bulk-assign items are disabled first. The loop below only ever enables them,
+                // so a single qualifying selected row is enough to turn an item on.
+                setAllBankCodeMenuItem.Enabled = false;
+                setAllCustomerCodeMenuItem.Enabled = false;
+                setAllBankCodeForTransferMenuItem.Enabled = false;
+                setAllBankCodeForHavaleEftMenuItem.Enabled = false;
+                setAllAccountingCodeMenuItem.Enabled = false;
+                setAllProjectCodeMenuItem.Enabled = false;
+                setAllBankCodeForCreditCardMenuItem.Enabled = false;
+                setAllAccountingRefCodeMenuItem.Enabled = false;
+                setAllPlasiyerCodeMenuItem.Enabled = false;
+                setAllBankCodeForOtherMenuItem.Enabled = false;
+                var selectedRow = new DorlevelAccountSummaryData();
+                foreach (int rowIndex in gridView.GetSelectedRows())
+                {
+                    selectedRow = (DorlevelAccountSummaryData)gridView.GetRow(rowIndex);
+                    if (selectedRow.IsNonTransferable)
+                        isAllNonTransferable = false;
+                    else isAllTransferable = false;
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.TahsilatMakbuzu.Int())
+                    {
+                        setAllCustomerCodeMenuItem.Enabled = true;
+                        setAllBankCodeMenuItem.Enabled = true;
+                        setAllBankCodeForHavaleEftMenuItem.Enabled = true;
+                        setAllAccountingRefCodeMenuItem.Enabled = true;
+                        setAllPlasiyerCodeMenuItem.Enabled = true;
+                    }
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.OdemeMakbuzu.Int())
+                    {
+                        setAllBankCodeMenuItem.Enabled = true;
+                        setAllBankCodeForTransferMenuItem.Enabled = true;
+                        setAllAccountingRefCodeMenuItem.Enabled = true;
+                        setAllPlasiyerCodeMenuItem.Enabled = true;
+                    }
+                    if (!selectedRow.IsNonTransferable && (selectedRow.VoucherType == TransactionVoucherType.Havale.Int() || selectedRow.VoucherType == TransactionVoucherType.Eft.Int() || selectedRow.VoucherType == TransactionVoucherType.EftNakit.Int()))
+                    {
+                        setAllAccountingCodeMenuItem.Enabled = true;
+                        setAllAccountingRefCodeMenuItem.Enabled = true;
+                    }
+                    // The project code can be bulk-assigned to any selected row except cheques and
+                    // promissory notes, and this applies even to rows marked non-transferable.
+                    if (selectedRow.VoucherType != TransactionVoucherType.Cek.Int() && selectedRow.VoucherType != TransactionVoucherType.Senet.Int())
+                    {
+                        setAllProjectCodeMenuItem.Enabled = true;
+                    }
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.Havale.Int())
+                    {
+                        setAllCustomerCodeMenuItem.Enabled = true;
+                        setAllBankCodeMenuItem.Enabled = true;
+                        setAllBankCodeForOtherMenuItem.Enabled = true;
+                        setAllAccountingRefCodeMenuItem.Enabled = true;
+                        setAllPlasiyerCodeMenuItem.Enabled = true;
+                    }
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.Eft.Int())
+                    {
+                        setAllCustomerCodeMenuItem.Enabled = true;
+                        setAllBankCodeMenuItem.Enabled = true;
+                        setAllBankCodeForCreditCardMenuItem.Enabled = true;
+                        setAllAccountingRefCodeMenuItem.Enabled = true;
+                        setAllPlasiyerCodeMenuItem.Enabled = true;
+                    }
+                }
+                if (gridView.GetSelectedRows().Length == 0)
+                {
+                    setTransactionNonTransferableMenuItem.Enabled = false;
+                    setTransactionTransferableMenuItem.Enabled = false;
+                }
+                else if (isAllTransferable)
+                {
+                    setTransactionNonTransferableMenuItem.Enabled = false;
+                    setTransactionTransferableMenuItem.Enabled = true;
+                    // Changing the slip type is disabled when every selected row is marked
+                    // non-transferable.
+                    changeSlipTypeMenuItem.Enabled = false;
+                }
+                else if (isAllNonTransferable)
+                {
+                    setTransactionNonTransferableMenuItem.Enabled = true;
+                    setTransactionTransferableMenuItem.Enabled = false;
+                }
+                else
+                {
+                    setTransactionNonTransferableMenuItem.Enabled = true;
+                    setTransactionTransferableMenuItem.Enabled = true;
+                }
+            }
+        }
+    }
+}
