@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 
@@ -7,10 +8,10 @@ namespace welriDor.Common.Helper
     {
 
         /// <summary>
-        /// Each argument is JSON-serialized, so strings come out quoted and escaped. The call is
-        /// not awaited, so the script's result and any error are dropped.
+        /// Each argument is JSON-serialized, so strings come out quoted and escaped. The script's
+        /// task is handed back; callers that do not await it drop its result and any error.
         /// </summary>
-        public static void ExecuteScriptFunctionAsync(WebView2 webView2, string functionName, params object[] parameters)
+        public static Task<string> ExecuteScriptFunctionAsync(WebView2 webView2, string functionName, params object[] parameters)
         {
             string script = functionName + "(";
             for (int i = 0; i < parameters.Length; i++)
@@ -21,7 +22,7 @@ namespace welriDor.Common.Helper
                 if (i < parameters.Length - 1) { script += ", "; }
             }
             script += ");";
-            webView2.ExecuteScriptAsync(script);
+            return webView2.ExecuteScriptAsync(script);
         }
     }
 }

@@ -1,6 +1,4 @@
 using welriDor.Common.Models.DBS;
-using welriDor.Common.Models.DBS.Cards;
-using welriDor.Common.Models.DBS.Payments;
 using welriDor.Common.Models.Enums;
 using System;
 using System.Collections.Generic;

@@ -21,4 +21,14 @@ namespace welriDor.Common.Models
 
     }
 
+    /// <summary>
+    /// IsLocked and GetLockedRecordsNotOwnedByUser hardcode 0 and 1 as the active statuses, so
+    /// renumbering here breaks them.
+    /// </summary>
+    public enum EhoTransactionLockStatus
+    {
+        InProcess = 0,
+        Completed = 1,
+        Failed = 2
+    }
 }

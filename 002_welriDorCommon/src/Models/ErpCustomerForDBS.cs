@@ -1,5 +1,4 @@
 using welriDor.Common.Models.DBS;
-using welriDor.Common.Models.DBS.Payments;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

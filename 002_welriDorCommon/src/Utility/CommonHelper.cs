@@ -5,14 +5,14 @@ using Newtonsoft.Json;
 
 namespace welriDor.Common.Utility
 {
-    public class CommonHelper
+    public static class CommonHelper
     {
         /// <summary>
         /// Iban numarasının formatını kontrol eder
         /// </summary>
         /// <param name="iban"></param>
         /// <returns></returns>
-        public static bool IsIbanMatch(string iban)
+        public static bool IsIbanMatch(this string iban)
         {
             // A masked number containing "*" is rejected before any other check.
             if (iban == null || iban.Contains("*")) return false;
@@ -48,7 +48,7 @@ namespace welriDor.Common.Utility
             return true;
         }
         
-        public static string ToEng(string str)
+        public static string ToEng(this string str)
         {
             // Both arrays must stay the same length and in matching order, since index i of one
             // maps to index i of the other.
@@ -68,7 +68,7 @@ namespace welriDor.Common.Utility
         /// </summary>
         /// <param name="s"></param>
         /// <returns></returns>
-        public static double ToDoubleWithoutSign(string s)
+        public static double ToDoubleWithoutSign(this string s)
         {
             // Null, empty or whitespace input yields 0 rather than throwing.
             if (string.IsNullOrWhiteSpace(s) || string.IsNullOrEmpty(s)) return 0.00;
@@ -85,7 +85,7 @@ namespace welriDor.Common.Utility
         /// </summary>
         /// <param name="s"></param>
         /// <returns></returns>
-        public static double ToDouble(string s)
+        public static double ToDouble(this string s)
         {
             // Empty input gives 0; otherwise the sign is kept and parsing uses the current
             // culture.
