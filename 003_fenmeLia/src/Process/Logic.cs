@@ -16,7 +16,7 @@ namespace fenmeLia.Process
         /// </summary>
         internal void OpenAccountSummary(string prms, string bankName, string accountList = "", Dashboard _dashboard = null)
         {
-            ProcessHelper.Log.Write($"Method çağrıldı.", LogStatus.Information, "OpenAccountSummary");
+            ProcessHelper.Log.Write($"Method çağrıldı.", LogStatus.Info, "OpenAccountSummary");
             List<AccountInformation> accountInformationList = null;
             if (!string.IsNullOrEmpty(accountList))
             {

@@ -26,7 +26,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static int GetTransferReportFicheStatus(List<TransferReportModel> reportModels)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Processing, "GetTransferReportFicheStatus");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetTransferReportFicheStatus");
             Log.Default("GetTransferReportFicheStatus");
             int count = 0;
             try
@@ -85,7 +85,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static bool IsSpecialAccount(string erpCustomerCode)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Processing, "IsSpecialAccount");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "IsSpecialAccount");
             string queryString = @"SELECT HESAPTUTMASEKLI FROM TBLCASABIT (NOLOCK) WHERE CARI_KOD=@erpCustomerCode";
             string hesaptutmasekli = string.Empty;
             using (SqlConnection conn = new SqlConnection(AppSettings.DbInfo.Connection))
@@ -117,7 +117,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetDekontSeriNoFromLookUp()
         {
-            Log.Write("Method çağrıldı.", LogStatus.Processing, "GetDekontSeriNoFromLookUp");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetDekontSeriNoFromLookUp");
             DorlevelNetLookUp dorlevelNetLookUp = new DorlevelNetLookUp();
             dorlevelNetLookUp.LookUpCation = "Seri No Rehber";
             dorlevelNetLookUp.ReturnIndex = 1;
@@ -147,7 +147,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static bool IsShowCurrentReportCode()
         {
-            Log.Write("Method çağrıldı.", LogStatus.Processing, "IsShowCurrentReportCode");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "IsShowCurrentReportCode");
             string queryString = @"SELECT TOP 1 CRAPKOD FROM TBLPARAM (NOLOCK) WHERE SUBE_KODU=-1 OR SUBE_KODU=@branch";
             string result = string.Empty;
             using (SqlConnection conn = new SqlConnection(AppSettings.DbInfo.Connection))
@@ -173,7 +173,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetErpBankCardInfo(string netHesCode)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Processing, "GetErpBankCardInfo");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetErpBankCardInfo");
             string queryString = @"SELECT TOP 1 NETBANKAKODU, DOVIZTIPI, IBANNO FROM TBLBNKHESSABIT WHERE NETHESKODU = @code ";
             string result = string.Empty;
             try
@@ -213,7 +213,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetErpCustomerCardInfo(string netHesCode)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Processing, "GetErpCustomerCardInfo");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetErpCustomerCardInfo");
             string queryString = @"SELECT CARI_KOD, CARI_ISIM, bankaSabit.IBANNO AS IBANNO FROM TBLCASABIT sabit WITH(NOLOCK) INNER JOIN TBLCABNKSABIT bankaSabit WITH(NOLOCK) ON sabit.CARI_KOD = bankaSabit.CARIKODU WHERE sabit.CARI_KOD=@code";
             string result = string.Empty;
             try
@@ -256,7 +256,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static List<RuleDefinitionsResponseDorlevel> GetRuleDefinitionsCheckFromExcelSheetDorlevel(List<ExcelColumnHeader> columnHeaders, List<SlipSettings> slipSettings, string idmToken, string tenantId, List<string[]> requiredFieldMessages)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Processing, "GetRuleDefinitionsCheckFromExcelSheetDorlevel");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetRuleDefinitionsCheckFromExcelSheetDorlevel");
             Log.Write(JsonConvert.SerializeObject(slipSettings), LogStatus.Warning, "GetRuleDefinitionsCheckFromExcelSheetDorlevel");
             List<RuleDefinitionsResponseDorlevel> ruleResponse = new List<RuleDefinitionsResponseDorlevel>();
             ExcelResponseServerInfo excelResponseInfo = new ExcelResponseServerInfo();

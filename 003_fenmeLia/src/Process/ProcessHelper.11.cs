@@ -25,7 +25,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static ExcelResponseServerInfo GetDataFieldValueDorlevel(List<ExcelColumnHeader> columnHeaders, SlipSettings slipSettings, int row)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFORM, "GetDataFieldValueDorlevel");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetDataFieldValueDorlevel");
             Log.Default("GetDataFieldValueDorlevel");
             ExcelResponseServerInfo excelResponse = new ExcelResponseServerInfo();
             excelResponse.ErrorMessages = new List<string>();
@@ -308,7 +308,7 @@ namespace fenmeLia.Process
             catch (Exception ex)
             {
                 excelResponse.ErrorMessages.Add(ex.Message);
-                Log.Write(ex.Message, LogStatus.INFORM, "GetDataFieldValueDorlevel");
+                Log.Write(ex.Message, LogStatus.Info, "GetDataFieldValueDorlevel");
             }
 
             return excelResponse;
@@ -321,7 +321,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetExcelColumnsRowDorlevel(List<ExcelColumnHeader> excelColumnHeaders, string columnsName = "")
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFORM, "GetExcelColumnsRowDorlevel");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetExcelColumnsRowDorlevel");
             return excelColumnHeaders.Find(cw => cw.Value == columnsName).Row;
         }
 
@@ -334,7 +334,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static List<DbValue> GetDbSpecificCharecterValue(string tableField, string tableName, string tableSearchValue, string tableWhereCondition = "")
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFORM, "GetDbSpecificCharecterValue");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetDbSpecificCharecterValue");
             List<DbValue> listSearchFields = new List<DbValue>();
             // The SQL side folds in two stages: dbo.TRK first, then the REPLACE chain maps each
             // Turkish letter to its ASCII twin, for example "Şişli" becomes "Sisli" before LOWER
@@ -425,7 +425,7 @@ namespace fenmeLia.Process
             }
             catch (Exception ex)
             {
-                Log.Write(@"Exception: " + ex.Message + @" - " + ex.StackTrace, LogStatus.ERROR, "GetIbanNoListForPayment");
+                Log.Write(@"Exception: " + ex.Message + @" - " + ex.StackTrace, LogStatus.Error, "GetIbanNoListForPayment");
             }
 
             return returnList;
@@ -438,7 +438,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static double GetCurrencyValue(DateTime _date, int dovizTipi)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFORM, "GetCurrencyValue");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetCurrencyValue");
             // Ayarlardaki doviz kuru değeri kisminin secili gelen deger MB ise TCMb'den alinir
             // ERP secili ise DB baglantisi kurulur kurdan deger okunur.
             string exchangeSource = string.IsNullOrEmpty(FirmSettings.CurrencySettings?.CurrencyGetOption) ? "MB" : FirmSettings.CurrencySettings?.CurrencyGetOption;
@@ -503,7 +503,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetZamanFromKasa(string uniqueId)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFORM, "GetZamanFromKasa");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetZamanFromKasa");
             string zaman = string.Empty;
             try
             {
@@ -525,7 +525,7 @@ namespace fenmeLia.Process
             }
             catch (Exception ex)
             {
-                Log.Write(@"Exception: " + ex.Message + @" - " + ex.StackTrace, LogStatus.ERROR, "GetZamanFromKasa");
+                Log.Write(@"Exception: " + ex.Message + @" - " + ex.StackTrace, LogStatus.Error, "GetZamanFromKasa");
             }
 
             return zaman;
@@ -544,7 +544,7 @@ namespace fenmeLia.Process
             }
             catch (Exception ex)
             {
-                Log.Write(@"Exception: " + ex.Message + @" - " + ex.StackTrace, LogStatus.ERROR, "GetPayableFiches");
+                Log.Write(@"Exception: " + ex.Message + @" - " + ex.StackTrace, LogStatus.Error, "GetPayableFiches");
             }
 
             return response;

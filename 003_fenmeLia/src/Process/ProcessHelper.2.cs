@@ -117,7 +117,7 @@ namespace fenmeLia.Process
             // Debit entries ("B") are passed to the form as "1", and all others as "0".
             var IslemTipi = accountSummaryItem.DebitOrCredit == "B" ? "1" : "0";
 
-            var mode = isForChange ? AppHelper.ModeTypes.DegistirmeModu : AppHelper.ModeTypes.GoruntulemeModu;
+            var mode = isForChange ? AppHelper.ModeTypes.edit : AppHelper.ModeTypes.view;
 
             List<string> parametreler = new List<string>();
             int Index = 2;

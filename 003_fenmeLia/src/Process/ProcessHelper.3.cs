@@ -19,7 +19,7 @@ namespace fenmeLia.Process
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "SelectPaymentFiches");
             List<PayableFicheModel> payableFicheModels = new List<PayableFicheModel>();
-            Kernel dorlevelKernel = (Kernel)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("65EB3876-89FF-459F-BF24-02E8DD7F2DB2")));
+            Kernel dorlevelKernel = new Kernel();
             Sirket dorlevelSirket = null;
             NetRS dorlevelReader = null;
             int parsedBankCode;
@@ -189,7 +189,7 @@ namespace fenmeLia.Process
         {
             Log.Write("Method çağrıldı", LogStatus.Info, "UpdateBankCard");
 
-            Kernel dorlevelKernel = (Kernel)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("65EB3876-89FF-459F-BF24-02E8DD7F2DB2")));
+            Kernel dorlevelKernel = new Kernel();
             Sirket dorlevelSirket = null;
             NetRS dorlevelReader = null;
             try
@@ -276,7 +276,7 @@ namespace fenmeLia.Process
             if (string.IsNullOrEmpty(newIban) || !CommonHelper.IsIbanMatch(newIban.Trim())) return;
             // This method returns before the kernel is created when the IBAN is empty or invalid,
             // so no COM object is made for that case.
-            Kernel dorlevelKernel = (Kernel)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("65EB3876-89FF-459F-BF24-02E8DD7F2DB2")));
+            Kernel dorlevelKernel = new Kernel();
             Sirket dorlevelSirket = null;
             NetRS dorlevelReader = null;
             try

@@ -277,7 +277,7 @@ namespace fenmeLia.Process
             catch (Exception ex)
             {
                 Log.Write("Fiş Oluştur:Başarısız");
-                Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.LogError);
+                Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.Error);
                 result = ex.Message;
             }
             finally
@@ -484,7 +484,7 @@ namespace fenmeLia.Process
             catch (Exception ex)
             {
                 Log.Write("Fiş Oluştur:Başarısız");
-                Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.LogError);
+                Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.Error);
                 result = ex.Message;
                 
             }
@@ -575,14 +575,6 @@ namespace fenmeLia.Process
                 }
             }
             return ack;
-        }
-
-        /// <summary>
-        /// Doubles single quotes for string literals in SQL. Null input returns null.
-        /// </summary>
-        private static string EscapeSqlValue(string value)
-        {
-            return value?.Replace("'", "''");
         }
     }
 }

@@ -21,7 +21,7 @@ namespace fenmeLia.Process
     {
         internal static string CekSenetFisiOlustur(DorlevelAccountSummaryData accountSummaryItem)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Information, nameof(CekSenetFisiOlustur));
+            Log.Write("Method çağrıldı.", LogStatus.Info, nameof(CekSenetFisiOlustur));
             string result = string.Empty;
             // A cheque or note can only be settled in its own currency. A mismatch returns the
             // message without ever opening the ERP session. If either Currency or OppositeCurr is
@@ -32,7 +32,7 @@ namespace fenmeLia.Process
             }
             else
             {
-                Log.Write("Banka:" + accountSummaryItem.AccountBankName + " - Hesap:" + accountSummaryItem.AccountNumber + " - Tarih:" + accountSummaryItem.Date.ToString() + " - Tutar:" + accountSummaryItem.StringAmount + " - Fiş Türü:" + EnumHelper.GetDescription<TransactionVoucherType>((TransactionVoucherType)accountSummaryItem.VoucherType), LogStatus.Information, nameof(CekSenetFisiOlustur));
+                Log.Write("Banka:" + accountSummaryItem.AccountBankName + " - Hesap:" + accountSummaryItem.AccountNumber + " - Tarih:" + accountSummaryItem.Date.ToString() + " - Tutar:" + accountSummaryItem.StringAmount + " - Fiş Türü:" + EnumHelper.GetDescription<TransactionVoucherType>((TransactionVoucherType)accountSummaryItem.VoucherType), LogStatus.Info, nameof(CekSenetFisiOlustur));
                 Kernel kernel = new Kernel();
                 Sirket sirket = null;
                 DekCekSen dekontCekSenet = null;
@@ -126,7 +126,7 @@ namespace fenmeLia.Process
                             dekontCekSenet.BCSDOdeme(tipi);
                         }
 
-                        Log.Write("Fiş Oluştur:Başarılı", LogStatus.Information, nameof(CekSenetFisiOlustur));
+                        Log.Write("Fiş Oluştur:Başarılı", LogStatus.Info, nameof(CekSenetFisiOlustur));
                         #region VOUCHERNO TemporyTable INSERT
                         ///Fiş no = Dekontu'nda sc_no'ya tekabül eden orijinal cek numarası ile tekrar ziyaret ettiğimde eslestirme yapmak için dorlevel fiş nosunu kayıt et.
                         VoucherNumberMap vhNoMap = VoucherNumberMap.Instance(AppSettings.DbInfo.Connection, Log);
@@ -147,7 +147,7 @@ namespace fenmeLia.Process
                 }
                 catch (Exception ex)
                 {
-                    Log.Write("Fiş Oluştur:Başarısız", LogStatus.Information, nameof(CekSenetFisiOlustur));
+                    Log.Write("Fiş Oluştur:Başarısız", LogStatus.Info, nameof(CekSenetFisiOlustur));
                     Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.Error, nameof(CekSenetFisiOlustur));
                     result = ex.Message;
                 }
@@ -168,9 +168,9 @@ namespace fenmeLia.Process
 
         internal static string KasaFisiOlustur(DorlevelAccountSummaryData accountSummaryItem)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Information, nameof(KasaFisiOlustur));
+            Log.Write("Method çağrıldı.", LogStatus.Info, nameof(KasaFisiOlustur));
             string result = string.Empty;
-            Log.Write("Banka:" + accountSummaryItem.AccountBankName + " - Hesap:" + accountSummaryItem.AccountNumber + " - Tarih:" + accountSummaryItem.Date.ToString() + " - Tutar:" + accountSummaryItem.StringAmount + " - Fiş Türü:" + EnumHelper.GetDescription<TransactionVoucherType>((TransactionVoucherType)accountSummaryItem.VoucherType), LogStatus.Information, nameof(KasaFisiOlustur));
+            Log.Write("Banka:" + accountSummaryItem.AccountBankName + " - Hesap:" + accountSummaryItem.AccountNumber + " - Tarih:" + accountSummaryItem.Date.ToString() + " - Tutar:" + accountSummaryItem.StringAmount + " - Fiş Türü:" + EnumHelper.GetDescription<TransactionVoucherType>((TransactionVoucherType)accountSummaryItem.VoucherType), LogStatus.Info, nameof(KasaFisiOlustur));
             Kernel kernel = new Kernel();
             Sirket sirket = null;
             Kasa kasaHesabi = null;
@@ -267,7 +267,7 @@ namespace fenmeLia.Process
                 kasaHesabi.Tarih = accountSummaryItem.Date.Date;
                 kasaHesabi.BankaEfektifTarih = accountSummaryItem.Date;
                 kasaHesabi.Islem(TKasaIslem.tkBankaHareket);
-                Log.Write("Fiş Oluştur:Başarılı", LogStatus.Information, nameof(KasaFisiOlustur));
+                Log.Write("Fiş Oluştur:Başarılı", LogStatus.Info, nameof(KasaFisiOlustur));
                 // Tags the bank-side movement of this cash-box voucher with the bank movement's id
                 // so it can be matched later. The BA value is the opposite of DebitOrCredit: a "B"
                 // item looks for the "A" row, and any other value looks for the "B" row. The row
@@ -294,7 +294,7 @@ namespace fenmeLia.Process
             }
             catch (Exception ex)
             {
-                Log.Write("Fiş Oluştur:Başarısız", LogStatus.Information, nameof(KasaFisiOlustur));
+                Log.Write("Fiş Oluştur:Başarısız", LogStatus.Info, nameof(KasaFisiOlustur));
                 Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.Error, nameof(KasaFisiOlustur));
                 result = ex.Message;
             }
@@ -316,7 +316,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static CheckBillModel GetCheckBillFromTable(TCekSenType tCekSenType, string erpCheckBillNo = null, string cekSeri = null)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Information, nameof(GetCheckBillFromTable));
+            Log.Write("Method çağrıldı.", LogStatus.Info, nameof(GetCheckBillFromTable));
             string selectCommand = "SELECT TOP 1 SC_NO, VADETRH, TUTAR, CEKSERI, dbo.TRK(PLASIYER_KODU) AS PLASIYER_KODU, dbo.TRK(PROJE_KODU) AS PROJE_KODU, dbo.TRK(SC_VERILENK) AS SC_VERILENK, DOVTUT, DOVTIP" +
                                         " FROM TBL" + (tCekSenType.ToString().Substring(2)) + " WHERE ";
             // At least one of the two filters must be given, or the query ends in "WHERE " and
@@ -366,7 +366,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static List<CheckBillModel> GetCheckBillDekontFromTable(string uniqueuId, int voucherTypeDetail)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Information, nameof(GetCheckBillDekontFromTable));
+            Log.Write("Method çağrıldı.", LogStatus.Info, nameof(GetCheckBillDekontFromTable));
             string selectCommand = "SELECT SC_NO, dbo.TRK(SC_VERILENK) AS SC_VERILENK, dbo.TRK(BANKAKODU) AS BANKAKODU, dbo.TRK(DEKPLASKODU) AS DEKPLASKODU, dbo.TRK(DEKPROJEKODU) AS DEKPROJEKODU, dbo.TRK(DEKREFKODU) AS DEKREFKODU, dbo.TRK(VIRMANHES_KOD) AS VIRMANHES_KOD, dbo.TRK(BORCCARI_KODU) AS BORCCARI_KODU, dbo.TRK(DEKONTACIK) AS DEKONTACIK, DEKDOVTUT, DEKTUTAR, dbo.TRK(SERI_NO) AS SERI_NO" +
                                         " FROM TBLCEKSENDEK AS ceksen INNER JOIN WELRIDOR_VOUCHERNUMBERMAP AS numMap ON ceksen.FISNO = numMap.ErpUniqueId" +
                                         " WHERE BankMWUniqueId=@uniqueId AND VoucherTypeDetail= " + voucherTypeDetail.ToString() + //tipinde hareket gördüğü için kendi yarattığı kayıtları update etmesin diye bu şarta da bakacak
@@ -406,7 +406,7 @@ namespace fenmeLia.Process
     }
     public static string GetErpCustomerCodeFromLookUp()
         {
-            Log.Write("Method çağrıldı.", LogStatus.Information, nameof(GetErpCustomerCodeFromLookUp));
+            Log.Write("Method çağrıldı.", LogStatus.Info, nameof(GetErpCustomerCodeFromLookUp));
             DorlevelNetLookUp dorlevelLookUp = new DorlevelNetLookUp();
             dorlevelLookUp.LookUpFields.Add(new DorlevelLookUpFields { FieldCaption = "Cari Kodu", FieldName = "CARI_KOD", FieldType = 1 });
             dorlevelLookUp.LookUpFields.Add(new DorlevelLookUpFields { FieldCaption = "Cari Ismi", FieldName = "CARI_ISIM", FieldType = 1 });
@@ -429,7 +429,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetErpCurrencyFromLookUp()
         {
-            Log.Write("Method çağrıldı.", LogStatus.Information, nameof(GetErpCurrencyFromLookUp));
+            Log.Write("Method çağrıldı.", LogStatus.Info, nameof(GetErpCurrencyFromLookUp));
             DorlevelNetLookUp dorlevelLookUp = new DorlevelNetLookUp();
             dorlevelLookUp.LookUpFields.Add(new DorlevelLookUpFields { FieldCaption = "Sira", FieldName = "SIRA", FieldType = 1 });
             dorlevelLookUp.LookUpFields.Add(new DorlevelLookUpFields { FieldCaption = "Birim", FieldName = "BIRIM", FieldType = 1 });
@@ -445,7 +445,7 @@ namespace fenmeLia.Process
 
         public static string GetErpBankCodeFromLookUp(string netHesCode, int voucherType)
         {
-            Log.Write("Method çağrıldı.", LogStatus.Information, nameof(GetErpBankCodeFromLookUp));
+            Log.Write("Method çağrıldı.", LogStatus.Info, nameof(GetErpBankCodeFromLookUp));
             string tcmbBankCode = GetTcmbBankaKodu(netHesCode);
 
             DorlevelNetLookUp dorlevelLookUp = new DorlevelNetLookUp();

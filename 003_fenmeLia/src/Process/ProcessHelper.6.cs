@@ -36,18 +36,18 @@ namespace fenmeLia.Process
 
             // Cheque/note and virtual POS transfers are first looked up in the dekont table; only
             // when that returns nothing does the method fall through to the ERP queries below.
-            if (transactionVoucherType == TransactionVoucherType.CheckBillTransfer || transactionVoucherType == TransactionVoucherType.VirtualPOSTransfer)
+            if (transactionVoucherType == TransactionVoucherType.Check || transactionVoucherType == TransactionVoucherType.PosCreditCard)
             {
                 // Type codes passed to the dekont table: 1 = cheque/note credit, 2 = cheque/note
                 // debit, 3 = virtual POS credit, 4 = virtual POS debit. Both the English and
                 // Turkish spellings of credit ("Credit", "Alacak") map to the credit code; any
                 // other value, including null, counts as debit.
                 int type = 1;
-                if (transactionVoucherType == TransactionVoucherType.CheckBillTransfer)
+                if (transactionVoucherType == TransactionVoucherType.Check)
                 {
                     type = (debitOrCredit == "Credit" || debitOrCredit == "Alacak") ? 1 : 2;
                 }
-                if (transactionVoucherType == TransactionVoucherType.VirtualPOSTransfer)
+                if (transactionVoucherType == TransactionVoucherType.PosCreditCard)
                 {
                     type = (debitOrCredit == "Credit" || debitOrCredit == "Alacak") ? 3 : 4;
                 }
@@ -62,15 +62,15 @@ namespace fenmeLia.Process
             // log row that shares the integration key with the bank movement tagged by the unique
             // id in YEDEK15.
             string query = "SELECT dbo.TRK(logtra.ACIKLAMA) as ACIKLAMA FROM TBLBNKLOGTRA logtra WITH(NOLOCK) INNER JOIN TBLBNKHESTRA hestra WITH(NOLOCK) ON logtra.ENTEGREFKEY = hestra.ENTEGREFKEY WHERE hestra.YEDEK15=@uniqueId";
-            if (transactionVoucherType == TransactionVoucherType.BankDebitSlip || transactionVoucherType == TransactionVoucherType.BankExpense)
+            if (transactionVoucherType == TransactionVoucherType.Other || transactionVoucherType == TransactionVoucherType.CreditCard)
             {
                 query = "SELECT dbo.TRK(ACIKLAMA1) AS ACIKLAMA FROM TBLDEKOTRA dekotra WITH(NOLOCK) INNER JOIN TBLBNKHESTRA hestra WITH(NOLOCK)  ON dekotra.ENTEGREFKEY = hestra.ENTEGREFKEY WHERE hestra.YEDEK15=@uniqueId";
             }
-            else if (transactionVoucherType == TransactionVoucherType.BankCollectionTransfer)
+            else if (transactionVoucherType == TransactionVoucherType.SafeDeposit)
             {
                 query = "SELECT dbo.TRK(ACIKLAMA) AS ACIKLAMA FROM TBLBNKHESTRA WITH(NOLOCK) WHERE YEDEK15=@uniqueId";
             }
-            else if (transactionVoucherType == TransactionVoucherType.BankJournal)
+            else if (transactionVoucherType == TransactionVoucherType.PerDiem)
             {
                 query = "SELECT TOP 1 dbo.TRK(ACIKLAMA2) AS ACIKLAMA FROM TBLMUHFIS WITH(NOLOCK) WHERE GUID=@uniqueId AND TARIH=@ficheDate ";
             }
@@ -82,7 +82,7 @@ namespace fenmeLia.Process
                     using (SqlCommand cmd = new SqlCommand(query, sqlConn))
                     {
                         cmd.Parameters.AddWithValue("uniqueId", uniqueId);
-                        if (transactionVoucherType == TransactionVoucherType.BankJournal)
+                        if (transactionVoucherType == TransactionVoucherType.PerDiem)
                         {
                             // The ficheDate parameter is only declared for the journal query,
                             // because the other queries never reference it. The time part is
@@ -226,7 +226,7 @@ namespace fenmeLia.Process
                 if (BnkHesSabits != null && BnkHesSabits.Count > 0)
                 {
                     var bnkHesSabitDetail = new List<BnkHesSabitDetail>();
-                    if (voucherType == TransactionVoucherType.Collection)
+                    if (voucherType == TransactionVoucherType.HavaleEft)
                     {
                         // IBANs are matched against the description with its spaces removed, so a
                         // space-grouped IBAN in the text still matches. Account numbers are
@@ -236,7 +236,7 @@ namespace fenmeLia.Process
                             (!string.IsNullOrWhiteSpace(w.BankaHesNo) && CommonHelper.ToEng(description).ToLower().Contains(CommonHelper.ToEng(w.BankaHesNo).ToLower()))))
                             .ToList();
                     }
-                    else if (voucherType == TransactionVoucherType.Payment)
+                    else if (voucherType == TransactionVoucherType.Transfer)
                     {
                         // Inside the payment branch, the own-account exclusion (NetHesKodu !=
                         // openNetHesCode) applies only to the IBAN test; a match on the account
@@ -245,7 +245,7 @@ namespace fenmeLia.Process
                             (!string.IsNullOrWhiteSpace(w.BankaHesNo) && CommonHelper.ToEng(description).ToLower().Contains(CommonHelper.ToEng(w.BankaHesNo).ToLower()))))
                             .ToList();
                     }
-                    else if (voucherType == TransactionVoucherType.BankDebitSlip)
+                    else if (voucherType == TransactionVoucherType.Other)
                     {
                         bnkHesSabitDetail = (BnkHesSabits.Where(w => (!string.IsNullOrWhiteSpace(w.IbanNo) && description.Replace(" ", "").Contains(w.IbanNo)) ||
                             (!string.IsNullOrWhiteSpace(w.BankaHesNo) && CommonHelper.ToEng(description).ToLower().Contains(CommonHelper.ToEng(w.BankaHesNo).ToLower())))).ToList();

@@ -217,7 +217,7 @@ namespace fenmeLia.Process
             }
             catch (Exception e)
             {
-                Log.Write("Exception: " + e.Message, LogStatus.Failure);
+                Log.Write("Exception: " + e.Message, LogStatus.Error);
             }
 
             return sonuc;
@@ -254,7 +254,7 @@ namespace fenmeLia.Process
             }
             catch (Exception e)
             {
-                Log.Write("Exception: " + e.Message, LogStatus.Failure);
+                Log.Write("Exception: " + e.Message, LogStatus.Error);
             }
 
             return erpMuhasebeKodu;
@@ -290,7 +290,7 @@ namespace fenmeLia.Process
             }
             catch (Exception e)
             {
-                Log.Write("Exception: " + e.Message, LogStatus.Failure);
+                Log.Write("Exception: " + e.Message, LogStatus.Error);
             }
 
             return kur;
@@ -309,7 +309,7 @@ namespace fenmeLia.Process
             // voucher type from the first item only. All items are expected to share them.
             Log.Write("Banka:" + accountSummaryItems.FirstOrDefault().AccountBankName + " - Hesap:" + accountSummaryItems.FirstOrDefault().AccountNumber + " - Tarih:" + accountSummaryItems.FirstOrDefault().Date.ToString() + " - Toplam Tutar:" + accountSummaryItems.Sum(s => s.Amount).ToString() + " - Fiş Türü:" + ((TransactionVoucherType)accountSummaryItems.FirstOrDefault().VoucherType).GetDescription());
 
-            var Kernel = (Kernel)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("65EB3876-89FF-459F-BF24-02E8DD7F2DB2")));
+            var Kernel = new Kernel();
             Sirket xSirket = null;
             NetRS xRs = null;
             FisAna xFis = null;
@@ -452,7 +452,7 @@ namespace fenmeLia.Process
             catch (Exception ex)
             {
                 Log.Write("Fiş Oluştur:Başarısız");
-                Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.Failure);
+                Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.Error);
                 returnMessage = ex.Message;
             }
             finally
@@ -507,7 +507,7 @@ namespace fenmeLia.Process
             }
             catch (Exception e)
             {
-                Log.Write("Exception: " + e.Message, LogStatus.Failure);
+                Log.Write("Exception: " + e.Message, LogStatus.Error);
             }
 
             var list = orderList.OrderBy(x => x).ToList();

@@ -62,7 +62,7 @@ namespace fenmeLia.Process
             string posFormError = string.Empty;
             string erpFicheNumber = string.Empty;
             PosLogger.Write($"Banka:{bankPosTransactions.FirstOrDefault().ftpBank } - Pos Numarası:{bankPosTransactions.FirstOrDefault().posNumber} - Tarih:{bankPosTransactions.FirstOrDefault().transactionDate.ToString()} - Toplam Tutar:{bankPosTransactions.Sum(s => s.grossAmount.ToDoubleWithoutSign()).ToString()} - Fiş Türü:Pos Fişi", LogStatus.Success, "PosFisiOlustur");
-            Kernel nfKernel = (Kernel)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("65EB3876-89FF-459F-BF24-02E8DD7F2DB2")));
+            Kernel nfKernel = new Kernel();
             Sirket CompanyUnit = null;
             Dekont bankFile = null;
             Dekomas dorlevelFile = null;

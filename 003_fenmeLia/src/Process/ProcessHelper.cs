@@ -39,7 +39,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static bool ControlIban(string iban, string currency)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "ControlIban");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "ControlIban");
 
             bool isRecordExist = false;
 
@@ -87,7 +87,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static bool ControlAccountNo(string accountNo, string currency)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "ControlAccountNo");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "ControlAccountNo");
 
             bool isRecordExist = false;
             var currencyKeyValuePair = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
@@ -120,7 +120,7 @@ namespace fenmeLia.Process
             }
             catch (Exception e)
             {
-                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "ControlAccountNo");
+                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "ControlAccountNo");
             }
 
             return isRecordExist;
@@ -134,7 +134,7 @@ namespace fenmeLia.Process
         public static string GetMatchedBankCodeByIbanOrAccountNo(string ibanNo, string accountNo, string currency,
                      string description, TransactionVoucherType voucherType, string openNetHesCode, string netBankCode)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetMatchedBankCodeByIbanOrAccountNo");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetMatchedBankCodeByIbanOrAccountNo");
 
             string erpBankCode = string.Empty;
 
@@ -148,11 +148,11 @@ namespace fenmeLia.Process
                 // For a debt transfer the account at netBankCode is excluded; for a receive
                 // transfer only accounts at netBankCode are accepted. With an empty netBankCode
                 // neither filter is added.
-                if (voucherType == TransactionVoucherType.DebtTransfer && !string.IsNullOrEmpty(netBankCode))
+                if (voucherType == TransactionVoucherType.HavaleEft && !string.IsNullOrEmpty(netBankCode))
                 {
                     netBankCodeControl = " AND NETBANKAKODU <> @netBankCode";
                 }
-                else if (voucherType == TransactionVoucherType.ReceiveTransfer && !string.IsNullOrEmpty(netBankCode))
+                else if (voucherType == TransactionVoucherType.Transfer && !string.IsNullOrEmpty(netBankCode))
                 {
                     netBankCodeControl = " AND NETBANKAKODU = @netBankCode";
                 }
@@ -200,8 +200,8 @@ namespace fenmeLia.Process
                             cmd.Parameters.AddWithValue("ibanOrAccountNo", ibanOrAccount?.Trim());
                             cmd.Parameters.AddWithValue("erpCurrency", currencyKeyValuePair);
                             // @netBankCode is added only when its clause was appended above.
-                            if ((voucherType == TransactionVoucherType.DebtTransfer ||
-                                voucherType == TransactionVoucherType.ReceiveTransfer) && !string.IsNullOrEmpty(netBankCodeControl))
+                            if ((voucherType == TransactionVoucherType.HavaleEft ||
+                                voucherType == TransactionVoucherType.Transfer) && !string.IsNullOrEmpty(netBankCodeControl))
                                 cmd.Parameters.AddWithValue("netBankCode", netBankCode);
 
                             var reader = cmd.ExecuteReader();
@@ -215,7 +215,7 @@ namespace fenmeLia.Process
                 }
                 catch (Exception e)
                 {
-                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetMatchedBankCodeByIbanOrAccountNo");
+                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetMatchedBankCodeByIbanOrAccountNo");
                 }
             }
 
@@ -225,10 +225,10 @@ namespace fenmeLia.Process
 
             // The description fallback also runs after a logged database error, because
             // erpBankCode is then still empty.
-            if (string.IsNullOrEmpty(erpBankCode) && (voucherType == TransactionVoucherType.DebtTransfer ||
-                                                      voucherType == TransactionVoucherType.ReceiveTransfer ||
+            if (string.IsNullOrEmpty(erpBankCode) && (voucherType == TransactionVoucherType.HavaleEft ||
+                                                      voucherType == TransactionVoucherType.Transfer ||
                                                       voucherType == TransactionVoucherType.Check ||
-                                                      voucherType == TransactionVoucherType.Note))
+                                                      voucherType == TransactionVoucherType.Bill))
             {
 
                 erpBankCode = GetErpBankCodeFromErpByDescription(description, voucherType, openNetHesCode);
@@ -245,7 +245,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static NetHesModel GetMatchedNetHesCodeByIbanOrAccountNo(string ibanNo, string accountNo, string currency)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetMatchedNetHesCodeByIbanOrAccountNo");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetMatchedNetHesCodeByIbanOrAccountNo");
 
             NetHesModel netHesModel = new NetHesModel();
 
@@ -309,7 +309,7 @@ namespace fenmeLia.Process
                 }
                 catch (Exception e)
                 {
-                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetMatchedNetHesCodeByIbanOrAccountNo");
+                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetMatchedNetHesCodeByIbanOrAccountNo");
                 }
             }
 
@@ -324,7 +324,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetPlasiyerCodeFromCurrentAccount(string erpCustomerCode)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetPlasiyerCodeFromCurrentAccount");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetPlasiyerCodeFromCurrentAccount");
 
             string plasiyerCode = "";
             if (string.IsNullOrEmpty(erpCustomerCode)) return plasiyerCode;
@@ -354,7 +354,7 @@ namespace fenmeLia.Process
             }
             catch (Exception e)
             {
-                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetPlasiyerCodeFromCurrentAccount");
+                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetPlasiyerCodeFromCurrentAccount");
                 return string.Empty;
             }
         }
@@ -365,7 +365,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetMatchedBankCodeByIbanOrAccountNo(string ibanNo, string accountNo, string currency)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetMatchedBankCodeByIbanOrAccountNo");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetMatchedBankCodeByIbanOrAccountNo");
 
             string erpBankCode = string.Empty;
 
@@ -424,7 +424,7 @@ namespace fenmeLia.Process
                 }
                 catch (Exception e)
                 {
-                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetMatchedBankCodeByIbanOrAccountNo");
+                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetMatchedBankCodeByIbanOrAccountNo");
                 }
             }
 
@@ -440,7 +440,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetMatchedCustomerCodeByIbanOrAccountNo(string ibanNo, string accountNo, string tckNo, string description, TransactionVoucherType voucherType)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetMatchedCustomerCodeByIbanOrAccountNo");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetMatchedCustomerCodeByIbanOrAccountNo");
 
             string erpCustomerCode = string.Empty;
 
@@ -482,16 +482,16 @@ namespace fenmeLia.Process
                 }
                 catch (Exception e)
                 {
-                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetMatchedCustomerCodeByIbanOrAccountNo");
+                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetMatchedCustomerCodeByIbanOrAccountNo");
                 }
             }
 
             // The ID number lookups and the description fallback do not run for ReceiveTransfer,
             // so such transactions match only by IBAN or account number.
             if (!string.IsNullOrEmpty(tckNo) && string.IsNullOrEmpty(erpCustomerCode) &&
-                (voucherType == TransactionVoucherType.DebtTransfer ||
+                (voucherType == TransactionVoucherType.HavaleEft ||
                  voucherType == TransactionVoucherType.Check ||
-                 voucherType == TransactionVoucherType.Note))
+                 voucherType == TransactionVoucherType.Bill))
             {
                 string cmdText = "SELECT top 1 [CARI_KOD] FROM TBLCASABITEK where TCKIMLIKNO = @TCKIMLIKNO";
 
@@ -540,7 +540,7 @@ namespace fenmeLia.Process
                 }
                 catch (Exception e)
                 {
-                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetMatchedCustomerCodeByIbanOrAccountNo");
+                    Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetMatchedCustomerCodeByIbanOrAccountNo");
                 }
             }
 
@@ -548,9 +548,9 @@ namespace fenmeLia.Process
 
             #region Match Erp Db with Desription if Not exist
 
-            if (string.IsNullOrEmpty(erpCustomerCode) && (voucherType == TransactionVoucherType.DebtTransfer ||
+            if (string.IsNullOrEmpty(erpCustomerCode) && (voucherType == TransactionVoucherType.HavaleEft ||
                                                           voucherType == TransactionVoucherType.Check ||
-                                                          voucherType == TransactionVoucherType.Note))
+                                                          voucherType == TransactionVoucherType.Bill))
             {
                 //Description içerisinde TC ve VERGİ NO varsa
                 erpCustomerCode = GetErpCustomerCodeFromErpByDescription(description);
@@ -568,7 +568,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetReceiverBankBranchCode(string oppositeBankCode, string oppositeBranchCode)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetReceiverBankBranchCode");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetReceiverBankBranchCode");
             if (string.IsNullOrEmpty(oppositeBankCode) && string.IsNullOrEmpty(oppositeBranchCode))
                 return string.Empty;
 
@@ -581,7 +581,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetReceiverAccountIban(string oppositeIban, string oppositeAccountNo)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetReceiverAccountIban");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetReceiverAccountIban");
 
             if (!string.IsNullOrEmpty(oppositeIban))
                 return oppositeIban;
@@ -594,7 +594,7 @@ namespace fenmeLia.Process
         public static FicheModel GetFicheNoByUniqueIdNew(string uniqueId, TransactionVoucherType transactionVoucherType, TransactionVoucherType transactionOldVoucherType,
             string debitOrCredit, DateTime ficheDate, string netHesKodu)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetFicheNoByUniqueIdNew");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetFicheNoByUniqueIdNew");
 
             FicheModel ficheModel = new FicheModel();
             var transactionVoucherTypeInt = 0;
@@ -605,17 +605,17 @@ namespace fenmeLia.Process
             // The type stored for this uniqueId in VoucherTypeTable wins over the passed-in types,
             // so an already recorded transaction is looked up under the type it was first saved
             // with. Only when no stored type exists is transactionOldVoucherType used.
-            if (transactionVoucherTypeInt == (int)TransactionVoucherType.LC || transactionVoucherTypeInt == (int)TransactionVoucherType.EUC) //Mail Order
+            if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check || transactionVoucherTypeInt == (int)TransactionVoucherType.Bill) //Mail Order
             {
                 var statusId = 1;
-                if (transactionVoucherTypeInt == (int)TransactionVoucherType.LC) //Mail Order - Esnaftan Alınan Çek
+                if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check) //Mail Order - Esnaftan Alınan Çek
                 {
                     // "Credit", "Alacak" and "A" all count as the credit side and select the open
                     // status. Any other value, including null, selects the closed status, so a new
                     // credit spelling must be added here and in the EUC branch below.
                     statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionLCDocumentType.GlveemOpn : (int)TransactionLCDocumentType.GlveemClsd;
                 }
-                if (transactionVoucherTypeInt == (int)TransactionVoucherType.EUC)  //Mail Order - Senetler
+                if (transactionVoucherTypeInt == (int)TransactionVoucherType.Bill)  //Mail Order - Senetler
                 {
                     statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionEUCDocumentType.InvloveemOpn : (int)TransactionEUCDocumentType.InvloveemClsd;
                 }
@@ -643,12 +643,12 @@ namespace fenmeLia.Process
             // GenericAccounting lookup therefore never filters by netHesKodu. Keep this order if
             // branches are added.
             if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check ||
-                transactionVoucherTypeInt == (int)TransactionVoucherType.Note)
+                transactionVoucherTypeInt == (int)TransactionVoucherType.Bill)
             {
                 cmdText = "SELECT TOP 1 hestra.BELGENO AS REFERANSNO, dbo.TRK(hestra.BELGENO) AS TRK_REFERANSNO, dbo.TRK(ACIKLAMA1) AS ACIKLAMA FROM TBLDEKOTRA dekotra WITH(NOLOCK) INNER JOIN TBLBNKHESTRA hestra WITH(NOLOCK) " +
                     " ON dekotra.ENTEGREFKEY = hestra.ENTEGREFKEY WHERE hestra.YEDEK15=@uniqueId";
             }
-            if (transactionVoucherTypeInt == (int)TransactionVoucherType.BankFee)
+            if (transactionVoucherTypeInt == (int)TransactionVoucherType.Other)
             {
                 cmdText = "SELECT hestra.BELGENO AS REFERANSNO, dbo.TRK(hestra.BELGENO) AS TRK_REFERANSNO, dbo.TRK(hestra.ACIKLAMA) as ACIKLAMA FROM TBLBNKHESTRA hestra WITH(NOLOCK) WHERE hestra.YEDEK15=@uniqueId";
             }
@@ -658,7 +658,7 @@ namespace fenmeLia.Process
             {
                 cmdText += " and hestra.NETHESKODU=@netHesKodu";
             }
-            if (transactionVoucherTypeInt == (int)TransactionVoucherType.GenericAccounting)
+            if (transactionVoucherTypeInt == (int)TransactionVoucherType.PerDiem)
             {
                 // Only the date part is kept, so the literal always ends in 00:00:00.000 and
                 // matches TARIH values stored at midnight of the fiche date.
@@ -700,10 +700,10 @@ namespace fenmeLia.Process
             {
                 // On a database error the model is returned with whatever was filled before the
                 // failure, usually empty, and the caller cannot tell this apart from "not found".
-                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetFicheNoByUniqueIdNew");
+                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetFicheNoByUniqueIdNew");
             }
 
-            Log.Write("Method bitti.", LogStatus.INFO, "GetFicheNoByUniqueIdNew");
+            Log.Write("Method bitti.", LogStatus.Info, "GetFicheNoByUniqueIdNew");
             return ficheModel;
         }
 
@@ -715,7 +715,7 @@ namespace fenmeLia.Process
         public static string GetFicheNoByUniqueId(string uniqueId, TransactionVoucherType transactionVoucherType, TransactionVoucherType transactionOldVoucherType,
             string debitOrCredit, DateTime ficheDate)
         {
-            Log.Write("Method çağrıldı.", LogStatus.INFO, "GetFicheNoByUniqueId");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetFicheNoByUniqueId");
 
             var transactionVoucherTypeInt = 0;
             var erpFicheNo = string.Empty;
@@ -723,14 +723,14 @@ namespace fenmeLia.Process
             var voucherType = VoucherTypeTable.GetVoucherType(uniqueId);
             transactionVoucherTypeInt = voucherType ?? (int)transactionOldVoucherType;
 
-            if (transactionVoucherTypeInt == (int)TransactionVoucherType.LC || transactionVoucherTypeInt == (int)TransactionVoucherType.EUC) //Mail Order
+            if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check || transactionVoucherTypeInt == (int)TransactionVoucherType.Bill) //Mail Order
             {
                 var statusId = 1;
-                if (transactionVoucherTypeInt == (int)TransactionVoucherType.LC) //Mail Order - Esnaftan Alınan Çek
+                if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check) //Mail Order - Esnaftan Alınan Çek
                 {
                     statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionLCDocumentType.GlveemOpn : (int)TransactionLCDocumentType.GlveemClsd;
                 }
-                if (transactionVoucherTypeInt == (int)TransactionVoucherType.EUC)  //Mail Order - Senetler
+                if (transactionVoucherTypeInt == (int)TransactionVoucherType.Bill)  //Mail Order - Senetler
                 {
                     statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionEUCDocumentType.InvloveemOpn : (int)TransactionEUCDocumentType.InvloveemClsd;
                 }
@@ -753,12 +753,12 @@ namespace fenmeLia.Process
             // Check, Note and BankFee all read BELGENO directly from TBLBNKHESTRA.
             // GenericAccounting is checked afterwards and overrides this choice.
             if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check ||
-                transactionVoucherTypeInt == (int)TransactionVoucherType.Note ||
-                transactionVoucherTypeInt == (int)TransactionVoucherType.BankFee)
+                transactionVoucherTypeInt == (int)TransactionVoucherType.Bill ||
+                transactionVoucherTypeInt == (int)TransactionVoucherType.Other)
             {
                 cmdText = "SELECT TOP 1 dbo.TRK(BELGENO) AS REFERANSNO FROM TBLBNKHESTRA WITH(NOLOCK) WHERE YEDEK15=@uniqueId";
             }
-            if (transactionVoucherTypeInt == (int)TransactionVoucherType.GenericAccounting)
+            if (transactionVoucherTypeInt == (int)TransactionVoucherType.PerDiem)
             {
                 string formatedficheDate = ficheDate.Date.ToString("yyyy-MM-dd HH:mm:ss.fff");
                 cmdText = "SELECT TOP 1 dbo.TRK(FISNO) AS REFERANSNO FROM TBLMUHFIS WITH(NOLOCK) WHERE GUID=@uniqueId AND TARIH='" + formatedficheDate + "'";
@@ -785,7 +785,7 @@ namespace fenmeLia.Process
             }
             catch (Exception e)
             {
-                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.ERROR, "GetFicheNoByUniqueId");
+                Log.Write("Exception: " + e.Message + " - " + e.StackTrace, LogStatus.Error, "GetFicheNoByUniqueId");
             }
 
             return erpFicheNo;
