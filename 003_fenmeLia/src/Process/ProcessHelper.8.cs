@@ -50,7 +50,7 @@ namespace fenmeLia.Process
             // FirstOrDefault over this list, so the tier order is the priority order.
             var settings = new List<SlipSettings>();
             //Ayrıntılı Banka Ayarları
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
@@ -58,89 +58,89 @@ namespace fenmeLia.Process
 
             // In each tier a field either equals the line's value or is the literal "0". A rule
             // with an empty or null field therefore never reaches any tier.
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == accounetSummaryDebitOrCredit &&
                                                          w.CurrencyType == "0").ToList());
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
             // This tier is the catch-all detailed rule with all four fields set to "0". It matches
             // any line of this voucher type.
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.Detailed &&
+            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == "0" &&
@@ -183,7 +183,7 @@ namespace fenmeLia.Process
             if (cs != null)
                 return cs;
             else
-                return cs = SetGeneralRule(accountSummaryData, fromSlipSettings.Where(w => w.DetailOrGeneral == (int)SlipSettingTypeEnum.General).ToList());
+                return cs = SetGeneralRule(accountSummaryData, fromSlipSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Genel).ToList());
         }
 
         /// <summary>

@@ -1,0 +1,12 @@
+namespace fenmeLia.VeldaTia.Enums
+{
+    /// <summary>
+    /// The detail under which a note voucher is kept in WELRIDOR_VOUCHERNUMBERMAP: 3 for a credit
+    /// (received) note, 4 for a debit (own) one.
+    /// </summary>
+    public enum TransactionEUCDocumentType
+    {
+        InvloveemOpn = 3,
+        InvloveemClsd = 4
+    }
+}

@@ -1,0 +1,12 @@
+namespace fenmeLia.VeldaTia.Enums
+{
+    /// <summary>
+    /// The detail under which a cheque voucher is kept in WELRIDOR_VOUCHERNUMBERMAP: 1 for a
+    /// credit (received) cheque, 2 for a debit (own) one.
+    /// </summary>
+    public enum TransactionLCDocumentType
+    {
+        GlveemOpn = 1,
+        GlveemClsd = 2
+    }
+}
