@@ -343,22 +343,22 @@ namespace fenmeLia.Process
 
             switch (processType)
             {
-                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Kapali:
+                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Charged:
                     state = 2;
                     break;
-                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Baslanmadi:
+                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Insert:
                     state = 4;
                     break;
-                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Kismi:
+                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Update:
                     state = 3;
                     break;
-                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.KapaliKismi:
+                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.PartiallyCharged:
                     state = 6;
                     break;
-                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Sanal:
+                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Cancel:
                     state = 0;
                     break;
-                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Stopaj:
+                case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.None:
                     state = 0;
                     break;
             }

@@ -1,4 +1,3 @@
-using DevExpress.XtraEditors;
 using welriDor.Common.Models.Enums;
 using fenmeLia.VeldaTia;
 using fenmeLia.Models;

@@ -1,10 +1,8 @@
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Utility;
-using fenmeLia.Helper;
 using fenmeLia.VeldaTia;
 using fenmeLia.VeldaTia.Enums;
 using fenmeLia.Settings;
-using fenmeLia.UI;
 using Newtonsoft.Json;
 using NetOpenX50;
 using System;

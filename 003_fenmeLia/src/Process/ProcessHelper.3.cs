@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using welriDor.Common;
 using welriDor.Common.Models;
 using welriDor.Common.Models.Enums;
-using welriDor.Common.Models.SettingModel;
 using welriDor.Common.Utility;
 using fenmeLia.VeldaTia;
 using fenmeLia.Models;

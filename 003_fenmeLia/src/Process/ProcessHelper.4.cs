@@ -4,12 +4,10 @@ using System.Linq;
 using welriDor.Common;
 using fenmeLia.VeldaTia;
 using fenmeLia.Settings;
-using NAF.Interface.Extendable;
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Utility;
 using System.Data.SqlClient;
 using System.Data;
-using fenmeLia.VeldaTia.DBModels;
 
 namespace fenmeLia.Process
 {

@@ -1,5 +1,3 @@
-using DevExpress.XtraEditors;
-using welriDor.Common.Log4Net;
 using welriDor.Common.Models;
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Utility;
@@ -8,8 +6,6 @@ using fenmeLia.VeldaTia.Enums;
 using fenmeLia.Models;
 using fenmeLia.Settings;
 using Microsoft.Win32;
-using NAF.Code;
-using NAF.Data;
 using NAF.Plugin;
 using NetOpenX50;
 using Newtonsoft.Json;
@@ -23,7 +19,6 @@ using System.Net.Http.Headers;
 using System.Net.NetworkInformation;
 using System.Web;
 using System.Windows.Forms;
-using static welriDor.Common.Models.eDonusum.NesDonusumParser;
 
 namespace fenmeLia.Process
 {

@@ -1,6 +1,4 @@
 using welriDor.Common;
-using welriDor.Common.Accounting.Models;
-using welriDor.Common.Api;
 using welriDor.Common.ExternalTables;
 using welriDor.Common.Models;
 using welriDor.Common.Models.Enums;

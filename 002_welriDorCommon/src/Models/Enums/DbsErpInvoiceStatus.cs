@@ -11,6 +11,7 @@ namespace welriDor.Common.Models.Enums
         Cancel = 3,
         Charged = 4,
         Error = 5,
-        LimitError = 6
+        LimitError = 6,
+        PartiallyCharged = 7
     }
 }
