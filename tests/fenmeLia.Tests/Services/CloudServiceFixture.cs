@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using welriDor.Common;
+using welriDor.Common.Models;
+using welriDor.Common.Services;
+using Xunit;
+
+namespace fenmeLia.Tests.Services
+{
+    /// <summary>
+    /// Starts the cloud service stand-in on a free port, points both service classes at it as the
+    /// program does, signs in once, and stops the stand-in at the end.
+    /// </summary>
+    public sealed class CloudServiceFixture : IDisposable
+    {
+        private readonly Process _server;
+
+        public string Address { get; }
+
+        public CloudServiceFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            var dir = Path.GetDirectoryName(typeof(CloudServiceFixture).Assembly.Location);
+            _server = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(dir, "CloudService.exe")}\" {port} \"{Path.Combine(dir, "CloudData.json")}\"") { UseShellExecute = false });
+            for (var tries = 0; ; tries++)
+            {
+                try { using (new TcpClient("127.0.0.1", port)) break; }
+                catch (SocketException) when (tries < 300 && !_server.HasExited) { Thread.Sleep(100); }
+            }
+
+            Address = "http://127.0.0.1:" + port;
+            FintechEhoCloudService.ConnectionApi = Address;
+            FintechEhoCloudService.Logger = new Log(1);
+            FintechEhoCloudDbsService.Logger = new Log(1);
+            Assert.Null(FintechEhoCloudService.GetAccessToken().Result);
+            Assert.Null(FintechEhoCloudService.UserMatch(new AuthUserModel { UserName = "muhasebe", Password = "gizli" }).Result);
+        }
+
+        public void Dispose()
+        {
+            _server.Kill();
+            _server.WaitForExit();
+        }
+    }
+
+    [CollectionDefinition("CloudService")]
+    public class CloudServiceCollection : ICollectionFixture<CloudServiceFixture>
+    {
+    }
+}
