@@ -108,9 +108,8 @@ namespace welriDor.Common.ExternalTables
                         {
                             while (reader.Read())
                             {
-                                // The "as" casts turn DBNull into null. Status is cast from a
-                                // boxed int to a nullable enum, which yields null rather than the
-                                // value. ToString on DBNull gives an empty string.
+                                // The "as" casts turn DBNull into null. ToString on DBNull
+                                // gives an empty string.
                                 EhoTransactionLockModel model = new EhoTransactionLockModel
                                 {
                                     Id = (Guid)reader["Id"],
@@ -119,7 +118,7 @@ namespace welriDor.Common.ExternalTables
                                     BankCode = reader["BankCode"].ToString(),
                                     TransactionId = reader["TransactionId"].ToString(),
                                     UserEmail = reader["UserEmail"].ToString(),
-                                    Status = reader["Status"] as EhoTransactionLockStatus?,
+                                    Status = (EhoTransactionLockStatus?)(reader["Status"] as int?),
                                     ErrorMessage = reader["ErrorMessage"].ToString()
                                 };
                                 result.Add(model);
@@ -165,7 +164,7 @@ namespace welriDor.Common.ExternalTables
                                     BankCode = reader["BankCode"].ToString(),
                                     TransactionId = reader["TransactionId"].ToString(),
                                     UserEmail = reader["UserEmail"].ToString(),
-                                    Status = reader["Status"] as EhoTransactionLockStatus?,
+                                    Status = (EhoTransactionLockStatus?)(reader["Status"] as int?),
                                     ErrorMessage = reader["ErrorMessage"].ToString()
                                 };
                                 result = model;
@@ -210,7 +209,7 @@ namespace welriDor.Common.ExternalTables
                                     BankCode = reader["BankCode"].ToString(),
                                     TransactionId = reader["TransactionId"].ToString(),
                                     UserEmail = reader["UserEmail"].ToString(),
-                                    Status = reader["Status"] as EhoTransactionLockStatus?,
+                                    Status = (EhoTransactionLockStatus?)(reader["Status"] as int?),
                                     ErrorMessage = reader["ErrorMessage"].ToString()
                                 };
                                 result = model;
@@ -449,7 +448,7 @@ namespace welriDor.Common.ExternalTables
                                     BankCode = reader["BankCode"].ToString(),
                                     TransactionId = reader["TransactionId"].ToString(),
                                     UserEmail = reader["UserEmail"].ToString(),
-                                    Status = reader["Status"] as EhoTransactionLockStatus?,
+                                    Status = (EhoTransactionLockStatus?)(reader["Status"] as int?),
                                     ErrorMessage = reader["ErrorMessage"].ToString()
                                 };
                                 result.Add(model);

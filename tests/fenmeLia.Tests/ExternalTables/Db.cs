@@ -1,0 +1,41 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using SqlServerStandIn;
+using welriDor.Common;
+
+namespace fenmeLia.Tests.ExternalTables
+{
+    /// <summary>
+    /// The test database that tests/run makes (stubs/SqlServer/prepare-db), reached with SQL Server's
+    /// connection string as the program builds it. SQLSERVER_STANDIN_SERVER names the server; this machine by default.
+    /// </summary>
+    internal static class Db
+    {
+        public static readonly string Connection =
+            $"Server={Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_SERVER") ?? "localhost"};Database=erptest;User Id=welridor;Password=welridor";
+
+        public static readonly Log Log = new Log(1);
+
+        public static object Scalar(string sql)
+        {
+            using (var conn = new SqlConnection(Connection))
+            {
+                conn.Open();
+                using (var comm = new SqlCommand(sql, conn))
+                    return comm.ExecuteScalar();
+            }
+        }
+
+        public static bool TableExists(string name) =>
+            (int)Scalar($"SELECT COUNT(1) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = 'dbo' AND TABLE_NAME = '{name}'") == 1;
+
+        /// <summary>For jobs that run without a handle to wait on (async void).</summary>
+        public static bool WaitFor(Func<bool> done)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 10000) Thread.Sleep(50);
+            return done();
+        }
+    }
+}
