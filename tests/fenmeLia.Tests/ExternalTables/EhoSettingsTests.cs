@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using welriDor.Common.ExternalTables;
 using Xunit;
 
@@ -22,7 +21,7 @@ namespace fenmeLia.Tests.ExternalTables
 
             settings.InsertUpdate(new EhoSettingsModel { SettingKey = key, SettingValue = "Light" });
             Assert.True(Db.WaitFor(() => settings.SelectByKey(key)?.SettingValue == "Light"));
-            Assert.Single(settings.SelectAll().Where(s => s.SettingKey == key));
+            Assert.Single(settings.SelectAll(), s => s.SettingKey == key);
         }
     }
 }

@@ -31,13 +31,13 @@ namespace fenmeLia.Tests.ExternalTables
         }
 
         [Fact]
-        public void A_row_from_InsertTableAsync_has_no_rate_or_flag_so_those_reads_fall_back()
+        public async System.Threading.Tasks.Task A_row_from_InsertTableAsync_has_no_rate_or_flag_so_those_reads_fall_back()
         {
             var table = Table();
             var id = Guid.NewGuid().ToString();
 
-            table.InsertTableAsync(id, 2, 0).Wait();
-            Assert.Equal(2, table.GetVoucherTypeAsync(id).Result);
+            await table.InsertTableAsync(id, 2, 0);
+            Assert.Equal(2, await table.GetVoucherTypeAsync(id));
             Assert.Equal(0, table.GetCurrencyRate(id));
             Assert.False(table.GetVoucherTypePaymentCheckEnabled(id));
         }
