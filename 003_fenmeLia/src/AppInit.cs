@@ -47,7 +47,7 @@ namespace fenmeLia
                 GetExtension = SetMenuExtension()
             };
 
-            // The log level setting starts at None, which turns file logging off until a user
+            // The log level setting starts at Off, which turns file logging off until a user
             // raises it.
             PluginInfo.Widgets = new System.Collections.Generic.List<PluginWidgetInfo>
             {
@@ -60,7 +60,7 @@ namespace fenmeLia
                     settings = new System.Collections.Generic.List<PluginWidgetSettings>
                     { 
                     new PluginWidgetSettings { name = "Firma", type = "string", value = "xx201511LOGO1325yy" },
-                    new PluginWidgetExtendedSettings { name = AppHelper.LogLevelWidgetSettingName, type = "integer", value = ((int)LogLevel.None).ToString(), description = AppHelper.LogLevelWidgetSettingDescription }
+                    new PluginWidgetExtendedSettings { name = AppHelper.LogLevelWidgetSettingName, type = "integer", value = ((int)LogLevel.Off).ToString(), description = AppHelper.LogLevelWidgetSettingDescription }
                     }
                 }
             };
@@ -162,11 +162,11 @@ namespace fenmeLia
                 NTraceBase<NTraceMsgPack, NTrace>.TraceSettings = new NTraceSettings()
                 {
                     AutoFlush = true,
-                    EnableFileLog = logLevel == LogLevel.None ? false : true,
+                    EnableFileLog = logLevel == LogLevel.Off ? false : true,
                     FileLogPath = "PluginTestAppLogs\\log.txt",
                     FileMaxCount = 10,
                     FileMaxSize = 10,
-                    TraceLevel = logLevel == LogLevel.None ? LogLevel.Fatal : logLevel,
+                    TraceLevel = logLevel == LogLevel.Off ? LogLevel.Fatal : logLevel,
                 };
 
                 // Every configuration error is swallowed, so a failed setup leaves tracing as it

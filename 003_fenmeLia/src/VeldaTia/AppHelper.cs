@@ -777,7 +777,7 @@ namespace fenmeLia.VeldaTia
         {
             try
             {
-                HostExecutionReq reqparam = new HostExecutionReq { actType = HostActionType.downloadFile.ToString(), path = filePath };
+                HostExecutionReq reqparam = new HostExecutionReq { actType = HostActionType.showPDFFile.ToString(), path = filePath };
 
                 var hostResult = _host.ExecuteAction(reqparam.Serialize());
 

@@ -1,0 +1,8 @@
+namespace fenmeLia.VeldaTia.Enums
+{
+    public enum RestServiceType
+    {
+        LogoObjectsRestService,
+        NetOpenXRestService
+    }
+}

@@ -1,0 +1,16 @@
+using fenmeLia.VeldaTia.Common;
+
+namespace fenmeLia.VeldaTia.Models
+{
+    /// <summary>
+    /// The ERP user signed in to the host.
+    /// </summary>
+    public class UserConfig : BaseSerializer<UserConfig>
+    {
+        public string Username { get; set; }
+
+        public string SSOToken { get; set; }
+
+        public int Branch { get; set; }
+    }
+}
