@@ -44,8 +44,8 @@ namespace LPlugin
         }
 
         /// <summary>
-        /// Answers the section named by the request's type, narrowed by its progid and tag where the
-        /// section is kept per plug-in or per widget; an unknown type gets an empty answer.
+        /// Answers the section named by the request's type, narrowed to the plug-in its progid names
+        /// and the widget its tag names; what the file does not hold gets an empty answer.
         /// </summary>
         public string GetConfig(string request)
         {
@@ -53,8 +53,8 @@ namespace LPlugin
             var type = (string)req["type"];
             if (type == "licenseinfo") return Result(1, "Lisans bilgisi verilmedi");
             var section = _settings[type ?? ""];
-            foreach (var key in new[] { (string)req["progid"], (string)req["tag"] })
-                if (key != null && section is JObject obj && obj[key] != null) section = obj[key];
+            if (req["progid"]?.Type == JTokenType.String) section = section?[(string)req["progid"]];
+            if (((int?)req["tag"] ?? 0) != 0) section = section?[(string)req["tag"]];
             return section?.ToString(Formatting.None) ?? string.Empty;
         }
 
