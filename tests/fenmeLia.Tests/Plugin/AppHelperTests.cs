@@ -50,8 +50,8 @@ namespace fenmeLia.Tests.Plugin
             var connection = Load(Host()).GetConnectionConfig();
 
             Assert.Equal("localhost", connection.servername);
-            Assert.Equal("DEMOFIRMA", connection.dbname);
-            Assert.Equal("erp", connection.username);
+            Assert.Equal("erptest", connection.dbname);
+            Assert.Equal("welridor", connection.username);
         }
 
         [Fact]

@@ -12,5 +12,15 @@ namespace fenmeLia.VeldaTia.Models
         public string SSOToken { get; set; }
 
         public int Branch { get; set; }
+
+        public string Title { get; set; }
+
+        public int FirmNumber { get; set; }
+
+        public string Id { get; set; }
+
+        public string AppVersion { get; set; }
+
+        public string VknTckn { get; set; }
     }
 }
