@@ -253,16 +253,16 @@ namespace fenmeLia.Process
             finally
             {
                 if (netOpenXrs != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(netOpenXrs);
+                    Marshal.ReleaseComObject(netOpenXrs);
 
                 if (netopenxSirket != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(netopenxSirket);
+                    Marshal.ReleaseComObject(netopenxSirket);
 
                 if (kernel != null)
                     kernel.FreeDorlevelLibrary();
 
                 if (kernel != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kernel);
+                    Marshal.ReleaseComObject(kernel);
             }
 
             return list;

@@ -552,10 +552,10 @@ namespace fenmeLia.Process
             {
                 // COM objects are released in reverse order of creation: first the record set,
                 // then the company, then the kernel after its library is freed.
-                if (q != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(q);
-                if (sirket != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(sirket);
+                if (q != null) Marshal.ReleaseComObject(q);
+                if (sirket != null) Marshal.ReleaseComObject(sirket);
                 kernel?.FreeDorlevelLibrary();
-                if (kernel != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(kernel);
+                if (kernel != null) Marshal.ReleaseComObject(kernel);
             }
 
         }

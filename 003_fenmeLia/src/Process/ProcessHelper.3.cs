@@ -205,7 +205,7 @@ namespace fenmeLia.Process
                 // Currency must name a CurrencyType member, or Enum.Parse throws and the update is
                 // skipped after logging. A value of 0 is kept as Dorlevel currency 0; any other
                 // value is mapped to the Dorlevel currency number.
-                var dovizTipi = (int)Enum.Parse(typeof(Enums.CurrencyType), accountSummaryItem.Currency);
+                var dovizTipi = (int)Enum.Parse(typeof(VeldaTia.Enums.CurrencyType), accountSummaryItem.Currency);
                 var command = string.Empty;
                 int currencyInt = 0;
                 if (dovizTipi != 0)

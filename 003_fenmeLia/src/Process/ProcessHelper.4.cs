@@ -283,15 +283,15 @@ namespace fenmeLia.Process
                 // Release order runs from the objects to the company and then the kernel. The
                 // library is freed before the kernel itself is released.
                 if (dekont != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(dekont);
+                    Marshal.ReleaseComObject(dekont);
                 if (dbKernel != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(dbKernel);
+                    Marshal.ReleaseComObject(dbKernel);
                 if (netopenSirket != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(netopenSirket);
+                    Marshal.ReleaseComObject(netopenSirket);
                 if (kernel != null)
                     kernel.FreeDorlevelLibrary();
                 if (kernel != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kernel);
+                    Marshal.ReleaseComObject(kernel);
             }
             return result;
         }
@@ -489,15 +489,15 @@ namespace fenmeLia.Process
             finally
             {
                 if (bankaHavaleEftVirman != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(bankaHavaleEftVirman);
+                    Marshal.ReleaseComObject(bankaHavaleEftVirman);
                 if (dbSorgu != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(dbSorgu);
+                    Marshal.ReleaseComObject(dbSorgu);
                 if (netopenSirket != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(netopenSirket);
+                    Marshal.ReleaseComObject(netopenSirket);
                 if (kernel != null)
                     kernel.FreeDorlevelLibrary();
                 if (kernel != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kernel);
+                    Marshal.ReleaseComObject(kernel);
             }
 
             return result;

@@ -156,11 +156,11 @@ namespace fenmeLia.Process
                     // The COM objects are released in reverse order of creation and
                     // FreeDorlevelLibrary runs before the kernel itself is released. Only the last
                     // dekont is released here; the ones created in earlier loop passes are not.
-                    if (dekontCekSenet != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(dekontCekSenet);
-                    if (rSet != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(rSet);
-                    if (sirket != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(sirket);
+                    if (dekontCekSenet != null) Marshal.ReleaseComObject(dekontCekSenet);
+                    if (rSet != null) Marshal.ReleaseComObject(rSet);
+                    if (sirket != null) Marshal.ReleaseComObject(sirket);
                     if (kernel != null) kernel.FreeDorlevelLibrary();
-                    if (kernel != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(kernel);
+                    if (kernel != null) Marshal.ReleaseComObject(kernel);
                 }
                 return result;
             }
@@ -300,11 +300,11 @@ namespace fenmeLia.Process
             }
             finally
             {
-                if (kasaHesabi != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(kasaHesabi);
-                if (rSet != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(rSet);
-                if (sirket != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(sirket);
+                if (kasaHesabi != null) Marshal.ReleaseComObject(kasaHesabi);
+                if (rSet != null) Marshal.ReleaseComObject(rSet);
+                if (sirket != null) Marshal.ReleaseComObject(sirket);
                 if (kernel != null) kernel.FreeDorlevelLibrary();
-                if (kernel != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(kernel);
+                if (kernel != null) Marshal.ReleaseComObject(kernel);
             }
             return result;
         }

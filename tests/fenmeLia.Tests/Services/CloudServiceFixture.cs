@@ -17,7 +17,7 @@ namespace fenmeLia.Tests.Services
     /// </summary>
     public sealed class CloudServiceFixture : IDisposable
     {
-        private readonly Process _server;
+        private readonly System.Diagnostics.Process _server;
 
         public string Address { get; }
 
@@ -29,7 +29,7 @@ namespace fenmeLia.Tests.Services
             listener.Stop();
 
             var dir = Path.GetDirectoryName(typeof(CloudServiceFixture).Assembly.Location);
-            _server = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(dir, "CloudService.exe")}\" {port} \"{Path.Combine(dir, "CloudData.json")}\"") { UseShellExecute = false });
+            _server = System.Diagnostics.Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(dir, "CloudService.exe")}\" {port} \"{Path.Combine(dir, "CloudData.json")}\"") { UseShellExecute = false });
             for (var tries = 0; ; tries++)
             {
                 try { using (new TcpClient("127.0.0.1", port)) break; }

@@ -1,4 +1,4 @@
-namespace fenmeLia.VeldaTia.Enums
+namespace welriDor.Common.Models.Enums
 {
     /// <summary>
     /// The detail under which a cheque voucher is kept in WELRIDOR_VOUCHERNUMBERMAP: 1 for a

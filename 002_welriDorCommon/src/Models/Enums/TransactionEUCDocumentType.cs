@@ -1,4 +1,4 @@
-namespace fenmeLia.VeldaTia.Enums
+namespace welriDor.Common.Models.Enums
 {
     /// <summary>
     /// The detail under which a note voucher is kept in WELRIDOR_VOUCHERNUMBERMAP: 3 for a credit
