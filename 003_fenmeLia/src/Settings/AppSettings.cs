@@ -1,4 +1,5 @@
 using fenmeLia.VeldaTia;
+using fenmeLia.VeldaTia.Models;
 
 namespace fenmeLia.Settings
 {
@@ -14,14 +15,13 @@ namespace fenmeLia.Settings
 
         public DbInfo DbInfo { get; set; }
 
-        public FirmInfo FirmInfo { get; set; }
+        public UserConfig FirmInfo { get; set; }
 
         public int LogLevel { get; set; }
 
         private static AppSettings Load(AppHelper host)
         {
             var connection = host.GetConnectionConfig();
-            var user = host.GetUserConfig();
             return new AppSettings
             {
                 DbInfo = new DbInfo
@@ -31,17 +31,7 @@ namespace fenmeLia.Settings
                     Username = connection.username,
                     Password = connection.password
                 },
-                FirmInfo = new FirmInfo
-                {
-                    Username = user.Username,
-                    SSOToken = user.SSOToken,
-                    Branch = user.Branch,
-                    Title = user.Title,
-                    FirmNumber = user.FirmNumber,
-                    Id = user.Id,
-                    AppVersion = user.AppVersion,
-                    VknTckn = user.VknTckn
-                },
+                FirmInfo = host.GetUserConfig(),
                 LogLevel = (int)host.GetSettingsLogLevel()
             };
         }
@@ -56,20 +46,5 @@ namespace fenmeLia.Settings
         public string DatabaseName { get; set; }
         public string Username { get; set; }
         public string Password { get; set; }
-    }
-
-    /// <summary>
-    /// The ERP user signed in to the host and the firm and branch they work in.
-    /// </summary>
-    public class FirmInfo
-    {
-        public string Username { get; set; }
-        public string SSOToken { get; set; }
-        public int Branch { get; set; }
-        public string Title { get; set; }
-        public int FirmNumber { get; set; }
-        public string Id { get; set; }
-        public string AppVersion { get; set; }
-        public string VknTckn { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using fenmeLia.VeldaTia.Common;
 namespace fenmeLia.VeldaTia.Models
 {
     /// <summary>
-    /// The ERP user signed in to the host.
+    /// The ERP user signed in to the host, and the firm and branch they work in.
     /// </summary>
     public class UserConfig : BaseSerializer<UserConfig>
     {
