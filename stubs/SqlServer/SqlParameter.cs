@@ -1,5 +1,6 @@
 // Stand-in for System.Data.SqlClient.SqlParameter and SqlParameterCollection: the names and values a
-// command is given, handed on to Npgsql when it runs (an enum goes as its number, as SQL Server takes it).
+// command is given, handed on to Npgsql when it runs (an enum goes as its number, as SQL Server takes it; a
+// string goes untyped, so the server reads it as the type it is compared with or stored in, as SQL Server does).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -16,7 +17,9 @@ namespace SqlServerStandIn
         internal NpgsqlParameter ToNpgsql()
         {
             object value = Value is Enum e ? Convert.ChangeType(e, e.GetTypeCode()) : Value;
-            return new NpgsqlParameter(ParameterName.TrimStart('@'), value);
+            var parameter = new NpgsqlParameter(ParameterName.TrimStart('@'), value);
+            if (value is string) parameter.NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
+            return parameter;
         }
     }
 

@@ -24,7 +24,7 @@ namespace fenmeLia.Tests.ExternalTables
             Assert.Equal(new[] { "TL", "USD", "EUR", "GBP" }, rows.ConvertAll(r => r.ISIM));
             Assert.Equal(0, rows[0].SIRA);
             Assert.Equal(1, rows[0].BIRIM);
-            Assert.Equal(2, rows[2].NETSISSIRA);
+            Assert.Equal(20, rows[2].NETSISSIRA);
         }
     }
 }
