@@ -1,7 +1,8 @@
 // Part of the SQL Server stand-in: rewrites the T-SQL forms the project's statements use into PostgreSQL
 // (TOP n, NOLOCK hints, [brackets], DB..TABLE and DB.dbo.TABLE, CONVERT, ISNULL, DDL types, IDENTITY,
-// ON [PRIMARY], INFORMATION_SCHEMA, ALTER VIEW, a number run into the next word, UPDATE of a derived table) and runs T-SQL's control flow (DECLARE, SET @v, IF [NOT] EXISTS ...
-// BEGIN/END ELSE, EXEC('...')) itself, one statement at a time. setup.sql holds the built-in functions.
+// ON [PRIMARY], INFORMATION_SCHEMA, ALTER VIEW, a number run into the next word, UPDATE of a derived table)
+// and runs T-SQL's control flow (DECLARE, SET @v, IF [NOT] EXISTS ... BEGIN/END ELSE, EXEC('...')) itself,
+// one statement at a time. setup.sql holds the built-in functions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,7 +115,7 @@ namespace SqlServerStandIn
             var rest = new Regex(@"^\s*(AS\s+)?" + alias + @"\b\s*(WHERE\b(.*))?$", Ci | RegexOptions.Singleline).Match(sql.Substring(close + 1));
             if (!rest.Success) return sql;
             string set = Regex.Replace(m.Groups[2].Value, @"\b" + alias + @"\.", "", Ci);
-            string row = Regex.Match(sub, @"\b(\w+)\.\s*" + Regex.Match(set, @"^\s*(\w+)").Groups[1].Value + @"\b").Groups[1].Value;
+            string row = Regex.Match(sub, @"\b(\w+)\.\s*" + Regex.Match(set, @"^\s*(\w+)").Groups[1].Value + @"\b", Ci).Groups[1].Value;
             string table = new Regex(@"\b(FROM|JOIN)\s+([\w.]+)\s+(AS\s+)?" + row + @"\b", Ci).Match(sub).Groups[2].Value;
             return "UPDATE " + table + " AS " + row + " SET " + set + " FROM (" + new Regex(@"^\s*SELECT\b", Ci).Replace(sub, "SELECT " + row + " AS tsql_row,", 1) +
                 ") " + alias + " WHERE " + alias + ".tsql_row IS NOT DISTINCT FROM " + row + (rest.Groups[2].Success ? " AND (" + rest.Groups[3].Value + ")" : "");
