@@ -84,7 +84,7 @@ namespace NetOpenX50
             (Convert.ToInt64(Scalar($"SELECT ISNULL(MAX(CAST({column} AS BIGINT)), 0) FROM {table} WHERE ISNUMERIC({column}) = 1")) + 1)
             .ToString("D15");
 
-        internal static string NewEntegrefkey() => Guid.NewGuid().ToString("N").ToUpperInvariant();
+        internal static string NewEntegrefkey() => Guid.NewGuid().ToString("N").Substring(0, 24).ToUpperInvariant();
 
         /// <summary>A bank account movement (TBLBNKHESTRA) of a saved document.</summary>
         internal void BankMovement(string entegrefkey, string netHesKodu, string ba, double tutar, int dovizTipi, double dovizTutar,
