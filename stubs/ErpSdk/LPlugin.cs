@@ -1,10 +1,13 @@
 // Stand-in for the ERP host's plug-in interop (LPlugin): the plug-in contract the host loads
 // (ILogoPlugin), the host calls a plug-in makes (ILogoPluginHost) and the host's side of them
 // (LogoPluginHost). The host answers GetConfig from a plain JSON settings file and keeps every
-// ExecuteAction request; it is no ERP: lookups answer with no selection, licence info is refused.
+// ExecuteAction request; it is no ERP: a lookup answers the first row of its view in the company database
+// (the database of the settings' connection, through the SQL Server stand-in), licence info is refused.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using SqlServerStandIn;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -69,12 +72,30 @@ namespace LPlugin
             switch ((string)req["actType"])
             {
                 case "openLookUp":
-                    return new JObject { ["result_Data"] = "" }.ToString(Formatting.None);
+                    return new JObject { ["result_Data"] = LookUp(JObject.Parse((string)req["NetLookUp"])) }.ToString(Formatting.None);
                 case "restApi":
                     var data = _settings["restApi"]?[$"{req["restMethod"]} {req["urlParam"]}"];
                     return data == null ? Result(404, "Bulunamadı") : Result(0, "OK", data);
                 default:
                     return Result(0, "OK", null, (string)req["path"]);
+            }
+        }
+
+        /// <summary>
+        /// The lookup window over the company database: the user is taken to pick its first row, and
+        /// the field at ReturnIndex (counted from 1) of that row is the answer; no row answers empty.
+        /// </summary>
+        private string LookUp(JObject lookUp)
+        {
+            var connection = _settings["connection"];
+            var fields = lookUp["LookUpFields"].Select(f => (string)f["FieldName"]).ToList();
+            var where = string.IsNullOrWhiteSpace((string)lookUp["WhereClause"]) ? "" : " WHERE " + lookUp["WhereClause"];
+            using (var conn = new SqlConnection($"Server={connection["servername"]};Database={connection["dbname"]};User Id={connection["username"]};Password={connection["password"]}"))
+            {
+                conn.Open();
+                using (var command = new SqlCommand($"SELECT TOP 1 {string.Join(", ", fields)} FROM {lookUp["ViewName"]}{where}", conn))
+                using (var reader = command.ExecuteReader())
+                    return reader.Read() ? reader[fields[(int)lookUp["ReturnIndex"] - 1]].ToString() : string.Empty;
             }
         }
 

@@ -3,7 +3,7 @@
 // Server stand-in; the server is the setting SQLSERVER_STANDIN_SERVER (an environment variable, this machine
 // when unset), the database and login are the ones yeniSirketWithToken is given. Each saved document gets
 // its number and ENTEGREFKEY and is written into the ERP tables that the plug-in reads it back from
-// (erp-documents.sql); no ERP rules beyond that.
+// (stubs/SqlServer/erp-schema.sql); no ERP rules beyond that.
 using System;
 using System.Threading;
 using SqlServerStandIn;

@@ -142,12 +142,12 @@ namespace fenmeLia.Tests.Plugin
         public void OpenLookUp_sends_the_lookup_and_returns_the_hosts_pick()
         {
             var host = Host();
-            var lookUp = new DorlevelNetLookUp { ViewName = "CARIANA", WhereClause = "CARI_KOD LIKE '120%'", ReturnIndex = 0 };
+            var lookUp = new DorlevelNetLookUp { ViewName = "CARIANA", WhereClause = "CARI_KOD LIKE '120.02%'", ReturnIndex = 1 };
             lookUp.LookUpFields.Add(new DorlevelLookUpFields { FieldName = "CARI_KOD", FieldCaption = "Kod" });
 
             var answer = JObject.Parse(Load(host).OpenLookUp(lookUp));
 
-            Assert.Equal("", (string)answer["result_Data"]);
+            Assert.Equal("120.02.001", (string)answer["result_Data"]);
             var request = Assert.Single(host.Requests);
             Assert.Equal("openLookUp", (string)request["actType"]);
             var sent = JObject.Parse((string)request["NetLookUp"]);
