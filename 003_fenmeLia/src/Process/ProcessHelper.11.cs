@@ -136,7 +136,7 @@ namespace fenmeLia.Process
 
                     if (slipSettings.TransactionVoucherType == 8) //kasakard parametresi
                     {
-                        var safeDeposits = GetDbSpecificCharecterValue("KSMAS_KOD", "TBLKASA", slipSettings.SafeDepositCard.ToLower().ToEng().ToLower(), "");
+                        var safeDeposits = GetDbSpecificCharecterValue("KSMAS_KOD", "TBLKASAMAS", slipSettings.SafeDepositCard.ToLower().ToEng().ToLower(), "");
 
                         if (safeDeposits.Count > 0)
                         {

@@ -22,11 +22,11 @@ namespace fenmeLia.Process
             Sirket dorlevelSirket = null;
             NetRS dorlevelReader = null;
             int parsedBankCode;
-            // Keeps only entries that parse as integers, so spaces and non-numeric codes are
-            // dropped: " 12, x,64" becomes "12,64". If nothing survives, the list is empty and the
-            // IN () clause makes the query fail, which lands in the catch and returns null rather
-            // than an empty list.
-            string bankCodeList = string.Join(",", (bankCode ?? string.Empty).Split(',').Select(code => code.Trim()).Where(code => int.TryParse(code, out parsedBankCode)));
+            // Keeps only entries that parse as integers once spaces and the quotes PaymentScript
+            // puts around them are trimmed, so non-numeric codes are dropped: " '12', x,64"
+            // becomes "12,64". If nothing survives, the list is empty and the IN () clause makes
+            // the query fail, which lands in the catch and returns null rather than an empty list.
+            string bankCodeList = string.Join(",", (bankCode ?? string.Empty).Split(',').Select(code => code.Trim(' ', '\'')).Where(code => int.TryParse(code, out parsedBankCode)));
             // Three UNION branches, tagged by the TYPE column: 1 is a transfer to a current
             // account (ISLEMTIPI 0, joined to CASABIT for the receiver title), 2 is a transfer to
             // another bank account (ISLEMTIPI 1), and 3 is an internal transfer (ISLEMTIPI 2 or
