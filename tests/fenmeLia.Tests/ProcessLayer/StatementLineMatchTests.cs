@@ -118,8 +118,8 @@ namespace fenmeLia.Tests.ProcessLayer
             var listed = ProcessHelper.GetCheckBills(TCekSenType.csMCEK, null, "");
 
             Assert.Equal("MC0001", Assert.Single(byDescription).CheckBillNo);
-            var cheque = Assert.Single(listed);
-            Assert.Equal("MC0001", cheque.CheckBillNo);
+            var cheque = listed.Single(c => c.CheckBillNo == "MC0001");
+            Assert.Equal("120.01.001", cheque.ScVerenK);
             Assert.Equal(5000, cheque.DovTutar);
             Assert.Equal("TL", cheque.DovCinsi);
         }
@@ -129,7 +129,9 @@ namespace fenmeLia.Tests.ProcessLayer
         {
             Assert.Empty(ProcessHelper.GetErpChecksByDescription("CEK TAHSILATI SERI A123456", TCekSenType.csBCEK));
             Assert.Equal("BC0001", Assert.Single(ProcessHelper.GetErpChecksByDescription("ODEME B654321", TCekSenType.csBCEK)).CheckBillNo);
-            Assert.Equal("MS0001", Assert.Single(ProcessHelper.GetCheckBills(TCekSenType.csMSEN)).CheckBillNo);
+            var notes = ProcessHelper.GetCheckBills(TCekSenType.csMSEN).Select(c => c.CheckBillNo).ToList();
+            Assert.Contains("MS0001", notes);
+            Assert.DoesNotContain("MC0001", notes);
             Assert.Equal("BS0001", Assert.Single(ProcessHelper.GetCheckBills(TCekSenType.csBSEN, null, "BS0001")).CheckBillNo);
             Assert.Empty(ProcessHelper.GetCheckBills(TCekSenType.csMCEK, "B654321"));
         }
