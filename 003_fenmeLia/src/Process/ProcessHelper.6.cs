@@ -309,12 +309,13 @@ namespace fenmeLia.Process
                 {
                     // A single hit on any one of these is enough: ID number, tax number, name,
                     // IBAN or bank account number. ID and tax numbers are matched case-sensitively
-                    // against the raw text, while the name and account number are normalised with
-                    // ToEng and lower-casing first. Because a short customer name can appear
+                    // against the raw text, while the name is lower-cased and then normalised with
+                    // ToEng (as the rule descriptions are), and the account number normalised with
+                    // ToEng and lower-casing. Because a short customer name can appear
                     // inside unrelated words, the first match in cache order wins.
                     var cariSabitDetail = (CariSabits.Where(w => (!string.IsNullOrWhiteSpace(w.TcKimlikNo) && description.Contains(w.TcKimlikNo)) ||
                             (!string.IsNullOrWhiteSpace(w.VergiNumarasi) && description.Contains(w.VergiNumarasi)) ||
-                            (!string.IsNullOrWhiteSpace(w.CariIsim) && CommonHelper.ToEng(description).ToLower().Contains(CommonHelper.ToEng(w.CariIsim).ToLower())) ||
+                            (!string.IsNullOrWhiteSpace(w.CariIsim) && CommonHelper.ToEng(description.ToLower()).Contains(CommonHelper.ToEng(w.CariIsim.ToLower()))) ||
                             (!string.IsNullOrWhiteSpace(w.IbanNo) && description.Replace(" ", "").Contains(w.IbanNo)) ||
                             (!string.IsNullOrWhiteSpace(w.BankaHesNo) && CommonHelper.ToEng(description).ToLower().Contains(CommonHelper.ToEng(w.BankaHesNo).ToLower())))).ToList();
                     if (cariSabitDetail.Count > 0)

@@ -93,6 +93,8 @@ namespace fenmeLia.Tests.ProcessLayer
             Assert.Equal("120.01.003", ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(null, null, "12345678901", "", TransactionVoucherType.HavaleEft));
             Assert.Equal("120.01.002", ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(null, null, "9876543210", "", TransactionVoucherType.Check));
             Assert.Equal("320.01.001", ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo("TR110001000000000000000001", null, "", "FATURA ODEMESI VKN 1111111111", TransactionVoucherType.Bill));
+            // The name in another case and with Turkish letters, in the plug-in's Turkish culture.
+            Assert.Equal("120.01.003", ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo("TR110001000000000000000001", null, "", "Gelen havale Ahmet Yılmaz", TransactionVoucherType.HavaleEft));
             Assert.Null(ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(null, null, "9876543210", "FATURA ODEMESI VKN 1111111111", TransactionVoucherType.Transfer));
         }
 
