@@ -29,9 +29,9 @@ namespace fenmeLia.Process
             var now = DateTime.Now;
             DateTime first = new DateTime(now.Year, now.Month, 1);
             DateTime last = first.AddMonths(1).AddDays(-1);
-            // DayOfWeek counts Sunday as 0, so on a Sunday the week start falls on the following
-            // Monday. The week end is today plus six days, not the end of the calendar week.
-            var weekStartDate = now.AddDays(1 - (int)now.DayOfWeek).ToShortDateString();
+            // The week starts on this week's Monday (DayOfWeek counts Sunday as 0, the last day of
+            // the week). The week end is today plus six days, not the end of the calendar week.
+            var weekStartDate = now.AddDays(-((int)now.DayOfWeek + 6) % 7).ToShortDateString();
             var weekendDate = now.AddDays(6).ToShortDateString();
             var dateWhere = string.Empty;
             var dateWhere2 = string.Empty;

@@ -40,11 +40,9 @@ namespace fenmeLia.Tests.ProcessLayer
             {
                 var after = Totals();
 
-                // The week starts on this week's Monday, or on a Sunday on the next day's.
-                var week = DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? new double[3] : new double[] { 100, 51, 20 };
                 var expected = new Dictionary<string, double[]>
                 {
-                    ["toDay"] = new double[] { 100, 51, 20 }, ["toWeek"] = week, ["toMonth"] = new double[] { 100, 51, 20 }, ["All"] = new double[] { 107, 51, 20 }
+                    ["toDay"] = new double[] { 100, 51, 20 }, ["toWeek"] = new double[] { 100, 51, 20 }, ["toMonth"] = new double[] { 100, 51, 20 }, ["All"] = new double[] { 107, 51, 20 }
                 };
                 foreach (var period in Periods)
                     Assert.Equal(expected[period], after[period].Zip(before[period], (a, b) => Math.Round(a - b, 2)));
