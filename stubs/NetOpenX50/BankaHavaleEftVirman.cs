@@ -26,7 +26,7 @@ namespace NetOpenX50
         {
             _sirket = sirket;
             _tip = tip;
-            _ba = cB == 1 ? "B" : "A";
+            _ba = cB == 1 ? "A" : "B";
             _netHesKodu = netHesKodu;
         }
 

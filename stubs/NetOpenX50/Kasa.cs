@@ -1,6 +1,7 @@
 // Stand-in for the ERP's COM API NetOpenX50 (see Kernel.cs): Kasa, a cash-box document. Islem(tkBankaHareket)
 // writes it into TBLKASA, its bank account movement into TBLBNKHESTRA (HARTURU 4, BELGENO the Fisno, the side
-// opposite to the cash box's IO) and the journal text of that movement into TBLMUHFIS (SIRA 1) and TBLMUHAGEC,
+// opposite to the cash box's IO) and its log line into TBLBNKLOGTRA (REFERANSNO the Fisno, as the plug-in
+// reads a voucher's number back), and the journal text of that movement into TBLMUHFIS (SIRA 1) and TBLMUHAGEC,
 // all under one ENTEGREFKEY.
 using System;
 
@@ -43,6 +44,8 @@ namespace NetOpenX50
                 "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, GETDATE(), @p7, @p8, @p9, @p10, @p11)",
                 Entegrefkey, KsMas_Kod, Fisno, IO, Tip, Kod, Tarih, Tutar, Plasiyer_Kodu, Proje_Kodu, ReferansKodu, Aciklama);
             _sirket.BankMovement(Entegrefkey, Kod, IO == "G" ? "A" : "B", Tutar, DovizTipi, DovizTut, Tarih, Fisno, BankaAciklama, 4);
+            _sirket.Execute("INSERT INTO TBLBNKLOGTRA (ENTEGREFKEY, REFERANSNO, NETHESKODU, BA, BNKOPTARIH, TUTAR, DOVIZTIPI, DOVIZTUTAR, ACIKLAMA) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)", Entegrefkey, Fisno, Kod, IO == "G" ? "A" : "B", Tarih, Tutar, DovizTipi, DovizTut, BankaAciklama);
             _sirket.Execute("INSERT INTO TBLMUHFIS (ENTEGREFKEY, SIRA, KAYITTARIHI, ACIKLAMA) VALUES (@p0, 1, GETDATE(), @p1)",
                 Entegrefkey, BankaYevmiyeAciklama);
             _sirket.Execute("INSERT INTO TBLMUHAGEC (ENTEGREFKEY, TUTAR, ACIKLAMA) VALUES (@p0, @p1, @p2)", Entegrefkey, Tutar, BankaYevmiyeAciklama);
