@@ -47,7 +47,7 @@ namespace NetOpenX50
             int cekSenTip = tip == TCekSenType.csMCEK ? 1 : tip == TCekSenType.csBCEK ? 2 : tip == TCekSenType.csMSEN ? 3 : 4;
             int saved = _sirket.Execute("INSERT INTO TBLCEKSENDEK (FISNO, SERI_NO, SC_NO, CEKSENTIP, SC_VERILENK, BORCCARI_KODU, BANKAKODU, VIRMANHES_KOD, " +
                 "DEKPLASKODU, DEKPROJEKODU, DEKREFKODU, DEKONTACIK, DEKTUTAR, DEKDOVTUT) " +
-                $"SELECT @p0, @p1, @p2, @p3, SC_VERILENK, SC_VERENK, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11 FROM {table} WHERE SC_NO = @p2",
+                $"SELECT @p0, @p1, SC_NO, @p3, SC_VERILENK, SC_VERENK, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11 FROM {table} WHERE SC_NO = @p2",
                 Fisno, Seri, SC_NO, cekSenTip, Banka_Kodu, VirmanHesapKodu, Plasiyer_Kodu, Proje_Kodu, ReferansKodu, Aciklama,
                 DovizTipi == 0 ? Tutar : Tutar * DovizKuru, DovizTipi == 0 ? 0 : Tutar);
             if (saved == 0) throw new InvalidOperationException($"{SC_NO}: no such paper in {table}");

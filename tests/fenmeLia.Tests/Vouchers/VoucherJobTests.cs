@@ -162,5 +162,128 @@ namespace fenmeLia.Tests.Vouchers
                 Rows("SELECT NETHESKODU, BA, TUTAR, DOVIZTIPI, DOVIZTUTAR FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", line.UniqueId));
             Assert.Equal(new[] { "32.5" }, Rows("SELECT CurrencyRate FROM WELRIDOR_VOUCHERTYPE WHERE UniqueId = @p0", line.UniqueId));
         }
+
+        [Fact]
+        public void A_customer_cheque_and_note_are_settled_and_found_through_the_voucher_number_map()
+        {
+            var cheque = Line("Credit", 4200, TransactionVoucherType.Check, "2024-05-10", "CEK TAHSILI");
+            cheque.ErpCheckBillNo = "MC0102";
+            cheque.DekontSeriNo = "CS";
+            var note = Line("Credit", 1800, TransactionVoucherType.Bill, "2024-05-10", "SENET TAHSILI");
+            note.ErpCheckBillNo = "MS0102";
+            note.DekontSeriNo = "CS";
+
+            Assert.Equal("", ProcessHelper.CekSenetFisiOlustur(cheque));
+            Assert.Equal("", ProcessHelper.CekSenetFisiOlustur(note));
+
+            Assert.Equal("MC0102", AfterSave(cheque).ErpFicheNo);
+            Assert.Equal("MS0102", AfterSave(note).ErpFicheNo);
+            Assert.Equal(new[] { "MC0102|4|1", "MS0102|5|3" }, Rows("SELECT ErpUniqueId, VoucherType, VoucherTypeDetail FROM WELRIDOR_VOUCHERNUMBERMAP " +
+                "WHERE BankMWUniqueId IN (@p0, @p1) ORDER BY ErpUniqueId", cheque.UniqueId, note.UniqueId));
+            Assert.Equal(new[] { "CS|1|BH-TL-01|120.01.002|PRJ02|P02|R02|CEK TAHSILI|4200" },
+                Rows("SELECT SERI_NO, CEKSENTIP, VIRMANHES_KOD, BORCCARI_KODU, DEKPROJEKODU, DEKPLASKODU, DEKREFKODU, DEKONTACIK, DEKTUTAR FROM TBLCEKSENDEK WHERE FISNO = 'MC0102'"));
+            Assert.Equal(new[] { "T" }, Rows("SELECT SC_SONDUR FROM TBLMSEN WHERE SC_NO = 'MS0102'"));
+            Assert.Equal("120.01.003", ProcessHelper.GetCheckBillDekontFromTable(note.UniqueId, 3).Single().BorcCariKodu);
+        }
+
+        [Fact]
+        public void Cash_drawn_from_the_bank_into_the_cash_box_becomes_a_cash_voucher_numbered_in_its_texts()
+        {
+            var line = Line("Debit", -750, TransactionVoucherType.SafeDeposit, "2024-05-13", "ATM PARA CEKME");
+            line.ErpSafeDepositCode = "KASA01";
+            line.ErpBankCode = "BH-TL-01";
+            line.TransactionSlipSettings = new SlipSettings { IsPassDescriptionFromBank = true };
+
+            Assert.Equal("", ProcessHelper.KasaFisiOlustur(line));
+            var fiche = AfterSave(line);
+
+            Assert.Equal(new[] { "KASA01|G|B|BH-TL-01|750|BIRINCI BANKA TL VADESIZ .KODU:BH-TL-01" },
+                Rows("SELECT KSMAS_KOD, IO, TIP, KOD, TUTAR, ACIKLAMA FROM TBLKASA WHERE FISNO = @p0", fiche.ErpFicheNo));
+            Assert.Equal(new[] { "A|4|NAKİT ÇEKİLEN" }, Rows("SELECT BA, HARTURU, ACIKLAMA FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", line.UniqueId));
+            var saved = ProcessHelper.GetSavedSafeDepositColumnsById(line.UniqueId);
+            Assert.Equal("KASA01", saved.KSMAS_KOD);
+            Assert.Equal("BIRINCI BANKA TL VADESIZ .ÇEK.FNO:" + fiche.ErpFicheNo, saved.YevmiyeAciklama);
+        }
+
+        [Fact]
+        public void Grouped_journal_lines_become_one_journal_voucher_whose_lines_carry_their_line()
+        {
+            var fee = Line("Debit", -120, TransactionVoucherType.PerDiem, "2024-05-14", "BANKA MASRAFI");
+            fee.AccountingCode = "770.01.001";
+            var interest = Line("Debit", -35.5, TransactionVoucherType.PerDiem, "2024-05-14", "BANKA MASRAFI");
+            interest.AccountingCode = "780.01.001";
+
+            Assert.Equal("", ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { fee, interest }));
+            var fiche = AfterSave(fee).ErpFicheNo;
+
+            Assert.Equal(fiche, AfterSave(interest).ErpFicheNo);
+            Assert.Equal(new[] { $"1|102.01.001|120|{fee.UniqueId}", $"2|770.01.001|120|{fee.UniqueId}", $"3|102.01.001|35.5|{interest.UniqueId}", $"4|780.01.001|35.5|{interest.UniqueId}" },
+                Rows("SELECT SIRA, HES_KOD, TUTAR, GUID FROM TBLMUHFIS WHERE FISNO = @p0 ORDER BY SIRA", fiche));
+            var saved = ProcessHelper.GetSavedPerDiemColumnsById(interest.UniqueId, interest.DebitOrCredit, interest.Date);
+            Assert.Equal(("780.01.001", "102.01.001", 35.5), (saved.AccountingCode, saved.BankAccountingCode, saved.Total));
+        }
+
+        private static BankPosTransaction Pos(string merchant, string gross, string commission) => new BankPosTransaction
+        {
+            posTransactionId = Guid.NewGuid().ToString(),
+            transactionDate = new DateTime(2024, 5, 15),
+            historyOfValor = new DateTime(2024, 5, 16),
+            grossAmount = gross,
+            commissionAmount = commission,
+            contributionAmount = "0",
+            serviceCommissionAmount = "0",
+            merchantNumber = merchant,
+            posNumber = "POS1",
+            ftpBank = "IKINCI BANKA",
+            transmissionType = 2,
+            erpBankCode = "BH-TL-02",
+            erpBankCodeForPos = "BH-POS-01",
+            accountingCode = "780.01.001",
+            receiptSerialNo = "PS",
+            currency = "TL"
+        };
+
+        /// <summary>EhoScriptingObject.PosFisiOlustur: the page's JSON, one voucher per merchant number when grouped.</summary>
+        private static List<BankPosFisBilgisi> PosFisiOlustur(List<BankPosTransaction> transactions, bool isGroupByMerchantNumber)
+        {
+            var all = JsonConvert.DeserializeObject<List<BankPosTransaction>>(JsonConvert.SerializeObject(transactions));
+            return isGroupByMerchantNumber
+                ? all.GroupBy(g => g.merchantNumber).SelectMany(g => ProcessHelper.PosFisiOlustur(g.ToList())).ToList()
+                : ProcessHelper.PosFisiOlustur(all);
+        }
+
+        [Fact]
+        public void A_pos_settlement_becomes_one_voucher_or_one_per_merchant_and_its_fiche_info_reads_back()
+        {
+            var single = PosFisiOlustur(new List<BankPosTransaction> { Pos("M1", "1000,00", "20,00"), Pos("M1", "500,00", "10,00"), Pos("M2", "300,00", "6,00") }, false);
+            var grouped = PosFisiOlustur(new List<BankPosTransaction> { Pos("M1", "1000,00", "20,00"), Pos("M2", "300,00", "6,00") }, true);
+
+            Assert.All(single.Concat(grouped), f => Assert.Equal("", f.TransactionResult));
+            Assert.Single(single.Select(f => f.ErpFicheNo).Distinct());
+            Assert.Equal(2, grouped.Select(f => f.ErpFicheNo).Distinct().Count());
+            Assert.Equal(new[] { "B|BH-POS-01|1500|IKINCI BANKA POS, M1", "B|BH-POS-01|300|IKINCI BANKA POS, M2", "B|BH-TL-02|1470|K.K. Tahsilat, M1",
+                    "B|BH-TL-02|294|K.K. Tahsilat, M2", "M|780.01.001|30|Komisyon, M1", "M|780.01.001|6|Komisyon, M2" },
+                Rows("SELECT C_M, KOD, TUTAR, ACIKLAMA1 FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", single[0].ErpFicheNo));
+
+            // EhoScriptingObject.PosFisBilgisi: the voucher of a POS line and its codes.
+            var erpFicheNo = ProcessHelper.VoucherTypeTable.GetErpFicheNo(grouped[1].PosTransactionId);
+            var detail = ProcessHelper.GetDekoTra(erpFicheNo);
+            Assert.Equal(grouped[1].ErpFicheNo, erpFicheNo);
+            Assert.Equal("BH-TL-02", detail.First(w => w.CM == "B" && w.ACIKLAMA1.Contains("K.K.")).Kod);
+            Assert.Equal("BH-POS-01", detail.First(w => w.CM == "B" && !w.ACIKLAMA1.Contains("K.K.")).Kod);
+            Assert.Equal(("780.01.001", "PS"), (detail.First(w => w.CM == "M").Kod, detail.First().SeriNo));
+        }
+
+        [Fact]
+        public void A_cheque_line_in_another_currency_than_its_paper_is_refused_before_the_erp_is_touched()
+        {
+            var line = Line("Credit", 150, TransactionVoucherType.Check, "2024-05-17");
+            line.Currency = "USD";
+            line.ErpCheckBillNo = "MC0103";
+
+            Assert.Equal("Çek / Senet 'e ait para birim ile işlem para birimi aynı olmalıdır. Çek-senet para birimi:TL işlem para birimi:USD",
+                ProcessHelper.CekSenetFisiOlustur(line));
+            Assert.Empty(Rows("SELECT FISNO FROM TBLCEKSENDEK WHERE SC_NO = 'MC0103'"));
+        }
     }
 }
