@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using fenmeLia.Models;
+using fenmeLia.Process;
+using fenmeLia.Tests.ProcessLayer;
+using welriDor.Common.Models;
+using welriDor.Common.Models.Enums;
+using welriDor.Common.Services;
+using Xunit;
+using static fenmeLia.Tests.Vouchers.Vouchers;
+
+namespace fenmeLia.Tests.Vouchers
+{
+    /// <summary>The rules, branches and error paths the voucher jobs rest on.</summary>
+    [Collection("CloudService")]
+    public class VoucherRuleTests : ProcessTest
+    {
+        private static double Number(string sql, params object[] values) => double.Parse(Rows(sql, values).Single(), CultureInfo.InvariantCulture);
+
+        private static DorlevelAccountSummaryData Dollars(DorlevelAccountSummaryData line, double? rate)
+        {
+            line.NetHesCode = "BH-USD-01";
+            line.DebtorIban = "TR580001000000000012345679";
+            line.ErpBankAccountingCode = "102.01.002";
+            line.Currency = line.OppositeCurr = "USD";
+            line.OppositeCurrType = 1;
+            line.CurrencyRate = rate;
+            return line;
+        }
+
+        [Fact]
+        public void Bank_debit_credit_counter_account_and_number_a_bank_code_wins_and_a_short_statement_number_becomes_the_voucher_number()
+        {
+            var line = Line("Credit", 610, TransactionVoucherType.Other, "2024-05-20", "HESAPLAR ARASI");
+            line.ErpBankCode = "BH-TL-02";
+            line.ErpCustomerCode = "120.01.001";
+            line.DekontNo = "BNK-DOC-77";
+            var longNumber = Line("Credit", 611, TransactionVoucherType.Other, "2024-05-20", "UZUN NUMARALI");
+            longNumber.AccountingCode = "770.01.001";
+            longNumber.DekontNo = "BNK-DOC-1234567890";
+
+            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
+            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { longNumber }));
+
+            Assert.Equal(new[] { "B|BH-TL-01", "B|BH-TL-02" }, Rows("SELECT C_M, KOD FROM TBLDEKOTRA WHERE FISNO = 'BNK-DOC-77' ORDER BY SIRA_NO"));
+            Assert.Equal(new[] { "BH-TL-01|B", "BH-TL-02|A" }, Rows("SELECT NETHESKODU, BA FROM TBLBNKHESTRA WHERE YEDEK15 = @p0 ORDER BY NETHESKODU", line.UniqueId));
+            Assert.StartsWith("DK", Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = 'UZUN NUMARALI'").Distinct().Single());
+        }
+
+        [Fact]
+        public void A_foreign_currency_bank_voucher_keeps_the_amount_as_currency_and_fails_without_a_rate()
+        {
+            var line = Dollars(Line("Credit", 200, TransactionVoucherType.Other, "2024-05-21", "USD FAIZ"), 32);
+            line.AccountingCode = "780.01.001";
+            var noRate = Dollars(Line("Credit", 201, TransactionVoucherType.Other, "2024-05-21", "KURSUZ SATIR"), null);
+            noRate.AccountingCode = "780.01.001";
+
+            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
+            Assert.NotEqual("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { noRate }));
+
+            Assert.Equal(new[] { "B|1|200|6400", "M|1|200|6400" }, Rows("SELECT C_M, DOVTIP, DOVTUT, TUTAR FROM TBLDEKOTRA WHERE ACIKLAMA1 = 'USD FAIZ' ORDER BY SIRA_NO"));
+            Assert.Empty(Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = 'KURSUZ SATIR'"));
+        }
+
+        [Fact]
+        public void A_credit_card_line_names_its_card_and_with_bank_descriptions_passed_the_voucher_text_is_its_number()
+        {
+            var line = Line("Debit", -75, TransactionVoucherType.CreditCard, "2024-05-22", "KART EKSTRE ODEMESI");
+            line.ErpCreditCardNo = "KK01";
+            line.AccountingCode = "770.01.001";
+            line.TransactionSlipSettings = new SlipSettings { IsPassDescriptionFromBank = true };
+
+            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
+
+            var row = Rows("SELECT SERI_NO, DEKONT_NO, ACIKLAMA1, ACIKLAMA2 FROM TBLDEKOTRA WHERE ENTEGREFKEY IN (SELECT ENTEGREFKEY FROM TBLBNKHESTRA WHERE YEDEK15 = @p0)", line.UniqueId).Single().Split('|');
+            Assert.Equal(row[0] + "/" + row[1], row[2]);
+            Assert.Equal("KK01 SIRKET KREDI KARTI", row[3]);
+        }
+
+        [Fact]
+        public void Transfer_texts_made_from_the_cards_tell_eft_from_havale_by_the_banks_name_the_counter_account_and_stop_at_50()
+        {
+            var eft = Line("Debit", -310, TransactionVoucherType.HavaleEft, "2024-05-23");
+            eft.ErpBankCode = "BH-TL-02";
+            var havale = Line("Debit", -320, TransactionVoucherType.HavaleEft, "2024-05-23");
+            havale.NetHesCode = "BH-TL-02";
+            havale.DebtorIban = "TR760006200000000098765432";
+            havale.ErpBankCode = "BH-TL-03";
+            var customer = Line("Debit", -330, TransactionVoucherType.HavaleEft, "2024-05-23");
+            customer.ErpCustomerCode = "120.01.003";
+            var lines = new[] { eft, havale, customer };
+            for (int i = 0; i < lines.Length; i++)
+            {
+                lines[i].DekontNo = "D5" + i;
+                lines[i].TransactionSlipSettings = new SlipSettings { IsPassDescriptionFromBank = true };
+                Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(lines[i]));
+            }
+
+            Assert.Equal(new[] { "EFT D50 NOLU DEKONT IKINCI BANKA TL VADESIZ|EFT BIRINCI BANKA TL VADESIZ",
+                    "HAVALE D51 NOLU DEKONT IKINCI BANKA TL KREDI HESAB|HAVALE IKINCI BANKA TL VADESIZ",
+                    "HAVALE D52 NOLU DEKONT AHMET YILMAZ|HAVALE BIRINCI BANKA TL VADESIZ" },
+                Rows("SELECT ACIKLAMA, KARSIACIKLAMA FROM TBLBNKLOGTRA WHERE DEKONTNO IN ('D50', 'D51', 'D52') ORDER BY DEKONTNO"));
+        }
+
+        [Fact]
+        public void A_lira_transfer_from_a_foreign_currency_customer_is_valued_in_its_currency_at_the_central_bank_rate()
+        {
+            var line = Line("Credit", 3180.4, TransactionVoucherType.HavaleEft, "2024-03-05", "GLOBAL TRADE TL ODEME");
+            line.ErpCustomerCode = "120.02.001";
+            line.OppositeCurr = "USD";
+            line.OppositeCurrType = 1;
+            ProcessHelper.FirmSettings = FintechEhoCloudService.GetAllSettings().Result.FirmSettings;
+
+            Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(line));
+
+            Assert.Equal(100, Number("SELECT DOVIZTUTAR FROM TBLBNKLOGTRA WHERE ACIKLAMA = 'GLOBAL TRADE TL ODEME'"), 6);
+        }
+
+        [Fact]
+        public void A_transfer_saved_before_is_found_again_by_its_document_number_when_the_amount_differs_and_the_account_by_its_number()
+        {
+            var line = Line("Credit", 640, TransactionVoucherType.HavaleEft, "2024-05-24", "BELGE NO ILE");
+            line.ErpBankCode = "BH-TL-02";
+            line.DekontNo = "DOC-9001";
+            Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(line));
+
+            var again = Line("Credit", 641, TransactionVoucherType.HavaleEft, "2024-05-24");
+            again.ErpBankCode = "BH-TL-02";
+            again.DekontNo = "DOC-9001";
+            again.DebtorIban = "12345678";
+
+            Assert.Equal("BH-TL-01", ProcessHelper.GetErpFromBnkDebt(again.DebtorIban));
+            Assert.Equal(2, VoucherJobTests.Duplicates(again, 1));
+        }
+
+        [Fact]
+        public void Card_updates_after_a_transfer_skip_an_account_already_on_the_card_a_masked_iban_and_a_card_in_another_currency()
+        {
+            var known = Line("Debit", -10, TransactionVoucherType.HavaleEft, "2024-05-27");
+            known.ErpCustomerCode = "320.01.001";
+            known.ReceiverBankCode = "0067";
+            known.ReceiverBranchCode = "0790";
+            known.ReceiverAccountNo = "88804005";
+            known.ReceiverIban = "TR870004600000000044405005";
+            var masked = Line("Debit", -11, TransactionVoucherType.HavaleEft, "2024-05-27");
+            masked.ErpCustomerCode = "120.01.001";
+            masked.ReceiverIban = "TR55000670000000005550****";
+            var otherCurrency = Line("Debit", -12, TransactionVoucherType.Transfer, "2024-05-27");
+            otherCurrency.ErpBankCode = "BH-USD-01";
+            otherCurrency.ReceiverIban = "TR580001000000000099999999";
+
+            ProcessHelper.UpdateCustomerCard(known);
+            ProcessHelper.UpdateCustomerCard(masked);
+            ProcessHelper.UpdateBankCard(otherCurrency);
+            ProcessHelper.UpdateDekoTraTableForIban(masked.ReceiverIban, "HV0000000000001");
+
+            Assert.Single(Rows("SELECT CARIKODU FROM TBLCABNKSABIT WHERE IBANNO = @p0", known.ReceiverIban));
+            Assert.Empty(Rows("SELECT CARIKODU FROM TBLCABNKSABIT WHERE IBANNO = @p0", masked.ReceiverIban));
+            Assert.Equal(new[] { "TR580001000000000012345679" }, Rows("SELECT IBANNO FROM TBLBNKHESSABIT WHERE NETHESKODU = 'BH-USD-01'"));
+            Assert.Equal(new[] { "TR500006700000000088804004" }, Rows("SELECT KARSIIBANNO FROM TBLBNKLOGTRA WHERE REFERANSNO = 'HV0000000000001'"));
+            Assert.True(ProcessHelper.IsSpecialAccount("320.01.001"));
+        }
+
+        [Fact]
+        public void A_voucher_number_is_looked_up_under_the_type_it_was_saved_with_and_on_the_line_s_own_account()
+        {
+            var line = Line("Credit", 655, TransactionVoucherType.Other, "2024-05-28", "TIP DEGISTI");
+            line.AccountingCode = "770.01.001";
+            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
+            var saved = AfterSave(line).ErpFicheNo;
+
+            Assert.Equal(saved, ProcessHelper.GetFicheNoByUniqueIdNew(line.UniqueId, TransactionVoucherType.HavaleEft, TransactionVoucherType.HavaleEft, "A", line.Date, "BH-TL-01").ErpFicheNo);
+            Assert.Null(ProcessHelper.GetFicheNoByUniqueIdNew(line.UniqueId, TransactionVoucherType.Other, TransactionVoucherType.Other, "A", line.Date, "BH-TL-02").ErpFicheNo);
+        }
+
+        [Fact]
+        public void Cash_paid_into_the_bank_in_dollars_leaves_the_box_with_its_own_numbers_and_a_bank_account_the_erp_lacks_fails()
+        {
+            var line = Dollars(Line("Credit", 100, TransactionVoucherType.SafeDeposit, "2024-05-29", "USD YATIRILAN"), 32.5);
+            line.ErpSafeDepositCode = "KASA02";
+            line.ErpBankCode = "BH-USD-01";
+            line.YevmiyeAciklama = "USD KASADAN BANKAYA";
+            line.TransactionSlipSettings = new SlipSettings();
+            var unknown = Line("Credit", 90, TransactionVoucherType.SafeDeposit, "2024-05-29", "HESAPSIZ");
+            unknown.ErpSafeDepositCode = "KASA01";
+            unknown.NetHesCode = unknown.ErpBankCode = "BH-XX-00";
+            unknown.TransactionSlipSettings = new SlipSettings { IsPassDescriptionFromBank = true };
+
+            Assert.Equal("", ProcessHelper.KasaFisiOlustur(line));
+            Assert.NotEqual("", ProcessHelper.KasaFisiOlustur(unknown));
+
+            var fisNo = Rows("SELECT FISNO FROM TBLKASA WHERE ACIKLAMA = 'USD YATIRILAN'").Single();
+            Assert.Equal(new[] { $"B|{fisNo}|3250|1|100" }, Rows("SELECT BA, BELGENO, TUTAR, DOVIZTIPI, DOVIZTUTAR FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", line.UniqueId));
+            Assert.Equal(new[] { "C|3250|USD KASADAN BANKAYA" }, Rows("SELECT IO, kasa.TUTAR, muhfis.ACIKLAMA FROM TBLKASA kasa JOIN TBLMUHFIS muhfis ON muhfis.ENTEGREFKEY = kasa.ENTEGREFKEY WHERE kasa.FISNO = @p0 AND IO = 'C'", fisNo));
+            Assert.Empty(Rows("SELECT FISNO FROM TBLKASA WHERE KOD = 'BH-XX-00'"));
+        }
+
+        [Fact]
+        public void A_journal_of_lines_with_different_texts_takes_the_bank_and_type_and_a_foreign_line_its_currency_amounts()
+        {
+            var interest = Dollars(Line("Credit", 10, TransactionVoucherType.PerDiem, "2024-05-30", "FAIZ"), 32);
+            interest.AccountingCode = "642.01.001";
+            interest.GeneralExplanation = "FAIZ GELIRI";
+            var other = Dollars(Line("Credit", 20, TransactionVoucherType.PerDiem, "2024-05-30", "DIGER"), 32);
+            other.AccountingCode = "649.01.001";
+
+            Assert.Equal("", ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { interest, other }));
+
+            var fiche = AfterSave(interest).ErpFicheNo;
+            Assert.Equal(new[] { "102.01.002|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI", "642.01.001|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI",
+                    "102.01.002|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi", "649.01.001|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi" },
+                Rows("SELECT HES_KOD, DOVIZTIP, DOVIZTUT, TUTAR, ACIKLAMA, ACIKLAMA2 FROM TBLMUHFIS WHERE FISNO = @p0 ORDER BY SIRA", fiche));
+        }
+
+        [Fact]
+        public void An_own_cheque_paid_from_the_bank_is_settled_on_the_bank_account_and_found_under_the_closed_cheque_link()
+        {
+            var line = Line("Debit", -4000, TransactionVoucherType.Check, "2024-05-31", "CEK ODEMESI");
+            line.ErpCheckBillNo = "BC0102";
+            line.DekontSeriNo = "CS";
+
+            Assert.Equal("", ProcessHelper.CekSenetFisiOlustur(line));
+
+            Assert.Equal("BC0102", AfterSave(line).ErpFicheNo);
+            Assert.Equal(new[] { "2|BH-TL-01|320.01.001" }, Rows("SELECT CEKSENTIP, BANKAKODU, SC_VERILENK FROM TBLCEKSENDEK WHERE FISNO = 'BC0102'"));
+            Assert.Equal(new[] { "2" }, Rows("SELECT VoucherTypeDetail FROM WELRIDOR_VOUCHERNUMBERMAP WHERE BankMWUniqueId = @p0", line.UniqueId));
+        }
+
+        [Fact]
+        public void A_dollar_pos_refund_is_valued_at_the_central_bank_rate_on_the_other_sides_and_a_customer_pos_line_names_the_customer()
+        {
+            ProcessHelper.FirmSettings = FintechEhoCloudService.GetAllSettings().Result.FirmSettings;
+            var refund = new BankPosTransaction
+            {
+                posTransactionId = Guid.NewGuid().ToString(), transactionDate = new DateTime(2024, 3, 4), historyOfValor = new DateTime(2024, 3, 4),
+                grossAmount = "-100", commissionAmount = "0", merchantNumber = "M7", transmissionType = 2, erpBankCode = "BH-USD-01",
+                erpBankCodeForPos = "BH-POS-01", receiptSerialNo = "PU", currency = "USD"
+            };
+            var customer = new BankPosTransaction
+            {
+                posTransactionId = Guid.NewGuid().ToString(), transactionDate = new DateTime(2024, 5, 31), historyOfValor = new DateTime(2024, 6, 1),
+                grossAmount = "250", commissionAmount = "5", merchantNumber = "M8", transmissionType = 1, erpBankCode = "BH-TL-02",
+                erpCustomerCode = "120.01.001", accountingCode = "780.01.001", receiptSerialNo = "PC", currency = "TL"
+            };
+
+            var refundFiche = ProcessHelper.PosFisiOlustur(new List<BankPosTransaction> { refund }).Single().ErpFicheNo;
+            var customerFiche = ProcessHelper.PosFisiOlustur(new List<BankPosTransaction> { customer }).Single().ErpFicheNo;
+
+            Assert.Equal(new[] { "BH-POS-01|B|3115.34|1|100", "BH-USD-01|A|3115.34|1|100" },
+                Rows("SELECT NETHESKODU, BA, TUTAR, DOVIZTIPI, DOVIZTUTAR FROM TBLBNKHESTRA WHERE BELGENO = @p0 ORDER BY NETHESKODU", refundFiche));
+            Assert.Equal("C|120.01.001|ORNEK GIDA SANAYI A.S., M8", Rows("SELECT C_M, KOD, ACIKLAMA1 FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", customerFiche)[0]);
+        }
+    }
+}
