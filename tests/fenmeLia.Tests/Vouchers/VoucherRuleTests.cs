@@ -36,7 +36,7 @@ namespace fenmeLia.Tests.Vouchers
             var line = Line("Credit", 610, TransactionVoucherType.Other, "2024-05-20", "HESAPLAR ARASI");
             line.ErpBankCode = "BH-TL-02";
             line.ErpCustomerCode = "120.01.001";
-            line.DekontNo = "BNK-DOC-77";
+            line.DekontNo = "BNK-DOC-777777777";
             var longNumber = Line("Credit", 611, TransactionVoucherType.Other, "2024-05-20", "UZUN NUMARALI");
             longNumber.AccountingCode = "770.01.001";
             longNumber.DekontNo = "BNK-DOC-1234567890";
@@ -44,7 +44,7 @@ namespace fenmeLia.Tests.Vouchers
             Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
             Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { longNumber }));
 
-            Assert.Equal(new[] { "B|BH-TL-01", "B|BH-TL-02" }, Rows("SELECT C_M, KOD FROM TBLDEKOTRA WHERE FISNO = 'BNK-DOC-77' ORDER BY SIRA_NO"));
+            Assert.Equal(new[] { "B|BH-TL-01", "B|BH-TL-02" }, Rows("SELECT C_M, KOD FROM TBLDEKOTRA WHERE FISNO = 'BNK-DOC-777777777' ORDER BY SIRA_NO"));
             Assert.Equal(new[] { "BH-TL-01|B", "BH-TL-02|A" }, Rows("SELECT NETHESKODU, BA FROM TBLBNKHESTRA WHERE YEDEK15 = @p0 ORDER BY NETHESKODU", line.UniqueId));
             Assert.StartsWith("DK", Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = 'UZUN NUMARALI'").Distinct().Single());
         }
