@@ -107,7 +107,7 @@ INSERT INTO TBLCAHAR VALUES
 -- Bank movements: the account lines (HARTURU: 2 transfer, 4 cash box, 5 receipt), the transfer log lines
 -- (ISLEMTIPI: 0 to a customer, 1 to another bank, 2 and 12 between own accounts; DURUM 1: to be paid)
 -- and the receipt lines (C_M: B bank side, C customer side). YEDEK15 holds the bank transaction's id.
-CREATE TABLE TBLBNKHESTRA (ENTEGREFKEY varchar(24), NETHESKODU varchar(15), BELGENO varchar(15), TARIH timestamp,
+CREATE TABLE TBLBNKHESTRA (ENTEGREFKEY varchar(24), NETHESKODU varchar(15), BELGENO varchar(17), TARIH timestamp,
     BA char(1), TUTAR float, DOVIZTIPI int, DOVIZTUTAR float, HARTURU int, ACIKLAMA varchar(100), YEDEK15 varchar(100));
 INSERT INTO TBLBNKHESTRA VALUES
     ('BL000001', 'BH-TL-01', 'HV0000000000001', '2024-03-05', 'A', 1500, 0, 0, 2, 'EFT YILDIZ LOJISTIK', 'tx-eft-0001'),
@@ -132,7 +132,7 @@ INSERT INTO TBLDEKOTRA VALUES
     ('DK', 1, 1, 'DK1', 'DK000001', 'B', 'BH-TL-01', 'PRJ01', 'P01', 'R01', 'TAHSILAT ORNEK GIDA', 'KART 1234', 0, 0, 2500, NULL, NULL),
     ('DK', 1, 2, 'DK1', 'DK000002', 'C', '120.01.001', 'PRJ01', 'P01', 'R01', 'TAHSILAT ORNEK GIDA', 'KART 1234', 0, 0, 2500, 'RK1', 'RK2');
 
--- Journal vouchers (BA: 1 debit, 2 credit; GUID: the bank transaction's id) and the integration lines.
+-- Journal vouchers (BA: 1 credit, 2 debit, as the plug-in reads them; GUID: the bank transaction's id) and the integration lines.
 CREATE TABLE TBLMUHFIS (FISNO varchar(15), SIRA int, AY_KODU int, TARIH timestamp, HES_KOD varchar(20), BA char(1), TUTAR float,
     DOVIZTIP int, DOVIZTUT float, REF_KOD varchar(15), PROJE_KODU varchar(15), ACIKLAMA varchar(100), ACIKLAMA2 varchar(100),
     ENTEGREFKEY varchar(24), GUID varchar(100), KAYITTARIHI timestamp);
