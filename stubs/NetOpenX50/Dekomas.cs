@@ -1,7 +1,7 @@
 // Stand-in for the ERP's COM API NetOpenX50 (see Kernel.cs): Dekomas, a voucher (dekont) of lines. Tamamla
 // writes each line into TBLDEKOTRA under the voucher's series and number, and each bank line (dekBanka) also
-// as a bank account movement in TBLBNKHESTRA that shares its ENTEGREFKEY, with the voucher's series and number
-// as BELGENO.
+// as a bank account movement in TBLBNKHESTRA and its log line in TBLBNKLOGTRA that share its ENTEGREFKEY, with
+// the voucher's series and number as BELGENO and REFERANSNO (the plug-in reads a card voucher's number there).
 using System;
 using System.Collections.Generic;
 
@@ -49,7 +49,11 @@ namespace NetOpenX50
                     _seri, _numara, i + 1, belgeNo, key, d.C_M, d.Kod, d.Proje_Kodu, d.Plasiyer, d.Referans,
                     d.Aciklama1, d.Aciklama2, d.DOVTIP, d.DOVTUT, d.Tutar, d.CRapKod, d.Rapor_Kodu2);
                 if (d.Tip == TDekontTip.dekBanka)
+                {
                     _sirket.BankMovement(key, d.Kod, d.B_A, d.Tutar, d.DOVTIP, d.DOVTUT, d.Tarih, belgeNo, d.Aciklama1, null);
+                    _sirket.Execute("INSERT INTO TBLBNKLOGTRA (ENTEGREFKEY, REFERANSNO, NETHESKODU, BA, BNKOPTARIH, TUTAR, DOVIZTIPI, DOVIZTUTAR, ACIKLAMA) " +
+                        "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)", key, belgeNo, d.Kod, d.B_A, d.Tarih, d.Tutar, d.DOVTIP, d.DOVTUT, d.Aciklama1);
+                }
             }
         }
     }

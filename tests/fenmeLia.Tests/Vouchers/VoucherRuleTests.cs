@@ -77,6 +77,8 @@ namespace fenmeLia.Tests.Vouchers
             var row = Rows("SELECT SERI_NO, DEKONT_NO, ACIKLAMA1, ACIKLAMA2 FROM TBLDEKOTRA WHERE ENTEGREFKEY IN (SELECT ENTEGREFKEY FROM TBLBNKHESTRA WHERE YEDEK15 = @p0)", line.UniqueId).Single().Split('|');
             Assert.Equal(row[0] + "/" + row[1], row[2]);
             Assert.Equal("KK01 SIRKET KREDI KARTI", row[3]);
+            // A card voucher's number is read back through the bank log.
+            Assert.Equal(row[0] + row[1], AfterSave(line).ErpFicheNo);
         }
 
         [Fact]
