@@ -51,8 +51,7 @@ namespace NetOpenX50
                 if (d.Tip == TDekontTip.dekBanka)
                 {
                     _sirket.BankMovement(key, d.Kod, d.B_A, d.Tutar, d.DOVTIP, d.DOVTUT, d.Tarih, belgeNo, d.Aciklama1, null);
-                    _sirket.Execute("INSERT INTO TBLBNKLOGTRA (ENTEGREFKEY, REFERANSNO, NETHESKODU, BA, BNKOPTARIH, TUTAR, DOVIZTIPI, DOVIZTUTAR, ACIKLAMA) " +
-                        "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)", key, belgeNo, d.Kod, d.B_A, d.Tarih, d.Tutar, d.DOVTIP, d.DOVTUT, d.Aciklama1);
+                    _sirket.BankLog(key, belgeNo, d.Kod, d.B_A, d.Tarih, d.Tutar, d.DOVTIP, d.DOVTUT, d.Aciklama1);
                 }
             }
         }

@@ -44,8 +44,7 @@ namespace NetOpenX50
                 "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, GETDATE(), @p7, @p8, @p9, @p10, @p11)",
                 Entegrefkey, KsMas_Kod, Fisno, IO, Tip, Kod, Tarih, Tutar, Plasiyer_Kodu, Proje_Kodu, ReferansKodu, Aciklama);
             _sirket.BankMovement(Entegrefkey, Kod, IO == "G" ? "A" : "B", Tutar, DovizTipi, DovizTut, Tarih, Fisno, BankaAciklama, 4);
-            _sirket.Execute("INSERT INTO TBLBNKLOGTRA (ENTEGREFKEY, REFERANSNO, NETHESKODU, BA, BNKOPTARIH, TUTAR, DOVIZTIPI, DOVIZTUTAR, ACIKLAMA) " +
-                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)", Entegrefkey, Fisno, Kod, IO == "G" ? "A" : "B", Tarih, Tutar, DovizTipi, DovizTut, BankaAciklama);
+            _sirket.BankLog(Entegrefkey, Fisno, Kod, IO == "G" ? "A" : "B", Tarih, Tutar, DovizTipi, DovizTut, BankaAciklama);
             _sirket.Execute("INSERT INTO TBLMUHFIS (ENTEGREFKEY, SIRA, KAYITTARIHI, ACIKLAMA) VALUES (@p0, 1, GETDATE(), @p1)",
                 Entegrefkey, BankaYevmiyeAciklama);
             _sirket.Execute("INSERT INTO TBLMUHAGEC (ENTEGREFKEY, TUTAR, ACIKLAMA) VALUES (@p0, @p1, @p2)", Entegrefkey, Tutar, BankaYevmiyeAciklama);

@@ -92,5 +92,12 @@ namespace NetOpenX50
             Execute("INSERT INTO TBLBNKHESTRA (ENTEGREFKEY, NETHESKODU, BA, TUTAR, DOVIZTIPI, DOVIZTUTAR, TARIH, BELGENO, ACIKLAMA, HARTURU) " +
                 "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9)",
                 entegrefkey, netHesKodu, ba, tutar, dovizTipi, dovizTutar, tarih, belgeNo, aciklama, harTuru);
+
+        /// <summary>The bank log line (TBLBNKLOGTRA) of a saved document's bank movement.</summary>
+        internal void BankLog(string entegrefkey, string referansNo, string netHesKodu, string ba, DateTime tarih, double tutar,
+            int dovizTipi, double dovizTutar, string aciklama) =>
+            Execute("INSERT INTO TBLBNKLOGTRA (ENTEGREFKEY, REFERANSNO, NETHESKODU, BA, BNKOPTARIH, TUTAR, DOVIZTIPI, DOVIZTUTAR, ACIKLAMA) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)",
+                entegrefkey, referansNo, netHesKodu, ba, tarih, tutar, dovizTipi, dovizTutar, aciklama);
     }
 }
