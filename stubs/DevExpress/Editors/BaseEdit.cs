@@ -55,7 +55,7 @@ namespace DevExpress.XtraEditors
             if (properties.MaxLength > 0) textBox.MaxLength = properties.MaxLength;
             textBox.TextChanged += (s, e) => { IsModified = true; SetValueFromDisplay(textBox.Text); };
             Controls.Add(textBox);
-            foreach (var eb in properties.Buttons.Where(b => b.Visible).Reverse())
+            foreach (var eb in properties.Buttons.Where(b => b.Visible))
             {
                 var button = new Button { Text = eb.Text, Tag = eb, Dock = DockStyle.Right, Width = 24 };
                 button.Click += (s, e) => PerformClick(eb);

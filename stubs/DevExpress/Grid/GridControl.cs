@@ -40,6 +40,7 @@ namespace DevExpress.XtraGrid
                 Dock = DockStyle.Fill, VirtualMode = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false,
                 AllowUserToResizeRows = false, RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.CellSelect,
                 MultiSelect = false, AutoGenerateColumns = false, EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2,
+                ClipboardCopyMode = DataGridViewClipboardCopyMode.Disable,
             };
             Controls.Add(Grid);
         }

@@ -51,7 +51,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridView()
         {
             Columns = new GridColumnCollection(this);
-            SortInfo.Changed = () => RefreshRows();
+            SortInfo.Changed = () => RefreshRows(true);
         }
 
         internal bool Initializing { get; private set; }
@@ -86,7 +86,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (value == null) return;
                 if (value.MainView != this) value.MainView = this;
                 Attach(value.Grid);
-                OnDataSourceChanged(true);
+                OnDataSourceChanged(false);
             }
         }
 
@@ -426,7 +426,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int TopRowIndex
         {
             get => dgv == null || dgv.FirstDisplayedScrollingRowIndex < 0 ? 0 : Math.Max(0, dgv.FirstDisplayedScrollingRowIndex - FilterRows);
-            set { if (dgv != null && IsValidRowHandle(value)) dgv.FirstDisplayedScrollingRowIndex = DgvRow(value); }
+            set { if (dgv != null && IsValidRowHandle(value)) { dgv.FirstDisplayedScrollingRowIndex = DgvRow(value); CheckTopRow(); } }
         }
 
         public GridViewInfo GetViewInfo() => new GridViewInfo(this);

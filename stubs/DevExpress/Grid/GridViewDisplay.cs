@@ -42,7 +42,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             dgv.ColumnHeaderMouseClick += OnColumnHeaderMouseClick;
             dgv.CurrentCellChanged += OnCurrentCellChanged;
             dgv.CellPainting += OnCellPainting;
-            dgv.Scroll += OnScroll;
+            dgv.Scroll += (s, e) => CheckTopRow();
+            dgv.Paint += (s, e) => { if (TopRowIndex != topRow) dgv.BeginInvoke((Action)CheckTopRow); };
             dgv.Click += (s, e) => Click?.Invoke(this, e);
             dgv.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
             SyncColumns();
@@ -186,9 +187,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             SortInfo.Add(new GridColumnSortInfo(column, old == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending));
         }
 
-        void OnScroll(object sender, ScrollEventArgs e)
+        void CheckTopRow()
         {
-            if (e.ScrollOrientation != ScrollOrientation.VerticalScroll || TopRowIndex == topRow) return;
+            if (TopRowIndex == topRow) return;
             topRow = TopRowIndex;
             CloseEditor();
             TopRowChanged?.Invoke(this, EventArgs.Empty);
