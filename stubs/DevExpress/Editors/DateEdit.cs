@@ -13,7 +13,7 @@ namespace DevExpress.XtraEditors
 
         public DateEdit()
         {
-            picker.ValueChanged += (s, e) => SetValueFromDisplay(picker.Value.Date);
+            picker.ValueChanged += (s, e) => { picker.Format = DateTimePickerFormat.Short; SetValueFromDisplay(picker.Value.Date); };
             Controls.Add(picker);
             UpdateDisplay();
         }

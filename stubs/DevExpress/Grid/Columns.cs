@@ -53,7 +53,7 @@ namespace DevExpress.XtraGrid.Columns
         public bool Visible
         {
             get => View != null && !View.Initializing ? View.VisibleColumns.Contains(this) : visible;
-            set { visible = value; View?.OnColumnVisibilityChanged(this, value ? (visibleIndex >= 0 ? visibleIndex : int.MaxValue) : -1); }
+            set { visible = value; View?.SetColumnVisible(this, value); }
         }
 
         /// <summary>The column's place among the shown columns, -1 when hidden; setting it moves (and shows) the column.</summary>
@@ -62,9 +62,9 @@ namespace DevExpress.XtraGrid.Columns
             get => View != null && !View.Initializing ? View.VisibleColumns.IndexOf(this) : (visible ? visibleIndex : -1);
             set
             {
-                if (value >= 0) { visible = true; visibleIndex = value; }
-                else visible = false;
-                View?.OnColumnVisibilityChanged(this, value);
+                visible = value >= 0;
+                if (value >= 0) visibleIndex = value;
+                View?.SetColumnVisibleIndex(this, value);
             }
         }
 

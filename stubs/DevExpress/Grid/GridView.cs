@@ -43,7 +43,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         readonly Dictionary<Type, PropertyDescriptorCollection> properties = new Dictionary<Type, PropertyDescriptorCollection>();
         int focusedHandle = GridControl.InvalidRowHandle, lockCount, topRow;
         GridColumn focusedColumn;
-        bool rowsDirty, syncing;
+        bool syncing;
         ButtonEdit activeEditor;
         object validatedValue;
         bool hasValidatedValue;
@@ -97,7 +97,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             Initializing = false;
             VisibleColumns.Clear();
             VisibleColumns.AddRange(Columns.Where(c => c.RawVisible).Select((c, i) => (c, i)).OrderBy(p => p.c.RawVisibleIndex).ThenBy(p => p.i).Select(p => p.c));
-            RefreshRows();
+            RefreshRows(true);
         }
 
         #region Rows
@@ -167,8 +167,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Filters and sorts the data source's rows again, keeping the focused row.</summary>
         void RefreshRows(bool layout = false)
         {
-            if (Initializing || lockCount > 0) { rowsDirty = true; return; }
-            rowsDirty = false;
+            if (Initializing || lockCount > 0) return;
             var focused = GetRow(focusedHandle);
             IEnumerable<object> all = source.Cast<object>().Where(r => r != null && filters.All(f => Matches(r, f)));
             IOrderedEnumerable<object> sorted = null;
@@ -180,7 +179,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                     : (desc ? sorted.ThenByDescending(key, CellComparer) : sorted.ThenBy(key, CellComparer));
             }
             rows = (sorted ?? all).ToList();
-            focusedHandle = focused != null && rows.Contains(focused) ? rows.IndexOf(focused) : rows.Count > 0 ? 0 : GridControl.InvalidRowHandle;
+            if (focusedHandle != GridControl.AutoFilterRowHandle)
+                focusedHandle = focused != null && rows.Contains(focused) ? rows.IndexOf(focused) : rows.Count > 0 ? 0 : GridControl.InvalidRowHandle;
             if (layout) SyncColumns();
             SyncRows();
         }
@@ -335,7 +335,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             SyncColumns();
         }
 
-        internal void OnColumnVisibilityChanged(GridColumn column, int index)
+        internal void SetColumnVisible(GridColumn column, bool show)
+        {
+            if (Initializing || !Columns.Contains(column)) return;
+            int old = VisibleColumns.IndexOf(column);
+            if (show == old >= 0) return;
+            if (show) VisibleColumns.Insert(column.RawVisibleIndex < 0 ? VisibleColumns.Count : Math.Min(column.RawVisibleIndex, VisibleColumns.Count), column);
+            else { column.RawVisibleIndex = old; VisibleColumns.RemoveAt(old); }
+            SyncColumns();
+        }
+
+        internal void SetColumnVisibleIndex(GridColumn column, int index)
         {
             if (Initializing || !Columns.Contains(column)) return;
             int old = VisibleColumns.IndexOf(column);

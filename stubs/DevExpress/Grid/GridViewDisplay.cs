@@ -16,7 +16,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     public partial class GridView
     {
-        bool settingCurrent;
+        bool settingCurrent, userFocus;
 
         /// <summary>1 while the auto-filter row is shown: it is the DataGridView's first row.</summary>
         int FilterRows => OptionsView.ShowAutoFilterRow ? 1 : 0;
@@ -38,6 +38,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             dgv.CellBeginEdit += OnCellBeginEdit;
             dgv.CellValidating += OnCellValidating;
             dgv.CellClick += OnCellClick;
+            dgv.MouseDown += (s, e) => userFocus = true;
             dgv.CellMouseDown += (s, e) => { if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && e.ColumnIndex >= 0) dgv.CurrentCell = dgv[e.ColumnIndex, e.RowIndex]; };
             dgv.ColumnHeaderMouseClick += OnColumnHeaderMouseClick;
             dgv.CurrentCellChanged += OnCurrentCellChanged;
@@ -45,7 +46,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             dgv.Scroll += (s, e) => CheckTopRow();
             dgv.Paint += (s, e) => { if (TopRowIndex != topRow) dgv.BeginInvoke((Action)CheckTopRow); };
             dgv.Click += (s, e) => Click?.Invoke(this, e);
-            dgv.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
+            dgv.KeyDown += (s, e) => { userFocus = true; KeyDown?.Invoke(this, e); };
             SyncColumns();
         }
 
@@ -115,6 +116,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             var cell = dgv.CurrentCell;
             if (settingCurrent || syncing || cell == null) return;
+            // The DataGridView puts its current cell on its first row by itself; only the user moves it to the filter row.
+            if (cell.RowIndex < FilterRows && !userFocus && Control.MouseButtons == MouseButtons.None) { dgv.BeginInvoke((Action)SyncCurrentCell); return; }
+            userFocus = false;
             CloseEditor();
             focusedHandle = cell.RowIndex < FilterRows ? GridControl.AutoFilterRowHandle : cell.RowIndex - FilterRows;
             if (dgv.Columns[cell.ColumnIndex].Tag is GridColumn column) focusedColumn = column;
