@@ -444,10 +444,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>The cell's rectangle in the grid control, empty when it is not on screen.</summary>
         internal Rectangle GetCellBounds(int rowHandle, GridColumn column)
         {
-            int c = DgvColumn(column);
-            if (c < 0 || !IsValidRowHandle(rowHandle) || DgvRow(rowHandle) >= dgv.RowCount) return Rectangle.Empty;
-            var r = dgv.GetCellDisplayRectangle(c, DgvRow(rowHandle), false);
-            return r.Width <= 0 || r.Height <= 0 ? Rectangle.Empty : new Rectangle(r.X + dgv.Left, r.Y + dgv.Top, r.Width, r.Height);
+            int c = DgvColumn(column), r = DgvRow(rowHandle), first = dgv?.FirstDisplayedScrollingRowIndex ?? -1;
+            if (c < 0 || !IsValidRowHandle(rowHandle) || r >= dgv.RowCount || first < 0 || r < first) return Rectangle.Empty;
+            // Rows are as high as the first shown one; a row below the shown area has no bounds.
+            var top = dgv.GetCellDisplayRectangle(c, first, false);
+            int y = top.Y + (r - first) * top.Height;
+            var bar = dgv.Controls.OfType<HScrollBar>().FirstOrDefault(b => b.Visible);
+            if (top.Width <= 0 || top.Height <= 0 || y >= (bar?.Top ?? dgv.ClientSize.Height)) return Rectangle.Empty;
+            return new Rectangle(top.X + dgv.Left, y + dgv.Top, top.Width, top.Height);
         }
 
         #endregion
