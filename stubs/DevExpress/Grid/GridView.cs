@@ -39,6 +39,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         Type rowType;
         List<object> rows = new List<object>();
         readonly HashSet<object> selected = new HashSet<object>(new RefComparer());
+        Dictionary<object, int> handles = new Dictionary<object, int>(new RefComparer());
         readonly List<FilterItem> filters = new List<FilterItem>();
         readonly Dictionary<Type, PropertyDescriptorCollection> properties = new Dictionary<Type, PropertyDescriptorCollection>();
         int focusedHandle = GridControl.InvalidRowHandle, lockCount, topRow;
@@ -135,13 +136,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public void RefreshRow(int rowHandle)
         {
-            if (dgv != null && IsValidRowHandle(rowHandle) && DgvRow(rowHandle) < dgv.RowCount) dgv.InvalidateRow(DgvRow(rowHandle));
+            if (IsValidRowHandle(rowHandle) && RowShown(DgvRow(rowHandle))) dgv.InvalidateRow(DgvRow(rowHandle));
         }
 
         public void RefreshRowCell(int rowHandle, GridColumn column)
         {
             int c = DgvColumn(column);
-            if (c >= 0 && IsValidRowHandle(rowHandle) && DgvRow(rowHandle) < dgv.RowCount) dgv.InvalidateCell(c, DgvRow(rowHandle));
+            if (c >= 0 && IsValidRowHandle(rowHandle) && RowShown(DgvRow(rowHandle))) dgv.InvalidateCell(c, DgvRow(rowHandle));
         }
 
         public void BeginDataUpdate() => lockCount++;
@@ -159,7 +160,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             source = data as IList ?? new object[0];
             rowType = data is Type t ? t : source.GetType().IsGenericType ? source.GetType().GetGenericArguments()[0] : null;
             if (newSource) selected.Clear();
-            else selected.RemoveWhere(o => !source.Contains(o));
             RefreshRows(true);
             if (newSource) DataSourceChanged?.Invoke(this, EventArgs.Empty);
         }
@@ -179,10 +179,14 @@ namespace DevExpress.XtraGrid.Views.Grid
                     : (desc ? sorted.ThenByDescending(key, CellComparer) : sorted.ThenBy(key, CellComparer));
             }
             rows = (sorted ?? all).ToList();
+            handles = new Dictionary<object, int>(new RefComparer());
+            for (int i = 0; i < rows.Count; i++) handles[rows[i]] = i;
             if (focusedHandle != GridControl.AutoFilterRowHandle)
-                focusedHandle = focused != null && rows.Contains(focused) ? rows.IndexOf(focused) : rows.Count > 0 ? 0 : GridControl.InvalidRowHandle;
+                focusedHandle = focused != null && handles.TryGetValue(focused, out var h) ? h : rows.Count > 0 ? 0 : GridControl.InvalidRowHandle;
             if (layout) SyncColumns();
             SyncRows();
+            // Only shown rows stay selected.
+            if (selected.RemoveWhere(o => !handles.ContainsKey(o)) > 0) OnSelectionChanged(GridControl.InvalidRowHandle);
         }
 
         static readonly IComparer<object> CellComparer = Comparer<object>.Create((a, b) =>
@@ -244,9 +248,9 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public object FocusedValue => GetRowCellValue(FocusedRowHandle, FocusedColumn);
 
-        public int SelectedRowsCount => GetSelectedRows().Length;
+        public int SelectedRowsCount => selected.Count;
 
-        public int[] GetSelectedRows() => selected.Count == 0 ? new int[0] : Enumerable.Range(0, rows.Count).Where(h => selected.Contains(rows[h])).ToArray();
+        public int[] GetSelectedRows() => selected.Select(o => handles[o]).OrderBy(h => h).ToArray();
 
         public bool IsRowSelected(int rowHandle) => IsValidRowHandle(rowHandle) && selected.Contains(rows[rowHandle]);
 

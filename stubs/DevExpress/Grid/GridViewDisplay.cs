@@ -23,6 +23,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         int DgvRow(int rowHandle) => rowHandle + FilterRows;
         bool HasSelector => OptionsSelection.MultiSelect && OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect;
 
+        /// <summary>True when the DataGridView row may be on screen (Mono's DataGridView finds a row's rectangle slowly).</summary>
+        bool RowShown(int dgvRow)
+        {
+            int first = dgv?.FirstDisplayedScrollingRowIndex ?? -1;
+            return first >= 0 && dgvRow < dgv.RowCount && dgvRow >= first && dgvRow <= first + dgv.ClientSize.Height / Math.Max(1, dgv.RowTemplate.Height) + 1;
+        }
+
         int DgvColumn(GridColumn column)
         {
             if (dgv == null || column == null) return -1;
@@ -43,6 +50,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             dgv.ColumnHeaderMouseClick += OnColumnHeaderMouseClick;
             dgv.CurrentCellChanged += OnCurrentCellChanged;
             dgv.CellPainting += OnCellPainting;
+            dgv.ColumnWidthChanged += (s, e) =>
+            {
+                if (syncing || !(e.Column.Tag is GridColumn column)) return;
+                syncing = true;
+                try { column.Width = e.Column.Width; } finally { syncing = false; }
+            };
             dgv.Scroll += (s, e) => CheckTopRow();
             dgv.Paint += (s, e) => { if (TopRowIndex != topRow) dgv.BeginInvoke((Action)CheckTopRow); };
             dgv.Click += (s, e) => Click?.Invoke(this, e);
@@ -64,7 +77,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (Appearance.HeaderPanel.Options.UseTextOptions && Appearance.HeaderPanel.TextOptions.HAlignment == HorzAlignment.Center)
                     dgv.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 if (HasSelector)
-                    dgv.Columns.Add(new DataGridViewCheckBoxColumn { Width = OptionsSelection.CheckBoxSelectorColumnWidth, HeaderText = "", SortMode = DataGridViewColumnSortMode.NotSortable, Frozen = true });
+                    dgv.Columns.Add(new DataGridViewCheckBoxColumn { Width = OptionsSelection.CheckBoxSelectorColumnWidth, AutoSizeMode = DataGridViewAutoSizeColumnMode.None, HeaderText = "", SortMode = DataGridViewColumnSortMode.NotSortable, Frozen = true });
                 foreach (var column in VisibleColumns)
                 {
                     var c = new DataGridViewTextBoxColumn { HeaderText = column.GetCaption(), Tag = column, SortMode = DataGridViewColumnSortMode.Programmatic, MinimumWidth = Math.Max(2, column.MinWidth), Width = column.Width };
