@@ -1,7 +1,6 @@
 // Stand-in for the DevExpress.XtraEditors base editor and button editor (BaseEdit, ButtonEdit), built over
 // WinForms controls: own code written from the callers.
 using System;
-using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -55,7 +54,7 @@ namespace DevExpress.XtraEditors
             if (properties.MaxLength > 0) textBox.MaxLength = properties.MaxLength;
             textBox.TextChanged += (s, e) => { IsModified = true; SetValueFromDisplay(textBox.Text); };
             Controls.Add(textBox);
-            foreach (var eb in properties.Buttons.Where(b => b.Visible))
+            foreach (var eb in properties.Buttons)
             {
                 var button = new Button { Text = eb.Text, Tag = eb, Dock = DockStyle.Right, Width = 24 };
                 button.Click += (s, e) => PerformClick(eb);

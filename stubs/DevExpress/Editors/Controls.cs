@@ -6,9 +6,9 @@ using System.Collections.ObjectModel;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum ButtonPredefines { Ellipsis, Delete, Combo, Glyph }
+    public enum ButtonPredefines { Ellipsis, Delete }
 
-    public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
+    public enum TextEditStyles { Standard, DisableTextEditor }
 
     /// <summary>A button of a button editor; Kind tells the handlers which one was pressed.</summary>
     public class EditorButton
@@ -16,10 +16,8 @@ namespace DevExpress.XtraEditors.Controls
         public EditorButton() : this(ButtonPredefines.Ellipsis) { }
         public EditorButton(ButtonPredefines kind) { Kind = kind; }
         public ButtonPredefines Kind { get; set; }
-        public string Caption { get; set; } = "";
-        public bool Visible { get; set; } = true;
 
-        internal string Text => Caption != "" ? Caption : Kind == ButtonPredefines.Delete ? "X" : Kind == ButtonPredefines.Combo ? "v" : "...";
+        internal string Text => Kind == ButtonPredefines.Delete ? "X" : "...";
     }
 
     public class EditorButtonCollection : Collection<EditorButton>

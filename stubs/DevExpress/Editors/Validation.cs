@@ -9,11 +9,11 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
-    public enum ErrorType { Default, Critical, Warning, Information }
+    public enum ErrorType { Default, Critical }
 
     public enum ConditionOperator { IsNotBlank }
 
-    public enum CompareControlOperator { Equals, NotEquals, Greater, GreaterOrEqual, Less, LessOrEqual }
+    public enum CompareControlOperator { GreaterOrEqual, LessOrEqual }
 
     public abstract class ValidationRuleBase
     {
@@ -45,15 +45,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             var other = GetValue(Control);
             if (value == null || other == null) return true;
             int c = value is IComparable cmp && value.GetType() == other.GetType() ? cmp.CompareTo(other) : string.CompareOrdinal(value.ToString(), other.ToString());
-            switch (CompareControlOperator)
-            {
-                case CompareControlOperator.Equals: return c == 0;
-                case CompareControlOperator.NotEquals: return c != 0;
-                case CompareControlOperator.Greater: return c > 0;
-                case CompareControlOperator.GreaterOrEqual: return c >= 0;
-                case CompareControlOperator.Less: return c < 0;
-                default: return c <= 0;
-            }
+            return CompareControlOperator == CompareControlOperator.GreaterOrEqual ? c >= 0 : c <= 0;
         }
     }
 

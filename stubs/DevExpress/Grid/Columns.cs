@@ -14,7 +14,7 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public enum AutoFilterCondition { Default, BeginsWith, Contains }
+    public enum AutoFilterCondition { Default, Contains }
 
     public class OptionsColumn
     {

@@ -27,18 +27,16 @@ namespace DevExpress.XtraGrid.Views.Base
 {
     public class RowCellCustomDrawEventArgs : EventArgs
     {
-        internal RowCellCustomDrawEventArgs(int rowHandle, GridColumn column, Rectangle bounds, object cellValue, string displayText, AppearanceObject appearance)
+        internal RowCellCustomDrawEventArgs(int rowHandle, GridColumn column, Rectangle bounds, string displayText, AppearanceObject appearance)
         {
-            RowHandle = rowHandle; Column = column; Bounds = bounds; CellValue = cellValue; DisplayText = displayText; Appearance = appearance;
+            RowHandle = rowHandle; Column = column; Bounds = bounds; DisplayText = displayText; Appearance = appearance;
         }
         public int RowHandle { get; }
         public GridColumn Column { get; }
         public Rectangle Bounds { get; }
-        public object CellValue { get; }
         public string DisplayText { get; set; }
         public AppearanceObject Appearance { get; }
         public GraphicsCache Cache { get; } = new GraphicsCache();
-        public bool Handled { get; set; }
     }
 
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
@@ -66,9 +64,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
     public class GridCellInfo
     {
-        internal GridCellInfo(int rowHandle, GridColumn column, Rectangle bounds) { RowHandle = rowHandle; Column = column; Bounds = bounds; }
-        public int RowHandle { get; }
-        public GridColumn Column { get; }
+        internal GridCellInfo(Rectangle bounds) { Bounds = bounds; }
         /// <summary>The cell's rectangle in the grid control's coordinates.</summary>
         public Rectangle Bounds { get; }
     }
@@ -82,7 +78,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridCellInfo GetGridCellInfo(int rowHandle, GridColumn column)
         {
             var bounds = view.GetCellBounds(rowHandle, column);
-            return bounds.IsEmpty ? null : new GridCellInfo(rowHandle, column, bounds);
+            return bounds.IsEmpty ? null : new GridCellInfo(bounds);
         }
     }
 }

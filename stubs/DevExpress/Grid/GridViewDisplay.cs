@@ -130,7 +130,11 @@ namespace DevExpress.XtraGrid.Views.Grid
             var cell = dgv.CurrentCell;
             if (settingCurrent || syncing || cell == null) return;
             // The DataGridView puts its current cell on its first row by itself; only the user moves it to the filter row.
-            if (cell.RowIndex < FilterRows && !userFocus && Control.MouseButtons == MouseButtons.None) { dgv.BeginInvoke((Action)SyncCurrentCell); return; }
+            if (cell.RowIndex < FilterRows && !userFocus && Control.MouseButtons == MouseButtons.None)
+            {
+                if (dgv.IsHandleCreated) dgv.BeginInvoke((Action)SyncCurrentCell);
+                return;
+            }
             userFocus = false;
             CloseEditor();
             focusedHandle = cell.RowIndex < FilterRows ? GridControl.AutoFilterRowHandle : cell.RowIndex - FilterRows;
@@ -224,7 +228,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 ForeColor = e.CellStyle.ForeColor, Font = e.CellStyle.Font,
                 BackColor = selected.Contains(row) ? Color.FromArgb(222, 234, 250) : e.CellStyle.BackColor,
             };
-            var args = new RowCellCustomDrawEventArgs(handle, column, e.CellBounds, Property(row, column.FieldName)?.GetValue(row), GetDisplayText(row, column), appearance);
+            var args = new RowCellCustomDrawEventArgs(handle, column, e.CellBounds, GetDisplayText(row, column), appearance);
             CustomDrawCell?.Invoke(this, args);
             bool current = dgv.CurrentCell != null && dgv.CurrentCell.RowIndex == e.RowIndex && dgv.CurrentCell.ColumnIndex == e.ColumnIndex;
             using (var brush = new SolidBrush(current ? SystemColors.Highlight : appearance.BackColor)) e.Graphics.FillRectangle(brush, e.CellBounds);

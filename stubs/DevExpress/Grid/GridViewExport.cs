@@ -123,18 +123,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             return text.Substring(0, lo);
         }
 
-        /// <summary>The paper's size in points, portrait.</summary>
-        static (double Width, double Height) PaperSize(PaperKind kind)
-        {
-            switch (kind)
-            {
-                case PaperKind.A3: return (842, 1191);
-                case PaperKind.A4: return (595, 842);
-                case PaperKind.A5: return (420, 595);
-                case PaperKind.Legal: return (612, 1008);
-                default: return (612, 792);
-            }
-        }
+        /// <summary>The paper's size in points, portrait: A4 or else Letter.</summary>
+        static (double Width, double Height) PaperSize(PaperKind kind) => kind == PaperKind.A4 ? (595, 842) : (612, 792);
 
         /// <summary>The plain text of an RTF header; a text that is no RTF stays as it is.</summary>
         static string RtfToText(string rtf)

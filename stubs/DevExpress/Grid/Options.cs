@@ -5,16 +5,16 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-    public enum ScrollVisibility { Auto, Always, Never }
+    public enum ScrollVisibility { Auto, Always }
 
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+    public enum ShowFilterPanelMode { Default, Never }
 }
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
+    public enum GridMultiSelectMode { RowSelect, CheckBoxRowSelect }
 
-    public enum GridBestFitMode { Default, Fast, Full }
+    public enum GridBestFitMode { Default, Full }
 
     public class GridOptionsSelection
     {

@@ -9,7 +9,7 @@ namespace DevExpress.Utils
 
     public enum HorzAlignment { Default, Near, Center, Far }
 
-    public enum FormatType { None, Numeric, DateTime, Custom }
+    public enum FormatType { None, Numeric, Custom }
 
     /// <summary>How a column turns a value into its display text.</summary>
     public class FormatInfo
