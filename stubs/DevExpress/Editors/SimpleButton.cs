@@ -23,7 +23,6 @@ namespace DevExpress.XtraEditors
 
         public LabelControl()
         {
-            AutoSize = true;
             Appearance.Changed += (s, e) =>
             {
                 if (Appearance.Options.UseFont && Appearance.Font != null) Font = Appearance.Font;

@@ -2,6 +2,7 @@
 // and sort info, ColumnFilterMode, AutoFilterCondition): own code written from the callers.
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
@@ -71,7 +72,8 @@ namespace DevExpress.XtraGrid.Columns
         internal bool RawVisible => visible;
         internal int RawVisibleIndex { get => visibleIndex; set => visibleIndex = value; }
 
-        public string GetCaption() => caption != "" ? caption : View?.GetFieldCaption(FieldName) ?? FieldName;
+        /// <summary>The Caption, else the row property's DisplayName, else the field name split into words.</summary>
+        public string GetCaption() => caption != "" ? caption : View?.GetFieldCaption(FieldName) ?? Regex.Replace(FieldName, "(?<=[a-z0-9])(?=[A-Z])", " ");
     }
 
     public class GridColumnCollection : Collection<GridColumn>

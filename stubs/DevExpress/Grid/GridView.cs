@@ -213,7 +213,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         internal string GetFieldCaption(string fieldName)
         {
             var type = rowType ?? (source.Count > 0 ? source[0]?.GetType() : null);
-            return type == null ? null : TypeDescriptor.GetProperties(type).Find(fieldName, false)?.DisplayName;
+            var name = type == null ? null : TypeDescriptor.GetProperties(type).Find(fieldName, false)?.DisplayName;
+            return name == fieldName ? null : name;
         }
 
         /// <summary>The text a cell shows: the value through the column's DisplayFormat.</summary>
