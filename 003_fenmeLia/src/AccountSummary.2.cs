@@ -1,5 +1,4 @@
 using DevExpress.Utils;
-using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
@@ -8,7 +7,6 @@ using welriDor.Common.Models.Enums;
 using welriDor.Common.Utility;
 using fenmeLia.Models;
 using fenmeLia.Process;
-using fenmeLia.Properties;
 using NAF.Plugin.UI;
 using NetOpenX50;
 using Newtonsoft.Json;
@@ -86,16 +84,16 @@ namespace fenmeLia
 
                 if (!string.IsNullOrWhiteSpace(ficheModel.ErpFicheNo))
                 {
-                    if (voucherType == ((int)TransactionVoucherType.Transfer) || voucherType == ((int)TransactionVoucherType.Deposit))
+                    if (voucherType == ((int)TransactionVoucherType.Transfer) || voucherType == ((int)TransactionVoucherType.HavaleEft))
                     {
                         var bankLog = ProcessHelper.GetBankaLogTra(ficheModel.ErpFicheNo);
                         // Credit-account and receipt transfers store the counter code as a bank
                         // code. Debit-account transfers store it as a customer code.
-                        if (bankLog.IslemTipi == (int)TransferType.CreditAccount || bankLog.IslemTipi == (int)TransferType.Reciept)
+                        if (bankLog.IslemTipi == (int)DorlevelTransferType.Havale_Eft || bankLog.IslemTipi == (int)DorlevelTransferType.Virman)
                         {
                             erpBankCode = bankLog.KarsiHesKod;
                         }
-                        if (bankLog.IslemTipi == (int)TransferType.DebitAccount)
+                        if (bankLog.IslemTipi == (int)DorlevelTransferType.Cari)
                         {
                             erpCustomerCode = bankLog.KarsiHesKod;
                         }
@@ -124,7 +122,7 @@ namespace fenmeLia
                         }
                     }
 
-                    if (voucherType == ((int)TransactionVoucherType.Dekont) || voucherType == ((int)TransactionVoucherType.CreditCard))
+                    if (voucherType == ((int)TransactionVoucherType.Other) || voucherType == ((int)TransactionVoucherType.CreditCard))
                     {
                         var deko = ProcessHelper.GetDekoTra(ficheModel.ErpFicheNo);
                         // The CM letter picks the line kind: B for bank, M for accounting, C for
@@ -177,17 +175,17 @@ namespace fenmeLia
                         }
                     }
 
-                    if (voucherType == ((int)TransactionVoucherType.Cek) || voucherType == ((int)TransactionVoucherType.Senet))
+                    if (voucherType == ((int)TransactionVoucherType.Check) || voucherType == ((int)TransactionVoucherType.Bill))
                     {
                         // Filter codes: Cek credit is 1 and debit is 2, Senet credit is 3 and
                         // debit is 4. Both "Credit" and "Alacak" count as credit.
                         int _voucherTypeForFilter = 1;
 
-                        if (voucherType == ((int)TransactionVoucherType.Cek))
+                        if (voucherType == ((int)TransactionVoucherType.Check))
                         {
                             _voucherTypeForFilter = transaction.Type == "Credit" || transaction.Type == "Alacak" ? 1 : 2;
                         }
-                        if (voucherType == ((int)TransactionVoucherType.Senet))
+                        if (voucherType == ((int)TransactionVoucherType.Bill))
                         {
                             _voucherTypeForFilter = transaction.Type == "Credit" || transaction.Type == "Alacak" ? 3 : 4;
                         }
@@ -311,12 +309,12 @@ namespace fenmeLia
                         cariReportCode2 = slipSetting.CariReportCodeTwo;
                     }
 
-                    if (voucherType == ((int)TransactionVoucherType.Transfer) || voucherType == ((int)TransactionVoucherType.Deposit) || voucherType == ((int)TransactionVoucherType.Dekont) || voucherType == ((int)TransactionVoucherType.CreditCard))
+                    if (voucherType == ((int)TransactionVoucherType.Transfer) || voucherType == ((int)TransactionVoucherType.HavaleEft) || voucherType == ((int)TransactionVoucherType.Other) || voucherType == ((int)TransactionVoucherType.CreditCard))
                     {
                         erpBankCode = !string.IsNullOrEmpty(erpBankCode) ? erpBankCode : ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(transaction.OppositeIban, transaction.OppositeAccountNumber, transaction.CurrencyCode, transaction.Description, (TransactionVoucherType)voucherType, netHes.NetHesCode, netHes.NetBankCode);
                     }
 
-                    if (voucherType == ((int)TransactionVoucherType.Deposit) || voucherType == ((int)TransactionVoucherType.Dekont) || voucherType == ((int)TransactionVoucherType.CreditCard))
+                    if (voucherType == ((int)TransactionVoucherType.HavaleEft) || voucherType == ((int)TransactionVoucherType.Other) || voucherType == ((int)TransactionVoucherType.CreditCard))
                     {
                         erpCustomerCode = !string.IsNullOrEmpty(erpCustomerCode) ? erpCustomerCode : ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(transaction.OppositeIban, transaction.OppositeAccountNumber, transaction.OppositeIdOrTaxNumber, transaction.Description, (TransactionVoucherType)voucherType);
                     }
@@ -325,7 +323,7 @@ namespace fenmeLia
                     // When a rule exists, the rule field that is filled decides the winner, in the
                     // order customer, then bank, then accounting. Without a rule, the resolved
                     // values decide in the same order.
-                    if (voucherType == ((int)TransactionVoucherType.Deposit) || voucherType == ((int)TransactionVoucherType.Dekont) || voucherType == ((int)TransactionVoucherType.CreditCard))
+                    if (voucherType == ((int)TransactionVoucherType.HavaleEft) || voucherType == ((int)TransactionVoucherType.Other) || voucherType == ((int)TransactionVoucherType.CreditCard))
                     {
                         if (slipSetting != null)
                         {
@@ -365,16 +363,16 @@ namespace fenmeLia
                         }
                     }
 
-                    if (voucherType == ((int)TransactionVoucherType.Cek) || voucherType == ((int)TransactionVoucherType.Senet))
+                    if (voucherType == ((int)TransactionVoucherType.Check) || voucherType == ((int)TransactionVoucherType.Bill))
                     {
                         var _processType = TCekSenType.csMCEK;
-                        if (voucherType == ((int)TransactionVoucherType.Cek))
+                        if (voucherType == ((int)TransactionVoucherType.Check))
                         {
                             // These casts follow the same credit/debit split as the filter codes 1
                             // to 4, shifted down to 0 to 3.
                             _processType = (TCekSenType)((transaction.Type == "Credit" || transaction.Type == "Alacak") ? 0 : 2);
                         }
-                        if (voucherType == ((int)TransactionVoucherType.Senet))
+                        if (voucherType == ((int)TransactionVoucherType.Bill))
                         {
                             _processType = (TCekSenType)((transaction.Type == "Credit" || transaction.Type == "Alacak") ? 1 : 3);
                         }
@@ -436,7 +434,7 @@ namespace fenmeLia
                         safeDepositCode = string.Empty;
                     }
 
-                    if (voucherType != ((int)TransactionVoucherType.Cek) && voucherType != ((int)TransactionVoucherType.Senet) && voucherType != ((int)TransactionVoucherType.SafeDeposit) && voucherType != ((int)TransactionVoucherType.PerDiem))
+                    if (voucherType != ((int)TransactionVoucherType.Check) && voucherType != ((int)TransactionVoucherType.Bill) && voucherType != ((int)TransactionVoucherType.SafeDeposit) && voucherType != ((int)TransactionVoucherType.PerDiem))
                     {
                         // The document number is cut to 15 characters. For example, a 20-character
                         // number keeps its first 15.
@@ -451,7 +449,7 @@ namespace fenmeLia
                     }
 
                     // For these types a customer code wins, so any bank code is cleared.
-                    if (!string.IsNullOrEmpty(erpCustomerCode) && (voucherType == (int)TransactionVoucherType.SafeDeposit || voucherType == (int)TransactionVoucherType.Deposit || voucherType == (int)TransactionVoucherType.Transfer || voucherType == (int)TransactionVoucherType.Dekont || voucherType == (int)TransactionVoucherType.CreditCard))
+                    if (!string.IsNullOrEmpty(erpCustomerCode) && (voucherType == (int)TransactionVoucherType.SafeDeposit || voucherType == (int)TransactionVoucherType.HavaleEft || voucherType == (int)TransactionVoucherType.Transfer || voucherType == (int)TransactionVoucherType.Other || voucherType == (int)TransactionVoucherType.CreditCard))
                     {
                         erpBankCode = string.Empty;
                     }
@@ -476,7 +474,7 @@ namespace fenmeLia
 
                     // An accounting code is kept only for per-diem, dekont and credit card
                     // vouchers.
-                    if (!string.IsNullOrEmpty(accountingCode) && voucherType != ((int)TransactionVoucherType.PerDiem) && voucherType != ((int)TransactionVoucherType.Dekont) && voucherType != ((int)TransactionVoucherType.CreditCard))
+                    if (!string.IsNullOrEmpty(accountingCode) && voucherType != ((int)TransactionVoucherType.PerDiem) && voucherType != ((int)TransactionVoucherType.Other) && voucherType != ((int)TransactionVoucherType.CreditCard))
                     {
                         accountingCode = string.Empty;
                     }
@@ -581,10 +579,11 @@ namespace fenmeLia
 
                 // A row that has a fiche and is flagged non-transferable shows as Deleted.
                 if (!string.IsNullOrEmpty(ficheModel.ErpFicheNo) && row.IsNonTransferable)
-                    row.Status = EnumHelper.GetDescription(DataStatus.Deleted);
+                    row.Status = EnumHelper.GetDescription(DataStatus.NonTransferable);
                 else
                 {
-                    row.Status = !string.IsNullOrEmpty(ficheModel.ErpFicheNo) ? EnumHelper.GetDescription(DataStatus.Recorded) : GetSummaryStatusText(out string fromRow, row);
+                    string fromRow = "";
+                    row.Status = !string.IsNullOrEmpty(ficheModel.ErpFicheNo) ? EnumHelper.GetDescription(DataStatus.Paired) : GetSummaryStatusText(out fromRow, row);
                     row.MissingField = fromRow;
                 }
 

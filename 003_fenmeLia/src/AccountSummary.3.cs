@@ -6,11 +6,8 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Utility;
-using fenmeLia.Helper;
-using fenmeLia.LogoService;
 using fenmeLia.Models;
 using fenmeLia.Process;
-using fenmeLia.UserControls;
 using NetOpenX50;
 using Newtonsoft.Json;
 using NAF.Plugin.UI;
@@ -41,19 +38,19 @@ namespace fenmeLia
             // Non-transferable lines return before any field check, so MissingField stays empty
             // for them.
             if (dorlevelAccountSummaryData.IsNonTransferable)
-                return EnumHelper.GetDescription(DataStatus.NotTransferable);
+                return EnumHelper.GetDescription(DataStatus.NonTransferable);
 
             var voucherType = (TransactionVoucherType)dorlevelAccountSummaryData.VoucherType;
             switch (voucherType)
             {
-                case TransactionVoucherType.FastMoneyTransfer:
+                case TransactionVoucherType.Transfer:
                     status = !string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpBankCode);
                     if (string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpBankCode))
                         MissingField = nameof(dorlevelAccountSummaryData.ErpBankCode);
                     break;
                 // Remittance needs only one of customer code or bank code. Both names are listed
                 // only when both are empty, because with either present status is already true.
-                case TransactionVoucherType.Remittance:
+                case TransactionVoucherType.HavaleEft:
                     status = !string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpCustomerCode) ||
                                    !string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpBankCode);
                     if (!status)
@@ -65,8 +62,8 @@ namespace fenmeLia
                             MissingField += string.IsNullOrEmpty(MissingField) ? "ErpBankCode" : ",ErpBankCode";
                     }
                     break;
-                case TransactionVoucherType.CustomerCheckBill:
-                case TransactionVoucherType.BankCheckBill:
+                case TransactionVoucherType.Check:
+                case TransactionVoucherType.Bill:
                     // Both check-bill types need the check bill number and the receipt series
                     // number. Each empty one is listed, so MissingField can be
                     // "ErpCheckBillNo,DekontNo" style with both entries.
@@ -77,7 +74,7 @@ namespace fenmeLia
                     if (string.IsNullOrEmpty(dorlevelAccountSummaryData.DekontSeriNo))
                         MissingField += string.IsNullOrEmpty(MissingField) ? "DekontSeriNo" : ",DekontSeriNo";
                     break;
-                case TransactionVoucherType.Bank:
+                case TransactionVoucherType.Other:
                 case TransactionVoucherType.CreditCard:
                     // Bank and CreditCard lines need any one of the three codes and also
                     // DekontSeriNo. The three code names are listed only when all three are empty.
@@ -113,7 +110,7 @@ namespace fenmeLia
                     if (string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpSafeDepositCode))
                         MissingField = nameof(dorlevelAccountSummaryData.ErpSafeDepositCode);
                     break;
-                case TransactionVoucherType.SafeDepositDeposit:
+                case TransactionVoucherType.PerDiem:
                     // SafeDepositDeposit needs both codes. MissingField is still empty on entry
                     // here, so the first appended name gets no leading comma.
                     status = !string.IsNullOrEmpty(dorlevelAccountSummaryData.AccountingCode) && !string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpBankAccountingCode);
@@ -127,9 +124,9 @@ namespace fenmeLia
 
             // Check-bill lines are exempt from the project, salesperson and reference-code checks
             // below. Every other type, including unhandled ones, goes through them.
-            if (voucherType != TransactionVoucherType.CustomerCheckBill)
+            if (voucherType != TransactionVoucherType.Check)
             {
-                if (voucherType != TransactionVoucherType.BankCheckBill)
+                if (voucherType != TransactionVoucherType.Bill)
                 {
                     // These requirements follow column visibility. A hidden column never blocks
                     // completion. The name is appended with a leading comma even when MissingField
@@ -142,7 +139,7 @@ namespace fenmeLia
 
                     // SafeDepositDeposit lines do not need PlasiyerCode even when its column is
                     // visible.
-                    if (colPlasiyerCode.Visible && string.IsNullOrEmpty(dorlevelAccountSummaryData.PlasiyerCode) && voucherType != TransactionVoucherType.SafeDepositDeposit)
+                    if (colPlasiyerCode.Visible && string.IsNullOrEmpty(dorlevelAccountSummaryData.PlasiyerCode) && voucherType != TransactionVoucherType.PerDiem)
                     {
                         status = false;
                         MissingField += ",PlasiyerCode";
@@ -159,7 +156,7 @@ namespace fenmeLia
             // Only Remittance and FastMoneyTransfer lines need OppositeCurrAmount. This applies
             // only when an opposite currency type is set and that currency differs from the line's
             // own currency.
-            if ((voucherType == TransactionVoucherType.Remittance || voucherType == TransactionVoucherType.FastMoneyTransfer) &&
+            if ((voucherType == TransactionVoucherType.HavaleEft || voucherType == TransactionVoucherType.Transfer) &&
                 dorlevelAccountSummaryData.OppositeCurrType != 0 && !dorlevelAccountSummaryData.OppositeCurrAmount.HasValue &&
                 dorlevelAccountSummaryData.OppositeCurr != dorlevelAccountSummaryData.Currency)
             {
@@ -179,8 +176,8 @@ namespace fenmeLia
 
             // Later checks only ever set status to false, so a line complete by voucher type can
             // still end up Incomplete here.
-            return status ? EnumHelper.GetDescription(DataStatus.Completed) :
-                            EnumHelper.GetDescription(DataStatus.Incomplete);
+            return status ? EnumHelper.GetDescription(DataStatus.Registrable) :
+                            EnumHelper.GetDescription(DataStatus.MissingInformation);
         }
 
         /// <summary>
@@ -193,7 +190,7 @@ namespace fenmeLia
             foreach (var account in accountSummaries)
             {
                 account.HasVoucherTypeChanged = true;
-                account.VoucherType = (int)TransactionVoucherType.Remittance;
+                account.VoucherType = (int)TransactionVoucherType.HavaleEft;
                 account.ErpBankCode = string.Empty;
                 account.ErpCustomerCode = string.Empty;
                 // An existing receipt number is kept. The bank's number is used only when none was
@@ -204,10 +201,10 @@ namespace fenmeLia
                 // Both lookups take the receiver's IBAN or account number, so they match the
                 // counterparty and not the line's own account.
                 var erpCustomerCode = ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(account.ReceiverIban, account.ReceiverAccountNo,
-                    account.OppositeIdOrTaxNumber, account.Description, TransactionVoucherType.Remittance);
+                    account.OppositeIdOrTaxNumber, account.Description, TransactionVoucherType.HavaleEft);
 
                 var erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(account.ReceiverIban, account.ReceiverAccountNo,
-                    account.Currency, account.Description, TransactionVoucherType.Remittance, account.NetHesCode, account.NetBankCode);
+                    account.Currency, account.Description, TransactionVoucherType.HavaleEft, account.NetHesCode, account.NetBankCode);
 
                 // Status is written straight to the grid cell here instead of being recomputed
                 // through GetSummaryStatusText. Any currency or visible-column requirement is not
@@ -215,7 +212,7 @@ namespace fenmeLia
                 if (string.IsNullOrEmpty(erpCustomerCode) && string.IsNullOrEmpty(erpBankCode))
                 {
                     gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                                         EnumHelper.GetDescription(DataStatus.Incomplete));
+                                                         EnumHelper.GetDescription(DataStatus.MissingInformation));
                 }
                 else
                 {
@@ -229,7 +226,7 @@ namespace fenmeLia
                     account.ErpCustomerCode = erpCustomerCode;
                     account.ErpBankCode = erpBankCode;
                     gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                                         EnumHelper.GetDescription(DataStatus.Completed));
+                                                         EnumHelper.GetDescription(DataStatus.Registrable));
                 }
                 // Every voucher-specific code from the previous type is blanked, so no stale code
                 // from the old type reaches the voucher.
@@ -256,27 +253,27 @@ namespace fenmeLia
             {
                 account.HasVoucherTypeChanged = true;
                 // A virement line needs only a bank code, so no customer lookup is made.
-                account.VoucherType = (int)TransactionVoucherType.FastMoneyTransfer;
+                account.VoucherType = (int)TransactionVoucherType.Transfer;
                 account.ErpCustomerCode = string.Empty;
                 account.ErpBankCode = string.Empty;
                 account.DekontNo = string.IsNullOrEmpty(account.DekontNo) ? account.BankDekontNo : account.DekontNo;
                 account.ErpCheckBillNo = string.Empty;
 
                 var erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(account.ReceiverIban, account.ReceiverAccountNo,
-                    account.Currency, account.Description, TransactionVoucherType.FastMoneyTransfer,
+                    account.Currency, account.Description, TransactionVoucherType.Transfer,
                     account.NetHesCode, account.NetBankCode);
 
                 // With no bank match the line stays Incomplete and its ErpBankCode stays empty.
                 if (string.IsNullOrEmpty(erpBankCode))
                 {
                     gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                            EnumHelper.GetDescription(DataStatus.Incomplete));
+                                            EnumHelper.GetDescription(DataStatus.MissingInformation));
                 }
                 else
                 {
                     account.ErpBankCode = erpBankCode;
                     gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                                             EnumHelper.GetDescription(DataStatus.Completed));
+                                                             EnumHelper.GetDescription(DataStatus.Registrable));
                 }
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.VoucherType), account.VoucherType);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpBankCode), account.ErpBankCode);
@@ -298,17 +295,17 @@ namespace fenmeLia
             foreach (var account in accountSummaries)
             {
                 account.HasVoucherTypeChanged = true;
-                account.VoucherType = (int)TransactionVoucherType.Bank;
+                account.VoucherType = (int)TransactionVoucherType.Other;
                 account.ErpBankCode = string.Empty;
                 account.ErpCustomerCode = string.Empty;
                 account.DekontNo = string.IsNullOrEmpty(account.DekontNo) ? account.BankDekontNo : account.DekontNo;
                 account.ErpCheckBillNo = string.Empty;
 
                 var erpCustomerCode = ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(account.ReceiverIban,
-                    account.ReceiverAccountNo, account.OppositeIdOrTaxNumber, account.Description, TransactionVoucherType.Bank);
+                    account.ReceiverAccountNo, account.OppositeIdOrTaxNumber, account.Description, TransactionVoucherType.Other);
 
                 var erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(account.ReceiverIban, account.ReceiverAccountNo,
-                    account.Currency, account.Description, TransactionVoucherType.Bank, account.NetHesCode, account.NetBankCode);
+                    account.Currency, account.Description, TransactionVoucherType.Other, account.NetHesCode, account.NetBankCode);
                 // Customer code takes priority. Otherwise the bank match is used, and it may be
                 // empty.
                 if (!string.IsNullOrEmpty(erpCustomerCode))
@@ -326,7 +323,7 @@ namespace fenmeLia
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpSafeDepositCode), string.Empty);
                 // Status is set to Completed whether or not either code matched.
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                        EnumHelper.GetDescription(DataStatus.Completed));
+                                        EnumHelper.GetDescription(DataStatus.Registrable));
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.DekontNo), account.DekontNo);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpCheckBillNo), account.ErpCheckBillNo);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpBankAccountingCode), string.Empty);
@@ -347,14 +344,14 @@ namespace fenmeLia
                 // This is the default for any voucher type other than the two check-bill types.
                 var sType = TCekSenType.csMCEK;
 
-                if (voucherType == TransactionVoucherType.CustomerCheckBill)
+                if (voucherType == TransactionVoucherType.Check)
                 {
                     // The type text may be "Credit" or "Alacak". Either selects the first kind;
                     // any other value, including null, selects the second.
                     sType = (account.Type == "Credit" || account.Type == "Alacak") ? TCekSenType.csMCEK : TCekSenType.csBCEK;
                 }
 
-                if (voucherType == TransactionVoucherType.BankCheckBill)
+                if (voucherType == TransactionVoucherType.Bill)
                 {
                     sType = (account.Type == "Credit" || account.Type == "Alacak") ? TCekSenType.csMSEN : TCekSenType.csBSEN;
                 }
@@ -412,10 +409,10 @@ namespace fenmeLia
                 // Matching is done as for a Bank voucher, with the same customer-first rule as
                 // ChangeSlipTypeToBank.
                 var erpCustomerCode = ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(account.ReceiverIban,
-                    account.ReceiverAccountNo, account.OppositeIdOrTaxNumber, account.Description, TransactionVoucherType.Bank);
+                    account.ReceiverAccountNo, account.OppositeIdOrTaxNumber, account.Description, TransactionVoucherType.Other);
 
                 var erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(account.ReceiverIban, account.ReceiverAccountNo,
-                    account.Currency, account.Description, TransactionVoucherType.Bank, account.NetHesCode, account.NetBankCode);
+                    account.Currency, account.Description, TransactionVoucherType.Other, account.NetHesCode, account.NetBankCode);
 
                 if (!string.IsNullOrEmpty(erpCustomerCode))
                 {
@@ -460,12 +457,12 @@ namespace fenmeLia
                 if (string.IsNullOrEmpty(account.ErpSafeDepositCode))
                 {
                     gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                            EnumHelper.GetDescription(DataStatus.Incomplete));
+                                            EnumHelper.GetDescription(DataStatus.MissingInformation));
                 }
                 else
                 {
                     gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                            EnumHelper.GetDescription(DataStatus.Completed));
+                                            EnumHelper.GetDescription(DataStatus.Registrable));
                 }
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.VoucherType), account.VoucherType);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpBankCode), account.ErpBankCode);

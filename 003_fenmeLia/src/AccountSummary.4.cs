@@ -1,23 +1,16 @@
-using DevExpress.XtraEditors.Filtering;
 using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using welriDor.Common;
 using welriDor.Common.Models;
-using welriDor.Common.Models.Base;
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Utility;
-using welriDor.Common.ViewModels;
-using fenmeLia.Models.DorlevelRequest;
-using fenmeLia.Mapper;
 using fenmeLia.Process;
-using fenmeLia.Providers.DorlevelProvider;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using NAF.Plugin.UI;
-using fenmeLia.Context;
-using fenmeLia.Repositories.FirmSettings;
 
 namespace fenmeLia
 {
@@ -48,7 +41,7 @@ namespace fenmeLia
                 // A row can be posted only when both codes were matched. If either lookup returns
                 // null or empty, the row is marked NotRegistrable.
                 if (string.IsNullOrEmpty(item.AccountingCode) || string.IsNullOrEmpty(item.ErpBankAccountingCode))
-                    gridView.SetRowCellValue(indexNumbers[counter], "Status", DataStatus.NotRegistrable.GetDescription());
+                    gridView.SetRowCellValue(indexNumbers[counter], "Status", DataStatus.MissingInformation.GetDescription());
                 else
                     gridView.SetRowCellValue(indexNumbers[counter], "Status", DataStatus.Registrable.GetDescription());
 
@@ -76,7 +69,7 @@ namespace fenmeLia
         /// matching posting rule to each changed row, recalculates currency values and then reports
         /// the result. Nothing changes unless the dialog returns Yes.
         /// </summary>
-        private void ChangeSlipType(TransactionVoucherType voucherType = TransactionVoucherType.Remitall)
+        private void ChangeSlipType(TransactionVoucherType voucherType = TransactionVoucherType.HavaleEft)
         {
             ChangeSlipTypeViewModel changeSlipTypeVM = ChangeSlipTypeForm.Show(voucherType);
 
@@ -103,7 +96,7 @@ namespace fenmeLia
                     // Rows that already carry an ERP fiche number, or whose status is Registered,
                     // are never re-typed.
                     if (!string.IsNullOrEmpty(gridView.GetRowCellValue(item, "ErpFicheNo").ToString()) ||
-                        gridView.GetRowCellValue(item, "Status").ToString() == DataStatus.Registered.GetDescription())
+                        gridView.GetRowCellValue(item, "Status").ToString() == DataStatus.Paired.GetDescription())
                         continue;
 
                     // The model and its row handle are added together so the two lists stay
@@ -117,20 +110,20 @@ namespace fenmeLia
                 // HasVoucherTypeChanged then decides whether the rule step below runs.
                 switch (changeSlipTypeVM.SlipType)
                 {
-                    case TransactionVoucherType.Remitall:
+                    case TransactionVoucherType.HavaleEft:
                         ChangeSlipTypeToRemittalOrEft(accountSummaries, indexNumbers);
                         break;
-                    case TransactionVoucherType.VirementOrder:
+                    case TransactionVoucherType.Transfer:
                         ChangeSlipTypeToVirement(accountSummaries, indexNumbers);
                         break;
-                    case TransactionVoucherType.BankSlip:
+                    case TransactionVoucherType.Other:
                         ChangeSlipTypeToBank(accountSummaries, indexNumbers);
                         break;
-                    case TransactionVoucherType.CheckSlip:
-                        ChangeSlipTypeToCheckBill(accountSummaries, indexNumbers, TransactionVoucherType.CheckSlip);
+                    case TransactionVoucherType.Check:
+                        ChangeSlipTypeToCheckBill(accountSummaries, indexNumbers, TransactionVoucherType.Check);
                         break;
-                    case TransactionVoucherType.BillSlip:
-                        ChangeSlipTypeToCheckBill(accountSummaries, indexNumbers, TransactionVoucherType.BillSlip);
+                    case TransactionVoucherType.Bill:
+                        ChangeSlipTypeToCheckBill(accountSummaries, indexNumbers, TransactionVoucherType.Bill);
                         break;
                     case TransactionVoucherType.CreditCard:
                         ChangeSlipTypeToCreditCard(accountSummaries, indexNumbers, TransactionVoucherType.CreditCard);
@@ -208,7 +201,7 @@ namespace fenmeLia
                             // priority: customer code, then bank code, then accounting code. For
                             // example, a rule with both a customer code and a bank code keeps only
                             // the customer code.
-                            if (voucherType == TransactionVoucherType.Remitall || voucherType == TransactionVoucherType.BankSlip ||
+                            if (voucherType == TransactionVoucherType.HavaleEft || voucherType == TransactionVoucherType.Other ||
                                                     voucherType == TransactionVoucherType.CreditCard)
                             {
                                 if (!string.IsNullOrEmpty(setting.ErpCustomerCode))
@@ -433,14 +426,14 @@ namespace fenmeLia
         {
             switch ((TransactionVoucherType)voucherType)
             {
-                case TransactionVoucherType.Remitall:
+                case TransactionVoucherType.HavaleEft:
                     if (debitOrCredit == "A")
                         return "AND TRCODE = 3";
                     else
                         return "AND TRCODE = 4";
-                case TransactionVoucherType.VirementOrder:
+                case TransactionVoucherType.Transfer:
                     return "AND TRCODE = 2";
-                case TransactionVoucherType.BankSlip:
+                case TransactionVoucherType.Other:
                     return "AND TRCODE = 1";
                 default:
                     return string.Empty;
@@ -518,6 +511,82 @@ namespace fenmeLia
                 IsHeaderClicked = true;
             else
                 IsHeaderClicked = false;
+        }
+
+        private void GridView_ShowingEditor(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            // Lines already in the ERP, or marked not to be transferred, are not edited.
+            var row = (Models.DorlevelAccountSummaryData)gridView.GetFocusedRow();
+            e.Cancel = row == null || !string.IsNullOrEmpty(row.ErpFicheNo) || row.IsNonTransferable;
+        }
+
+        private void gridView_ValidatingEditor(object sender, DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventArgs e)
+        {
+            // A rate or an opposite amount typed by hand must be a positive number.
+            var fieldName = gridView.FocusedColumn?.FieldName;
+            if ((fieldName == "CurrencyRate" || fieldName == "OppositeCurrAmount") && !string.IsNullOrEmpty(e.Value?.ToString())
+                && (!double.TryParse(e.Value.ToString(), out double number) || number <= 0))
+            {
+                e.Valid = false;
+                e.ErrorText = "Lütfen sıfırdan büyük bir sayı giriniz.";
+            }
+        }
+
+        private void GridView_TopRowChanged(object sender, EventArgs e)
+        {
+            // Scrolling down to the last loaded line loads the next 100 movements, up to 5000.
+            if (_bankAccountTransactionResponse == null || LoadedRows >= _bankAccountTransactionResponse.Count || LoadedRows + 100 > 5000) return;
+            if (((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)gridView.GetViewInfo()).GetGridCellInfo(gridView.RowCount - 1, colDate) == null) return;
+            BindDataToTable(_bankAccountTransactionResponse.Skip(LoadedRows).Take(100).ToList());
+        }
+
+        private void GridAccountSummary_DataSourceChanged(object sender, EventArgs e)
+        {
+            // A new list changes the selection, so the buttons follow it.
+            EnableButtonIfSomethingSelected();
+            EnableSaveButton();
+        }
+
+        private void ChcShowBalanceColumn_CheckedChanged(object sender, EventArgs e)
+        {
+            colStringBalance.Visible = chcShowBalanceColumn.Checked;
+        }
+
+        private void bankSelectorComboBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // The account list follows the chosen bank; a typed text such as "Seçiniz" picks none.
+            if (bankSelectorComboBox.SelectedIndex < 0) return;
+            accountSelectorComboBox.DataSource = _accountInformationList.Where(x => x.BankName == bankSelectorComboBox.SelectedItem.ToString()).Select(y => y.Iban).ToList();
+        }
+
+        private void SetTransactionNonTransferableMenuItem_Click(object sender, EventArgs e)
+        {
+            // Status 3 in the type table marks a line not to be transferred; BindDataToTable reads it back.
+            foreach (var rowIndex in gridView.GetSelectedRows())
+            {
+                var row = (Models.DorlevelAccountSummaryData)gridView.GetRow(rowIndex);
+                ProcessHelper.VoucherTypeTable.InsertTable(row.UniqueId, row.VoucherType, (int)DataStatus.NonTransferable);
+                row.IsNonTransferable = true;
+                gridView.SetRowCellValue(rowIndex, "Status", DataStatus.NonTransferable.GetDescription());
+                gridView.SetRowCellValue(rowIndex, "MissingField", "");
+            }
+            EnableSaveButton();
+        }
+
+        private void SetTransactionTransferableMenuItem_Click(object sender, EventArgs e)
+        {
+            foreach (var rowIndex in gridView.GetSelectedRows())
+            {
+                var row = (Models.DorlevelAccountSummaryData)gridView.GetRow(rowIndex);
+                if (!row.IsNonTransferable) continue;
+                ProcessHelper.VoucherTypeTable.InsertTable(row.UniqueId, row.VoucherType, (int)DataStatus.Unknown);
+                row.IsNonTransferable = false;
+                // As BindDataToTable: a line with an ERP voucher is paired, any other is checked again.
+                string missing = "";
+                gridView.SetRowCellValue(rowIndex, "Status", !string.IsNullOrEmpty(row.ErpFicheNo) ? DataStatus.Paired.GetDescription() : GetSummaryStatusText(out missing, row));
+                gridView.SetRowCellValue(rowIndex, "MissingField", missing);
+            }
+            EnableSaveButton();
         }
     }
 }

@@ -1,6 +1,5 @@
 using NAF.Plugin;
 using NAF.Plugin.UI;
-using NAF.Plugin.UI.ControlUtils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,10 +9,8 @@ using System.Drawing.Printing;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using fenmeLia.Helpers;
 using welriDor.Common;
 using welriDor.Common.Models;
 using System.Net.Http;
@@ -23,11 +20,9 @@ using fenmeLia.Process;
 using welriDor.Common.Models.Enums;
 using fenmeLia.Models;
 using fenmeLia.VeldaTia;
-using welriDor.Common.Cypher;
 using System.Data;
 using System.Data.SqlTypes;
 using welriDor.Common.Utility;
-using fenmeLia.Static;
 using fenmeLia.VeldaTia.Enums;
 using PdfSharp.Pdf;
 using System.Globalization;
@@ -184,7 +179,7 @@ namespace fenmeLia
             catch (Exception ex)
             {
                 // Only the stack trace is logged, not the exception message.
-                ProcessHelper.Log.Write(ex.StackTrace.ToString(), LogStatus.Failed, "GetDataButton_Click");
+                ProcessHelper.Log.Write(ex.StackTrace.ToString(), LogStatus.Error, "GetDataButton_Click");
                 SplashScreenManager.CloseForm(false);
                 InfoMessage.Show("İşleminizi gerçekleştiremiyoruz. Lütfen bizimle iletişime geçiniz. ");
             }
@@ -210,7 +205,7 @@ namespace fenmeLia
             foreach (int i in gridView.GetSelectedRows())
             {
                 var selectedRow = (DorlevelAccountSummaryData)gridView.GetRow(i);
-                if (selectedRow.Status == DataStatus.Ready.GetDescription())
+                if (selectedRow.Status == DataStatus.Registrable.GetDescription())
                 {
                     // The grid row handle is stored on the item so results can be written back to
                     // the same row after saving.
@@ -232,9 +227,9 @@ namespace fenmeLia
                 if (comboAsGrouping.SelectedIndex == 0)
                 {
 
-                    var selectedVirman = gridSelectedItems.Where(w => w.VoucherType == (int)TransactionVoucherType.BankaBorcAlacak
-                    || w.VoucherType == (int)TransactionVoucherType.Yevmiye 
-                    || (w.VoucherType == (int)TransactionVoucherType.Kredi && w.DebitOrCredit == "B"));
+                    var selectedVirman = gridSelectedItems.Where(w => w.VoucherType == (int)TransactionVoucherType.Other
+                    || w.VoucherType == (int)TransactionVoucherType.PerDiem 
+                    || (w.VoucherType == (int)TransactionVoucherType.CreditCard && w.DebitOrCredit == "B"));
 
                     // Rows are merged into one voucher only when account, voucher type, calendar
                     // day and slip series all match; two transfers on the same account and day but
@@ -264,7 +259,7 @@ namespace fenmeLia
                         if (string.IsNullOrEmpty(errorResult))
                         {
                             var result2 = string.Empty;
-                            if (item.Datas.FirstOrDefault().VoucherType == (int)TransactionVoucherType.Yevmiye) 
+                            if (item.Datas.FirstOrDefault().VoucherType == (int)TransactionVoucherType.PerDiem) 
                                 result2 = ProcessHelper.YevmiyeFisiOlustur(item.Datas);
                             else
                                 result2 = ProcessHelper.BankaBorcAlacakFisiOlustur(item.Datas);
@@ -310,9 +305,9 @@ namespace fenmeLia
                     // Grouped types are removed after the group loop so they are not saved a
                     // second time by the per-row path below; the remaining types go through
                     // FisOlustur one row at a time.
-                    gridSelectedItems.RemoveAll(w => w.VoucherType == (int)TransactionVoucherType.BankaBorcAlacak
-                    || w.VoucherType == (int)TransactionVoucherType.Yevmiye 
-                    || (w.VoucherType == (int)TransactionVoucherType.Kredi && w.DebitOrCredit == "B"));
+                    gridSelectedItems.RemoveAll(w => w.VoucherType == (int)TransactionVoucherType.Other
+                    || w.VoucherType == (int)TransactionVoucherType.PerDiem 
+                    || (w.VoucherType == (int)TransactionVoucherType.CreditCard && w.DebitOrCredit == "B"));
 
                     saveCount += FisOlustur(gridSelectedItems);
 
@@ -361,7 +356,7 @@ namespace fenmeLia
                 var errorResult = BeforeSave(accountSummaryItem);
                 if (string.IsNullOrEmpty(errorResult))
                 {
-                    if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman)
+                    if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer)
                     {
                         List<DorlevelTransferModel> BnkHareketFisi_Lines_list = new List<DorlevelTransferModel>();
 
@@ -373,7 +368,7 @@ namespace fenmeLia
                         var Tarih_ = accountSummaryItem.Date.ToString("yyyy-MM-dd 00:00:00.000");
                         var BorcAlacak_ = accountSummaryItem.DebitOrCredit;
                         var Doviz_ = ProcessHelper.GetDorlevelCurrencyNumber((int)(CurrencyType)Enum.Parse(typeof(CurrencyType), accountSummaryItem.Currency));
-                        var TransferType = accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman ? (int)DorlevelTransferType.Virman : (int)DorlevelTransferType.Havale_Eft;
+                        var TransferType = accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer ? (int)DorlevelTransferType.Virman : (int)DorlevelTransferType.Havale_Eft;
 
                         // For a debit ("B") row the amount string has its first character dropped,
                         // which assumes it starts with a minus sign; e.g. -1250.5 becomes 1250.5.
@@ -447,8 +442,8 @@ namespace fenmeLia
                                     // offered as ready again.
                                     dialogVirmanNo = true;
                                     accountSummaryItem.IsNonTransferable = true;
-                                    accountSummaryItem.Status = DataStatus.Saved.GetDescription();
-                                    ProcessHelper.VoucherTypeTable.InsertTable(accountSummaryItem.UniqueId, accountSummaryItem.VoucherType, (int)DataStatus.Saved, false, 0, ""); 
+                                    accountSummaryItem.Status = DataStatus.NonTransferable.GetDescription();
+                                    ProcessHelper.VoucherTypeTable.InsertTable(accountSummaryItem.UniqueId, accountSummaryItem.VoucherType, (int)DataStatus.NonTransferable, false, 0, ""); 
                                     gridView.RefreshRow(accountSummaryItem.SelectedIndex);
                                 }
                             }
@@ -464,19 +459,19 @@ namespace fenmeLia
                             result2 = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
                         }
                     }
-                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.BankaBorcAlacak || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Kredi)
+                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Other || accountSummaryItem.VoucherType == (int)TransactionVoucherType.CreditCard)
                     {
                         result2 = ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { accountSummaryItem });
                     }
-                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Cek || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Senet)
+                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Check || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Bill)
                     {
                         result2 = ProcessHelper.CekSenetFisiOlustur(accountSummaryItem);
                     }
-                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Kasa)
+                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.SafeDeposit)
                     {
                         result2 = ProcessHelper.KasaFisiOlustur(accountSummaryItem);
                     }
-                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Yevmiye)
+                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.PerDiem)
                     {
                         result2 = ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { accountSummaryItem });
                     }
@@ -508,23 +503,23 @@ namespace fenmeLia
             // The transferred status is stored before the voucher number is looked up by UniqueId,
             // and the number is then written to the grid.
             ProcessHelper.VoucherTypeTable.InsertTable(accountSummaryItem.UniqueId, accountSummaryItem.VoucherType, 
-                (int)DataStatus.Transfered, accountSummaryItem.TransactionSlipSettings?.IsCreatePaymentCheckEnabled ?? false, accountSummaryItem.CurrencyRate.GetValueOrDefault(),"");
+                (int)DataStatus.Paired, accountSummaryItem.TransactionSlipSettings?.IsCreatePaymentCheckEnabled ?? false, accountSummaryItem.CurrencyRate.GetValueOrDefault(),"");
 
             var erpMutabakatFicheResult = ProcessHelper.GetFicheNoByUniqueIdNew(accountSummaryItem.UniqueId, (TransactionVoucherType)accountSummaryItem.VoucherType,
                         (TransactionVoucherType)accountSummaryItem.VoucherType, accountSummaryItem.DebitOrCredit, accountSummaryItem.Date, accountSummaryItem.NetHesCode);
             accountSummaryItem.ErpFicheNo = erpMutabakatFicheResult.TRK_ErpFicheNo;
             accountSummaryItem.ErpFicheNoNew = erpMutabakatFicheResult.ErpFicheNo;
 
-            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Cek
-                || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Senet)
+            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Check
+                || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Bill)
             {
                    SetCheckBillColumns(accountSummaryItem.UniqueId, accountSummaryItem.SelectedIndex, accountSummaryItem.DebitOrCredit, accountSummaryItem.VoucherType);
             }
 
             if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft ||
-                accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman)
+                accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer)
             {
-                if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman)
+                if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer)
                 {
                     // For Virman rows, when the firm setting is on, the bank card is updated only
                     // if the receiver account IBAN is empty and the bank code was not chosen by
@@ -560,7 +555,7 @@ namespace fenmeLia
 
             gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "ErpFicheNo", accountSummaryItem.ErpFicheNo);
             gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "TransactionResult", "Aktarım Yapıldı");
-            gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "Status", DataStatus.Transfered.GetDescription());
+            gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "Status", DataStatus.Paired.GetDescription());
 
             // The row's own general explanation wins over the group text; with neither set, the
             // row description is used.

@@ -7,6 +7,7 @@ namespace fenmeLia
     using welriDor.Common.Services;
     using fenmeLia.Models;
     using fenmeLia.Process;
+    using NAF.Plugin.UI;
     using PdfSharp.Pdf;
     using PdfSharp.Pdf.IO;
     using System;
@@ -231,7 +232,7 @@ namespace fenmeLia
             var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, 1);
             if (!string.IsNullOrEmpty(bankCode))
             {
-                SetAllBankCode(bankCode, TransactionVoucherType.Remittal);
+                SetAllBankCode(bankCode, TransactionVoucherType.HavaleEft);
             }
         }
 
@@ -241,7 +242,7 @@ namespace fenmeLia
             var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, 2);
             if (!string.IsNullOrEmpty(bankCode))
             {
-                SetAllBankCode(bankCode, TransactionVoucherType.Virement);
+                SetAllBankCode(bankCode, TransactionVoucherType.Transfer);
             }
         }
 
@@ -251,7 +252,7 @@ namespace fenmeLia
             var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, 3);
             if (!string.IsNullOrEmpty(bankCode))
             {
-                SetAllBankCode(bankCode, TransactionVoucherType.Bank);
+                SetAllBankCode(bankCode, TransactionVoucherType.Other);
             }
         }
         
@@ -358,7 +359,7 @@ namespace fenmeLia
                  // AccountBankCode must parse as an EhoBanks name. If it does not, the exception
                  // ends up in the catch below, and the error is only logged.
                  var bankId = (EhoBanks)Enum.Parse(typeof(EhoBanks), row.AccountBankCode);
-                 if (bankId != EhoBanks.IngBank && bankId != EhoBanks.HsbcBank && bankId != EhoBanks.DenizBank)
+                 if (bankId != EhoBanks.IngBank && bankId != EhoBanks.HsbcBank && bankId != EhoBanks.Denizbank)
                  {
                      InfoMessage.Show("Seçtiğiniz banka pdf olarak dekont vermemektedir.");
                      return;
@@ -373,7 +374,7 @@ namespace fenmeLia
                      case EhoBanks.HsbcBank:
                          documentId = row.UniqueId;
                          break;
-                     case EhoBanks.DenizBank:
+                     case EhoBanks.Denizbank:
                          documentId = row.BankDekontNo;
                          break;
                      default:
@@ -464,12 +465,12 @@ namespace fenmeLia
         private void ChangeSlipTypeButton_Click(object sender, EventArgs e)
         {
             // The main button uses remittal as its slip type.
-            ChangeSlipType(TransactionVoucherType.Remittal);
+            ChangeSlipType(TransactionVoucherType.HavaleEft);
         }
 
         private void VirementSlipMenuItem_Click(object sender, EventArgs e)
         {
-            ChangeSlipType(TransactionVoucherType.Virement);
+            ChangeSlipType(TransactionVoucherType.Transfer);
         }
         private void creditCardSlipSlipMenuItem_Click(object sender, EventArgs e)
         {
@@ -478,12 +479,12 @@ namespace fenmeLia
 
         private void RemittalOrEftSlipMenuItem_Click(object sender, EventArgs e)
         {
-            ChangeSlipType(TransactionVoucherType.Remittal);
+            ChangeSlipType(TransactionVoucherType.HavaleEft);
         }
 
         private void BankSlipMenuItem_Click(object sender, EventArgs e)
         {
-            ChangeSlipType(TransactionVoucherType.Bank);
+            ChangeSlipType(TransactionVoucherType.Other);
         }
 
         private void CheckSlipMenuItem_Click(object sender, EventArgs e)
@@ -498,12 +499,12 @@ namespace fenmeLia
 
         private void SafeDepositSlipMenuItem_Click(object sender, EventArgs e)
         {
-            ChangeSlipType(TransactionVoucherType.ClosingExchangeDifference);
+            ChangeSlipType(TransactionVoucherType.SafeDeposit);
         }
 
         private void PerDiemSlipMenuItem_Click(object sender, EventArgs e)
         {
-            ChangeSlipType(TransactionVoucherType.PerDiemSlip);
+            ChangeSlipType(TransactionVoucherType.PerDiem);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace fenmeLia
 
             if (dr == DialogResult.OK && !string.IsNullOrWhiteSpace(sfd.FileName))
             {
-                ProcessHelper.Log.Write("Exporting as pdf...", LogStatus.INFO, "SaveAsPdfButton_Click");
+                ProcessHelper.Log.Write("Exporting as pdf...", LogStatus.Info, "SaveAsPdfButton_Click");
                 // Every column's width is saved before BestFitColumns resizes them, so the user's
                 // layout can be put back after the export.
                 var allColumnWidthBackup = new Dictionary<GridColumn, int>();
@@ -99,25 +99,25 @@ namespace fenmeLia
                         col.Width = allColumnWidthBackup[col];
                     allColumnWidthBackup.Clear();
                     gridView.EndDataUpdate();
-                    ProcessHelper.Log.Write("Export as pdf has completed.", LogStatus.SUCCESS, "SaveAsPdfButton_Click");
+                    ProcessHelper.Log.Write("Export as pdf has completed.", LogStatus.Success, "SaveAsPdfButton_Click");
                 }
                 catch (Exception ex)
                 {
-                    ProcessHelper.Log.Write("Exception: " + ex.Message, LogStatus.ERROR, "SaveAsPdfButton_Click");
+                    ProcessHelper.Log.Write("Exception: " + ex.Message, LogStatus.Error, "SaveAsPdfButton_Click");
                 }
             }
         }
 
         private void SaveAsExcel_Click(object sender, EventArgs e)
         {
-            ProcessHelper.Log.Write("Method çağrıldı.", LogStatus.INFO, "SaveAsExcel_Click");
+            ProcessHelper.Log.Write("Method çağrıldı.", LogStatus.Info, "SaveAsExcel_Click");
             var sfd = new SaveFileDialog() { DefaultExt = "xlsx", Filter = "Xlsx files (*.xlsx)|*.xlsx" };
 
             var dr = sfd.ShowDialog();
 
             if (dr == DialogResult.OK && !string.IsNullOrWhiteSpace(sfd.FileName))
             {
-                ProcessHelper.Log.Write("Exporting as excel...", LogStatus.INFO, "SaveAsExcel_Click");
+                ProcessHelper.Log.Write("Exporting as excel...", LogStatus.Info, "SaveAsExcel_Click");
                 gridView.OptionsSelection.ShowCheckBoxSelectorInPrintExport = DefaultBoolean.True;
                 gridView.OptionsPrint.RtfPageHeader = gridView.OptionsPrint.RtfPageHeader
                     .Replace("dtStart", dtStart.Text)
@@ -155,11 +155,11 @@ namespace fenmeLia
                     gridView.Columns["ExportAmount"].Visible = false;
                     gridView.Columns["ExportAmount"].VisibleIndex = exportAmountIndex;
 
-                    ProcessHelper.Log.Write("Export as excel has completed.", LogStatus.SUCCESS, "SaveAsExcel_Click");
+                    ProcessHelper.Log.Write("Export as excel has completed.", LogStatus.Success, "SaveAsExcel_Click");
                 }
                 catch (Exception ex)
                 {
-                    ProcessHelper.Log.Write("Exception: " + ex.Message, LogStatus.ERROR, "SaveAsExcel_Click");
+                    ProcessHelper.Log.Write("Exception: " + ex.Message, LogStatus.Error, "SaveAsExcel_Click");
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace fenmeLia
         {
             if (e.RowHandle < 0) return;
             var _status = gridView.GetRowCellValue(e.RowHandle, "Status")?.ToString();
-            if (_status == EnumHelper.GetDescription(DataStatus.SAVED))
+            if (_status == EnumHelper.GetDescription(DataStatus.Paired))
             {
                 // Saved rows are unselected each time they are painted, so they can never stay
                 // part of a selection that gets processed or exported.
@@ -233,7 +233,7 @@ namespace fenmeLia
                 e.Appearance.ForeColor = Color.Gray;
                 e.Appearance.Font = new Font(grdAccountSummary.Font, FontStyle.Italic);
             }
-            else if (_status == EnumHelper.GetDescription(DataStatus.ERROR))
+            else if (_status == EnumHelper.GetDescription(DataStatus.MissingInformation))
             {
                 e.Appearance.ForeColor = Color.Red;
                 // MissingField holds a comma-separated list of field names. Each cell whose field
@@ -250,7 +250,7 @@ namespace fenmeLia
                     }
                 }
             }
-            else if (_status == EnumHelper.GetDescription(DataStatus.EXPIRED))
+            else if (_status == EnumHelper.GetDescription(DataStatus.NonTransferable))
             {
                 e.Appearance.ForeColor = Color.Gray;
                 e.Appearance.Font = new Font(grdAccountSummary.Font, FontStyle.Italic);
@@ -363,7 +363,7 @@ namespace fenmeLia
             catch (Exception ex)
             {
                 // Only the stack trace is logged here, not the exception message.
-                fenmeLia.Process.ProcessHelper.Log.Write(ex.StackTrace.ToString(), LogStatus.ERROR, "AccountSummary_Load");
+                fenmeLia.Process.ProcessHelper.Log.Write(ex.StackTrace.ToString(), LogStatus.Error, "AccountSummary_Load");
                 SplashScreenManager.CloseForm(false);
                 InfoMessage.Show("İşleminizi gerçekleştiremiyoruz. Lütfen bizimle iletişime geçiniz. ");
             }

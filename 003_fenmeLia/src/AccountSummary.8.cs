@@ -1,29 +1,13 @@
-using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraLayout;
-using DevExpress.XtraLayout.Customization;
 using welriDor.Common.Models;
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Services;
 using welriDor.Common.Utility;
-using welriDor.Data.Models;
 using fenmeLia.Models;
 using fenmeLia.Process;
-using fenmeLia.Repositories;
-using Logo.Common.Error;
-using Logo.Common.Localization;
-using Logo.Common.Parameter;
-using Logo.DataAccess.Entity;
-using Logo.DataAccess.Report;
-using Logo.UI.Common.Form;
-using Logo.UI.Common.MessageForm;
-using NAF.Core.Rest.Client;
-using NAF.Core.UI.Layout.Serialization;
-using NAF.Logging;
 using NAF.Plugin.UI;
-using NAF.Registry;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -34,12 +18,7 @@ using System.Net.Http;
 using System.Web;
 using System.Windows.Forms;
 using GridColumn = DevExpress.XtraGrid.Columns.GridColumn;
-using LayoutControlItem = DevExpress.XtraLayout.LayoutControlItem;
-using StyleFormatCondition = DevExpress.XtraGrid.StyleFormatCondition;
 using Timer = System.Windows.Forms.Timer;
-using welriDor.Common.Exceptions;
-using Logo.Common.Dump;
-using Logo.Common.Template;
 using System.Windows.Forms.VisualStyles;
 using Control = System.Windows.Forms.Control;
 using DevExpress.XtraGrid.Columns;
@@ -133,9 +112,9 @@ namespace fenmeLia
                 int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
                 // A customer code can only be picked for collection receipts, wire transfers and
                 // EFT rows.
-                if (voucherType == TransactionVoucherType.TahsilatMakbuzu.Int() || 
-                    voucherType == TransactionVoucherType.Havale.Int() ||
-                    voucherType == TransactionVoucherType.Eft.Int()) 
+                if (voucherType == TransactionVoucherType.HavaleEft.Int() || 
+                    voucherType == TransactionVoucherType.Other.Int() ||
+                    voucherType == TransactionVoucherType.CreditCard.Int()) 
                 { 
                     string _erpCustomerCode = ProcessHelper.GetErpCustomerCodeFromLookUp();
                     if (!String.IsNullOrEmpty(_erpCustomerCode))
@@ -190,10 +169,10 @@ namespace fenmeLia
                 return;
             }
                                
-            if (voucherType == TransactionVoucherType.OdemeMakbuzu.Int() ||
-                voucherType == TransactionVoucherType.TahsilatMakbuzu.Int() ||
-                voucherType == TransactionVoucherType.Havale.Int() ||
-                voucherType == TransactionVoucherType.Eft.Int())
+            if (voucherType == TransactionVoucherType.Transfer.Int() ||
+                voucherType == TransactionVoucherType.HavaleEft.Int() ||
+                voucherType == TransactionVoucherType.Other.Int() ||
+                voucherType == TransactionVoucherType.CreditCard.Int())
             {
                 string _erpBankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, voucherType);
                 if (!String.IsNullOrEmpty(_erpBankCode))
@@ -220,7 +199,7 @@ namespace fenmeLia
         private void GetProjectCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
         {
             var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
-            if (voucherType == TransactionVoucherType.Cek.Int() || voucherType == TransactionVoucherType.Senet.Int()) return;
+            if (voucherType == TransactionVoucherType.Check.Int() || voucherType == TransactionVoucherType.Bill.Int()) return;
             if (e.Button.Kind == ButtonPredefines.Delete)
             {
                 gridView.SetFocusedRowCellValue("ProjectCode", string.Empty);
@@ -239,7 +218,7 @@ namespace fenmeLia
         private void GetMuhRefCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
         {
             var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
-            if (voucherType == TransactionVoucherType.Cek.Int() || voucherType == TransactionVoucherType.Senet.Int()) return;
+            if (voucherType == TransactionVoucherType.Check.Int() || voucherType == TransactionVoucherType.Bill.Int()) return;
 
             if (e.Button.Kind == ButtonPredefines.Delete)
             {
@@ -260,7 +239,7 @@ namespace fenmeLia
         {
             var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
             // EFT cash rows are excluded here in addition to cheques and promissory notes.
-            if (voucherType == TransactionVoucherType.Cek.Int() || voucherType == TransactionVoucherType.Senet.Int() || voucherType == TransactionVoucherType.EftNakit.Int()) return;
+            if (voucherType == TransactionVoucherType.Check.Int() || voucherType == TransactionVoucherType.Bill.Int() || voucherType == TransactionVoucherType.PerDiem.Int()) return;
             if (e.Button.Kind == ButtonPredefines.Delete)
             {
                 gridView.SetFocusedRowCellValue("PlasiyerCode", string.Empty);
@@ -281,7 +260,7 @@ namespace fenmeLia
         {
             var row = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
             // A cheque or promissory note can only be attached to Cek or Senet rows.
-            if (row.VoucherType != TransactionVoucherType.Cek.Int() && row.VoucherType != TransactionVoucherType.Senet.Int()) return;
+            if (row.VoucherType != TransactionVoucherType.Check.Int() && row.VoucherType != TransactionVoucherType.Bill.Int()) return;
             if (e.Button.Kind == ButtonPredefines.Delete)
             {
                 gridView.SetFocusedRowCellValue("ErpCheckBillNo", string.Empty);
@@ -290,7 +269,7 @@ namespace fenmeLia
                 gridView.SetFocusedRowCellValue("MuhRefCode", string.Empty);
                 // Removing the attached documents clears the fields filled from them and resets
                 // the row status to ready.
-                gridView.SetFocusedRowCellValue("Status", DataStatus.DataReady.GetDescription());
+                gridView.SetFocusedRowCellValue("Status", DataStatus.Registrable.GetDescription());
             }
             else
             {
@@ -384,6 +363,63 @@ namespace fenmeLia
 
             gridView.CloseEditor();
         }
+        /// <summary>
+        /// Opens the lookup of a code cell on the focused line when the line is not yet in the ERP
+        /// and its voucher type takes that code; the delete button empties the cell. Returns the
+        /// picked code, empty when nothing was picked.
+        /// </summary>
+        private string SetFocusedCodeFromLookUp(ButtonPressedEventArgs e, string fieldName, Func<string> lookUp, params TransactionVoucherType[] voucherTypes)
+        {
+            var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
+            string code = string.Empty;
+            if (string.IsNullOrEmpty(row.ErpFicheNo) && voucherTypes.Any(t => t.Int() == row.VoucherType))
+            {
+                if (e.Button.Kind == ButtonPredefines.Delete)
+                    gridView.SetFocusedRowCellValue(fieldName, string.Empty);
+                else
+                {
+                    code = lookUp();
+                    if (!string.IsNullOrEmpty(code))
+                        gridView.SetFocusedRowCellValue(fieldName, code);
+                }
+            }
+            gridView.CloseEditor();
+            return code;
+        }
+
+        private void GetErpAccountingCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            // As with the bulk assign, an accounting code replaces the customer and bank codes.
+            if (!string.IsNullOrEmpty(SetFocusedCodeFromLookUp(e, "AccountingCode", ProcessHelper.GetErpAccountingCodeFromLookUp, TransactionVoucherType.Other, TransactionVoucherType.CreditCard, TransactionVoucherType.PerDiem)))
+            {
+                gridView.SetFocusedRowCellValue("ErpCustomerCode", "");
+                gridView.SetFocusedRowCellValue("ErpBankCode", "");
+            }
+        }
+
+        private void GetBankAccountingCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            SetFocusedCodeFromLookUp(e, "ErpBankAccountingCode", ProcessHelper.GetErpAccountingCodeFromLookUp, TransactionVoucherType.PerDiem);
+        }
+
+        private void getErpCreditCardNoRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            SetFocusedCodeFromLookUp(e, "ErpCreditCardNo", ProcessHelper.GetCreditCardNoFromLookUp, TransactionVoucherType.CreditCard);
+        }
+
+        private void GetDekontSeriNoRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            // BeforeSave asks for the series of these voucher types.
+            SetFocusedCodeFromLookUp(e, "DekontSeriNo", ProcessHelper.GetDekontSeriNoFromLookUp, TransactionVoucherType.Other, TransactionVoucherType.Check, TransactionVoucherType.Bill, TransactionVoucherType.CreditCard);
+        }
+
+        private void GetErpSafeDepositCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
+        {
+            // The cash boxes offered are those in the line's own currency.
+            var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
+            SetFocusedCodeFromLookUp(e, "ErpSafeDepositCode", () => ProcessHelper.GetSafeDepositCodeFromLookUp(GetCurrencyValuesFromRow(row).CurrencyType.ToString()), TransactionVoucherType.SafeDeposit);
+        }
+
         private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
         {
             // With no focused row, the menu is not shown at all.
@@ -435,7 +471,7 @@ namespace fenmeLia
                 // Enum.Parse throws if AccountBankCode is not an EhoBanks name, and this call is
                 // outside the try block.
                 var logoBank = (EhoBanks)Enum.Parse(typeof(EhoBanks), data.AccountBankCode);
-                viewDekontPdfMenuItem.Visible = logoBank == EhoBanks.ZIRAAT || logoBank == EhoBanks.YKB || logoBank == EhoBanks.PTT;
+                viewDekontPdfMenuItem.Visible = logoBank == EhoBanks.IngBank || logoBank == EhoBanks.HsbcBank || logoBank == EhoBanks.Denizbank;
                 // The receipt PDF can only be shown for a single row, so selecting two or more
                 // rows disables it.
                 viewDekontPdfMenuItem.Enabled = gridView.SelectedRowsCount < 2;
@@ -458,7 +494,7 @@ namespace fenmeLia
                     if (selectedRow.IsNonTransferable)
                         isAllNonTransferable = false;
                     else isAllTransferable = false;
-                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.TahsilatMakbuzu.Int())
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.HavaleEft.Int())
                     {
                         setAllCustomerCodeMenuItem.Enabled = true;
                         setAllBankCodeMenuItem.Enabled = true;
@@ -466,25 +502,25 @@ namespace fenmeLia
                         setAllAccountingRefCodeMenuItem.Enabled = true;
                         setAllPlasiyerCodeMenuItem.Enabled = true;
                     }
-                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.OdemeMakbuzu.Int())
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.Transfer.Int())
                     {
                         setAllBankCodeMenuItem.Enabled = true;
                         setAllBankCodeForTransferMenuItem.Enabled = true;
                         setAllAccountingRefCodeMenuItem.Enabled = true;
                         setAllPlasiyerCodeMenuItem.Enabled = true;
                     }
-                    if (!selectedRow.IsNonTransferable && (selectedRow.VoucherType == TransactionVoucherType.Havale.Int() || selectedRow.VoucherType == TransactionVoucherType.Eft.Int() || selectedRow.VoucherType == TransactionVoucherType.EftNakit.Int()))
+                    if (!selectedRow.IsNonTransferable && (selectedRow.VoucherType == TransactionVoucherType.Other.Int() || selectedRow.VoucherType == TransactionVoucherType.CreditCard.Int() || selectedRow.VoucherType == TransactionVoucherType.PerDiem.Int()))
                     {
                         setAllAccountingCodeMenuItem.Enabled = true;
                         setAllAccountingRefCodeMenuItem.Enabled = true;
                     }
                     // The project code can be bulk-assigned to any selected row except cheques and
                     // promissory notes, and this applies even to rows marked non-transferable.
-                    if (selectedRow.VoucherType != TransactionVoucherType.Cek.Int() && selectedRow.VoucherType != TransactionVoucherType.Senet.Int())
+                    if (selectedRow.VoucherType != TransactionVoucherType.Check.Int() && selectedRow.VoucherType != TransactionVoucherType.Bill.Int())
                     {
                         setAllProjectCodeMenuItem.Enabled = true;
                     }
-                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.Havale.Int())
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.Other.Int())
                     {
                         setAllCustomerCodeMenuItem.Enabled = true;
                         setAllBankCodeMenuItem.Enabled = true;
@@ -492,7 +528,7 @@ namespace fenmeLia
                         setAllAccountingRefCodeMenuItem.Enabled = true;
                         setAllPlasiyerCodeMenuItem.Enabled = true;
                     }
-                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.Eft.Int())
+                    if (!selectedRow.IsNonTransferable && selectedRow.VoucherType == TransactionVoucherType.CreditCard.Int())
                     {
                         setAllCustomerCodeMenuItem.Enabled = true;
                         setAllBankCodeMenuItem.Enabled = true;

@@ -12,16 +12,13 @@ using System.Drawing;
 using DevExpress.XtraGrid.Views.Grid;
 using NAF.Plugin.UI;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Layout;
 using System.Windows;
 using welriDor.Common;
 using fenmeLia.Models;
 using DevExpress.Utils;
-using DevExpress.Data.Summary;
 using Newtonsoft.Json;
 using System.Net.Http;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Drawing;
 using DevExpress.XtraGrid.Columns;
 
 namespace fenmeLia

@@ -1,16 +1,13 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.DXErrorProvider;
-using DevExpress.XtraEditors.Popup;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Menu;
 using DevExpress.XtraGrid.Views.Grid;
 using welriDor.Common.ExternalTables;
 using welriDor.Common.Models;
 using fenmeLia.Models;
 using fenmeLia.Process;
-using fenmeLia.Properties;
 using Microsoft.Web.WebView2.WinForms;
 using System;
 using System.Collections.Generic;
@@ -150,6 +147,8 @@ namespace fenmeLia
         private int beforeLoadedRows = 0;
         private List<DorlevelAccountSummaryData> LoadedItems = new List<DorlevelAccountSummaryData>();
         private int SelectAllButtonStatus = 0;
+        private bool IsHeaderClicked = false;
+        private int count = 0;
         private System.ComponentModel.IContainer components = null;
         /// <summary>
         /// Form for one account statement request. accountInfo selects the bank and account, and a
@@ -204,6 +203,14 @@ namespace fenmeLia
             // bank or account, i.e. BankCode or AccountId equals "0"; then rows from several
             // accounts share the grid and need these columns to tell them apart.
             colAccountBankName.Visible = colAccountIban.Visible = _accountInfo.BankCode == "0" || _accountInfo.AccountId == "0";
+        }
+
+        /// <summary>
+        /// Keeps the grouping choice in the settings table, where InitializeScreen reads it back.
+        /// </summary>
+        private void SaveTransactionsScreenSettings()
+        {
+            ProcessHelper.EhoSettingsTable.InsertUpdate(new EhoSettingsModel { SettingKey = "TransactionAsGroupComboIndex", SettingValue = comboAsGrouping.SelectedIndex.ToString() });
         }
     }
 }

@@ -94,7 +94,7 @@ namespace fenmeLia
             // Default for any voucher type other than the two handled below.
             NetOpenX50.TCekSenType cekSenType = NetOpenX50.TCekSenType.csMCEK;
 
-            if (_voucherType == welriDor.Common.Models.Enums.TransactionVoucherType.CheckTransactionVoucher)
+            if (_voucherType == welriDor.Common.Models.Enums.TransactionVoucherType.Check)
             {
                 // "Alacak" and "Credit" are both accepted, so either spelling selects the customer
                 // side; any other value selects the debt side.
@@ -103,7 +103,7 @@ namespace fenmeLia
                 // the enum members instead.
                 this.FormCaption = (int)cekSenType == 0 ? "Müşteri Çekleri" : "Borç Çekleri";            
             }
-            if (_voucherType == welriDor.Common.Models.Enums.TransactionVoucherType.BondTransactionVoucher)
+            if (_voucherType == welriDor.Common.Models.Enums.TransactionVoucherType.Bill)
             {
                 cekSenType = (_debitOrCredit == "Alacak" || _debitOrCredit == "Credit" ? NetOpenX50.TCekSenType.csMSEN : NetOpenX50.TCekSenType.csBSEN);
                 this.FormCaption = cekSenType == NetOpenX50.TCekSenType.csMSEN ? "Müşteri Senetleri" : "Borç Senetleri";

@@ -15,5 +15,10 @@ namespace welriDor.Common.Utility
             var attribute = field?.GetCustomAttributes(typeof(DescriptionAttribute), false).FirstOrDefault() as DescriptionAttribute;
             return attribute?.Description ?? value.ToString();
         }
+
+        /// <summary>
+        /// The member's number.
+        /// </summary>
+        public static int Int<T>(this T value) where T : Enum => Convert.ToInt32(value);
     }
 }

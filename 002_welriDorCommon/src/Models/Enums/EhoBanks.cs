@@ -28,6 +28,8 @@ namespace welriDor.Common.Models.Enums
         [Description("Odeabank")] Odeabank = 146,
         [Description("Finasbank")] Finansbank = 111,
         [Description("Türkiye Finans")] TurkiyeFinans = 206,
-        [Description("Şekerbank")] Sekerbank = 59
+        [Description("Şekerbank")] Sekerbank = 59,
+        [Description("ING")] IngBank = 99,
+        [Description("HSBC")] HsbcBank = 123
     }
 }
