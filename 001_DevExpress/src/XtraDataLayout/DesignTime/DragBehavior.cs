@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design.Behavior;
 using DevExpress.XtraLayout.Customization;
-using DevExpress.XtraLayout.Customization.Native;
 using DevExpress.XtraLayout.Handlers;
-using DevExpress.XtraLayout.LayoutVisitors;
 
 namespace DevExpress.XtraDataLayout.DesignTime {
     /// <summary>

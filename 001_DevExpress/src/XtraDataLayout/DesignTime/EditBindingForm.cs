@@ -6,20 +6,10 @@ namespace DevExpress.XtraDataLayout.DesignTime {
 
     using DevExpress.Utils;
     using DevExpress.Utils.Design;
-    using DevExpress.Utils.Frames;
     using DevExpress.XtraEditors;
-    using DevExpress.XtraEditors.Container;
     using DevExpress.XtraEditors.Controls;
-    using DevExpress.XtraEditors.DXErrorProvider;
-    using DevExpress.XtraEditors.Frames;
-    using DevExpress.XtraEditors.Mask;
-    using DevExpress.XtraEditors.DataEditorGenerator;
-    using DevExpress.XtraEditors.Design.DataEditorGenerator;
-    using DevExpress.XtraEditors.Helpers;
     using DevExpress.XtraEditors.Repository;
     using DevExpress.XtraLayout;
-    using DevExpress.XtraEditors.Suites;
-    using DevExpress.XtraEditors.ViewInfo;
     using System.Linq;
     using DevExpress.XtraTreeList.Nodes;
 

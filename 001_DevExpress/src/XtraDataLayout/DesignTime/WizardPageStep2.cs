@@ -14,7 +14,6 @@ using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Painter;
-using DevExpress.XtraTreeList.ViewInfo;
 using Image = System.Drawing.Image;
 
 namespace DevExpress.XtraDataLayout.DesignTime {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using DevExpress.Utils.Design;
-using DevExpress.Utils.Localization;
 using System.ComponentModel.Design;
 
 namespace DevExpress.XtraLayout.Design {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms.Design.Behavior;
 using System.Drawing;
-using DevExpress.XtraLayout.Adapters;
 using DevExpress.XtraLayout.Utils;
 using DevExpress.Utils.Drawing;
 using DevExpress.XtraLayout.HitInfo;
@@ -10,7 +9,6 @@ using System.Drawing.Design;
 using DevExpress.XtraLayout;
 using System.Windows.Forms.Design;
 using DevExpress.XtraLayout.DesignTime;
-using DevExpress.XtraLayout.Designers;
 using DevExpress.Utils;
 using System.Windows.Forms;
 
@@ -191,7 +189,7 @@ namespace DevExpress.XtraLayout.DesignTime {
                 pe.Graphics.Restore(state);
             }
         }
-        static bool? canDrawSelectionViaDesignerUtils = false;
+        static bool? canDrawSelectionViaDesignerUtils = null;
         static System.Reflection.MethodInfo drawSelectionMethod = null;
     }
 }
