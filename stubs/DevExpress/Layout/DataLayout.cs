@@ -58,7 +58,14 @@ namespace DevExpress.XtraDataLayout {
 		readonly DataLayoutControl control;
 		public LayoutElementsBindingInfoHelper(DataLayoutControl control) { this.control = control; }
 		public LayoutElementsBindingInfo CreateDataLayoutElementsBindingInfo() {
-			return Create(ListBindingHelper.GetListItemProperties(control.DataSource, control.DataMember, null), "");
+			return Create(TypeDescriptor.GetProperties(ItemType(control.DataSource)), "");
+		}
+		// The type of a list's rows: a binding source's data source, a list's element type or a type itself.
+		static Type ItemType(object source) {
+			if(source is BindingSource binding) return ItemType(binding.DataSource);
+			if(source is Type type) return type;
+			var list = source?.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IList<>));
+			return list?.GetGenericArguments()[0] ?? source?.GetType() ?? typeof(object);
 		}
 		LayoutElementsBindingInfo Create(PropertyDescriptorCollection properties, string prefix) {
 			var info = new LayoutElementsBindingInfo();

@@ -118,6 +118,7 @@ namespace DevExpress.XtraLayout {
 		internal virtual IEnumerable<BaseLayoutItem> Flatten() { yield return this; }
 	}
 
+	[Designer("DevExpress.XtraLayout.DesignTime.LayoutControlItemDesigner" + DesignAssembly.Name)]
 	public class LayoutControlItem : BaseLayoutItem, IBindableComponent {
 		ControlBindingsCollection dataBindings;
 		BindingContext bindingContext;

@@ -58,8 +58,13 @@ namespace DevExpress.Utils {
 		}
 	}
 	public class ImageCollection {
-		public ImageList.ImageCollection Images { get; } = new ImageList().Images;
+		public ImageCollectionImages Images { get; } = new ImageCollectionImages();
 		public void AddImage(Image image, string key) { Images.Add(key, image); }
+	}
+	public class ImageCollectionImages : System.Collections.Generic.List<Image> {
+		readonly System.Collections.Generic.List<string> keys = new System.Collections.Generic.List<string>();
+		public Image this[string key] { get { int i = keys.IndexOf(key); return i < 0 ? null : this[i]; } }
+		internal void Add(string key, Image image) { keys.Add(key); Add(image); }
 	}
 	public static class DXCursors {
 		public static Cursor GetCursor(Cursor cursor) { return cursor; }

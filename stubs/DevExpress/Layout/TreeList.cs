@@ -59,6 +59,7 @@ namespace DevExpress.XtraTreeList {
 		public TreeList() {
 			View = View.Details;
 			FullRowSelect = true;
+			MultiSelect = false;
 			HideSelection = false;
 			ItemCheck += (s, e) => { if(!filling && CheckBoxFieldName != null) SetValue(nodes[e.Index], CheckBoxFieldName, e.NewValue == CheckState.Checked); };
 			SelectedIndexChanged += (s, e) => { if(SelectedIndices.Count > 0) FocusedNode = nodes[SelectedIndices[0]]; };
