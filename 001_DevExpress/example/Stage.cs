@@ -62,6 +62,7 @@ namespace LayoutDesignerExample {
 			FirstNameItem = Item(Create<LayoutControlItem>("layoutControlItem1"), "First Name", FirstNameEdit, 0);
 			CityItem = Item(Create<LayoutControlItem>("layoutControlItem2"), "City", CityEdit, 1);
 			AgeItem = (LayoutEditItem)Item(Create<LayoutEditItem>("layoutEditItem1"), "Age", AgeEdit, 2);
+			AgeItem.RepositoryItem = AgeEdit.Properties;
 			Tabs = Create<TabbedControlGroup>("tabbedControlGroup1");
 			Tabs.TabPages.Add(Create<LayoutControlGroup>("layoutControlGroup2"));
 			Tabs.Location = new Point(0, 120);

@@ -39,6 +39,8 @@ namespace DevExpress.XtraEditors
         protected virtual void UpdateDisplay() { }
 
         public override string Text { get => EditValue?.ToString() ?? ""; set => EditValue = value; }
+
+        public IStyleController StyleController { get; set; }
     }
 
     /// <summary>A text box with the buttons of its RepositoryItemButtonEdit; the grid shows it as a cell's editor.</summary>

@@ -50,6 +50,7 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal Action Changed;
         public void AddRange(object[] items) { foreach (var i in items) Add(i); }
+        public void AddRange(System.Collections.ICollection items) { foreach (var i in items) Add(i); }
         protected override void InsertItem(int index, object item) { base.InsertItem(index, item); Changed?.Invoke(); }
         protected override void SetItem(int index, object item) { base.SetItem(index, item); Changed?.Invoke(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); Changed?.Invoke(); }

@@ -10,6 +10,7 @@ namespace DevExpress.XtraEditors.Repository
     {
         public string Name { get; set; } = "";
         public bool AutoHeight { get; set; } = true;
+        public DevExpress.Utils.DefaultBoolean AllowNullInput { get; set; }
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -38,5 +39,8 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemComboBox : RepositoryItemButtonEdit
     {
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
+        public bool ImmediatePopup { get; set; }
+        public bool PopupSizeable { get; set; }
+        public ResizeMode PopupResizeMode { get; set; }
     }
 }

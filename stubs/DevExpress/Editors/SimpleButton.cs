@@ -35,6 +35,11 @@ namespace DevExpress.XtraEditors
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public ImageOptions ImageOptions { get; } = new ImageOptions();
+        public bool AllowHtmlString { get; set; }
+        public new LabelAutoSizeMode AutoSizeMode { get; set; }
+        public ImageAlignToText ImageAlignToText { get; set; }
+        public int IndentBetweenImageAndText { get; set; }
+        public IStyleController StyleController { get; set; }
 
         public string ToolTip
         {

@@ -14,6 +14,10 @@ namespace DevExpress.Utils.Drawing
     public class GraphicsCache
     {
         internal readonly List<Action<Graphics>> Actions = new List<Action<Graphics>>();
+        public GraphicsCache() { }
+        public GraphicsCache(Graphics graphics) { Graphics = graphics; }
+        /// <summary>The graphics a layout designer glyph draws on at once.</summary>
+        public Graphics Graphics { get; }
 
         public void DrawRectangle(Pen pen, Rectangle rect)
         {

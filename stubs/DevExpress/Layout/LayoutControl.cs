@@ -154,7 +154,7 @@ namespace DevExpress.XtraLayout {
 		public LayoutEditItem() { ViewInfo = new LayoutEditItemViewInfo(this); }
 		public BaseEdit Edit { get { return Control as BaseEdit; } set { Control = value; } }
 		[Editor("DevExpress.XtraLayout.Design.LayoutEditRepositoryItemUITypeEditor" + DesignAssembly.Name, typeof(UITypeEditor))]
-		public RepositoryItem RepositoryItem { get { return Edit?.Properties; } set { } }
+		public RepositoryItem RepositoryItem { get; set; }
 		public object EditValue { get { return Edit?.EditValue; } set { if(Edit != null) Edit.EditValue = value; } }
 		public LayoutEditItemViewInfo ViewInfo { get; }
 	}

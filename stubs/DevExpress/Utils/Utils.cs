@@ -34,11 +34,16 @@ namespace DevExpress.Utils
         public bool UseBackColor { get => useBackColor; set { useBackColor = value; Changed?.Invoke(); } }
         public bool UseForeColor { get => useForeColor; set { useForeColor = value; Changed?.Invoke(); } }
         public bool UseTextOptions { get => useTextOptions; set { useTextOptions = value; Changed?.Invoke(); } }
+        public bool UseImage { get; set; }
+        public bool UseImageAlign { get; set; }
     }
 
     public class TextOptions
     {
         public HorzAlignment HAlignment { get; set; }
+        public VertAlignment VAlignment { get; set; }
+        public WordWrap WordWrap { get; set; }
+        public Trimming Trimming { get; set; }
     }
 
     /// <summary>Colors, font and alignment of an element; the Use* options say which ones apply.</summary>
@@ -57,5 +62,21 @@ namespace DevExpress.Utils
         public Color ForeColor { get => foreColor; set { foreColor = value; OnChanged(); } }
 
         void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
+
+        // Drawing of the layout designer's glyphs: the text laid out by TextOptions, the background and border.
+        public Color BorderColor { get; set; }
+        public Image Image { get; set; }
+        public ContentAlignment ImageAlign { get; set; }
+        StringFormat Format => new StringFormat
+        {
+            Trimming = TextOptions.Trimming == Trimming.EllipsisCharacter ? StringTrimming.EllipsisCharacter : StringTrimming.None,
+            Alignment = TextOptions.HAlignment == HorzAlignment.Center ? StringAlignment.Center : TextOptions.HAlignment == HorzAlignment.Far ? StringAlignment.Far : StringAlignment.Near,
+            LineAlignment = TextOptions.VAlignment == VertAlignment.Center ? StringAlignment.Center : TextOptions.VAlignment == VertAlignment.Bottom ? StringAlignment.Far : StringAlignment.Near,
+        };
+        public SizeF CalcTextSize(Drawing.GraphicsCache cache, string text, int width) => cache.Graphics.MeasureString(text, Font ?? System.Windows.Forms.Control.DefaultFont, width, Format);
+        public void DrawBackground(Drawing.GraphicsCache cache, Rectangle bounds) => FillRectangle(cache, bounds);
+        public void FillRectangle(Drawing.GraphicsCache cache, Rectangle bounds) { using (var brush = new SolidBrush(BackColor)) cache.Graphics.FillRectangle(brush, bounds); }
+        public Pen GetBorderPen(Drawing.GraphicsCache cache) => new Pen(BorderColor);
+        public void DrawString(Drawing.GraphicsCache cache, string text, Rectangle bounds) { using (var brush = new SolidBrush(ForeColor)) cache.Graphics.DrawString(text, Font ?? System.Windows.Forms.Control.DefaultFont, brush, bounds, Format); }
     }
 }
