@@ -125,20 +125,63 @@ namespace LayoutDesignerExample {
 		static void Glyphs(Stage stage) {
 			var designer = stage.LayoutDesigner;
 			var client = new Rectangle(Point.Empty, stage.Layout.Size);
+			var origin = stage.Adorners.ControlToAdornerWindow(stage.Layout);
 			var adorner = new DevExpress.Adorner();
 			stage.Adorners.Adorners.Add(adorner);
-			var name = stage.Layout.Root.Items.Cast<LayoutControlItem>().First();
-			var binding = new BindingGlyph(new VisualizersBehavior(designer), name.Bounds, client, "FirstName", name);
-			adorner.Glyphs.Add(binding);
-			var drag = new DragWidgetGlyph(new DragBehavior(designer), name.Bounds, client);
-			adorner.Glyphs.Add(drag);
-			var start = name.Location;
-			var origin = stage.Adorners.ControlToAdornerWindow(stage.Layout);
-			var at = new Point(origin.X + name.Location.X + 3 + 8, origin.Y + name.Location.Y + 18 + 8);
-			stage.Adorners.MouseDown(at, MouseButtons.Left);
-			stage.Adorners.MouseMove(new Point(at.X + 20, at.Y + 5), MouseButtons.Left);
-			stage.Adorners.MouseUp(new Point(at.X + 20, at.Y + 5), MouseButtons.Left);
-			Console.WriteLine("Drag widget: the " + name.Text + " item moved from " + start + " to " + name.Location);
+			Func<Point, Point> at = p => new Point(origin.X + p.X, origin.Y + p.Y);
+			var first = stage.FirstNameItem;
+
+			adorner.Glyphs.Add(new BindingGlyph(new VisualizersBehavior(designer), first.Bounds, client, "FirstName", first));
+			using(var picture = new Bitmap(stage.Window.ClientSize.Width, stage.Window.ClientSize.Height)) {
+				using(var g = Graphics.FromImage(picture)) stage.Adorners.Paint(g);
+				var tag = stage.Adorners.GlyphAt(at(new Point(first.Bounds.Right - 5, first.Location.Y + 3)));
+				Console.WriteLine("Binding glyph: the caption tag is at the item's right end: " + (tag is BindingGlyph)
+					+ ", painted " + picture.GetPixel(at(first.Bounds.Location).X + first.Size.Width - 5, at(first.Bounds.Location).Y + 3));
+			}
+			adorner.Glyphs.Clear();
+
+			adorner.Glyphs.Add(new DragWidgetGlyph(new DragBehavior(designer), first.Bounds, client));
+			var start = first.Location;
+			var widget = at(new Point(first.Location.X + 3 + 8, first.Location.Y + 18 + 8));
+			stage.Adorners.MouseDown(widget, MouseButtons.Left);
+			stage.Adorners.MouseMove(new Point(widget.X + 20, widget.Y + 5), MouseButtons.Left);
+			stage.Adorners.MouseUp(new Point(widget.X + 20, widget.Y + 5), MouseButtons.Left);
+			Console.WriteLine("Drag widget: the " + first.Text + " item moved from " + start + " to " + first.Location);
+			adorner.Glyphs.Clear();
+
+			adorner.Glyphs.Add(new RightButtonGlyph(new RightButtonBehavior(designer), stage.CityItem.Bounds, client));
+			var button = at(new Point(stage.CityItem.Location.X + 20 + 8, stage.CityItem.Location.Y + 18 + 8));
+			stage.Adorners.MouseDown(button, MouseButtons.Right);
+			stage.Adorners.MouseUp(button, MouseButtons.Right);
+			Application.DoEvents();
+			Console.WriteLine("Right button: the customization menu is shown " + stage.Layout.CustomizationMenuManager.Menu.Visible);
+			stage.Layout.CustomizationMenuManager.Menu.Close();
+			adorner.Glyphs.Clear();
+
+			adorner.Glyphs.Add(new LayoutEditItemDrawGlyph(new LayoutEditItemBehavior(designer), stage.AgeItem.Bounds, client, false));
+			var editor = at(new Point(stage.AgeItem.ClientArea.X + 10, stage.AgeItem.ClientArea.Y + 5));
+			stage.Adorners.MouseDown(editor, MouseButtons.Left);
+			stage.Adorners.MouseUp(editor, MouseButtons.Left);
+			Console.WriteLine("Edit item: selected " + designer.SelectionService.PrimarySelection);
+			adorner.Glyphs.Clear();
+
+			var strip = new Rectangle(stage.CityItem.Bounds.Right - 3, stage.CityItem.Location.Y, 3, stage.CityItem.Size.Height);
+			adorner.Glyphs.Add(new ResizeEmptyPaddingGlyph(new ResizeEmptyPaddingBehavior(designer), strip, client));
+			stage.Adorners.MouseMove(at(new Point(strip.X + 1, strip.Y + 5)), MouseButtons.None);
+			Console.WriteLine("Empty padding: cursor " + stage.Adorners.GlyphAt(at(new Point(strip.X + 1, strip.Y + 5))).GetHitTest(at(new Point(strip.X + 1, strip.Y + 5))) + ", capture " + stage.Layout.Capture);
+			stage.Adorners.MouseMove(at(new Point(strip.X - 100, strip.Y + 5)), MouseButtons.None);
+			Console.WriteLine("Empty padding, left: capture " + stage.Layout.Capture);
+			adorner.Glyphs.Clear();
+
+			adorner.Glyphs.Add(new SelectionDrawGlyph(new VisualizersBehavior(designer), new Rectangle(at(stage.CityItem.Location), stage.CityItem.Size)));
+			adorner.Glyphs.Add(new CenterConstraintsGlyphWithImage(new VisualizersBehavior(designer), stage.AgeItem.Bounds, client, SystemIcons.Information.ToBitmap()));
+			adorner.Glyphs.Add(new LayoutEditItemDrawGlyph(new VisualizersBehavior(designer), stage.AgeItem.Bounds, client, true));
+			using(var picture = new Bitmap(stage.Window.ClientSize.Width, stage.Window.ClientSize.Height)) {
+				using(var g = Graphics.FromImage(picture)) stage.Adorners.Paint(g);
+				var hatch = at(stage.CityItem.Location);
+				var centre = at(new Point(stage.AgeItem.Bounds.X + stage.AgeItem.Size.Width / 2, stage.AgeItem.Bounds.Y + stage.AgeItem.Size.Height / 2));
+				Console.WriteLine("Selection hatch: " + picture.GetPixel(hatch.X, hatch.Y) + " " + picture.GetPixel(hatch.X + 1, hatch.Y) + "; centred image: " + picture.GetPixel(centre.X, centre.Y));
+			}
 			adorner.Glyphs.Clear();
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
@@ -31,6 +32,25 @@ namespace LayoutDesignerExample {
 		public readonly IdeSurface Surface = new IdeSurface();
 		public class IdeSurface : DesignSurface {
 			public void AddService(Type type, object service) { ServiceContainer.AddService(type, service); }
+			// Mono's selection service casts each selected component to a control; the IDE selects any component.
+			public void ReplaceSelection() {
+				ServiceContainer.RemoveService(typeof(ISelectionService));
+				ServiceContainer.AddService(typeof(ISelectionService), new Selection());
+			}
+		}
+		class Selection : ISelectionService {
+			ICollection selected = new object[0];
+			public object PrimarySelection { get { return selected.Cast<object>().FirstOrDefault(); } }
+			public int SelectionCount { get { return selected.Count; } }
+			public event EventHandler SelectionChanged, SelectionChanging;
+			public bool GetComponentSelected(object component) { return selected.Cast<object>().Contains(component); }
+			public ICollection GetSelectedComponents() { return selected; }
+			public void SetSelectedComponents(ICollection components) { SetSelectedComponents(components, SelectionTypes.Replace); }
+			public void SetSelectedComponents(ICollection components, SelectionTypes selectionType) {
+				SelectionChanging?.Invoke(this, EventArgs.Empty);
+				selected = components.Cast<object>().ToArray();
+				SelectionChanged?.Invoke(this, EventArgs.Empty);
+			}
 		}
 		public readonly IDesignerHost Host;
 		public readonly Form Window = new Form { Text = "Layout designer example", ClientSize = new Size(640, 480), StartPosition = FormStartPosition.Manual, Location = new Point(10, 10) };
@@ -47,6 +67,7 @@ namespace LayoutDesignerExample {
 		public Stage() {
 			Surface.BeginLoad(typeof(Form));
 			Host = (IDesignerHost)Surface.GetService(typeof(IDesignerHost));
+			Surface.ReplaceSelection();
 			var root = (Form)Host.RootComponent;
 			root.ClientSize = Window.ClientSize;
 			Layout = Create<DataLayoutControl>("dataLayoutControl1");

@@ -6,6 +6,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace DevExpress {
@@ -51,10 +52,19 @@ namespace DevExpress {
 			}
 			return glyph != null && glyph.Behavior.OnMouseMove(glyph, button, p);
 		}
+		// A control that holds the mouse capture gets the release itself, as the window system does.
 		public bool MouseUp(Point p, MouseButtons button) {
 			var glyph = pressed ?? GlyphAt(p);
 			pressed = null;
+			var captured = Descendants(adornerWindow).FirstOrDefault(c => c.Capture);
+			if(captured != null) {
+				var local = captured.PointToClient(adornerWindow.PointToScreen(p));
+				typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(captured, new object[] { new MouseEventArgs(button, 1, local.X, local.Y, 0) });
+			}
 			return glyph != null && glyph.Behavior.OnMouseUp(glyph, button);
+		}
+		static IEnumerable<Control> Descendants(Control parent) {
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 		}
 	}
 }
