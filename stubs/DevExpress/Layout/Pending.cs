@@ -74,7 +74,9 @@ namespace DevExpress.XtraEditors {
 		}
 	}
 	public class TextEdit : BaseEdit { }
+	[ToolboxBitmap(typeof(CheckBox))]
 	public class CheckEdit : BaseEdit { }
+	[ToolboxBitmap(typeof(NumericUpDown))]
 	public class SpinEdit : BaseEdit {
 		public RepositoryItemSpinEdit Properties { get; } = new RepositoryItemSpinEdit();
 		public decimal Value {

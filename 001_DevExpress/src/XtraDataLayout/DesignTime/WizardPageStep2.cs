@@ -139,7 +139,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
 			foreach(var control in controls) {
 				var bitmap = System.Reflection.CustomAttributeExtensions.GetCustomAttribute(control, typeof(ToolboxBitmapAttribute)) as ToolboxBitmapAttribute;
 				if(bitmap == null)
-					return;
+					continue;
 				var image = bitmap.GetImage(control);
 				editorTypeImages.AddImage(image, control.Name);
 
