@@ -2,6 +2,7 @@
 // and sort info, ColumnFilterMode, AutoFilterCondition): own code written from the callers.
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
@@ -14,7 +15,7 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public enum AutoFilterCondition { Default, BeginsWith, Contains }
+    public enum AutoFilterCondition { Default, Contains }
 
     public class OptionsColumn
     {
@@ -53,7 +54,7 @@ namespace DevExpress.XtraGrid.Columns
         public bool Visible
         {
             get => View != null && !View.Initializing ? View.VisibleColumns.Contains(this) : visible;
-            set { visible = value; View?.OnColumnVisibilityChanged(this, value ? (visibleIndex >= 0 ? visibleIndex : int.MaxValue) : -1); }
+            set { visible = value; View?.SetColumnVisible(this, value); }
         }
 
         /// <summary>The column's place among the shown columns, -1 when hidden; setting it moves (and shows) the column.</summary>
@@ -62,16 +63,17 @@ namespace DevExpress.XtraGrid.Columns
             get => View != null && !View.Initializing ? View.VisibleColumns.IndexOf(this) : (visible ? visibleIndex : -1);
             set
             {
-                if (value >= 0) { visible = true; visibleIndex = value; }
-                else visible = false;
-                View?.OnColumnVisibilityChanged(this, value);
+                visible = value >= 0;
+                if (value >= 0) visibleIndex = value;
+                View?.SetColumnVisibleIndex(this, value);
             }
         }
 
         internal bool RawVisible => visible;
         internal int RawVisibleIndex { get => visibleIndex; set => visibleIndex = value; }
 
-        public string GetCaption() => caption != "" ? caption : View?.GetFieldCaption(FieldName) ?? FieldName;
+        /// <summary>The Caption, else the row property's DisplayName, else the field name split into words.</summary>
+        public string GetCaption() => caption != "" ? caption : View?.GetFieldCaption(FieldName) ?? Regex.Replace(FieldName, "(?<=[a-z0-9])(?=[A-Z])", " ");
     }
 
     public class GridColumnCollection : Collection<GridColumn>

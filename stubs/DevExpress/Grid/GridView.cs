@@ -39,11 +39,12 @@ namespace DevExpress.XtraGrid.Views.Grid
         Type rowType;
         List<object> rows = new List<object>();
         readonly HashSet<object> selected = new HashSet<object>(new RefComparer());
+        Dictionary<object, int> handles = new Dictionary<object, int>(new RefComparer());
         readonly List<FilterItem> filters = new List<FilterItem>();
         readonly Dictionary<Type, PropertyDescriptorCollection> properties = new Dictionary<Type, PropertyDescriptorCollection>();
         int focusedHandle = GridControl.InvalidRowHandle, lockCount, topRow;
         GridColumn focusedColumn;
-        bool rowsDirty, syncing;
+        bool syncing;
         ButtonEdit activeEditor;
         object validatedValue;
         bool hasValidatedValue;
@@ -51,7 +52,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridView()
         {
             Columns = new GridColumnCollection(this);
-            SortInfo.Changed = () => RefreshRows();
+            SortInfo.Changed = () => RefreshRows(true);
         }
 
         internal bool Initializing { get; private set; }
@@ -86,7 +87,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (value == null) return;
                 if (value.MainView != this) value.MainView = this;
                 Attach(value.Grid);
-                OnDataSourceChanged(true);
+                OnDataSourceChanged(false);
             }
         }
 
@@ -97,7 +98,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             Initializing = false;
             VisibleColumns.Clear();
             VisibleColumns.AddRange(Columns.Where(c => c.RawVisible).Select((c, i) => (c, i)).OrderBy(p => p.c.RawVisibleIndex).ThenBy(p => p.i).Select(p => p.c));
-            RefreshRows();
+            RefreshRows(true);
         }
 
         #region Rows
@@ -135,13 +136,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public void RefreshRow(int rowHandle)
         {
-            if (dgv != null && IsValidRowHandle(rowHandle) && DgvRow(rowHandle) < dgv.RowCount) dgv.InvalidateRow(DgvRow(rowHandle));
+            if (IsValidRowHandle(rowHandle) && RowShown(DgvRow(rowHandle))) dgv.InvalidateRow(DgvRow(rowHandle));
         }
 
         public void RefreshRowCell(int rowHandle, GridColumn column)
         {
             int c = DgvColumn(column);
-            if (c >= 0 && IsValidRowHandle(rowHandle) && DgvRow(rowHandle) < dgv.RowCount) dgv.InvalidateCell(c, DgvRow(rowHandle));
+            if (c >= 0 && IsValidRowHandle(rowHandle) && RowShown(DgvRow(rowHandle))) dgv.InvalidateCell(c, DgvRow(rowHandle));
         }
 
         public void BeginDataUpdate() => lockCount++;
@@ -159,7 +160,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             source = data as IList ?? new object[0];
             rowType = data is Type t ? t : source.GetType().IsGenericType ? source.GetType().GetGenericArguments()[0] : null;
             if (newSource) selected.Clear();
-            else selected.RemoveWhere(o => !source.Contains(o));
             RefreshRows(true);
             if (newSource) DataSourceChanged?.Invoke(this, EventArgs.Empty);
         }
@@ -167,8 +167,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Filters and sorts the data source's rows again, keeping the focused row.</summary>
         void RefreshRows(bool layout = false)
         {
-            if (Initializing || lockCount > 0) { rowsDirty = true; return; }
-            rowsDirty = false;
+            if (Initializing || lockCount > 0) return;
             var focused = GetRow(focusedHandle);
             IEnumerable<object> all = source.Cast<object>().Where(r => r != null && filters.All(f => Matches(r, f)));
             IOrderedEnumerable<object> sorted = null;
@@ -180,9 +179,14 @@ namespace DevExpress.XtraGrid.Views.Grid
                     : (desc ? sorted.ThenByDescending(key, CellComparer) : sorted.ThenBy(key, CellComparer));
             }
             rows = (sorted ?? all).ToList();
-            focusedHandle = focused != null && rows.Contains(focused) ? rows.IndexOf(focused) : rows.Count > 0 ? 0 : GridControl.InvalidRowHandle;
+            handles = new Dictionary<object, int>(new RefComparer());
+            for (int i = 0; i < rows.Count; i++) handles[rows[i]] = i;
+            if (focusedHandle != GridControl.AutoFilterRowHandle)
+                focusedHandle = focused != null && handles.TryGetValue(focused, out var h) ? h : rows.Count > 0 ? 0 : GridControl.InvalidRowHandle;
             if (layout) SyncColumns();
             SyncRows();
+            // Only shown rows stay selected.
+            if (selected.RemoveWhere(o => !handles.ContainsKey(o)) > 0) OnSelectionChanged(GridControl.InvalidRowHandle);
         }
 
         static readonly IComparer<object> CellComparer = Comparer<object>.Create((a, b) =>
@@ -209,7 +213,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         internal string GetFieldCaption(string fieldName)
         {
             var type = rowType ?? (source.Count > 0 ? source[0]?.GetType() : null);
-            return type == null ? null : TypeDescriptor.GetProperties(type).Find(fieldName, false)?.DisplayName;
+            var name = type == null ? null : TypeDescriptor.GetProperties(type).Find(fieldName, false)?.DisplayName;
+            return name == fieldName ? null : name;
         }
 
         /// <summary>The text a cell shows: the value through the column's DisplayFormat.</summary>
@@ -244,9 +249,9 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public object FocusedValue => GetRowCellValue(FocusedRowHandle, FocusedColumn);
 
-        public int SelectedRowsCount => GetSelectedRows().Length;
+        public int SelectedRowsCount => selected.Count;
 
-        public int[] GetSelectedRows() => selected.Count == 0 ? new int[0] : Enumerable.Range(0, rows.Count).Where(h => selected.Contains(rows[h])).ToArray();
+        public int[] GetSelectedRows() => selected.Select(o => handles[o]).OrderBy(h => h).ToArray();
 
         public bool IsRowSelected(int rowHandle) => IsValidRowHandle(rowHandle) && selected.Contains(rows[rowHandle]);
 
@@ -335,7 +340,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             SyncColumns();
         }
 
-        internal void OnColumnVisibilityChanged(GridColumn column, int index)
+        internal void SetColumnVisible(GridColumn column, bool show)
+        {
+            if (Initializing || !Columns.Contains(column)) return;
+            int old = VisibleColumns.IndexOf(column);
+            if (show == old >= 0) return;
+            if (show) VisibleColumns.Insert(column.RawVisibleIndex < 0 ? VisibleColumns.Count : Math.Min(column.RawVisibleIndex, VisibleColumns.Count), column);
+            else { column.RawVisibleIndex = old; VisibleColumns.RemoveAt(old); }
+            SyncColumns();
+        }
+
+        internal void SetColumnVisibleIndex(GridColumn column, int index)
         {
             if (Initializing || !Columns.Contains(column)) return;
             int old = VisibleColumns.IndexOf(column);
@@ -426,7 +441,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int TopRowIndex
         {
             get => dgv == null || dgv.FirstDisplayedScrollingRowIndex < 0 ? 0 : Math.Max(0, dgv.FirstDisplayedScrollingRowIndex - FilterRows);
-            set { if (dgv != null && IsValidRowHandle(value)) dgv.FirstDisplayedScrollingRowIndex = DgvRow(value); }
+            set { if (dgv != null && IsValidRowHandle(value)) { dgv.FirstDisplayedScrollingRowIndex = DgvRow(value); CheckTopRow(); } }
         }
 
         public GridViewInfo GetViewInfo() => new GridViewInfo(this);
@@ -434,10 +449,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>The cell's rectangle in the grid control, empty when it is not on screen.</summary>
         internal Rectangle GetCellBounds(int rowHandle, GridColumn column)
         {
-            int c = DgvColumn(column);
-            if (c < 0 || !IsValidRowHandle(rowHandle) || DgvRow(rowHandle) >= dgv.RowCount) return Rectangle.Empty;
-            var r = dgv.GetCellDisplayRectangle(c, DgvRow(rowHandle), false);
-            return r.Width <= 0 || r.Height <= 0 ? Rectangle.Empty : new Rectangle(r.X + dgv.Left, r.Y + dgv.Top, r.Width, r.Height);
+            int c = DgvColumn(column), r = DgvRow(rowHandle), first = dgv?.FirstDisplayedScrollingRowIndex ?? -1;
+            if (c < 0 || !IsValidRowHandle(rowHandle) || r >= dgv.RowCount || first < 0 || r < first) return Rectangle.Empty;
+            // Rows are as high as the first shown one; a row below the shown area has no bounds.
+            var top = dgv.GetCellDisplayRectangle(c, first, false);
+            int y = top.Y + (r - first) * top.Height;
+            var bar = dgv.Controls.OfType<HScrollBar>().FirstOrDefault(b => b.Visible);
+            if (top.Width <= 0 || top.Height <= 0 || y >= (bar?.Top ?? dgv.ClientSize.Height)) return Rectangle.Empty;
+            return new Rectangle(top.X + dgv.Left, y + dgv.Top, top.Width, top.Height);
         }
 
         #endregion

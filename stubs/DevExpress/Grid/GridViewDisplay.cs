@@ -16,12 +16,19 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     public partial class GridView
     {
-        bool settingCurrent;
+        bool settingCurrent, userFocus;
 
         /// <summary>1 while the auto-filter row is shown: it is the DataGridView's first row.</summary>
         int FilterRows => OptionsView.ShowAutoFilterRow ? 1 : 0;
         int DgvRow(int rowHandle) => rowHandle + FilterRows;
         bool HasSelector => OptionsSelection.MultiSelect && OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect;
+
+        /// <summary>True when the DataGridView row may be on screen (Mono's DataGridView finds a row's rectangle slowly).</summary>
+        bool RowShown(int dgvRow)
+        {
+            int first = dgv?.FirstDisplayedScrollingRowIndex ?? -1;
+            return first >= 0 && dgvRow < dgv.RowCount && dgvRow >= first && dgvRow <= first + dgv.ClientSize.Height / Math.Max(1, dgv.RowTemplate.Height) + 1;
+        }
 
         int DgvColumn(GridColumn column)
         {
@@ -38,13 +45,21 @@ namespace DevExpress.XtraGrid.Views.Grid
             dgv.CellBeginEdit += OnCellBeginEdit;
             dgv.CellValidating += OnCellValidating;
             dgv.CellClick += OnCellClick;
+            dgv.MouseDown += (s, e) => userFocus = true;
             dgv.CellMouseDown += (s, e) => { if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && e.ColumnIndex >= 0) dgv.CurrentCell = dgv[e.ColumnIndex, e.RowIndex]; };
             dgv.ColumnHeaderMouseClick += OnColumnHeaderMouseClick;
             dgv.CurrentCellChanged += OnCurrentCellChanged;
             dgv.CellPainting += OnCellPainting;
-            dgv.Scroll += OnScroll;
+            dgv.ColumnWidthChanged += (s, e) =>
+            {
+                if (syncing || !(e.Column.Tag is GridColumn column)) return;
+                syncing = true;
+                try { column.Width = e.Column.Width; } finally { syncing = false; }
+            };
+            dgv.Scroll += (s, e) => CheckTopRow();
+            dgv.Paint += (s, e) => { if (TopRowIndex != topRow) dgv.BeginInvoke((Action)CheckTopRow); };
             dgv.Click += (s, e) => Click?.Invoke(this, e);
-            dgv.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
+            dgv.KeyDown += (s, e) => { userFocus = true; KeyDown?.Invoke(this, e); };
             SyncColumns();
         }
 
@@ -62,7 +77,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (Appearance.HeaderPanel.Options.UseTextOptions && Appearance.HeaderPanel.TextOptions.HAlignment == HorzAlignment.Center)
                     dgv.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 if (HasSelector)
-                    dgv.Columns.Add(new DataGridViewCheckBoxColumn { Width = OptionsSelection.CheckBoxSelectorColumnWidth, HeaderText = "", SortMode = DataGridViewColumnSortMode.NotSortable, Frozen = true });
+                    dgv.Columns.Add(new DataGridViewCheckBoxColumn { Width = OptionsSelection.CheckBoxSelectorColumnWidth, AutoSizeMode = DataGridViewAutoSizeColumnMode.None, HeaderText = "", SortMode = DataGridViewColumnSortMode.NotSortable, Frozen = true });
                 foreach (var column in VisibleColumns)
                 {
                     var c = new DataGridViewTextBoxColumn { HeaderText = column.GetCaption(), Tag = column, SortMode = DataGridViewColumnSortMode.Programmatic, MinimumWidth = Math.Max(2, column.MinWidth), Width = column.Width };
@@ -114,6 +129,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             var cell = dgv.CurrentCell;
             if (settingCurrent || syncing || cell == null) return;
+            // The DataGridView puts its current cell on its first row by itself; only the user moves it to the filter row.
+            if (cell.RowIndex < FilterRows && !userFocus && Control.MouseButtons == MouseButtons.None)
+            {
+                if (dgv.IsHandleCreated) dgv.BeginInvoke((Action)SyncCurrentCell);
+                return;
+            }
+            userFocus = false;
             CloseEditor();
             focusedHandle = cell.RowIndex < FilterRows ? GridControl.AutoFilterRowHandle : cell.RowIndex - FilterRows;
             if (dgv.Columns[cell.ColumnIndex].Tag is GridColumn column) focusedColumn = column;
@@ -186,9 +208,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             SortInfo.Add(new GridColumnSortInfo(column, old == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending));
         }
 
-        void OnScroll(object sender, ScrollEventArgs e)
+        void CheckTopRow()
         {
-            if (e.ScrollOrientation != ScrollOrientation.VerticalScroll || TopRowIndex == topRow) return;
+            if (TopRowIndex == topRow) return;
             topRow = TopRowIndex;
             CloseEditor();
             TopRowChanged?.Invoke(this, EventArgs.Empty);
@@ -206,7 +228,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 ForeColor = e.CellStyle.ForeColor, Font = e.CellStyle.Font,
                 BackColor = selected.Contains(row) ? Color.FromArgb(222, 234, 250) : e.CellStyle.BackColor,
             };
-            var args = new RowCellCustomDrawEventArgs(handle, column, e.CellBounds, Property(row, column.FieldName)?.GetValue(row), GetDisplayText(row, column), appearance);
+            var args = new RowCellCustomDrawEventArgs(handle, column, e.CellBounds, GetDisplayText(row, column), appearance);
             CustomDrawCell?.Invoke(this, args);
             bool current = dgv.CurrentCell != null && dgv.CurrentCell.RowIndex == e.RowIndex && dgv.CurrentCell.ColumnIndex == e.ColumnIndex;
             using (var brush = new SolidBrush(current ? SystemColors.Highlight : appearance.BackColor)) e.Graphics.FillRectangle(brush, e.CellBounds);
