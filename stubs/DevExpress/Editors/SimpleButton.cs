@@ -35,7 +35,7 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public bool AllowHtmlString { get; set; }
-        public new LabelAutoSizeMode AutoSizeMode { get; set; }
+        public LabelAutoSizeMode AutoSizeMode { get; set; }
         public ImageAlignToText ImageAlignToText { get; set; }
         public int IndentBetweenImageAndText { get; set; }
         public IStyleController StyleController { get; set; }
