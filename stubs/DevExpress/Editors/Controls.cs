@@ -6,9 +6,9 @@ using System.Collections.ObjectModel;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum ButtonPredefines { Ellipsis, Delete }
+    public enum ButtonPredefines { Ellipsis, Delete, Combo }
 
-    public enum TextEditStyles { Standard, DisableTextEditor }
+    public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
 
     /// <summary>A button of a button editor; Kind tells the handlers which one was pressed.</summary>
     public class EditorButton
@@ -48,6 +48,7 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal Action Changed;
         public void AddRange(object[] items) { foreach (var i in items) Add(i); }
+        public void AddRange(System.Collections.ICollection items) { foreach (var i in items) Add(i); }
         protected override void InsertItem(int index, object item) { base.InsertItem(index, item); Changed?.Invoke(); }
         protected override void SetItem(int index, object item) { base.SetItem(index, item); Changed?.Invoke(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); Changed?.Invoke(); }

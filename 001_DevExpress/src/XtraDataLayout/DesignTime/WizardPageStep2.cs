@@ -14,7 +14,6 @@ using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Painter;
-using DevExpress.XtraTreeList.ViewInfo;
 using Image = System.Drawing.Image;
 
 namespace DevExpress.XtraDataLayout.DesignTime {
@@ -140,7 +139,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
 			foreach(var control in controls) {
 				var bitmap = System.Reflection.CustomAttributeExtensions.GetCustomAttribute(control, typeof(ToolboxBitmapAttribute)) as ToolboxBitmapAttribute;
 				if(bitmap == null)
-					return;
+					continue;
 				var image = bitmap.GetImage(control);
 				editorTypeImages.AddImage(image, control.Name);
 
