@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Microsoft.Web.WebView2.Core;
 
 namespace Microsoft.Web.WebView2.WinForms
 {
@@ -11,6 +12,15 @@ namespace Microsoft.Web.WebView2.WinForms
     {
         /// <summary>Every script handed to the control, in order.</summary>
         public List<string> ExecutedScripts { get; } = new List<string>();
+
+        /// <summary>The browser core, there once EnsureCoreWebView2Async has run.</summary>
+        public CoreWebView2 CoreWebView2 { get; private set; }
+
+        public Task EnsureCoreWebView2Async()
+        {
+            CoreWebView2 = CoreWebView2 ?? new CoreWebView2();
+            return Task.CompletedTask;
+        }
 
         public Task<string> ExecuteScriptAsync(string script)
         {
