@@ -13,7 +13,7 @@ namespace SqlServerStandIn
 {
     internal static class TSql
     {
-        private const RegexOptions Ci = RegexOptions.IgnoreCase;
+        private const RegexOptions Ci = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
 
         private static readonly (Regex, string)[] Forms = new[]
         {
