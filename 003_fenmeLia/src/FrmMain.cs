@@ -1,9 +1,5 @@
 using DevExpress.XtraEditors;
-using welriDor.Common.Enums;
 using welriDor.Common.Helper;
-using welriDor.Common.Models.EntityModels;
-using welriDor.Common.Models.RequestModels;
-using welriDor.Common.Models.ResponseModels;
 using welriDor.Common.Services;
 using fenmeLia.VeldaTia;
 using fenmeLia.VeldaTia.Models;

@@ -6,12 +6,9 @@ using welriDor.Common.Models;
 using welriDor.Common.Models.DBS;
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Services;
-using fenmeLia.Controls;
 using fenmeLia.VeldaTia;
 using fenmeLia.VeldaTia.Models;
-using fenmeLia.VeldaTia.Services;
 using fenmeLia.Process;
-using fenmeLia.Properties;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -139,7 +136,7 @@ namespace fenmeLia.Scripts
             {
                 // Any parse or update error is logged together with the raw request text and
                 // reported as false.
-                ProcessHelper.Log.Write("invoiceList: " + invoiceList + " ---- Error: " + ex.Message, LogStatus.Fail, "UpdateDbsInvoiceOpStat");
+                ProcessHelper.Log.Write("invoiceList: " + invoiceList + " ---- Error: " + ex.Message, LogStatus.Error, "UpdateDbsInvoiceOpStat");
             }
             return result;
         }
@@ -156,7 +153,7 @@ namespace fenmeLia.Scripts
                     {
                         // Matching errors get their own message, including the inner exception, so
                         // they can be told apart from errors while reading invoices.
-                        var invoiceListMatchedWithCustomer = FintechEhoCloudDbsService.GetInvoiceMatchedWithCustomer(invoiceList);
+                        var invoiceListMatchedWithCustomer = FintechEhoCloudDbsService.GetInvoiceMatchedWithCustomer(invoiceList).Result;
                         var result = JsonConvert.SerializeObject(invoiceListMatchedWithCustomer).ToString();
                         return result;
                     }

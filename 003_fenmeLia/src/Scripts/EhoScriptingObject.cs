@@ -1,12 +1,8 @@
 using DevExpress.XtraPrinting;
-using welriDor.Common.ComBankApi.Models;
 using welriDor.Common.ExternalTables;
 using welriDor.Common.Helper;
 using welriDor.Common.Models;
 using welriDor.Common.Models.Enums;
-using welriDor.Common.RemoteApi.Models;
-using welriDor.Common.RemoteApi.Models.Requests;
-using welriDor.Common.RemoteApi.Models.Response;
 using welriDor.Common.Services;
 using fenmeLia.VeldaTia;
 using fenmeLia.VeldaTia.Models;
@@ -289,7 +285,7 @@ namespace fenmeLia.Scripts
         public void OpenPosSlip(string ficheNo, bool isEditMode = false)
         {
             // Insert is the default mode; edit mode is used only when requested.
-            ModeTypes modeType = (isEditMode == true) ? ModeTypes.Edit : ModeTypes.Insert;
+            ModeTypes modeType = (isEditMode == true) ? ModeTypes.edit : ModeTypes.@new;
 
             List<string> keyParams = new List<string>();
             // The form is keyed by serial number then voucher number, in that order, taken from
@@ -372,7 +368,7 @@ namespace fenmeLia.Scripts
             }
             catch (Exception exp)
             {
-                ProcessHelper.Log.Write("OpenErpBankCodeAndName: " + exp.Message, LogStatus.Fail, "OpenErpBankCodeAndName");
+                ProcessHelper.Log.Write("OpenErpBankCodeAndName: " + exp.Message, LogStatus.Error, "OpenErpBankCodeAndName");
             }
         }
 
@@ -403,7 +399,7 @@ namespace fenmeLia.Scripts
             {
                 // The log category names this method, so entries can be separated from the bank
                 // lookup even though the message prefix matches.
-                ProcessHelper.Log.Write("OpenErpBankCodeAndName: " + exp.Message, LogStatus.Fail, "OpenErpCustomerCodeAndName");
+                ProcessHelper.Log.Write("OpenErpBankCodeAndName: " + exp.Message, LogStatus.Error, "OpenErpCustomerCodeAndName");
             }
         }
 

@@ -56,7 +56,7 @@ namespace fenmeLia.Scripts
             }
             catch (Exception ex)
             {
-                ProcessHelper.Log.Write($"Exception: {ex.Message} - {ex.StackTrace}", LogStatus.Fail, nameof(GetPayableFiches));
+                ProcessHelper.Log.Write($"Exception: {ex.Message} - {ex.StackTrace}", LogStatus.Error, nameof(GetPayableFiches));
                 return null;
             }
             // Each ';'-separated code is parsed as an integer and re-quoted, so "1;02" becomes
@@ -124,7 +124,10 @@ namespace fenmeLia.Scripts
 
         public bool IbanChanged(string ficheNo, string iban)
         {
-            BankaHavaleEftVirman bankFiche = null;
+            var kernel = new Kernel();
+            kernel.HashCode = AppHelper.Instance().GetDorlevelTrustedUpkey();
+            var sirket = kernel.yeniSirketWithToken(TVTTipi.vtMSSQL, ProcessHelper.AppSettings.DbInfo.DatabaseName, ProcessHelper.AppSettings.DbInfo.Username, ProcessHelper.AppSettings.DbInfo.Password, ProcessHelper.AppSettings.FirmInfo.Username, "", ProcessHelper.AppSettings.FirmInfo.SSOToken, ProcessHelper.AppSettings.FirmInfo.Branch, true);
+            BankaHavaleEftVirman bankFiche = kernel.yeniBankaHavaleEftVirman(sirket, TBankaHavaleEftTip.tbCariHvl, 0, string.Empty);
             // Single quotes in the slip number are doubled so it stays a single string literal in
             // the filter. The record is opened first, then positioned on the first match.
             if (bankFiche.kayitOku(TOkumaTipi.otAc, $"REFERANSNO='{ficheNo?.Replace("'", "''")}'") && bankFiche.kayitOku(TOkumaTipi.otIlk, ""))
