@@ -17,8 +17,6 @@ namespace Microsoft.Web.WebView2.Core
         /// <summary>Every DevTools protocol method called, in order.</summary>
         public List<string> DevToolsCalls { get; } = new List<string>();
 
-        public string Source { get; private set; } = "about:blank";
-
         public void AddHostObjectToScript(string name, object rawObject)
         {
             HostObjects[name] = rawObject;
@@ -26,7 +24,6 @@ namespace Microsoft.Web.WebView2.Core
 
         public void Navigate(string uri)
         {
-            Source = uri;
             NavigatedAddresses.Add(uri);
         }
 

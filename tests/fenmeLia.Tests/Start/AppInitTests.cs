@@ -58,7 +58,7 @@ namespace fenmeLia.Tests.Start
             Assert.Equal(dashboard.Handle.ToString(), (string)JObject.Parse(_widget.Shown)["pluginHandle"]);
             Assert.True(_widget.Reply(() => dashboard.Visible));
             Assert.Equal(_widget.MainWindow.Handle, dashboard.MainERPFormHandleId);
-            Assert.Equal(_widget.PageAddress, _widget.WebView.CoreWebView2.Source);
+            Assert.Equal(_widget.PageAddress, _widget.WebView.CoreWebView2.NavigatedAddresses.Last());
             Assert.Equal(new[] { "DbsScript", "EhoScriptingObject", "PaymentScript" }, _widget.WebView.CoreWebView2.HostObjects.Keys.OrderBy(k => k));
         }
     }
