@@ -4,6 +4,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraGrid.Views.Grid;
+using fenmeLia.Models;
 using fenmeLia.Tests.ProcessLayer;
 using Newtonsoft.Json;
 using welriDor.Common.Models;
@@ -19,9 +21,9 @@ namespace fenmeLia.Tests.Screens
     public abstract class ScreenTest : ProcessTest, IDisposable
     {
         /// <summary>The statement accounts the dashboard hands on: prms and bank name, as the page sends them.</summary>
-        protected static readonly string[] BirinciTl = { "TR850001000000000012345678;TRY;0001-12345678;bnk-birinci;idm;tenant-1;acc-bir-tl;0001;false", "BIRINCI BANKA" };
-        protected static readonly string[] IkinciTl = { "TR760006200000000098765432;TRY;0062-98765432;bnk-ikinci;idm;tenant-1;acc-iki-tl;0062;false", "IKINCI BANKA" };
-        protected static readonly string[] AllBanks = { "Tümü;TRY;0;0;idm;tenant-1;0;0;false", "Tümü" };
+        protected static readonly string[] BirinciTl = { "TR850001000000000012345678;TL;0001-12345678;bnk-birinci;idm;tenant-1;acc-bir-tl;0001;false", "BIRINCI BANKA" };
+        protected static readonly string[] IkinciTl = { "TR760006200000000098765432;TL;0062-98765432;bnk-ikinci;idm;tenant-1;acc-iki-tl;0062;false", "IKINCI BANKA" };
+        protected static readonly string[] AllBanks = { "Tümü;TL;0;0;idm;tenant-1;0;0;false", "Tümü" };
 
         protected Dialogs Dialogs { get; } = new Dialogs();
 
@@ -42,6 +44,36 @@ namespace fenmeLia.Tests.Screens
             form.Show();
             Pump();
             return form;
+        }
+
+        /// <summary>
+        /// Lists the statement as the user does: picks the bank and the account, types the dates and
+        /// presses "Listele" (a single account's credit warning is answered).
+        /// </summary>
+        protected void List(AccountSummary form, string start, string end, string[] account)
+        {
+            var accountInfo = new AccountInformation(account[0], account[1]);
+            Field<ComboBox>(form, "bankSelectorComboBox").SelectedItem = accountInfo.BankName;
+            Field<ComboBox>(form, "accountSelectorComboBox").Text = accountInfo.Iban;
+            Field<DevExpress.XtraEditors.DateEdit>(form, "dtStart").DateTime = DateTime.Parse(start);
+            Field<DevExpress.XtraEditors.DateEdit>(form, "dtEnd").DateTime = DateTime.Parse(end);
+            if (accountInfo.BankId != "0" && accountInfo.AccountId != "0")
+                Dialogs.Press(DialogResult.OK);
+            Press(Field<Button>(form, "getDataButton"));
+        }
+
+        /// <summary>Presses a button as a user does.</summary>
+        protected static void Press(Button button)
+        {
+            button.PerformClick();
+            Pump();
+        }
+
+        /// <summary>The lines the grid shows, in its order.</summary>
+        protected static List<DorlevelAccountSummaryData> Lines(AccountSummary form)
+        {
+            var view = Field<GridView>(form, "gridView");
+            return Enumerable.Range(0, view.RowCount).Select(h => (DorlevelAccountSummaryData)view.GetRow(h)).ToList();
         }
 
         /// <summary>A control or other field of a form, by its name in the form's code.</summary>
