@@ -69,6 +69,20 @@ namespace fenmeLia.Tests.Screens
             Pump();
         }
 
+        /// <summary>
+        /// Picks an item of the grid's context menu as a right click does: the menu opens (its
+        /// Opening handler enables the items), then the item is clicked.
+        /// </summary>
+        protected static void Pick(AccountSummary form, string menuItem)
+        {
+            var menu = Field<ContextMenuStrip>(form, "contextMenuStrip1");
+            menu.Show(Field<Control>(form, "grdAccountSummary"), new System.Drawing.Point(10, 10));
+            Pump();
+            menu.Close();
+            Field<ToolStripMenuItem>(form, menuItem).PerformClick();
+            Pump();
+        }
+
         /// <summary>The lines the grid shows, in its order.</summary>
         protected static List<DorlevelAccountSummaryData> Lines(AccountSummary form)
         {
