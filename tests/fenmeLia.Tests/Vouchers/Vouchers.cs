@@ -44,7 +44,7 @@ namespace fenmeLia.Tests.Vouchers
         /// <summary>AfterSave: the line is stored as transferred, then its ERP voucher number is looked up.</summary>
         public static FicheModel AfterSave(DorlevelAccountSummaryData line)
         {
-            // AfterSave stores DataStatus.Transfered, which the common enum does not hold yet.
+            // AfterSave stores the line as DataStatus.Paired.
             ProcessHelper.VoucherTypeTable.InsertTable(line.UniqueId, line.VoucherType, (int)DataStatus.Paired,
                 line.TransactionSlipSettings?.IsCreatePaymentCheckEnabled ?? false, line.CurrencyRate.GetValueOrDefault(), "");
             return ProcessHelper.GetFicheNoByUniqueIdNew(line.UniqueId, (TransactionVoucherType)line.VoucherType,
