@@ -1,0 +1,310 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using DocumentFormat.OpenXml.Packaging;
+using fenmeLia.Models;
+using fenmeLia.Process;
+using fenmeLia.Tests.ProcessLayer;
+using LPlugin;
+using PdfSharp.Pdf.IO;
+using welriDor.Common.Models.Enums;
+using welriDor.Common.Utility;
+using Xunit;
+
+namespace fenmeLia.Tests.Screens
+{
+    /// <summary>
+    /// The statement screen's tools on the lines of an ING account (ing-1 to ing-4 of the cloud
+    /// stand-in, September 2024): each test lists them as the user does and works on its own lines.
+    /// </summary>
+    [Collection("CloudService")]
+    public class AccountSummaryToolsTests : ScreenTest
+    {
+        private static readonly string[] IngTl = { "TR320009900000000099001122;TL;0777-99001122;bnk-ing;idm;tenant-1;acc-ing-tl;0099;false", "ING BANK" };
+        private readonly LogoPluginHost _host;
+
+        public AccountSummaryToolsTests(ProcessFixture fixture)
+        {
+            _host = fixture.Host;
+        }
+
+        [Fact]
+        public void S5_the_voucher_type_button_asks_the_type_and_retypes_the_selected_line()
+        {
+            var form = OpenStatement();
+            Assert.Equal("R01", Row(form, "ing-1").MuhRefCode);
+            Select(form, "ing-1");
+            Dialogs.Then(d =>
+            {
+                Dialogs.Controls(d).OfType<ComboBox>().Single().SelectedItem = TransactionVoucherType.Other.GetDescription();
+                Dialogs.Button(d, b => b.Text == "Evet").PerformClick();
+            }).Press(DialogResult.OK);
+
+            Click(form, "changeSlipTypeButton");
+
+            var row = Row(form, "ing-1");
+            Assert.Equal((int)TransactionVoucherType.Other, row.VoucherType);
+            Assert.Equal("BH-TL-02", row.ErpBankCode);
+            Assert.Equal("", row.MuhRefCode);
+            Assert.Equal("", row.ProjectCode);
+            Assert.Equal(TransactionVoucherType.HavaleEft.Int(), Row(form, "ing-3").VoucherType);
+            Assert.Contains("başarıyla", Dialogs.Texts.Last());
+        }
+
+        [Fact]
+        public void S6_the_code_cells_buttons_fill_the_cell_from_the_hosts_lookup()
+        {
+            var form = OpenStatement();
+
+            PressEditorButton(form, "ing-1", "ErpCustomerCode");
+            Assert.Equal("CARIANA", LastLookUpView());
+            Assert.Equal("120.01.001", Row(form, "ing-1").ErpCustomerCode);
+            Assert.Equal("", Row(form, "ing-1").ErpBankCode);
+
+            PressEditorButton(form, "ing-1", "ErpBankCode");
+            Assert.Equal("BH-TL-01", Row(form, "ing-1").ErpBankCode);
+            Assert.Equal("", Row(form, "ing-1").ErpCustomerCode);
+
+            PressEditorButton(form, "ing-1", "MuhRefCode", ButtonPredefines.Delete);
+            Assert.Equal("", Row(form, "ing-1").MuhRefCode);
+            Assert.Equal(DataStatus.MissingInformation.GetDescription(), Row(form, "ing-1").Status);
+        }
+
+        [Fact]
+        public void S6_the_cheque_cell_takes_the_cheques_picked_when_their_amount_is_the_lines()
+        {
+            var form = OpenStatement();
+            Assert.Equal("", Row(form, "ing-2").ErpCheckBillNo ?? "");
+
+            Dialogs.Then(d => PickCheque(d, c => c.Amount != 5000)).Press(DialogResult.OK);
+            PressEditorButton(form, "ing-2", "ErpCheckBillNo");
+            Assert.Contains("tutarı", Dialogs.Texts.Last());
+            Assert.Equal("", Row(form, "ing-2").ErpCheckBillNo ?? "");
+
+            Dialogs.Then(d => PickCheque(d, c => c.Amount == 5000));
+            PressEditorButton(form, "ing-2", "ErpCheckBillNo");
+            Assert.Equal("MC0001", Row(form, "ing-2").ErpCheckBillNo);
+            Assert.Equal("PRJ01", Row(form, "ing-2").ProjectCode);
+        }
+
+        [Fact]
+        public void S7_a_code_applied_to_all_fills_the_selected_lines_of_the_types_that_take_it()
+        {
+            var form = OpenStatement();
+            Select(form, "ing-1", "ing-2", "ing-4");
+
+            Pick(form, "setAllCustomerCodeMenuItem");
+
+            Assert.Equal("120.01.001", Row(form, "ing-1").ErpCustomerCode);
+            Assert.Equal("", Row(form, "ing-1").ErpBankCode);
+            Assert.Equal("120.01.001", Row(form, "ing-4").ErpCustomerCode);
+            Assert.True(string.IsNullOrEmpty(Row(form, "ing-2").ErpCustomerCode));
+            Assert.Contains("tanımlama", Dialogs.Texts.Last());
+        }
+
+        [Fact]
+        public void S8_a_saved_line_opens_its_erp_voucher_to_view_and_to_change()
+        {
+            var form = OpenStatement();
+            Select(form, "ing-3");
+            Dialogs.Press(DialogResult.Yes);
+            Click(form, "saveButton");
+            var ficheNo = Row(form, "ing-3").ErpFicheNo;
+            Assert.False(string.IsNullOrEmpty(ficheNo));
+
+            Pick(form, "ficInceleToolStripMenuItem");
+            var view = _host.Requests.Last();
+            Pick(form, "fisDegistirToolStripMenuItem");
+            var change = _host.Requests.Last();
+
+            Assert.Equal("openForm", (string)view["actType"]);
+            Assert.Contains(ficheNo, view.ToString());
+            Assert.NotEqual((string)view["mode"], (string)change["mode"]);
+            Assert.Contains(ficheNo, change.ToString());
+        }
+
+        [Fact]
+        public void S9_the_receipt_of_a_line_is_merged_into_one_pdf_under_temp()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "welriDor", "Dekont-ing-1.pdf");
+            File.Delete(file);
+            var form = OpenStatement();
+            Select(form, "ing-1");
+
+            Pick(form, "viewDekontPdfMenuItem");
+
+            Assert.True(File.Exists(file));
+            using (var pdf = PdfReader.Open(file, PdfDocumentOpenMode.Import))
+                Assert.Equal(3, pdf.PageCount);
+        }
+
+        [Fact]
+        public void S10_a_line_marked_not_to_be_transferred_is_stored_so_and_can_be_taken_back()
+        {
+            var form = OpenStatement();
+            Select(form, "ing-4");
+
+            Pick(form, "setTransactionNonTransferableMenuItem");
+            Assert.Equal(DataStatus.NonTransferable.GetDescription(), Row(form, "ing-4").Status);
+            Assert.Equal(3, ProcessHelper.VoucherTypeTable.GetVoucherStatus("ing-4"));
+
+            Pick(form, "setTransactionTransferableMenuItem");
+            Assert.Equal(DataStatus.Registrable.GetDescription(), Row(form, "ing-4").Status);
+            Assert.NotEqual(3, ProcessHelper.VoucherTypeTable.GetVoucherStatus("ing-4"));
+        }
+
+        [Fact]
+        public void S11_the_list_is_saved_as_a_pdf_and_an_xlsx_file_that_open()
+        {
+            var pdf = Path.Combine(Path.GetTempPath(), "hesap-ozeti-test.pdf");
+            var xlsx = Path.Combine(Path.GetTempPath(), "hesap-ozeti-test.xlsx");
+            File.Delete(pdf);
+            File.Delete(xlsx);
+            var form = OpenStatement();
+
+            Dialogs.Then(d => SaveAs(d, pdf));
+            Click(form, "saveAsPdfButton");
+            Dialogs.Then(d => SaveAs(d, xlsx));
+            Click(form, "saveAsExcelButton");
+
+            Assert.Equal("%PDF", new string(File.ReadAllText(pdf).Take(4).ToArray()));
+            using (var document = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+                Assert.True(document.PageCount >= 1);
+            using (var document = SpreadsheetDocument.Open(xlsx, false))
+            {
+                var text = document.WorkbookPart.WorksheetParts.Single().Worksheet.InnerText + document.WorkbookPart.SharedStringTablePart?.SharedStringTable.InnerText;
+                Assert.Contains("ORNEK GIDA HAVALE", text);
+            }
+        }
+
+        [Fact]
+        public void S12_f9_opens_the_menu_ctrl_c_copies_the_cell_the_balance_column_shows_and_the_grouping_is_kept()
+        {
+            var form = OpenStatement();
+            var view = View(form);
+            var menu = Field<GridControl>(form, "grdAccountSummary").ContextMenuStrip;
+            view.FocusedRowHandle = Line(form, "ing-3");
+            view.FocusedColumn = view.Columns["Description"];
+
+            Key(form, Keys.F9, up: true);
+            Pump();
+            Assert.True(menu.Visible);
+            menu.Close();
+
+            Key(Field<GridControl>(form, "grdAccountSummary").Grid, Keys.Control | Keys.C, up: false);
+            Assert.Equal("ORNEK GIDA HAVALE", Clipboard.GetText());
+
+            Assert.False(Field<DevExpress.XtraGrid.Columns.GridColumn>(form, "colStringBalance").Visible);
+            Field<CheckBox>(form, "chcShowBalanceColumn").Checked = true;
+            Assert.True(Field<DevExpress.XtraGrid.Columns.GridColumn>(form, "colStringBalance").Visible);
+
+            var grouping = Field<ComboBoxEdit>(form, "comboAsGrouping");
+            var kept = grouping.SelectedIndex;
+            grouping.SelectedIndex = 1 - kept;
+            form.Close();
+            Pump();
+            form = OpenAccountSummary(IngTl, IngTl);
+            try
+            {
+                Assert.Equal(1 - kept, Field<ComboBoxEdit>(form, "comboAsGrouping").SelectedIndex);
+            }
+            finally
+            {
+                Field<ComboBoxEdit>(form, "comboAsGrouping").SelectedIndex = kept;
+                form.Close();
+                Pump();
+            }
+        }
+
+        /// <summary>Opens the ING account's statement and lists September 2024, as the user does.</summary>
+        private AccountSummary OpenStatement()
+        {
+            var form = OpenAccountSummary(IngTl, IngTl);
+            Field<DateEdit>(form, "dtStart").DateTime = new DateTime(2024, 9, 1);
+            Field<DateEdit>(form, "dtEnd").DateTime = new DateTime(2024, 9, 30);
+            Click(form, "getDataButton");
+            Assert.Contains("ing-1", View(form).RowCount > 0 ? Row(form, "ing-1").UniqueId : "");
+            return form;
+        }
+
+        private static GridView View(AccountSummary form) => Field<GridView>(form, "gridView");
+
+        private static int Line(AccountSummary form, string id) =>
+            Enumerable.Range(0, View(form).RowCount).First(h => ((DorlevelAccountSummaryData)View(form).GetRow(h)).UniqueId == id);
+
+        private static DorlevelAccountSummaryData Row(AccountSummary form, string id) => (DorlevelAccountSummaryData)View(form).GetRow(Line(form, id));
+
+        private static void Click(AccountSummary form, string button)
+        {
+            Field<Button>(form, button).PerformClick();
+            Pump();
+        }
+
+        /// <summary>Ticks the lines' check boxes, the first one focused.</summary>
+        private static void Select(AccountSummary form, params string[] ids)
+        {
+            var view = View(form);
+            view.ClearSelection();
+            foreach (var id in ids)
+                view.SelectRow(Line(form, id));
+            view.FocusedRowHandle = Line(form, ids[0]);
+            Pump();
+        }
+
+        /// <summary>Opens the grid's context menu and picks the item, if the menu offers it.</summary>
+        private static void Pick(AccountSummary form, string item)
+        {
+            var menu = Field<GridControl>(form, "grdAccountSummary").ContextMenuStrip;
+            menu.Show(form, new Point(200, 200));
+            Pump();
+            menu.Close();
+            Field<ToolStripMenuItem>(form, item).PerformClick();
+            Pump();
+        }
+
+        /// <summary>Clicks the line's cell, which opens its button editor, and presses the editor's button of that kind (else its lookup button).</summary>
+        private static void PressEditorButton(AccountSummary form, string id, string field, ButtonPredefines? kind = null)
+        {
+            var view = View(form);
+            view.FocusedRowHandle = Line(form, id);
+            view.FocusedColumn = view.Columns[field];
+            view.ShowEditor();
+            var editor = (ButtonEdit)view.ActiveEditor;
+            editor.Controls.OfType<Button>().First(b => kind == null ? ((EditorButton)b.Tag).Kind != ButtonPredefines.Delete : ((EditorButton)b.Tag).Kind == kind).PerformClick();
+            Pump();
+            view.CloseEditor();
+        }
+
+        private string LastLookUpView() =>
+            (string)Newtonsoft.Json.Linq.JObject.Parse((string)_host.Requests.Last(r => (string)r["actType"] == "openLookUp")["NetLookUp"])["ViewName"];
+
+        /// <summary>In the cheque picker, ticks the first cheque that fits and presses "Seç".</summary>
+        private static void PickCheque(Form picker, Func<CheckBillModel, bool> fits)
+        {
+            var view = Field<GridView>(picker, "gridView");
+            view.SelectRow(Enumerable.Range(0, view.RowCount).First(h => fits((CheckBillModel)view.GetRow(h))));
+            Dialogs.Button(picker, b => b.Text == "Seç").PerformClick();
+        }
+
+        /// <summary>Types the file's path in the save dialog and presses its save button.</summary>
+        private static void SaveAs(Form dialog, string path)
+        {
+            var name = Dialogs.Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+            name.Text = path;
+            Dialogs.Button(dialog, b => b.Text.Replace("&", "") == "Save").PerformClick();
+        }
+
+        /// <summary>A key pressed on a control, as the window system hands it on.</summary>
+        private static void Key(Control control, Keys keys, bool up)
+        {
+            var method = typeof(Control).GetMethod(up ? "OnKeyUp" : "OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            method.Invoke(control, new object[] { new KeyEventArgs(keys) });
+        }
+    }
+}
