@@ -77,6 +77,36 @@ namespace fenmeLia.Tests.Screens
         }
 
         [Fact]
+        public void S6_the_card_series_accounting_cash_box_and_bank_accounting_cells_follow_the_type_picked_from_the_menu()
+        {
+            var form = OpenStatement();
+            Select(form, "ing-4");
+            Dialogs.Press("Evet").Press(DialogResult.OK);
+            Pick(form, "creditCardSlipMenuItem");
+            Assert.Equal(TransactionVoucherType.CreditCard.Int(), Row(form, "ing-4").VoucherType);
+
+            PressEditorButton(form, "ing-4", "ErpCreditCardNo");
+            PressEditorButton(form, "ing-4", "DekontSeriNo");
+            PressEditorButton(form, "ing-4", "AccountingCode");
+            PressEditorButton(form, "ing-4", "ErpSafeDepositCode");
+            var row = Row(form, "ing-4");
+            Assert.Equal(("KK01", "DK", "102", "", ""), (row.ErpCreditCardNo, row.DekontSeriNo, row.AccountingCode, row.ErpCustomerCode, row.ErpSafeDepositCode ?? ""));
+
+            Dialogs.Press("Evet").Press(DialogResult.OK);
+            Pick(form, "safeDepositSlipMenuItem");
+            PressEditorButton(form, "ing-4", "ErpSafeDepositCode");
+            Assert.Equal("KASA01", Row(form, "ing-4").ErpSafeDepositCode);
+
+            Dialogs.Press("Evet").Press(DialogResult.OK);
+            Pick(form, "perDiemSlipMenuItem");
+            Assert.True(Field<DevExpress.XtraGrid.Columns.GridColumn>(form, "colBankAccountingCode").Visible);
+            PressEditorButton(form, "ing-4", "ErpBankAccountingCode", ButtonPredefines.Delete);
+            Assert.Equal("", Row(form, "ing-4").ErpBankAccountingCode);
+            PressEditorButton(form, "ing-4", "ErpBankAccountingCode");
+            Assert.Equal("102", Row(form, "ing-4").ErpBankAccountingCode);
+        }
+
+        [Fact]
         public void S6_the_cheque_cell_takes_the_cheques_picked_when_their_amount_is_the_lines()
         {
             var form = OpenStatement();
