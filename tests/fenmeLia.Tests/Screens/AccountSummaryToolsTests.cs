@@ -112,14 +112,14 @@ namespace fenmeLia.Tests.Screens
             var form = OpenStatement();
             Assert.Equal("", Row(form, "ing-2").ErpCheckBillNo ?? "");
 
-            Dialogs.Then(d => PickCheque(d, c => c.Amount != 5000)).Press(DialogResult.OK);
+            Dialogs.Then(d => PickCheque(d, c => c.CheckBillNo == "MC0302")).Press(DialogResult.OK);
             PressEditorButton(form, "ing-2", "ErpCheckBillNo");
             Assert.Contains("tutarı", Dialogs.Texts.Last());
             Assert.Equal("", Row(form, "ing-2").ErpCheckBillNo ?? "");
 
-            Dialogs.Then(d => PickCheque(d, c => c.Amount == 5000));
+            Dialogs.Then(d => PickCheque(d, c => c.CheckBillNo == "MC0301"));
             PressEditorButton(form, "ing-2", "ErpCheckBillNo");
-            Assert.Equal("MC0001", Row(form, "ing-2").ErpCheckBillNo);
+            Assert.Equal("MC0301", Row(form, "ing-2").ErpCheckBillNo);
             Assert.Equal("PRJ01", Row(form, "ing-2").ProjectCode);
         }
 

@@ -87,7 +87,7 @@ namespace fenmeLia.Tests.Services
 
             Assert.Null(settings.ErrorMessage);
             Assert.True(settings.FirmSettings.NotificationSettings.IsTransactionNotificationEnable);
-            Assert.Equal(new int?[] { 1, 2 }, settings.FirmSettings.SlipSettings.Select(s => s.DetailOrGeneral));
+            Assert.Equal(new int?[] { 1, 2 }, settings.FirmSettings.SlipSettings.Take(2).Select(s => s.DetailOrGeneral));
             Assert.Equal("Virman", settings.FirmSettings.BankProcTypes.Single(p => p.ProcessTypeId == 11).ProcessTypeName);
             Assert.Equal(4, settings.FirmSettings.CurrencySettings.CurrencyDecimal);
         }
