@@ -153,10 +153,10 @@ namespace fenmeLia.Tests.Screens
             Pick(form, "fisDegistirToolStripMenuItem");
             var change = _host.Requests.Last();
 
-            Assert.Equal("openForm", (string)view["actType"]);
-            Assert.Contains(ficheNo, view.ToString());
-            Assert.NotEqual((string)view["mode"], (string)change["mode"]);
-            Assert.Contains(ficheNo, change.ToString());
+            Assert.Equal(("openForm", "view"), ((string)view["actType"], (string)view["mode"]));
+            Assert.Equal(("openForm", "edit"), ((string)change["actType"], (string)change["mode"]));
+            Assert.Contains("\"BH-TL-04\",\"" + ficheNo + "\"", (string)view["content"]);
+            Assert.Equal((string)view["content"], (string)change["content"]);
         }
 
         [Fact]
