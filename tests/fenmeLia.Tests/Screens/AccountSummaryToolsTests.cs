@@ -107,10 +107,14 @@ namespace fenmeLia.Tests.Screens
         }
 
         [Fact]
-        public void S6_the_cheque_cell_takes_the_cheques_picked_when_their_amount_is_the_lines()
+        public void S6_the_cheque_cell_takes_the_cheques_picked_when_their_currency_and_amount_are_the_lines()
         {
             var form = OpenStatement();
             Assert.Equal("", Row(form, "ing-2").ErpCheckBillNo ?? "");
+
+            Dialogs.Then(d => PickCheque(d, c => c.CheckBillNo == "MC0303")).Press(DialogResult.OK);
+            PressEditorButton(form, "ing-2", "ErpCheckBillNo");
+            Assert.Contains("para birimi", Dialogs.Texts.Last());
 
             Dialogs.Then(d => PickCheque(d, c => c.CheckBillNo == "MC0302")).Press(DialogResult.OK);
             PressEditorButton(form, "ing-2", "ErpCheckBillNo");
@@ -160,7 +164,7 @@ namespace fenmeLia.Tests.Screens
         }
 
         [Fact]
-        public void S9_the_receipt_of_a_line_is_merged_into_one_pdf_under_temp()
+        public void S9_the_receipt_of_a_line_is_merged_into_one_pdf_under_temp_and_a_line_without_one_is_told_so()
         {
             var file = Path.Combine(Path.GetTempPath(), "welriDor", "Dekont-ing-1.pdf");
             File.Delete(file);
@@ -172,6 +176,11 @@ namespace fenmeLia.Tests.Screens
             Assert.True(File.Exists(file));
             using (var pdf = PdfReader.Open(file, PdfDocumentOpenMode.Import))
                 Assert.Equal(3, pdf.PageCount);
+
+            Select(form, "ing-2");
+            Dialogs.Press(DialogResult.OK);
+            Pick(form, "viewDekontPdfMenuItem");
+            Assert.Contains("Dekont görüntüleme sağlanamamaktadır", Dialogs.Texts.Last());
         }
 
         [Fact]
