@@ -184,18 +184,23 @@ namespace fenmeLia.Tests.Screens
         }
 
         [Fact]
-        public void S10_a_line_marked_not_to_be_transferred_is_stored_so_and_can_be_taken_back()
+        public void S10_a_line_marked_not_to_be_transferred_stays_so_over_a_reopen_until_taken_back()
         {
             var form = OpenStatement();
             Select(form, "ing-4");
-
             Pick(form, "setTransactionNonTransferableMenuItem");
             Assert.Equal(DataStatus.NonTransferable.GetDescription(), Row(form, "ing-4").Status);
-            Assert.Equal(3, ProcessHelper.VoucherTypeTable.GetVoucherStatus("ing-4"));
+            form.Close();
 
+            form = OpenStatement();
+            Assert.Equal(DataStatus.NonTransferable.GetDescription(), Row(form, "ing-4").Status);
+            Select(form, "ing-4");
             Pick(form, "setTransactionTransferableMenuItem");
             Assert.Equal(DataStatus.Registrable.GetDescription(), Row(form, "ing-4").Status);
-            Assert.NotEqual(3, ProcessHelper.VoucherTypeTable.GetVoucherStatus("ing-4"));
+            form.Close();
+
+            form = OpenStatement();
+            Assert.Equal(DataStatus.Registrable.GetDescription(), Row(form, "ing-4").Status);
         }
 
         [Fact]
