@@ -9,7 +9,6 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DocumentFormat.OpenXml.Packaging;
 using fenmeLia.Models;
-using fenmeLia.Process;
 using fenmeLia.Tests.ProcessLayer;
 using LPlugin;
 using PdfSharp.Pdf.IO;
