@@ -158,7 +158,7 @@ namespace fenmeLia.Tests.Screens
 
             Assert.Equal(("openForm", "view"), ((string)view["actType"], (string)view["mode"]));
             Assert.Equal(("openForm", "edit"), ((string)change["actType"], (string)change["mode"]));
-            Assert.Contains("\"BH-TL-04\",\"" + ficheNo + "\"", (string)view["content"]);
+            Assert.Contains("\"BH-TL-05\",\"" + ficheNo + "\"", (string)view["content"]);
             Assert.Equal((string)view["content"], (string)change["content"]);
         }
 
