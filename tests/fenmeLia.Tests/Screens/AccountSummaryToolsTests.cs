@@ -45,7 +45,7 @@ namespace fenmeLia.Tests.Screens
                 Dialogs.Button(d, b => b.Text == "Evet").PerformClick();
             }).Press(DialogResult.OK);
 
-            Click(form, "changeSlipTypeButton");
+            Press(Field<Button>(form, "changeSlipTypeButton"));
 
             var row = Row(form, "ing-1");
             Assert.Equal((int)TransactionVoucherType.Other, row.VoucherType);
@@ -147,7 +147,7 @@ namespace fenmeLia.Tests.Screens
             var form = OpenStatement();
             Select(form, "ing-3");
             Dialogs.Press(DialogResult.Yes);
-            Click(form, "saveButton");
+            Press(Field<Button>(form, "saveButton"));
             var ficheNo = Row(form, "ing-3").ErpFicheNo;
             Assert.False(string.IsNullOrEmpty(ficheNo));
 
@@ -212,9 +212,9 @@ namespace fenmeLia.Tests.Screens
             var form = OpenStatement();
 
             Dialogs.Then(d => SaveAs(d, pdf));
-            Click(form, "saveAsPdfButton");
+            Press(Field<Button>(form, "saveAsPdfButton"));
             Dialogs.Then(d => SaveAs(d, xlsx));
-            Click(form, "saveAsExcelButton");
+            Press(Field<Button>(form, "saveAsExcelButton"));
 
             Assert.Equal("%PDF", new string(File.ReadAllText(pdf).Take(4).ToArray()));
             using (var document = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
@@ -269,10 +269,8 @@ namespace fenmeLia.Tests.Screens
         private AccountSummary OpenStatement()
         {
             var form = OpenAccountSummary(IngTl, IngTl);
-            Field<DateEdit>(form, "dtStart").DateTime = new DateTime(2024, 9, 1);
-            Field<DateEdit>(form, "dtEnd").DateTime = new DateTime(2024, 9, 30);
-            Click(form, "getDataButton");
-            Assert.Contains("ing-1", View(form).RowCount > 0 ? Row(form, "ing-1").UniqueId : "");
+            List(form, "2024-09-01", "2024-09-30", IngTl);
+            Assert.Contains("ing-1", Lines(form).Select(l => l.UniqueId));
             return form;
         }
 
@@ -282,12 +280,6 @@ namespace fenmeLia.Tests.Screens
             Enumerable.Range(0, View(form).RowCount).First(h => ((DorlevelAccountSummaryData)View(form).GetRow(h)).UniqueId == id);
 
         private static DorlevelAccountSummaryData Row(AccountSummary form, string id) => (DorlevelAccountSummaryData)View(form).GetRow(Line(form, id));
-
-        private static void Click(AccountSummary form, string button)
-        {
-            Field<Button>(form, button).PerformClick();
-            Pump();
-        }
 
         /// <summary>Ticks the lines' check boxes, the first one focused.</summary>
         private static void Select(AccountSummary form, params string[] ids)
