@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -289,17 +288,6 @@ namespace fenmeLia.Tests.Screens
             foreach (var id in ids)
                 view.SelectRow(Line(form, id));
             view.FocusedRowHandle = Line(form, ids[0]);
-            Pump();
-        }
-
-        /// <summary>Opens the grid's context menu and picks the item, if the menu offers it.</summary>
-        private static void Pick(AccountSummary form, string item)
-        {
-            var menu = Field<GridControl>(form, "grdAccountSummary").ContextMenuStrip;
-            menu.Show(form, new Point(200, 200));
-            Pump();
-            menu.Close();
-            Field<ToolStripMenuItem>(form, item).PerformClick();
             Pump();
         }
 
