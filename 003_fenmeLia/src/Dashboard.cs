@@ -39,6 +39,7 @@ namespace fenmeLia
             ProcessHelper.PosLogger = new PosLog(ProcessHelper.AppSettings.LogLevel);
             ProcessHelper.VoucherTypeTable = VoucherType.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log, ProcessHelper.PosLogger);
             ProcessHelper.EhoSettingsTable = EhoSettings.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
+            EHOKUR.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
             ProcessHelper.SetBnkHesSabits();
             ProcessHelper.SetCariSabits();
             ProcessHelper.SetCheckBills();

@@ -29,6 +29,7 @@ namespace fenmeLia.Tests.ProcessLayer
             ProcessHelper.PosLogger = new PosLog(ProcessHelper.AppSettings.LogLevel);
             ProcessHelper.VoucherTypeTable = VoucherType.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log, ProcessHelper.PosLogger);
             ProcessHelper.EhoSettingsTable = EhoSettings.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
+            EHOKUR.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
             ProcessHelper.SetBnkHesSabits();
             ProcessHelper.SetCariSabits();
             ProcessHelper.SetCheckBills();
