@@ -19,7 +19,8 @@ namespace fenmeLia.Tests.Screens
 {
     /// <summary>
     /// The statement screen's tools on the lines of an ING account (ing-1 to ing-4 of the cloud
-    /// stand-in, September 2024): each test lists them as the user does and works on its own lines.
+    /// stand-in, September 2024, and ing-5, October 2024): each test lists them as the user does
+    /// and works on its own lines.
     /// </summary>
     [Collection("CloudService")]
     public class AccountSummaryToolsTests : ScreenTest
@@ -123,6 +124,20 @@ namespace fenmeLia.Tests.Screens
             PressEditorButton(form, "ing-2", "ErpCheckBillNo");
             Assert.Equal("MC0301", Row(form, "ing-2").ErpCheckBillNo);
             Assert.Equal("PRJ01", Row(form, "ing-2").ProjectCode);
+        }
+
+        [Fact]
+        public void S6_the_opposite_currency_cell_of_a_customer_with_no_fixed_currency_takes_the_currency_picked_and_its_amount()
+        {
+            var form = OpenAccountSummary(IngTl, IngTl);
+            List(form, "2024-10-01", "2024-10-31", IngTl);
+            Assert.Equal(("120.03.001", "TL", true), (Row(form, "ing-5").ErpCustomerCode, Row(form, "ing-5").OppositeCurr, Row(form, "ing-5").OppositeCurrencyCanChange));
+
+            PressEditorButton(form, "ing-5", "OppositeCurr");
+
+            Assert.Equal("EHOKUR", LastLookUpView());
+            var row = Row(form, "ing-5");
+            Assert.Equal((1, "USD", (double?)31.804), (row.OppositeCurrType, row.OppositeCurr, row.OppositeCurrAmount));
         }
 
         [Fact]
