@@ -34,6 +34,23 @@ namespace fenmeLia
             var settings = JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "fenmeLia.settings.json")));
             _dashboardAddress = (string)settings["DashboardAddress"];
 
+            SetProcessHelper();
+            FintechEhoCloudService.ConnectionApi = (string)settings["CloudServiceAddress"];
+            FintechEhoCloudService.Logger = ProcessHelper.Log;
+            FintechEhoCloudDbsService.Logger = ProcessHelper.Log;
+
+            Text = AppInit.PluginInfo?.PluginName;
+            ClientSize = new System.Drawing.Size(1280, 720);
+            Controls.Add(webView2);
+            InitializeWebView();
+        }
+
+        /// <summary>
+        /// ProcessHelper's settings (read from the host), logs, the plug-in's tables and the caches
+        /// of ERP cards.
+        /// </summary>
+        internal static void SetProcessHelper()
+        {
             ProcessHelper.AppSettings = AppSettings.Instance;
             ProcessHelper.Log = new Log(ProcessHelper.AppSettings.LogLevel);
             ProcessHelper.PosLogger = new PosLog(ProcessHelper.AppSettings.LogLevel);
@@ -43,14 +60,6 @@ namespace fenmeLia
             ProcessHelper.SetBnkHesSabits();
             ProcessHelper.SetCariSabits();
             ProcessHelper.SetCheckBills();
-            FintechEhoCloudService.ConnectionApi = (string)settings["CloudServiceAddress"];
-            FintechEhoCloudService.Logger = ProcessHelper.Log;
-            FintechEhoCloudDbsService.Logger = ProcessHelper.Log;
-
-            Text = AppInit.PluginInfo?.PluginName;
-            ClientSize = new System.Drawing.Size(1280, 720);
-            Controls.Add(webView2);
-            InitializeWebView();
         }
 
         /// <summary>

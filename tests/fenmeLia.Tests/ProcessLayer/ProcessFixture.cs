@@ -1,13 +1,9 @@
 using System;
 using System.Globalization;
 using System.Threading;
-using fenmeLia.Process;
-using fenmeLia.Settings;
 using fenmeLia.VeldaTia;
 using fenmeLia.VeldaTia.Enums;
 using LPlugin;
-using welriDor.Common;
-using welriDor.Common.ExternalTables;
 
 namespace fenmeLia.Tests.ProcessLayer
 {
@@ -24,15 +20,7 @@ namespace fenmeLia.Tests.ProcessLayer
         {
             AppHelper.Instance().Reset();
             AppHelper.Instance().Load(Host, "fenmeLia.AppInit", RestServiceType.LogoObjectsRestService);
-            ProcessHelper.AppSettings = AppSettings.Instance;
-            ProcessHelper.Log = new Log(ProcessHelper.AppSettings.LogLevel);
-            ProcessHelper.PosLogger = new PosLog(ProcessHelper.AppSettings.LogLevel);
-            ProcessHelper.VoucherTypeTable = VoucherType.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log, ProcessHelper.PosLogger);
-            ProcessHelper.EhoSettingsTable = EhoSettings.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
-            EHOKUR.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
-            ProcessHelper.SetBnkHesSabits();
-            ProcessHelper.SetCariSabits();
-            ProcessHelper.SetCheckBills();
+            Dashboard.SetProcessHelper();
         }
     }
 
