@@ -125,18 +125,31 @@ namespace fenmeLia.Scripts
         public bool IbanChanged(string ficheNo, string iban)
         {
             var kernel = new Kernel();
-            kernel.HashCode = AppHelper.Instance().GetDorlevelTrustedUpkey();
-            var sirket = kernel.yeniSirketWithToken(TVTTipi.vtMSSQL, ProcessHelper.AppSettings.DbInfo.DatabaseName, ProcessHelper.AppSettings.DbInfo.Username, ProcessHelper.AppSettings.DbInfo.Password, ProcessHelper.AppSettings.FirmInfo.Username, "", ProcessHelper.AppSettings.FirmInfo.SSOToken, ProcessHelper.AppSettings.FirmInfo.Branch, true);
-            BankaHavaleEftVirman bankFiche = kernel.yeniBankaHavaleEftVirman(sirket, TBankaHavaleEftTip.tbCariHvl, 0, string.Empty);
-            // Single quotes in the slip number are doubled so it stays a single string literal in
-            // the filter. The record is opened first, then positioned on the first match.
-            if (bankFiche.kayitOku(TOkumaTipi.otAc, $"REFERANSNO='{ficheNo?.Replace("'", "''")}'") && bankFiche.kayitOku(TOkumaTipi.otIlk, ""))
+            Sirket sirket = null;
+            BankaHavaleEftVirman bankFiche = null;
+            try
             {
-                bankFiche.OkunanKayit.KarsiIbanNo = iban;
-                bankFiche.kayitDuzelt();
-                return true;
+                kernel.HashCode = AppHelper.Instance().GetDorlevelTrustedUpkey();
+                sirket = kernel.yeniSirketWithToken(TVTTipi.vtMSSQL, ProcessHelper.AppSettings.DbInfo.DatabaseName, ProcessHelper.AppSettings.DbInfo.Username, ProcessHelper.AppSettings.DbInfo.Password, ProcessHelper.AppSettings.FirmInfo.Username, "", ProcessHelper.AppSettings.FirmInfo.SSOToken, ProcessHelper.AppSettings.FirmInfo.Branch, true);
+                bankFiche = kernel.yeniBankaHavaleEftVirman(sirket, TBankaHavaleEftTip.tbCariHvl, 0, string.Empty);
+                // Single quotes in the slip number are doubled so it stays a single string literal in
+                // the filter. The record is opened first, then positioned on the first match.
+                if (bankFiche.kayitOku(TOkumaTipi.otAc, $"REFERANSNO='{ficheNo?.Replace("'", "''")}'") && bankFiche.kayitOku(TOkumaTipi.otIlk, ""))
+                {
+                    bankFiche.OkunanKayit.KarsiIbanNo = iban;
+                    bankFiche.kayitDuzelt();
+                    return true;
+                }
+                return false;
             }
-            return false;
+            finally
+            {
+                // The session is released as the other NetOpenX call sites release theirs.
+                if (bankFiche != null) Marshal.ReleaseComObject(bankFiche);
+                if (sirket != null) Marshal.ReleaseComObject(sirket);
+                kernel.FreeDorlevelLibrary();
+                Marshal.ReleaseComObject(kernel);
+            }
         }
     }
 }
