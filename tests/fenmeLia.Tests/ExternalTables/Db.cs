@@ -17,18 +17,22 @@ namespace fenmeLia.Tests.ExternalTables
 
         public static readonly Log Log = new Log(1);
 
-        public static object Scalar(string sql)
+        /// <summary>Runs the SQL with its values as parameters @p0, @p1, ... in their order.</summary>
+        public static object Scalar(string sql, params object[] values)
         {
             using (var conn = new SqlConnection(Connection))
             {
                 conn.Open();
                 using (var comm = new SqlCommand(sql, conn))
+                {
+                    for (var i = 0; i < values.Length; i++) comm.Parameters.AddWithValue("@p" + i, values[i]);
                     return comm.ExecuteScalar();
+                }
             }
         }
 
         public static bool TableExists(string name) =>
-            (int)Scalar($"SELECT COUNT(1) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = 'dbo' AND TABLE_NAME = '{name}'") == 1;
+            (int)Scalar("SELECT COUNT(1) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = 'dbo' AND TABLE_NAME = @p0", name) == 1;
 
         /// <summary>For jobs that run without a handle to wait on (async void).</summary>
         public static bool WaitFor(Func<bool> done)
