@@ -57,6 +57,7 @@ namespace fenmeLia
             ProcessHelper.VoucherTypeTable = VoucherType.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log, ProcessHelper.PosLogger);
             ProcessHelper.EhoSettingsTable = EhoSettings.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
             EHOKUR.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
+            VoucherNumberMap.Instance(ProcessHelper.AppSettings.DbInfo.Connection, ProcessHelper.Log);
             ProcessHelper.SetBnkHesSabits();
             ProcessHelper.SetCariSabits();
             ProcessHelper.SetCheckBills();

@@ -134,7 +134,6 @@ namespace fenmeLia.Tests.Start
         [Fact]
         public void GetTransferCountList_counts_the_transfers_that_have_a_voucher()
         {
-            VoucherNumberMap.Instance(Db.Connection, Db.Log);   // the plug-in's link table, made by its first saved voucher
             var transfers = JsonConvert.SerializeObject(new[] { "tx-eft-0001", "tx-jrn-0001", "tx-none" }.Select(id => new TransferReportModel { id = id }));
 
             Assert.Equal(2, _widget.Reply(() => (int)_eho.GetTransferCountList(transfers)));
