@@ -181,6 +181,8 @@ namespace LayoutDesignerExample {
 				var hatch = at(stage.CityItem.Location);
 				var centre = at(new Point(stage.AgeItem.Bounds.X + stage.AgeItem.Size.Width / 2, stage.AgeItem.Bounds.Y + stage.AgeItem.Size.Height / 2));
 				Console.WriteLine("Selection hatch: " + picture.GetPixel(hatch.X, hatch.Y) + " " + picture.GetPixel(hatch.X + 1, hatch.Y) + "; centred image: " + picture.GetPixel(centre.X, centre.Y));
+				var corner = at(new Point(stage.AgeItem.Bounds.Right + 1, stage.AgeItem.Bounds.Bottom + 1));
+				Console.WriteLine("Edit item's selection border, two pixels out from its corner: " + picture.GetPixel(corner.X, corner.Y) + ", one pixel out: " + picture.GetPixel(corner.X - 1, corner.Y - 1));
 			}
 			adorner.Glyphs.Clear();
 		}
@@ -205,7 +207,8 @@ namespace LayoutDesignerExample {
 			Console.WriteLine("Rename items: " + string.Join(", ", stage.Layout.Root.Items.Cast<BaseLayoutItem>().Select(i => i.Site.Name)));
 			Stage.WhenDialogOpens(dialog => Stage.Press(dialog, "Yes"));
 			Stage.RunSmartTag(actions, "DeleteUnusedItems");
-			Console.WriteLine("Delete unused items: the unused item is " + (stage.UnusedItem.Site == null ? "deleted" : "kept"));
+			Console.WriteLine("Delete unused items: the unused item is " + (stage.UnusedItem.Site == null ? "deleted" : "kept")
+				+ ", the tab page in use is " + (stage.Tabs.TabPages[0].Site == null ? "deleted" : "kept"));
 		}
 	}
 }

@@ -2,7 +2,9 @@
 // declares them but leaves them unimplemented (their constructors throw NotImplementedException). Declared in
 // the DevExpress namespace, so the layout designer's glyphs and behaviors find them before the
 // System.Windows.Forms.Design.Behavior types they import. The service hit-tests the glyphs of its enabled
-// adorners and hands each mouse event to the glyph's behavior, as the design surface does.
+// adorners and hands each mouse event to the glyph's behavior, as the design surface does. Beside Glyph, as
+// the layout designer's edit item glyph looks it up by name in Glyph's assembly, System.Design's DesignerUtils
+// with the selection border it draws.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -65,6 +67,16 @@ namespace DevExpress {
 		}
 		static IEnumerable<Control> Descendants(Control parent) {
 			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
+	}
+}
+namespace System.Windows.Forms.Design {
+	internal static class DesignerUtils {
+		// A one-pixel frame on the rectangle's edge: the glyph passes its item inflated by two and clips the item
+		// inflated by one away, so the frame shows just outside it.
+		public static void DrawSelectionBorder(Graphics graphics, Rectangle bounds) {
+			using(var pen = new Pen(SystemColors.ControlDarkDark))
+				graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
 		}
 	}
 }

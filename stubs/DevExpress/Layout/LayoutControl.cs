@@ -109,7 +109,7 @@ namespace DevExpress.XtraLayout {
 		public Locations TextLocation { get; set; }
 		public Utils.Padding Padding { get; set; } = new Utils.Padding(5, 5, 5, 5);
 		public LayoutVisibility Visibility { get; set; }
-		public LayoutControlGroup Parent { get; internal set; }
+		public BaseLayoutItem Parent { get; internal set; }
 		// The layout control the item stands in, through its groups; null for an item in no layout.
 		public ILayoutControl Owner { get { return Parent != null ? Parent.Owner : OwnerControl; } }
 		internal LayoutControl OwnerControl;
@@ -160,8 +160,8 @@ namespace DevExpress.XtraLayout {
 	}
 
 	public class LayoutGroupItemCollection : CollectionBase {
-		readonly LayoutControlGroup group;
-		internal LayoutGroupItemCollection(LayoutControlGroup group) { this.group = group; }
+		readonly BaseLayoutItem group;
+		internal LayoutGroupItemCollection(BaseLayoutItem group) { this.group = group; }
 		public BaseLayoutItem this[int index] { get { return (BaseLayoutItem)List[index]; } }
 		public void Add(BaseLayoutItem item) { List.Add(item); }
 		public void AddRange(BaseLayoutItem[] items) { foreach(var item in items) Add(item); }
@@ -185,7 +185,7 @@ namespace DevExpress.XtraLayout {
 	}
 	[Designer("DevExpress.XtraLayout.DesignTime.TabbedGroupDesigner" + DesignAssembly.Name)]
 	public class TabbedControlGroup : BaseLayoutItem {
-		public TabbedControlGroup() { TabPages = new LayoutGroupItemCollection(null); }
+		public TabbedControlGroup() { TabPages = new LayoutGroupItemCollection(this); }
 		[Editor("DevExpress.XtraLayout.Design.TabbedGroupCollectionEditor" + DesignAssembly.Name, typeof(UITypeEditor))]
 		public LayoutGroupItemCollection TabPages { get; }
 		internal override IEnumerable<BaseLayoutItem> Flatten() {

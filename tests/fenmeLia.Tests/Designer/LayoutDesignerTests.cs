@@ -138,6 +138,7 @@ namespace fenmeLia.Tests.Designer {
 			Stage.RunSmartTag(SmartTag, "DeleteUnusedItems");
 			Assert.Null(stage.UnusedItem.Site);
 			Assert.NotNull(stage.CityItem.Site);
+			Assert.NotNull(stage.Tabs.TabPages[0].Site);
 			Assert.False(Stage.HasSmartTag(SmartTag, "DeleteUnusedItems"));
 		}
 
@@ -256,6 +257,19 @@ namespace fenmeLia.Tests.Designer {
 			var editor = At(item.ClientArea.X + 10, item.ClientArea.Y + 5);
 			Assert.True(stage.Adorners.MouseDown(editor, MouseButtons.Left));
 			Assert.Same(stage.AgeEdit.Properties, stage.LayoutDesigner.SelectionService.PrimarySelection);
+		}
+
+		[Fact]
+		public void EditItemGlyph_WhenSelected_DrawsABorderJustOutsideTheItem() {
+			var item = stage.AgeItem;
+			Adorner(new LayoutEditItemDrawGlyph(new VisualizersBehavior(stage.LayoutDesigner), item.Bounds, Client, true));
+			using(var picture = new Bitmap(stage.Window.ClientSize.Width, stage.Window.ClientSize.Height)) {
+				using(var g = Graphics.FromImage(picture)) stage.Adorners.Paint(g);
+				var corner = At(item.Bounds.Right + 1, item.Bounds.Bottom + 1);
+				Assert.NotEqual(0, picture.GetPixel(corner.X, corner.Y).A);
+				Assert.NotEqual(0, picture.GetPixel(corner.X - 300, corner.Y).A);
+				Assert.Equal(0, picture.GetPixel(corner.X - 1, corner.Y - 1).A);
+			}
 		}
 
 		[Fact]
