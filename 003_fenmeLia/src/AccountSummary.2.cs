@@ -577,7 +577,7 @@ namespace fenmeLia
                     }
                 }
 
-                // A row that has a fiche and is flagged non-transferable shows as Deleted.
+                // A row that has a fiche and is flagged non-transferable shows as NonTransferable.
                 if (!string.IsNullOrEmpty(ficheModel.ErpFicheNo) && row.IsNonTransferable)
                     row.Status = EnumHelper.GetDescription(DataStatus.NonTransferable);
                 else

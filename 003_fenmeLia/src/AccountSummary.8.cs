@@ -238,7 +238,7 @@ namespace fenmeLia
         private void GetPlasiyerCodeRepoItemButtonEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
         {
             var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
-            // EFT cash rows are excluded here in addition to cheques and promissory notes.
+            // Journal voucher (PerDiem) rows are excluded here in addition to cheques and promissory notes.
             if (voucherType == TransactionVoucherType.Check.Int() || voucherType == TransactionVoucherType.Bill.Int() || voucherType == TransactionVoucherType.PerDiem.Int()) return;
             if (e.Button.Kind == ButtonPredefines.Delete)
             {

@@ -27,7 +27,7 @@ namespace fenmeLia.Tests.ExternalTables
 
             table.InsertTable(id, 4, 2);
             Assert.Equal(2, table.GetVoucherStatus(id));
-            Assert.Equal(1, Db.Scalar($"SELECT COUNT(1) FROM WELRIDOR_VOUCHERTYPE WHERE UniqueId = '{id}'"));
+            Assert.Equal(1, Db.Scalar("SELECT COUNT(1) FROM WELRIDOR_VOUCHERTYPE WHERE UniqueId = @p0", id));
         }
 
         [Fact]

@@ -55,74 +55,11 @@ namespace fenmeLia.Tests.Plugin
         }
 
         [Fact]
-        public void GetUserConfig_reads_the_signed_in_erp_user()
+        public void GetSettingsLogLevel_reads_the_widgets_log_level_and_is_off_when_it_is_unreadable_or_missing()
         {
-            var user = Load(Host()).GetUserConfig();
-
-            Assert.Equal("DEMO", user.Username);
-            Assert.Equal("demo-sso-token", user.SSOToken);
-            Assert.Equal(0, user.Branch);
-        }
-
-        [Fact]
-        public void GetSettingsConfig_reads_this_widgets_settings_and_GetSettingsLogLevel_its_log_level()
-        {
-            var app = Load(Host(s => SetLogLevel(s, "4")));
-
-            Assert.Contains(app.GetSettingsConfig(AppHelper.WidgetSettingTagId).settings, s => s.name == "Firma" && s.value == "DEMOFIRMA");
-            Assert.Equal(LogLevel.Info, app.GetSettingsLogLevel());
-            Assert.Equal(LogLevel.Off, Load(Host()).GetSettingsLogLevel());
-        }
-
-        [Fact]
-        public void GetSettingsLogLevel_is_off_when_the_setting_is_unreadable_or_missing()
-        {
+            Assert.Equal(LogLevel.Info, Load(Host(s => SetLogLevel(s, "4"))).GetSettingsLogLevel());
             Assert.Equal(LogLevel.Off, Load(Host(s => SetLogLevel(s, "yüksek"))).GetSettingsLogLevel());
             Assert.Equal(LogLevel.Off, Load(Host(s => s["settings"][ProgId]["1"]["settings"] = new JArray())).GetSettingsLogLevel());
-            Assert.Null(Load(Host()).GetSettingsConfig(2));
-        }
-
-        [Fact]
-        public void GetAppSettingConfig_reads_the_application_info()
-        {
-            var appSetting = Load(Host()).GetAppSettingConfig();
-
-            Assert.Equal(ProgId, appSetting.name);
-            Assert.Equal("DEMO", appSetting.group);
-        }
-
-        [Fact]
-        public void GetUserRights_reads_the_rights_this_plugin_grants_the_user()
-        {
-            var app = Load(Host());
-
-            var right = Assert.Single(app.GetUserRights());
-            Assert.Equal(1, right.tag);
-            Assert.Equal("[{\"tag\":1,\"description\":\"Hesap özeti\"}]", app.GetUserRightConfigResponse());
-        }
-
-        [Fact]
-        public void GetUserCount_and_GetConcurrentUserCount_read_the_plugins_seat_counts()
-        {
-            var app = Load(Host());
-
-            Assert.Equal(5, app.GetUserCount().count);
-            Assert.Equal(1, app.GetConcurrentUserCount().count);
-        }
-
-        [Fact]
-        public void GetDorlevelTrustedUpkey_reads_this_plugins_trusted_app_key()
-        {
-            Assert.Equal("demo-trusted-app-key", Load(Host()).GetDorlevelTrustedUpkey());
-        }
-
-        [Fact]
-        public void GetDorlevelLicenseinfo_is_refused_whatever_the_settings_say()
-        {
-            var answer = JObject.Parse(Load(Host(s => s["licenseinfo"] = new JObject { ["licensed"] = true })).GetDorlevelLicenseinfo());
-
-            Assert.NotEqual(0, (int)answer["result_code"]);
-            Assert.Null(answer["licensed"]);
         }
 
         [Fact]

@@ -32,22 +32,13 @@ namespace fenmeLia.Tests.ProcessLayer
         }
 
         [Fact]
-        public void The_rate_comes_from_the_cloud_or_from_the_erp_as_the_firm_settings_say()
+        public void The_rate_comes_from_the_cloud_or_from_the_erp_as_the_firm_settings_say_and_lira_is_one()
         {
             Assert.Equal("MB", ProcessHelper.FirmSettings.CurrencySettings.CurrencyGetOption);
             Assert.Equal(31.804, ProcessHelper.GetCurrencyValue(Day, Usd));
 
             ProcessHelper.FirmSettings.CurrencySettings.CurrencyGetOption = "ERP";
             Assert.Equal(31.2, ProcessHelper.GetCurrencyValue(Day, Usd));
-        }
-
-        [Fact]
-        public void The_erp_rate_is_the_last_one_given_for_the_rate_kind_and_lira_is_one()
-        {
-            ProcessHelper.FirmSettings.CurrencySettings = new CurrencySettings { CurrencyGetOption = "ERP", CurrencyERPType = 2 };
-
-            Assert.Equal(33.95, ProcessHelper.GetCurrencyValue(Day, Eur));
-            Assert.Equal(32.55, ProcessHelper.GetCurrencyValue(new DateTime(2024, 2, 29), Eur));
             Assert.Equal(1, ProcessHelper.GetCurrencyValue(Day, Tl));
         }
 

@@ -31,11 +31,11 @@ namespace fenmeLia.Tests.ProcessLayer
             var today = DateTime.Today.ToString("yyyy-MM-dd");
             var old = DateTime.Today.AddYears(-3).ToString("yyyy-MM-dd");
             Db.Scalar("INSERT INTO TBLCAHAR (CARI_KOD, TARIH, VADE_TARIHI, BELGE_NO, BORC, ALACAK, ENT_REF_KEY) VALUES " +
-                $"('120.01.003', '{today}', '{today}', 'DASH1', 100, 0, NULL), ('120.01.003', '{today}', '{today}', 'DASH2', 0, 11, 'DASH0002'), ('120.01.003', '{old}', '{old}', 'DASH3', 7, 0, NULL)");
+                "('120.01.003', @p0, @p0, 'DASH1', 100, 0, NULL), ('120.01.003', @p0, @p0, 'DASH2', 0, 11, 'DASH0002'), ('120.01.003', @p1, @p1, 'DASH3', 7, 0, NULL)", today, old);
             Db.Scalar("INSERT INTO TBLBNKHESTRA (ENTEGREFKEY, NETHESKODU, BELGENO, TARIH, BA, TUTAR, HARTURU) VALUES " +
-                $"('DASH0001', 'BH-TL-02', 'DASH1', '{today}', 'A', 40, 5), ('DASH0002', 'BH-TL-02', 'DASH2', '{today}', 'B', 11, 5)");
+                "('DASH0001', 'BH-TL-02', 'DASH1', @p0, 'A', 40, 5), ('DASH0002', 'BH-TL-02', 'DASH2', @p0, 'B', 11, 5)", today);
             Db.Scalar("INSERT INTO TBLKASA (KSMAS_KOD, FISNO, TIP, IO, TARIH, TUTAR) VALUES " +
-                $"('KASA01', 'DASH1', 'B', 'G', '{today}', 25), ('KASA01', 'DASH2', 'B', 'C', '{today}', 5)");
+                "('KASA01', 'DASH1', 'B', 'G', @p0, 25), ('KASA01', 'DASH2', 'B', 'C', @p0, 5)", today);
             try
             {
                 var after = Totals();

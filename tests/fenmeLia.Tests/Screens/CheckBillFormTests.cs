@@ -18,7 +18,7 @@ namespace fenmeLia.Tests.Screens
             Dialogs.Then(d =>
             {
                 var view = Field<GridView>(d, "gridView");
-                Assert.All(Enumerable.Range(0, view.RowCount), h => Assert.Equal(1L, Convert.ToInt64(Db.Scalar($"SELECT COUNT(*) FROM TBLBSEN WHERE SC_NO = '{((CheckBillModel)view.GetRow(h)).CheckBillNo}'"))));
+                Assert.All(Enumerable.Range(0, view.RowCount), h => Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM TBLBSEN WHERE SC_NO = @p0", ((CheckBillModel)view.GetRow(h)).CheckBillNo))));
                 view.SelectRow(0);
                 ticked = (CheckBillModel)view.GetRow(0);
                 Dialogs.Button(d, b => b.Text == "Seç").PerformClick();

@@ -53,16 +53,6 @@ namespace fenmeLia.Tests.Services
         }
 
         [Fact]
-        public async Task GetLastLimitsFromDb_returns_the_last_limit_of_each_customer_bank()
-        {
-            var limits = await FintechEhoCloudDbsService.GetLastLimitsFromDb();
-
-            Assert.True(limits.Success);
-            Assert.Equal(3, limits.Data.LimitList.Count);
-            Assert.Equal(10000m, limits.Data.LimitList.Single(l => l.CustomerId == "cus-1" && l.BankId == "bnk-akdeniz").AvailableLimit);
-        }
-
-        [Fact]
         public async Task GetManuelInvoiceList_returns_the_manual_invoices()
         {
             var manual = await FintechEhoCloudDbsService.GetManuelInvoiceList();

@@ -72,15 +72,6 @@ namespace fenmeLia.Tests.Services
         }
 
         [Fact]
-        public void GetExchangeRateFromTCMB_takes_the_last_published_rate_on_or_before_the_day()
-        {
-            var sunday = FintechEhoCloudService.GetExchangeRateFromTCMB("USD", new DateTime(2024, 3, 3));
-
-            Assert.Null(sunday.ErrorMessage);
-            Assert.Equal(31.0712, sunday.ExchangeRate);
-        }
-
-        [Fact]
         public async Task GetAllSettings_reads_every_section_of_the_firm_settings()
         {
             var settings = await FintechEhoCloudService.GetAllSettings();

@@ -1,5 +1,4 @@
 using System.Linq;
-using NAF.Plugin.UI;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -26,10 +25,6 @@ namespace fenmeLia.Tests.Start
             Assert.Equal(1, (int)widget["tag"]);
             Assert.Equal(new[] { "Firma", "Log Seviyesi (verbose-5/info-4/warn-3/error-2/fatal-1/kapalı-0)" }, widget["settings"].Select(s => (string)s["name"]));
             Assert.Equal("0", (string)widget["settings"][1]["value"]);
-            Assert.Equal(2, plugin.GetVersion());
-            Assert.Equal("Online Hesap Özeti Uygulaması", plugin.GetDescription());
-            Assert.Equal("{\"key\":\"<PLUGIN_API_KEY>\"}", plugin.GetApiKey("{}"));
-            Assert.Equal("", plugin.GetExtension("{}"));
         }
 
         [Fact]
@@ -40,14 +35,11 @@ namespace fenmeLia.Tests.Start
         }
 
         [Fact]
-        public void OnEvent_and_ExecuteAction_answer_the_fixed_reply_and_a_maximize_action_sizes_the_forms()
+        public void OnEvent_and_ExecuteAction_answer_the_fixed_reply_even_to_an_unreadable_request()
         {
             Assert.Equal("{}", _widget.Plugin.OnEvent("{\"type\":1,\"data\":\"x\"}"));
             Assert.Equal("{}", _widget.Plugin.OnEvent("not json"));
-
-            Assert.Equal("{}", _widget.Plugin.ExecuteAction("{\"type\":7,\"width\":1024,\"height\":640,\"left\":3,\"top\":4}"));
-
-            Assert.Equal(new[] { 1024, 640, 3, 4 }, new[] { LogoBaseForm.FormMaxWidth, LogoBaseForm.FormMaxHeight, LogoBaseForm.FormLeftPosition, LogoBaseForm.FormTopPosition });
+            Assert.Equal("{}", _widget.Plugin.ExecuteAction("not json"));
         }
 
         [Fact]

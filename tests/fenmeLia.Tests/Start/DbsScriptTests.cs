@@ -84,6 +84,7 @@ namespace fenmeLia.Tests.Start
 
             Assert.True(result.Success);
             Assert.Equal(new[] { "FAT2024000001_1", "FAT2024000001_2" }, result.Data.Select(i => i.InvoiceNo).OrderBy(n => n));
+            Assert.Equal((new DateTime(2024, 5, 1), 1000m), result.Data.Where(i => i.PayNo == "2").Select(i => (i.DueDate, i.Amount)).Single());
             Assert.Equal("Seçilen kriterlere ait ERP ilişkili fatura kaydı bulunamamıştır.", _widget.Reply(() => (string)_dbs.GetDbsInvoiceList(new DateTime(2024, 4, 1), new DateTime(2024, 4, 30))));
         }
     }

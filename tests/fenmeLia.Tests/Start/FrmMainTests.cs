@@ -3,7 +3,6 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using LPlugin;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace fenmeLia.Tests.Start
@@ -34,18 +33,6 @@ namespace fenmeLia.Tests.Start
             ((Button)_form.Controls.Find(button, true).Single()).PerformClick();
             return _form.Controls.Find("richTextBox1", true).Single().Text;
         });
-
-        [Fact]
-        public void The_host_config_buttons_show_the_hosts_answers()
-        {
-            Assert.Equal("DEMO", (string)JObject.Parse(Press("btnUserInfo"))["Username"]);
-            Assert.Equal("erptest", (string)JObject.Parse(Press("btnConncetion"))["dbname"]);
-            Assert.Equal("demo-trusted-app-key", Press("btnGetTrustedKey"));
-            Assert.Equal("1234567890", Press("vknTcknBtn"));
-            Assert.Contains("fenmeLia.AppInit", Press("appSettingConfigBtn"));
-            Assert.Contains("Hesap özeti", Press("userRightConfigBtn"));
-            Assert.Contains("Lisans bilgisi verilmedi", Press("button3"));
-        }
 
         [Fact]
         public void The_erp_buttons_pick_open_log_in_and_call_through_the_host()

@@ -29,6 +29,7 @@ namespace fenmeLia.Tests.Start
             var fiche = JArray.Parse(_widget.Reply(() => (string)_payment.GetPayableFiches("01.03.2024", "08.03.2024", "10;62"))).Single();
 
             Assert.Equal(Fiche, (string)fiche["FicheNo"]);
+            Assert.Equal("TR500006700000000088804004,TR870004600000000044405005", (string)fiche["ReceiverIban"]);
             Assert.Equal("[]", _widget.Reply(() => (string)_payment.GetPayableFiches("01.03.2024", "08.03.2024", "62")));
         }
 
@@ -54,7 +55,7 @@ namespace fenmeLia.Tests.Start
             {
                 Assert.True(_widget.Reply(() => (bool)_payment.UpdateFicheStatus(Fiche, 2)));
 
-                Assert.Equal(2, Convert.ToInt32(Db.Scalar($"SELECT DURUM FROM TBLBNKLOGTRA WHERE REFERANSNO = '{Fiche}'")));
+                Assert.Equal(2, Convert.ToInt32(Db.Scalar("SELECT DURUM FROM TBLBNKLOGTRA WHERE REFERANSNO = @p0", Fiche)));
             }
             finally
             {
@@ -65,17 +66,17 @@ namespace fenmeLia.Tests.Start
         [Fact]
         public void IbanChanged_writes_the_receivers_iban_on_the_transfer_through_the_erp()
         {
-            var before = Db.Scalar($"SELECT KARSIIBANNO FROM TBLBNKLOGTRA WHERE REFERANSNO = '{Fiche}'");
+            var before = Db.Scalar("SELECT KARSIIBANNO FROM TBLBNKLOGTRA WHERE REFERANSNO = @p0", Fiche);
             try
             {
                 Assert.True(_widget.Reply(() => (bool)_payment.IbanChanged(Fiche, "TR870004600000000044405005")));
                 Assert.False(_widget.Reply(() => (bool)_payment.IbanChanged("HV9999999999999", "TR870004600000000044405005")));
 
-                Assert.Equal("TR870004600000000044405005", Db.Scalar($"SELECT KARSIIBANNO FROM TBLBNKLOGTRA WHERE REFERANSNO = '{Fiche}'"));
+                Assert.Equal("TR870004600000000044405005", Db.Scalar("SELECT KARSIIBANNO FROM TBLBNKLOGTRA WHERE REFERANSNO = @p0", Fiche));
             }
             finally
             {
-                Db.Scalar($"UPDATE TBLBNKLOGTRA SET KARSIIBANNO = {(before is DBNull ? "NULL" : $"'{before}'")} WHERE REFERANSNO = '{Fiche}'");
+                Db.Scalar("UPDATE TBLBNKLOGTRA SET KARSIIBANNO = @p0 WHERE REFERANSNO = @p1", before, Fiche);
             }
         }
     }
