@@ -13,71 +13,64 @@ namespace fenmeLia.Tests.Plugin
     [Collection("AppHelper")]
     public class NTraceTests
     {
-        /// <summary>Sets up tracing as AppInit.ConfigureLogger does for the level, in a new folder.</summary>
-        private static string Configure(LogLevel logLevel, Action<string> before = null)
+        /// <summary>Where AppInit.ConfigureLogger puts the plug-in's log: beside the plug-in.</summary>
+        private static readonly string Logs = Path.Combine(Path.GetDirectoryName(typeof(AppInit).Assembly.Location), "PluginTestAppLogs");
+
+        private static void Clear()
         {
-            var root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            before?.Invoke(root);
-            NTraceBase<NTraceMsgPack, NTrace>.RootPath = root;
-            NTraceBase<NTraceMsgPack, NTrace>.TraceSettings = new NTraceSettings()
-            {
-                AutoFlush = true,
-                EnableFileLog = logLevel == LogLevel.Off ? false : true,
-                FileLogPath = "PluginTestAppLogs\\log.txt",
-                FileMaxCount = 3,
-                FileMaxSize = 1,
-                TraceLevel = logLevel == LogLevel.Off ? LogLevel.Fatal : logLevel,
-            };
-            Singleton<NTrace>.Instance().Configure(true);
-            return Path.Combine(root, "PluginTestAppLogs");
+            Singleton<NTrace>.Instance().Configure(false);
+            if (Directory.Exists(Logs)) Directory.Delete(Logs, true);
         }
 
         [Fact]
         public void NTrace_writes_its_log_file_up_to_the_level_and_none_when_off()
         {
+            Clear();
             try
             {
-                var logs = Configure(LogLevel.Warn);
+                AppInit.ConfigureLogger(LogLevel.Off);
+                Trace.TraceError("hata");
+                Assert.False(Directory.Exists(Logs));
+
+                AppInit.ConfigureLogger(LogLevel.Warn);
                 Trace.TraceWarning("uyarı yazıldı");
                 Trace.TraceInformation("bilgi yazılmadı");
                 Singleton<NTrace>.Instance().Configure(false);
 
-                var text = File.ReadAllText(Path.Combine(logs, "log.txt"));
+                var text = File.ReadAllText(Path.Combine(Logs, "log.txt"));
                 Assert.Contains("uyarı yazıldı", text);
                 Assert.DoesNotContain("bilgi yazılmadı", text);
-
-                logs = Configure(LogLevel.Off);
-                Trace.TraceError("hata");
-                Assert.False(Directory.Exists(logs));
             }
             finally
             {
-                Singleton<NTrace>.Instance().Configure(false);
+                Clear();
             }
         }
 
         [Fact]
         public void NTrace_moves_a_full_log_file_aside_and_keeps_at_most_FileMaxCount_files()
         {
+            Clear();
             try
             {
-                var logs = Configure(LogLevel.Info, root =>
-                {
-                    Directory.CreateDirectory(Path.Combine(root, "PluginTestAppLogs"));
-                    File.WriteAllBytes(Path.Combine(root, "PluginTestAppLogs", "log.txt"), new byte[1024 * 1024]);
-                    File.WriteAllText(Path.Combine(root, "PluginTestAppLogs", "log.1.txt"), "önceki");
-                    File.WriteAllText(Path.Combine(root, "PluginTestAppLogs", "log.2.txt"), "en eski");
-                });
+                // AppInit keeps 10 files of up to 10 MB.
+                Directory.CreateDirectory(Logs);
+                File.WriteAllBytes(Path.Combine(Logs, "log.txt"), new byte[10 * 1024 * 1024]);
+                for (var i = 1; i <= 9; i++)
+                    File.WriteAllText(Path.Combine(Logs, $"log.{i}.txt"), i.ToString());
+
+                AppInit.ConfigureLogger(LogLevel.Info);
                 Trace.TraceInformation("yeni");
                 Singleton<NTrace>.Instance().Configure(false);
 
-                Assert.Equal(new[] { "log.1.txt", "log.2.txt", "log.txt" }, Directory.GetFiles(logs).Select(Path.GetFileName).OrderBy(f => f));
-                Assert.Equal(1024 * 1024, new FileInfo(Path.Combine(logs, "log.1.txt")).Length);
-                Assert.Equal("önceki", File.ReadAllText(Path.Combine(logs, "log.2.txt")));
+                Assert.Equal(10, Directory.GetFiles(Logs).Length);
+                Assert.Equal(10 * 1024 * 1024, new FileInfo(Path.Combine(Logs, "log.1.txt")).Length);
+                Assert.Equal("12345678", string.Concat(Enumerable.Range(2, 8).Select(i => File.ReadAllText(Path.Combine(Logs, $"log.{i}.txt")))));
+                Assert.Contains("yeni", File.ReadAllText(Path.Combine(Logs, "log.txt")));
             }
             finally
             {
-                Singleton<NTrace>.Instance().Configure(false);
+                Clear();
             }
         }
 

@@ -100,7 +100,31 @@ namespace fenmeLia.Tests.Screens
             Assert.Equal(lines[2].ErpFicheNo, lines[3].ErpFicheNo);
             Assert.NotEqual(lines[0].ErpFicheNo, lines[2].ErpFicheNo);
             // The two fees of the day are one bank voucher, numbered by its last statement line.
-            Assert.Equal(new[] { "780.01.001|15", "780.01.001|25" }, Rows("SELECT KOD, TUTAR FROM TBLDEKOTRA WHERE FISNO = @p0 AND C_M = 'M'", lines[1].DekontNo).OrderBy(r => r));
+            Assert.Equal(new[] { "780.01.001|15", "780.01.001|25" }, Rows("SELECT KOD, TUTAR FROM TBLDEKOTRA WHERE FISNO = @p0 AND C_M = @p1", lines[1].DekontNo, "M").OrderBy(r => r));
+        }
+
+        [Fact]
+        public void S4_saves_a_transfer_from_another_own_bank_and_asks_before_saving_one_like_it_again()
+        {
+            var form = Open();
+            List(form, "2024-06-17", "2024-06-17", BirinciTl);
+            var lines = Lines(form);
+            Assert.Equal(new[] { "bir-31", "bir-32", "bir-33" }, lines.Select(l => l.UniqueId));
+            Assert.All(lines, l => Assert.Equal("BH-TL-02", l.ErpBankCode));
+
+            // The second line has the first one's amount, the third its document number: each is asked about,
+            // "No" keeps the line out for good, "Yes" saves it again.
+            Dialogs.Press(DialogResult.Yes).Press(DialogResult.No).Press(DialogResult.Yes).Press(DialogResult.OK);
+            Press(Field<Button>(form, "saveButton"));
+
+            Assert.Equal("17.06.2024 tarihinde 2.750,00 TL'lik fiş daha önce oluşturulmuştur. Tekrar Oluşturmak istediğinize emin misiniz ?", Dialogs.Texts[3]);
+            Assert.Contains("17.06.2024 tarihinde 2.800,00 TL'lik", Dialogs.Texts[4]);
+            Assert.Equal(new[] { "Eşlendi", "Aktarılmayacak", "Eşlendi" }, lines.Select(l => l.Status));
+            Assert.Equal(new[] { "1|B|BH-TL-02" }, Rows("SELECT ISLEMTIPI, BA, KARSIHESKOD FROM TBLBNKLOGTRA WHERE REFERANSNO = @p0", lines[0].ErpFicheNoNew));
+            Assert.Equal(new[] { "BH-TL-01|B|2750", "BH-TL-02|A|2750" }, Rows("SELECT NETHESKODU, BA, TUTAR FROM TBLBNKHESTRA WHERE YEDEK15 = @p0 ORDER BY NETHESKODU", "bir-31"));
+            Assert.Empty(Rows("SELECT NETHESKODU FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", "bir-32"));
+            Assert.Equal(new[] { "3" }, Rows("SELECT Status FROM WELRIDOR_VOUCHERTYPE WHERE UniqueId = @p0", "bir-32"));
+            Assert.Equal(2, Rows("SELECT NETHESKODU FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", "bir-33").Count);
         }
 
         [Fact]

@@ -14,12 +14,13 @@ using PdfSharp.Pdf.IO;
 using welriDor.Common.Models.Enums;
 using welriDor.Common.Utility;
 using Xunit;
+using static fenmeLia.Tests.Vouchers.Vouchers;
 
 namespace fenmeLia.Tests.Screens
 {
     /// <summary>
     /// The statement screen's tools on the lines of an ING account (ing-1 to ing-4 of the cloud
-    /// stand-in, September 2024, and ing-5, October 2024): each test lists them as the user does
+    /// stand-in, September 2024, ing-5, October 2024, and ing-6, November 2024): each test lists them as the user does
     /// and works on its own lines.
     /// </summary>
     [Collection("CloudService")]
@@ -138,6 +139,21 @@ namespace fenmeLia.Tests.Screens
             Assert.Equal("EHOKUR", LastLookUpView());
             var row = Row(form, "ing-5");
             Assert.Equal((1, "USD", (double?)31.804), (row.OppositeCurrType, row.OppositeCurr, row.OppositeCurrAmount));
+        }
+
+        [Fact]
+        public void S6_a_customer_picked_by_hand_gets_the_lines_receiver_account_on_its_card_when_the_line_is_saved()
+        {
+            var form = OpenAccountSummary(IngTl, IngTl);
+            List(form, "2024-11-01", "2024-11-30", IngTl);
+            PressEditorButton(form, "ing-6", "ErpCustomerCode");
+            Select(form, "ing-6");
+            Dialogs.Press(DialogResult.Yes).Press(DialogResult.OK);
+            Press(Field<Button>(form, "saveButton"));
+
+            Assert.Equal(DataStatus.Paired.GetDescription(), Row(form, "ing-6").Status);
+            Assert.Equal(new[] { "1|120.01.001|0046|0321|77708008|H|0" }, Rows("SELECT ISLETME_KODU, CARIKODU, BANKAKODU, SUBEKODU, BANKAHESNO, DEFAULTMU, YEDEK3 " +
+                "FROM TBLCABNKSABIT WHERE IBANNO = @p0", "TR270004600000000077708008"));
         }
 
         [Fact]

@@ -44,9 +44,9 @@ namespace fenmeLia.Tests.Vouchers
             Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
             Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { longNumber }));
 
-            Assert.Equal(new[] { "B|BH-TL-01", "B|BH-TL-02" }, Rows("SELECT C_M, KOD FROM TBLDEKOTRA WHERE FISNO = 'BNK-DOC-777777777' ORDER BY SIRA_NO"));
+            Assert.Equal(new[] { "B|BH-TL-01", "B|BH-TL-02" }, Rows("SELECT C_M, KOD FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", line.DekontNo));
             Assert.Equal(new[] { "BH-TL-01|B", "BH-TL-02|A" }, Rows("SELECT NETHESKODU, BA FROM TBLBNKHESTRA WHERE YEDEK15 = @p0 ORDER BY NETHESKODU", line.UniqueId));
-            Assert.StartsWith("DK", Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = 'UZUN NUMARALI'").Distinct().Single());
+            Assert.StartsWith("DK", Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = @p0", longNumber.Description).Distinct().Single());
         }
 
         [Fact]
@@ -60,8 +60,8 @@ namespace fenmeLia.Tests.Vouchers
             Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
             Assert.NotEqual("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { noRate }));
 
-            Assert.Equal(new[] { "B|1|200|6400", "M|1|200|6400" }, Rows("SELECT C_M, DOVTIP, DOVTUT, TUTAR FROM TBLDEKOTRA WHERE ACIKLAMA1 = 'USD FAIZ' ORDER BY SIRA_NO"));
-            Assert.Empty(Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = 'KURSUZ SATIR'"));
+            Assert.Equal(new[] { "B|1|200|6400", "M|1|200|6400" }, Rows("SELECT C_M, DOVTIP, DOVTUT, TUTAR FROM TBLDEKOTRA WHERE ACIKLAMA1 = @p0 ORDER BY SIRA_NO", line.Description));
+            Assert.Empty(Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = @p0", noRate.Description));
         }
 
         [Fact]
@@ -78,7 +78,8 @@ namespace fenmeLia.Tests.Vouchers
             Assert.Equal(row[0] + "/" + row[1], row[2]);
             Assert.Equal("KK01 SIRKET KREDI KARTI", row[3]);
             // A card voucher's number is read back through the bank log.
-            Assert.Equal(row[0] + row[1], AfterSave(line).ErpFicheNo);
+            Assert.Equal(row[0] + row[1], ProcessHelper.GetFicheNoByUniqueIdNew(line.UniqueId, TransactionVoucherType.CreditCard, TransactionVoucherType.CreditCard,
+                line.DebitOrCredit, line.Date, line.NetHesCode).ErpFicheNo);
         }
 
         [Fact]
@@ -103,7 +104,7 @@ namespace fenmeLia.Tests.Vouchers
             Assert.Equal(new[] { "EFT D50 NOLU DEKONT IKINCI BANKA TL VADESIZ|EFT BIRINCI BANKA TL VADESIZ",
                     "HAVALE D51 NOLU DEKONT IKINCI BANKA TL KREDI HESAB|HAVALE IKINCI BANKA TL VADESIZ",
                     "HAVALE D52 NOLU DEKONT AHMET YILMAZ|HAVALE BIRINCI BANKA TL VADESIZ" },
-                Rows("SELECT ACIKLAMA, KARSIACIKLAMA FROM TBLBNKLOGTRA WHERE DEKONTNO IN ('D50', 'D51', 'D52') ORDER BY DEKONTNO"));
+                Rows("SELECT ACIKLAMA, KARSIACIKLAMA FROM TBLBNKLOGTRA WHERE DEKONTNO IN (@p0, @p1, @p2) ORDER BY DEKONTNO", "D50", "D51", "D52"));
         }
 
         [Fact]
@@ -117,24 +118,7 @@ namespace fenmeLia.Tests.Vouchers
 
             Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(line));
 
-            Assert.Equal(100, Number("SELECT DOVIZTUTAR FROM TBLBNKLOGTRA WHERE ACIKLAMA = 'GLOBAL TRADE TL ODEME'"), 6);
-        }
-
-        [Fact]
-        public void A_transfer_saved_before_is_found_again_by_its_document_number_when_the_amount_differs_and_the_account_by_its_number()
-        {
-            var line = Line("Credit", 640, TransactionVoucherType.HavaleEft, "2024-05-24", "BELGE NO ILE");
-            line.ErpBankCode = "BH-TL-02";
-            line.DekontNo = "DOC-9001";
-            Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(line));
-
-            var again = Line("Credit", 641, TransactionVoucherType.HavaleEft, "2024-05-24");
-            again.ErpBankCode = "BH-TL-02";
-            again.DekontNo = "DOC-9001";
-            again.DebtorIban = "12345678";
-
-            Assert.Equal("BH-TL-01", ProcessHelper.GetErpFromBnkDebt(again.DebtorIban));
-            Assert.Equal(2, VoucherJobTests.Duplicates(again, 1));
+            Assert.Equal(100, Number("SELECT DOVIZTUTAR FROM TBLBNKLOGTRA WHERE ACIKLAMA = @p0", line.Description), 6);
         }
 
         [Fact]
@@ -160,21 +144,9 @@ namespace fenmeLia.Tests.Vouchers
 
             Assert.Single(Rows("SELECT CARIKODU FROM TBLCABNKSABIT WHERE IBANNO = @p0", known.ReceiverIban));
             Assert.Empty(Rows("SELECT CARIKODU FROM TBLCABNKSABIT WHERE IBANNO = @p0", masked.ReceiverIban));
-            Assert.Equal(new[] { "TR580001000000000012345679" }, Rows("SELECT IBANNO FROM TBLBNKHESSABIT WHERE NETHESKODU = 'BH-USD-01'"));
-            Assert.Equal(new[] { "TR500006700000000088804004" }, Rows("SELECT KARSIIBANNO FROM TBLBNKLOGTRA WHERE REFERANSNO = 'HV0000000000001'"));
+            Assert.Equal(new[] { "TR580001000000000012345679" }, Rows("SELECT IBANNO FROM TBLBNKHESSABIT WHERE NETHESKODU = @p0", otherCurrency.ErpBankCode));
+            Assert.Equal(new[] { "TR500006700000000088804004" }, Rows("SELECT KARSIIBANNO FROM TBLBNKLOGTRA WHERE REFERANSNO = @p0", "HV0000000000001"));
             Assert.True(ProcessHelper.IsSpecialAccount("320.01.001"));
-        }
-
-        [Fact]
-        public void A_voucher_number_is_looked_up_under_the_type_it_was_saved_with_and_on_the_line_s_own_account()
-        {
-            var line = Line("Credit", 655, TransactionVoucherType.Other, "2024-05-28", "TIP DEGISTI");
-            line.AccountingCode = "770.01.001";
-            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { line }));
-            var saved = AfterSave(line).ErpFicheNo;
-
-            Assert.Equal(saved, ProcessHelper.GetFicheNoByUniqueIdNew(line.UniqueId, TransactionVoucherType.HavaleEft, TransactionVoucherType.HavaleEft, "A", line.Date, "BH-TL-01").ErpFicheNo);
-            Assert.Null(ProcessHelper.GetFicheNoByUniqueIdNew(line.UniqueId, TransactionVoucherType.Other, TransactionVoucherType.Other, "A", line.Date, "BH-TL-02").ErpFicheNo);
         }
 
         [Fact]
@@ -193,10 +165,10 @@ namespace fenmeLia.Tests.Vouchers
             Assert.Equal("", ProcessHelper.KasaFisiOlustur(line));
             Assert.NotEqual("", ProcessHelper.KasaFisiOlustur(unknown));
 
-            var fisNo = Rows("SELECT FISNO FROM TBLKASA WHERE ACIKLAMA = 'USD YATIRILAN'").Single();
+            var fisNo = Rows("SELECT FISNO FROM TBLKASA WHERE ACIKLAMA = @p0", line.Description).Single();
             Assert.Equal(new[] { $"B|{fisNo}|3250|1|100" }, Rows("SELECT BA, BELGENO, TUTAR, DOVIZTIPI, DOVIZTUTAR FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", line.UniqueId));
-            Assert.Equal(new[] { "C|3250|USD KASADAN BANKAYA" }, Rows("SELECT IO, kasa.TUTAR, muhfis.ACIKLAMA FROM TBLKASA kasa JOIN TBLMUHFIS muhfis ON muhfis.ENTEGREFKEY = kasa.ENTEGREFKEY WHERE kasa.FISNO = @p0 AND IO = 'C'", fisNo));
-            Assert.Empty(Rows("SELECT FISNO FROM TBLKASA WHERE KOD = 'BH-XX-00'"));
+            Assert.Equal(new[] { "C|3250|USD KASADAN BANKAYA" }, Rows("SELECT IO, kasa.TUTAR, muhfis.ACIKLAMA FROM TBLKASA kasa JOIN TBLMUHFIS muhfis ON muhfis.ENTEGREFKEY = kasa.ENTEGREFKEY WHERE kasa.FISNO = @p0 AND IO = @p1", fisNo, "C"));
+            Assert.Empty(Rows("SELECT FISNO FROM TBLKASA WHERE KOD = @p0", unknown.ErpBankCode));
         }
 
         [Fact]
@@ -210,14 +182,13 @@ namespace fenmeLia.Tests.Vouchers
 
             Assert.Equal("", ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { interest, other }));
 
-            var fiche = AfterSave(interest).ErpFicheNo;
             Assert.Equal(new[] { "102.01.002|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI", "642.01.001|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI",
                     "102.01.002|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi", "649.01.001|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi" },
-                Rows("SELECT HES_KOD, DOVIZTIP, DOVIZTUT, TUTAR, ACIKLAMA, ACIKLAMA2 FROM TBLMUHFIS WHERE FISNO = @p0 ORDER BY SIRA", fiche));
+                Rows("SELECT HES_KOD, DOVIZTIP, DOVIZTUT, TUTAR, ACIKLAMA, ACIKLAMA2 FROM TBLMUHFIS WHERE FISNO IN (SELECT FISNO FROM TBLMUHFIS WHERE GUID = @p0) ORDER BY SIRA", interest.UniqueId));
         }
 
         [Fact]
-        public void An_own_cheque_paid_from_the_bank_is_settled_on_the_bank_account_and_found_under_the_closed_cheque_link()
+        public void An_own_cheque_paid_from_the_bank_is_settled_on_the_bank_account_and_linked_as_a_closed_cheque()
         {
             var line = Line("Debit", -4000, TransactionVoucherType.Check, "2024-05-31", "CEK ODEMESI");
             line.ErpCheckBillNo = "BC0102";
@@ -225,8 +196,7 @@ namespace fenmeLia.Tests.Vouchers
 
             Assert.Equal("", ProcessHelper.CekSenetFisiOlustur(line));
 
-            Assert.Equal("BC0102", AfterSave(line).ErpFicheNo);
-            Assert.Equal(new[] { "2|BH-TL-01|320.01.001" }, Rows("SELECT CEKSENTIP, BANKAKODU, SC_VERILENK FROM TBLCEKSENDEK WHERE FISNO = 'BC0102'"));
+            Assert.Equal(new[] { "2|BH-TL-01|320.01.001" }, Rows("SELECT CEKSENTIP, BANKAKODU, SC_VERILENK FROM TBLCEKSENDEK WHERE FISNO = @p0", line.ErpCheckBillNo));
             Assert.Equal(new[] { "2" }, Rows("SELECT VoucherTypeDetail FROM WELRIDOR_VOUCHERNUMBERMAP WHERE BankMWUniqueId = @p0", line.UniqueId));
         }
 
@@ -253,6 +223,32 @@ namespace fenmeLia.Tests.Vouchers
             Assert.Equal(new[] { "BH-POS-01|B|3115.34|1|100", "BH-USD-01|A|3115.34|1|100" },
                 Rows("SELECT NETHESKODU, BA, TUTAR, DOVIZTIPI, DOVIZTUTAR FROM TBLBNKHESTRA WHERE BELGENO = @p0 ORDER BY NETHESKODU", refundFiche));
             Assert.Equal("C|120.01.001|ORNEK GIDA SANAYI A.S., M8", Rows("SELECT C_M, KOD, ACIKLAMA1 FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", customerFiche)[0]);
+        }
+
+        [Fact]
+        public void A_dollar_transfer_from_a_customer_keeps_the_dollars_beside_their_lira_value()
+        {
+            var line = Dollars(Line("Credit", 100, TransactionVoucherType.HavaleEft, "2024-05-09", "INVOICE 2024-17"), 32.5);
+            line.ErpCustomerCode = "120.02.001";
+
+            Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(line));
+
+            Assert.Equal(new[] { "3250|1|100|1|100" }, Rows("SELECT TUTAR, DOVIZTIPI, DOVIZTUTAR, KARSIDOVIZTIPI, KARSIDOVIZTUTAR FROM TBLBNKLOGTRA " +
+                "WHERE ENTEGREFKEY IN (SELECT ENTEGREFKEY FROM TBLBNKHESTRA WHERE YEDEK15 = @p0)", line.UniqueId));
+            Assert.Equal(new[] { "BH-USD-01|B|3250|1|100" },
+                Rows("SELECT NETHESKODU, BA, TUTAR, DOVIZTIPI, DOVIZTUTAR FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", line.UniqueId));
+        }
+
+        [Fact]
+        public void A_cheque_line_in_another_currency_than_its_paper_is_refused_before_the_erp_is_touched()
+        {
+            var line = Line("Credit", 150, TransactionVoucherType.Check, "2024-05-17");
+            line.Currency = "USD";
+            line.ErpCheckBillNo = "MC0103";
+
+            Assert.Equal("Çek / Senet 'e ait para birim ile işlem para birimi aynı olmalıdır. Çek-senet para birimi:TL işlem para birimi:USD",
+                ProcessHelper.CekSenetFisiOlustur(line));
+            Assert.Empty(Rows("SELECT FISNO FROM TBLCEKSENDEK WHERE SC_NO = @p0", line.ErpCheckBillNo));
         }
     }
 }

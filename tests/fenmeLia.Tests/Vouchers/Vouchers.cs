@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using fenmeLia.Models;
-using fenmeLia.Process;
 using fenmeLia.Tests.ExternalTables;
 using SqlServerStandIn;
 using welriDor.Common.Models.Enums;
@@ -11,8 +10,8 @@ using welriDor.Common.Models.Enums;
 namespace fenmeLia.Tests.Vouchers
 {
     /// <summary>
-    /// Statement lines as AccountSummary.BindDataToTable builds them for the ERP's made-up cards, the
-    /// steps AccountSummary.AfterSave takes once a voucher is saved, and the ERP rows read back.
+    /// Statement lines as AccountSummary.BindDataToTable builds them for the ERP's made-up cards, and
+    /// the ERP rows read back.
     /// </summary>
     internal static class Vouchers
     {
@@ -40,16 +39,6 @@ namespace fenmeLia.Tests.Vouchers
                 ErpBankAccountingCode = "102.01.001",
                 DekontSeriNo = "DK"
             };
-
-        /// <summary>AfterSave: the line is stored as transferred, then its ERP voucher number is looked up.</summary>
-        public static FicheModel AfterSave(DorlevelAccountSummaryData line)
-        {
-            // AfterSave stores the line as DataStatus.Paired.
-            ProcessHelper.VoucherTypeTable.InsertTable(line.UniqueId, line.VoucherType, (int)DataStatus.Paired,
-                line.TransactionSlipSettings?.IsCreatePaymentCheckEnabled ?? false, line.CurrencyRate.GetValueOrDefault(), "");
-            return ProcessHelper.GetFicheNoByUniqueIdNew(line.UniqueId, (TransactionVoucherType)line.VoucherType,
-                (TransactionVoucherType)line.VoucherType, line.DebitOrCredit, line.Date, line.NetHesCode);
-        }
 
         /// <summary>The rows of a query, each as its selected columns' values joined by "|" (numbers invariant).</summary>
         public static List<string> Rows(string sql, params object[] values)
