@@ -13,7 +13,7 @@ namespace fenmeLia.Tests.Common
         [InlineData("TR330006100519786457841326", true)]
         [InlineData("0000-0000", false)]
         [InlineData("TR3300061005197864578413", false)]
-        [InlineData(null, false)]
+        [InlineData("TR330006100519786457841326**", false)]
         public void IsIbanMatch_accepts_only_an_unmasked_turkish_iban(string iban, bool expected)
         {
             Assert.Equal(expected, iban.IsIbanMatch());
