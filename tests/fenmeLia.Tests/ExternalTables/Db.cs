@@ -18,7 +18,7 @@ namespace fenmeLia.Tests.ExternalTables
         public static readonly Log Log = new Log(1);
 
         /// <summary>Runs the SQL with its values as parameters @p0, @p1, ... in their order.</summary>
-        public static object Scalar(string sql, params object[] values)
+        public static T Run<T>(string sql, object[] values, Func<SqlCommand, T> run)
         {
             using (var conn = new SqlConnection(Connection))
             {
@@ -26,10 +26,12 @@ namespace fenmeLia.Tests.ExternalTables
                 using (var comm = new SqlCommand(sql, conn))
                 {
                     for (var i = 0; i < values.Length; i++) comm.Parameters.AddWithValue("@p" + i, values[i]);
-                    return comm.ExecuteScalar();
+                    return run(comm);
                 }
             }
         }
+
+        public static object Scalar(string sql, params object[] values) => Run(sql, values, comm => comm.ExecuteScalar());
 
         public static bool TableExists(string name) =>
             (int)Scalar("SELECT COUNT(1) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = 'dbo' AND TABLE_NAME = @p0", name) == 1;

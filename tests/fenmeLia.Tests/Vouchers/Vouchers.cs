@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using fenmeLia.Models;
 using fenmeLia.Tests.ExternalTables;
-using SqlServerStandIn;
 using welriDor.Common.Models.Enums;
 
 namespace fenmeLia.Tests.Vouchers
@@ -45,20 +44,14 @@ namespace fenmeLia.Tests.Vouchers
         {
             var select = sql.Substring(7, sql.IndexOf(" FROM ", StringComparison.Ordinal) - 7);
             var columns = select.Split(',').Select(c => c.Trim().Split(' ', '.').Last()).ToList();
-            using (var conn = new SqlConnection(Db.Connection))
+            return Db.Run(sql, values, cmd =>
             {
-                conn.Open();
-                using (var cmd = new SqlCommand(sql, conn))
-                {
-                    for (int i = 0; i < values.Length; i++)
-                        cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                    var rows = new List<string>();
-                    using (var reader = cmd.ExecuteReader())
-                        while (reader.Read())
-                            rows.Add(string.Join("|", columns.Select(c => Convert.ToString(reader[c], CultureInfo.InvariantCulture))));
-                    return rows;
-                }
-            }
+                var rows = new List<string>();
+                using (var reader = cmd.ExecuteReader())
+                    while (reader.Read())
+                        rows.Add(string.Join("|", columns.Select(c => Convert.ToString(reader[c], CultureInfo.InvariantCulture))));
+                return rows;
+            });
         }
     }
 }
