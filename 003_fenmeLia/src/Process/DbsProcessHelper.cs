@@ -331,6 +331,20 @@ namespace fenmeLia.Process
 
                 return false;
             }
+            finally
+            {
+                if (netOpenXrs != null)
+                    Marshal.ReleaseComObject(netOpenXrs);
+
+                if (netopenxSirket != null)
+                    Marshal.ReleaseComObject(netopenxSirket);
+
+                if (kernel != null)
+                    kernel.FreeDorlevelLibrary();
+
+                if (kernel != null)
+                    Marshal.ReleaseComObject(kernel);
+            }
         }
 
         /// <summary>
@@ -387,7 +401,7 @@ namespace fenmeLia.Process
                                         c.CARI_KOD
                                     FROM TBLCAHAR c WITH(NOLOCK)
                                     INNER JOIN TBLEHODBS e WITH(NOLOCK)
-                                        ON c.BELGE_NO = e.FATURA_NO
+                                        ON c.BELGE_NO = e.FATURA_NO AND c.CARI_KOD = e.CARI_KODU
                                     WHERE e.INCKEYNO = @dbsInvoiceRef";
 
                     using (SqlCommand cmd = new SqlCommand(query, sqlConnection))

@@ -35,9 +35,8 @@ namespace fenmeLia.Process
                 {
                     string queryString = string.Empty;
                     // UNION removes duplicate FISNO values across the three sources. Each source
-                    // returns at most one row because of TOP 1. So one transfer can add up to
-                    // three to the count when different voucher numbers match it, but only one
-                    // when they are the same.
+                    // returns at most one row because of TOP 1. A transfer adds one to the count
+                    // however many voucher numbers match it.
                     queryString = @" SELECT TOP 1 BELGENO AS FISNO FROM TBLBNKHESTRA WITH(NOLOCK) WHERE YEDEK15=@uniqueId
                                     UNION
                                     SELECT TOP 1 FISNO FROM TBLMUHFIS WITH(NOLOCK) WHERE GUID=@uniqueId
@@ -64,6 +63,7 @@ namespace fenmeLia.Process
 
                                     {
                                         count++;
+                                        break;
                                     }
                                 }
                             }
@@ -192,7 +192,7 @@ namespace fenmeLia.Process
                             {
                                 IbanNo = reader["IBANNO"].ToString(),
                                 Code = reader["NETBANKAKODU"].ToString(),
-                                CurrencyType = Constant.DorlevelCurrencyTypes.First(c => c.Key == Convert.ToInt16(reader["DOVIZTIPI"])).Value
+                                CurrencyType = Constant.DorlevelCurrencyTypes.First(c => c.Key == Convert.ToInt16(reader["DOVIZTIPI"].Equals(DBNull.Value) ? "0" : reader["DOVIZTIPI"].ToString())).Value
                             };
                             result = JsonConvert.SerializeObject(hesapBilgileri);
                         }

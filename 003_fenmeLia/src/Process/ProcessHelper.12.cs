@@ -15,10 +15,9 @@ namespace fenmeLia.Process
         public static readonly LoadingScreen LoadingScreen = LoadingScreen.Instance;
         public static readonly NotificationScreen NotificationScreen = NotificationScreen.Instance;
         /// <summary>
-        /// Reads a customer card joined to its bank account rows. Each row overwrites the previous
-        /// one, so only the last row's IBAN, account number and currency end up in the lists, each
-        /// holding one entry. On any error the failure is logged and a partly filled or empty model
-        /// is returned instead of throwing.
+        /// Reads a customer card joined to its bank account rows. Each row adds its IBAN, account
+        /// number and currency to the lists, in the same order. On any error the failure is logged
+        /// and a partly filled or empty model is returned instead of throwing.
         /// </summary>
         public static AccountDefinitionModalList GetErpCustomerCodeFromDb(string netHesCode)
         {
@@ -43,11 +42,11 @@ namespace fenmeLia.Process
                             // A DBNull column becomes an empty string. It is never left as null.
                             data.Code = dataReader["CARI_KOD"].Equals(DBNull.Value) ? "" : dataReader["CARI_KOD"].ToString();
                             data.Title = dataReader["CARI_ISIM"].Equals(DBNull.Value) ? "" : dataReader["CARI_ISIM"].ToString();
-                            data.Iban = new List<string>();
+                            data.Iban ??= new List<string>();
                             data.Iban.Add(dataReader["IBANNO"].Equals(DBNull.Value) ? "" : dataReader["IBANNO"].ToString());
-                            data.AccountNo = new List<string>();
+                            data.AccountNo ??= new List<string>();
                             data.AccountNo.Add(dataReader["BANKAHESNO"].Equals(DBNull.Value) ? "" : dataReader["BANKAHESNO"].ToString());
-                            data.Currency = new List<string>();
+                            data.Currency ??= new List<string>();
                             // A null DOVIZTIPI maps to key 0. First throws if the key has no entry
                             // in DorlevelCurrencyTypes, and the catch below then logs it.
                             data.Currency.Add(Constant.DorlevelCurrencyTypes.First(c => c.Key == Convert.ToInt16(dataReader["DOVIZTIPI"].Equals(DBNull.Value) ? "0" : dataReader["DOVIZTIPI"].ToString())).Value);
@@ -85,10 +84,8 @@ namespace fenmeLia.Process
                         {
                             data.Code = netHesCode;
                             data.Iban = dataReader["IBANNO"].Equals(DBNull.Value) ? "" : dataReader["IBANNO"].ToString();
-                            // Unlike the customer query, there is no DBNull check here. A null
-                            // DOVIZTIPI makes Convert.ToInt16 throw, and the method returns
-                            // whatever was filled in before that.
-                            data.Currency = Constant.DorlevelCurrencyTypes.First(c => c.Key == Convert.ToInt16(dataReader["DOVIZTIPI"])).Value;
+                            // As in the customer query, a null DOVIZTIPI maps to key 0.
+                            data.Currency = Constant.DorlevelCurrencyTypes.First(c => c.Key == Convert.ToInt16(dataReader["DOVIZTIPI"].Equals(DBNull.Value) ? "0" : dataReader["DOVIZTIPI"].ToString())).Value;
                             data.AccountNo = dataReader["BANKAHESNO"].Equals(DBNull.Value) ? "" : dataReader["BANKAHESNO"].ToString();
                             data.AccountName = dataReader["ACIKLAMA"].Equals(DBNull.Value) ? "" : dataReader["ACIKLAMA"].ToString();
                         }

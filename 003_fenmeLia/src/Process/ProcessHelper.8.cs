@@ -298,12 +298,12 @@ namespace fenmeLia.Process
         /// Returns true if any ';'-separated keyword in ruleDesc occurs anywhere in extreDesc. Both
         /// strings are lower-cased and passed through CommonHelper.ToEng before comparing, so the
         /// match ignores case. For example, the rule "havale;eft" matches the description "EFT
-        /// GELEN". extreDesc must not be null, because ToLower is called on it directly.
+        /// GELEN". A null extreDesc counts as an empty description.
         /// </summary>
         private static bool isMatchDescription(string extreDesc, string ruleDesc)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info);
-            extreDesc = CommonHelper.ToEng(extreDesc.ToLower());
+            extreDesc = CommonHelper.ToEng((extreDesc ?? "").ToLower());
             ruleDesc = CommonHelper.ToEng(ruleDesc.ToLower());
             // Keywords are not trimmed. A keyword " eft" needs the leading space to be present in
             // the description. An empty keyword, for example from a trailing ';' or ";;", is

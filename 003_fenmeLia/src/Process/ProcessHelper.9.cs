@@ -79,6 +79,7 @@ namespace fenmeLia.Process
 
                 int currencyNumber = 0;
                 double currencyValue = 1;
+                List<string> bankLineTransactionIds = new List<string>();
 
                 //Mgs Tutarı biriktirilip kapatılıyor
                 var grossAmountKeyValues = bankPosTransactions.Where(w => w.grossAmount.ToDouble() != 0).GroupBy(g => new { g.merchantNumber, g.currency }).Select(s => new { s.Key.merchantNumber, Datas = s.ToList() }).ToList();
@@ -89,6 +90,7 @@ namespace fenmeLia.Process
                     if (totalGrossAmount != 0)
                     {
                         bankFile = dorlevelFile.KalemEkle(bankPosTransaction.transmissionType == 2 ? TDekontTip.dekBanka : 0);
+                        if (bankPosTransaction.transmissionType == 2) bankLineTransactionIds.Add(bankPosTransaction.posTransactionId);
                         bankFile.Kod = bankPosTransaction.transmissionType == 2 ? bankPosTransaction.erpBankCodeForPos : bankPosTransaction.erpCustomerCode;
                         bankFile.C_M = bankPosTransaction.transmissionType == 2 ? "B" : "C";
                         bankFile.B_A = totalGrossAmount > 0 ? "A" : "B";
@@ -124,6 +126,7 @@ namespace fenmeLia.Process
                     var combinedTotalAmount = latestPosTransaction.Datas.Sum(s => s.grossAmount.ToDouble() - (s.commissionAmount.ToDouble() + s.contributionAmount.ToDouble() + s.serviceCommissionAmount.ToDouble()));
                     var bankPosTransaction = latestPosTransaction.Datas.FirstOrDefault();
                     bankFile = dorlevelFile.KalemEkle(TDekontTip.dekBanka);
+                    bankLineTransactionIds.Add(bankPosTransaction.posTransactionId);
                     bankFile.Kod = bankPosTransaction.erpBankCode;
                     bankFile.C_M = "B";
                     bankFile.B_A = combinedTotalAmount > 0 ? "B" : "A";
@@ -216,7 +219,7 @@ namespace fenmeLia.Process
                             string query = "UPDATE TBLBNKHESTRA SET YEDEK15 = @yedek15 WHERE ENTEGREFKEY = @entegreFKey";
                             using (SqlCommand command = new SqlCommand(query, connection))
                             {
-                                command.Parameters.AddWithValue("yedek15", $"{bankPosTransactions.Skip(i).FirstOrDefault()?.posTransactionId}");
+                                command.Parameters.AddWithValue("yedek15", $"{bankLineTransactionIds.Skip(i).FirstOrDefault()}");
                                 command.Parameters.AddWithValue("entegreFKey", enterKeyValue ?? string.Empty);
                                 command.ExecuteNonQuery();
                             }
@@ -227,13 +230,14 @@ namespace fenmeLia.Process
             }
             catch (Exception ex)
             {
-                PosLogger.Write($"Fiş Oluştur:Başarısız", LogStatus.Success, "PosFisiOlustur");
+                PosLogger.Write($"Fiş Oluştur:Başarısız", LogStatus.Error, "PosFisiOlustur");
                 PosLogger.Write($"Exception: {ex.Message} - {ex.StackTrace}", LogStatus.Error, "PosFisiOlustur");
                 posFormError = ex.Message.Contains('<') ? ex.Message.Split('<')[0] : ex.Message;
             }
             finally
             {
                 if (bankFile != null) Marshal.ReleaseComObject(bankFile);
+                if (dorlevelFile != null) Marshal.ReleaseComObject(dorlevelFile);
                 if (netRS != null) Marshal.ReleaseComObject(netRS);
                 if (CompanyUnit != null) Marshal.ReleaseComObject(CompanyUnit);
                 if (nfKernel != null) nfKernel.FreeDorlevelLibrary();

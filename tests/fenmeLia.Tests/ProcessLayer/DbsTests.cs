@@ -30,6 +30,25 @@ namespace fenmeLia.Tests.ProcessLayer
         }
 
         [Fact]
+        public void A_dbs_invoice_takes_its_own_customers_movement_where_another_customer_has_the_same_document_number()
+        {
+            Db.Scalar("INSERT INTO TBLCAHAR (CARI_KOD, TARIH, VADE_TARIHI, BELGE_NO, BORC, PLASIYER_KODU, PROJE_KODU) VALUES " +
+                "('120.01.001', '2024-06-03', '2024-06-03', 'PBDBS1', 10, 'P01', 'PRJ01'), ('120.01.002', '2024-06-03', '2024-07-03', 'PBDBS1', 10, 'P02', NULL)");
+            Db.Scalar("INSERT INTO TBLEHODBS (CARI_KODU, FATURA_NO, FATURA_TARIHI, VADE_TARIHI) VALUES ('120.01.002', 'PBDBS1', '2024-06-03', '2024-07-03')");
+            try
+            {
+                var invoice = DbsProcessHelper.GetDbsInvoiceByInvoiceLogicalRef(Db.Scalar("SELECT INCKEYNO FROM TBLEHODBS WHERE FATURA_NO = 'PBDBS1'").ToString());
+
+                Assert.Equal(new[] { "120.01.002", "", "P02" }, new[] { invoice.ErpCustomerCode, invoice.ProjectCode, invoice.PlasiyerCode });
+            }
+            finally
+            {
+                Db.Scalar("DELETE FROM TBLCAHAR WHERE BELGE_NO = 'PBDBS1'");
+                Db.Scalar("DELETE FROM TBLEHODBS WHERE FATURA_NO = 'PBDBS1'");
+            }
+        }
+
+        [Fact]
         public void An_instalment_whose_state_is_sent_leaves_the_open_invoices()
         {
             var request = new UpdateDbsInvoiceOpStatRequest { Data = new List<DbsInvoice> { new DbsInvoice { InvoiceNo = "FAT2024000001_2", PayNo = "2", ErpInvoiceStatus = DbsErpInvoiceStatus.Charged } } };

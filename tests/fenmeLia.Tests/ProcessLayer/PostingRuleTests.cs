@@ -73,6 +73,7 @@ namespace fenmeLia.Tests.ProcessLayer
             Assert.Equal(4, ProcessHelper.GetRuleSettings(rules, Line("KİRA ÖDEMESİ"), TransactionVoucherType.HavaleEft).Id);
             Assert.Equal(3, ProcessHelper.GetRuleSettings(rules, Line("KIRA ODEMESI", "XX"), TransactionVoucherType.HavaleEft).Id);
             Assert.Equal(2, ProcessHelper.GetRuleSettings(rules, Line("GELEN HAVALE"), TransactionVoucherType.HavaleEft).Id);
+            Assert.Equal(2, ProcessHelper.GetRuleSettings(rules, Line(null), TransactionVoucherType.HavaleEft).Id);
             Assert.Equal(1, ProcessHelper.GetRuleSettings(rules, Line("GELEN HAVALE", "XX"), TransactionVoucherType.HavaleEft).Id);
         }
 

@@ -91,6 +91,16 @@ namespace fenmeLia.Tests.ProcessLayer
         }
 
         [Fact]
+        public void A_customer_card_lists_each_of_its_bank_accounts()
+        {
+            var customer = ProcessHelper.GetErpCustomerCodeFromDb("320.01.001");
+
+            Assert.Equal(new[] { "TR500006700000000088804004", "TR870004600000000044405005" }, customer.Iban.OrderBy(i => i));
+            Assert.Equal(new[] { "88804004", "88804005" }, customer.AccountNo.OrderBy(a => a));
+            Assert.Equal(new[] { "TL", "TL" }, customer.Currency);
+        }
+
+        [Fact]
         public void The_bank_account_of_an_account_definition_is_matched_with_its_name()
         {
             var byIban = ProcessHelper.GetMatchedBankCodeAndNameByIbanOrAccountNumber("TR760006200000000098765432", "", "TL");
@@ -107,6 +117,7 @@ namespace fenmeLia.Tests.ProcessLayer
         {
             var chequeTransfer = Guid.NewGuid().ToString();
             VoucherNumberMap.Instance(Db.Connection, Db.Log).InsertTable(new VoucherNumberMapModel { BankMWUniqueId = chequeTransfer, ErpUniqueId = "CS0000000000002", VoucherType = 5, VoucherTypeDetail = 4 });
+            Db.Scalar("INSERT INTO TBLBNKHESTRA (ENTEGREFKEY, NETHESKODU, BELGENO, YEDEK15) VALUES ('PB000010', 'BH-TL-01', 'PB0000000000010', @p0)", chequeTransfer);
 
             var count = ProcessHelper.GetTransferReportFicheStatus(new[] { "tx-eft-0001", "tx-jrn-0001", chequeTransfer, "tx-none" }
                 .Select(id => new TransferReportModel { id = id }).ToList());

@@ -110,6 +110,18 @@ namespace fenmeLia.Tests.Start
         }
 
         [Fact]
+        public void PosFisiOlustur_tags_each_bank_line_with_a_transaction_of_its_own_merchant()
+        {
+            var transactions = new[] { Pos("M4", "100,00", "2,00"), Pos("M4", "50,00", "1,00"), Pos("M5", "80,00", "1,60") };
+            var ids = transactions.Select(t => t.posTransactionId).ToArray();
+
+            var fiche = JsonConvert.DeserializeObject<List<BankPosFisBilgisi>>(_widget.Reply(() => (string)_eho.PosFisiOlustur(JsonConvert.SerializeObject(transactions), false)))[0].ErpFicheNo;
+
+            Assert.Equal(new[] { $"BH-POS-01|{ids[0]}", $"BH-POS-01|{ids[2]}", $"BH-TL-02|{ids[0]}", $"BH-TL-02|{ids[2]}" },
+                Vouchers.Vouchers.Rows("SELECT NETHESKODU, YEDEK15 FROM TBLBNKHESTRA WHERE BELGENO = @p0 ORDER BY NETHESKODU, ACIKLAMA", fiche));
+        }
+
+        [Fact]
         public void GetErpBankCodeDescription_gives_the_bank_accounts_name()
         {
             Assert.Equal("IKINCI BANKA TL VADESIZ", _widget.Reply(() => (string)_eho.GetErpBankCodeDescription("BH-TL-02")));
