@@ -256,7 +256,7 @@ namespace fenmeLia
             // The handle is narrowed to 32 bits with a checked cast. A handle that is negative or
             // too large for 32 bits throws OverflowException here.
             SetWindowLong(hWndChild, GWL_HWNDPARENT, checked((uint)hWndNewParent.ToInt32()));
-            SetWindowLong(hWndChild, GWL_EXSTYLE, GetWindowLong(hWndChild, GWL_EXSTYLE) & WS_OVERLAPPED & WS_EX_TOOLWINDOW);
+            SetWindowLong(hWndChild, GWL_EXSTYLE, GetWindowLong(hWndChild, GWL_EXSTYLE) | WS_OVERLAPPED | WS_EX_TOOLWINDOW);
         }
         
         public string ShowWidget(string request)

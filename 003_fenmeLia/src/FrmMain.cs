@@ -581,7 +581,7 @@ namespace fenmeLia
             button4.Click += new EventHandler(GetTokenTestBtn_Click);
 
             // debitCreditBtn
-            debitCreditBtn.Location = new Point(12, 396);
+            debitCreditBtn.Location = new Point(12, 427);
             debitCreditBtn.Name = "debitCreditBtn";
             debitCreditBtn.Size = new Size(353, 23);
             debitCreditBtn.TabIndex = 14;

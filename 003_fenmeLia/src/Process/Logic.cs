@@ -12,7 +12,7 @@ namespace fenmeLia.Process
         /// <summary>
         /// prms and bankName build the selected account. accountList, when given, is a JSON array
         /// of string pairs, and each pair becomes one AccountInformation from its first two items.
-        /// _dashboard has a null default, but the Invoke below calls it without a check.
+        /// _dashboard, when not given, is the plug-in's dashboard.
         /// </summary>
         internal void OpenAccountSummary(string prms, string bankName, string accountList = "", Dashboard _dashboard = null)
         {
@@ -46,6 +46,7 @@ namespace fenmeLia.Process
 
             // The form is created and shown on the dashboard's UI thread, because this method can
             // run from another thread.
+            _dashboard = _dashboard ?? ProcessHelper.Dashboard;
             _dashboard.Invoke(new MethodInvoker(delegate ()
             {
                 // Only one summary window is kept. A new one is made only when none exists yet or

@@ -291,6 +291,7 @@ namespace fenmeLia.Scripts
             // The form is keyed by serial number then voucher number, in that order, taken from
             // the first detail line of the fiche.
             var objDekoTra = ProcessHelper.GetDekoTra(ficheNo).FirstOrDefault();
+            if (objDekoTra == null) return;
             keyParams.Add(objDekoTra.SeriNo);
             keyParams.Add(objDekoTra.DekontNo.ToString());
 

@@ -802,7 +802,7 @@ namespace fenmeLia.VeldaTia
             {
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, new IntPtr(0));
 
-                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainFormHandle, AppInit.GWL_EXSTYLE) & 0u & 128u);
+                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainFormHandle, AppInit.GWL_EXSTYLE) | 0u | 128u);
 
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, MainERPFormHandleId);
 
@@ -824,7 +824,7 @@ namespace fenmeLia.VeldaTia
             {
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, new IntPtr(0));
 
-                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainForm.Handle, AppInit.GWL_EXSTYLE) & 0u & 128u);
+                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainForm.Handle, AppInit.GWL_EXSTYLE) | 0u | 128u);
 
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, MainERPFormHandleId);
 

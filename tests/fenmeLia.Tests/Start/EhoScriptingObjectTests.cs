@@ -47,6 +47,16 @@ namespace fenmeLia.Tests.Start
         }
 
         [Fact]
+        public void OpenAccountSummary_of_Logic_without_a_dashboard_opens_the_statement_on_the_plugins_dashboard()
+        {
+            var opened = _widget.PageAnsweringDialogs(() => new Logic().OpenAccountSummary(KnownAccount, "BIRINCI BANKA", JsonConvert.SerializeObject(new[] { new[] { KnownAccount, "BIRINCI BANKA" } })));
+
+            Assert.Contains("kontör", Assert.Single(opened));
+            Assert.Same(_widget.Dashboard, _widget.Reply(() => Assert.Single(Open<AccountSummary>()).Owner));
+            _widget.Page(() => Open<AccountSummary>().Single().Close());
+        }
+
+        [Fact]
         public void NotificationHasOpened_marks_the_dashboard()
         {
             _widget.Page(() => _eho.NotificationHasOpened());

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
@@ -46,6 +47,13 @@ namespace fenmeLia.Tests.Start
             Assert.StartsWith("NetopenX şirket yaratıldı", Press("btnNetopenX"));
             Assert.Contains("Demo Cari", Press("button2"));
             Assert.NotEmpty(Press("debitCreditBtn"));
+        }
+
+        [Fact]
+        public void A_click_at_the_centre_of_each_button_reaches_that_button()
+        {
+            Assert.Empty(_widget.Reply(() => _form.Controls.Find("panel2", true).Single().Controls.OfType<Button>()
+                .Where(b => b.Parent.GetChildAtPoint(new Point(b.Left + b.Width / 2, b.Top + b.Height / 2)) != b).Select(b => b.Name).ToList()));
         }
 
         [Fact]

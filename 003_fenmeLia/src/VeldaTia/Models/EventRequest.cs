@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 namespace fenmeLia.VeldaTia.Models
 {
     [ClassInterface(ClassInterfaceType.None)]
-    public class EventRequest : BaseSerializer<DorlevelNetLookUp>
+    public class EventRequest : BaseSerializer<EventRequest>
     {
 
         /// <summary>
