@@ -1,7 +1,7 @@
 // Stand-in for System.Data.SqlClient.SqlCommand: runs the command's T-SQL on PostgreSQL through Npgsql.
 // A batch without control flow is rewritten (TSql.Rewrite) and sent whole; a batch with DECLARE, SET @v,
-// IF ... ELSE, BEGIN/END or EXEC('...') is run here statement by statement, T-SQL variables being passed
-// on as parameters and conditions asked of the server.
+// IF ... ELSE, BEGIN/END, EXEC('...') or EXEC sp_executesql is run here statement by statement, T-SQL
+// variables being passed on as parameters and conditions asked of the server.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -129,7 +129,10 @@ namespace SqlServerStandIn
             }
             else if (Is(i, "EXEC", "EXECUTE"))
             {
-                var batch = new SqlCommand((string)Evaluate("CAST(" + body + " AS text)"), Connection);
+                // sp_executesql runs its first argument with the command's parameters: the calls pass
+                // each value on under its own name.
+                string statement = Is(i + 1, "sp_executesql") ? TSql.SplitTopLevel(Slice(i + 2, end), ',')[0] : body;
+                var batch = new SqlCommand((string)Evaluate("CAST(" + statement + " AS text)"), Connection);
                 batch.Parameters.AddRange(Parameters);
                 _affected += Math.Max(0, batch.ExecuteNonQuery());
             }

@@ -1,8 +1,8 @@
 // Part of the SQL Server stand-in: rewrites the T-SQL forms the project's statements use into PostgreSQL
 // (TOP n, NOLOCK hints, [brackets], DB..TABLE and DB.dbo.TABLE, CONVERT, ISNULL, DDL types, IDENTITY,
 // ON [PRIMARY], INFORMATION_SCHEMA, ALTER VIEW, a number run into the next word, UPDATE of a derived table)
-// and runs T-SQL's control flow (DECLARE, SET @v, IF [NOT] EXISTS ... BEGIN/END ELSE, EXEC('...')) itself,
-// one statement at a time. setup.sql holds the built-in functions.
+// and runs T-SQL's control flow (DECLARE, SET @v, IF [NOT] EXISTS ... BEGIN/END ELSE, EXEC('...'),
+// EXEC sp_executesql) itself, one statement at a time. setup.sql holds the built-in functions.
 using System;
 using System.Collections.Generic;
 using System.Linq;

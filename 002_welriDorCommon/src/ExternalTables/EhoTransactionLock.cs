@@ -8,8 +8,8 @@ using welriDor.Common.Models.Enums;
 namespace welriDor.Common.ExternalTables
 {
     /// <summary>
-    /// Singleton wrapper over the EHOTRANSACTIONLOCK table. Every method opens its own connection,
-    /// logs any exception and returns a default value instead of throwing.
+    /// Singleton wrapper over the EHOTRANSACTIONLOCK table. Every method opens its own connection
+    /// and logs any exception; Upsert and IsLocked then throw it, the others return a default value.
     /// </summary>
     public class EhoTransactionLock
     {
@@ -266,6 +266,7 @@ namespace welriDor.Common.ExternalTables
             catch (Exception exc)
             {
                 _log.Write("Error while upserting into EHOTRANSACTIONLOCK. Exception: " + exc.Message, LogStatus.Info, "Upsert");
+                throw;
             }
         }
 
@@ -300,9 +301,9 @@ namespace welriDor.Common.ExternalTables
             }
             catch (Exception exc)
             {
-                // On error it returns false, so a database failure reports the transaction as
-                // unlocked.
+                // A database failure is thrown, not reported as an unlocked transaction.
                 _log.Write("Error while checking transferability in EHOTRANSACTIONLOCK. Exception: " + exc.Message, LogStatus.Info, "IsLocked");
+                throw;
             }
             return false;
         }

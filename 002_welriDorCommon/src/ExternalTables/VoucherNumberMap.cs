@@ -72,7 +72,7 @@ namespace welriDor.Common.ExternalTables
             }
             catch (Exception ex)
             {
-                _log.Write("Error while creating table " + _tableName + ". Exception: " + ex.Message, LogStatus.Info, "CreateTable");
+                _log.Write("Error while creating table " + _tableName + ". Exception: " + ex.Message, LogStatus.Error, "CreateTable");
             }
         }
 
@@ -117,13 +117,12 @@ namespace welriDor.Common.ExternalTables
             }
             catch (Exception ex)
             {
-                _log.Write("Error while inserting value to " + _tableName + ". Exception: " + ex.Message, LogStatus.Info, "InsertTable");
+                _log.Write("Error while inserting value to " + _tableName + ". Exception: " + ex.Message, LogStatus.Error, "InsertTable");
             }
         }
 
         /// <summary>
-        /// Returns an empty string both when nothing matches and when the query fails, so callers
-        /// cannot tell the two apart.
+        /// Returns an empty string when nothing matches; a failed query is logged and thrown.
         /// </summary>
         public string GetVoucherNumberMap(string uniqueId, int voucherType, int voucherTypeDetail)
         {
@@ -154,7 +153,8 @@ namespace welriDor.Common.ExternalTables
             }
             catch (Exception ex)
             {
-                _log.Write("Error while getting value from " + _tableName + ". Exception: " + ex.Message, LogStatus.Info, "GetVoucherNumberMap");
+                _log.Write("Error while getting value from " + _tableName + ". Exception: " + ex.Message, LogStatus.Error, "GetVoucherNumberMap");
+                throw;
             }
             return erpUniqueId;
         }
@@ -196,7 +196,7 @@ namespace welriDor.Common.ExternalTables
             }
             catch (Exception ex)
             {
-                _log.Write("Error while performing join query on " + _tableName + ". Exception: " + ex.Message, LogStatus.Info, "GetVoucherNumberMapWithJoin");
+                _log.Write("Error while performing join query on " + _tableName + ". Exception: " + ex.Message, LogStatus.Error, "GetVoucherNumberMapWithJoin");
             }
             return erpUniqueId;
         }
@@ -231,7 +231,7 @@ namespace welriDor.Common.ExternalTables
             }
             catch (Exception ex)
             {
-                _log.Write("Error while deleting value from " + _tableName + ". Exception: " + ex.Message, LogStatus.Info, "DeleteFromTable");
+                _log.Write("Error while deleting value from " + _tableName + ". Exception: " + ex.Message, LogStatus.Error, "DeleteFromTable");
             }
         }
     }

@@ -385,7 +385,7 @@ namespace welriDor.Common.ExternalTables
                                 ALTER TABLE " + _tableName + " ADD " + columnName + " " + columnType + @";
                                 END
                                 BEGIN
-                                EXEC('UPDATE " + _tableName + " SET " + columnName + @" ='+@defaultValue);
+                                EXEC sp_executesql N'UPDATE " + _tableName + " SET " + columnName + @" = @defaultValue', N'@defaultValue " + columnType + @"', @defaultValue = @defaultValue;
                                 END
                             END";
             try
@@ -396,8 +396,8 @@ namespace welriDor.Common.ExternalTables
                         await conn.OpenAsync().ConfigureAwait(false);
                     using (SqlCommand comm = new SqlCommand(query, conn))
                     {
-                        // A bool default is sent as bit; in the concatenation SQL Server converts
-                        // it to the text 0 or 1.
+                        // The default goes to the UPDATE as a parameter of the column's type, so a
+                        // bool is sent as bit and an empty string stays a value.
                         comm.Parameters.AddWithValue("defaultValue", defaultValue);
                         await comm.ExecuteNonQueryAsync().ConfigureAwait(false);
                     }

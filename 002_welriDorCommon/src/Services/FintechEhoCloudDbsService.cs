@@ -45,13 +45,13 @@ namespace welriDor.Common.Services
 
             if (!dbsLimits.Result.Success || dbsLimits.Result.Data == null)
             {
-                Logger.Write(string.Format("Limit bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(dbsLimits.Result.Message)), LogStatus.Error, "GetInvoiceMatchedWithBank");
+                Logger.Write(string.Format("Limit bilgileri çekilemedi. Hata: {0}", dbsLimits.Result.Message), LogStatus.Error, "GetInvoiceMatchedWithBank");
 
                 return new Result<List<DbsInvoice>>
                 {
                     Data = null,
                     Success = false,
-                    Message = string.Format("Limit bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(dbsLimits.Result.Message))
+                    Message = string.Format("Limit bilgileri çekilemedi. Hata: {0}", dbsLimits.Result.Message)
                 };
             }
 
@@ -65,24 +65,24 @@ namespace welriDor.Common.Services
 
             if (!customerList.Result.Success || customerList.Result.Data == null || customerList.Result.Data.data == null)
             {
-                Logger.Write(string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(customerList.Result.Message)), LogStatus.Error, "GetInvoiceMatchedWithBank");
+                Logger.Write(string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", customerList.Result.Message), LogStatus.Error, "GetInvoiceMatchedWithBank");
 
                 return new Result<List<DbsInvoice>>
                 {
                     Data = null,
                     Success = false,
-                    Message = string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(customerList.Result.Message))
+                    Message = string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", customerList.Result.Message)
                 };
             }
             if (!allCustomerDbsBankList.Result.Success || allCustomerDbsBankList.Result.Data == null)
             {
-                Logger.Write(string.Format("Müşteri Dbs banka bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(allCustomerDbsBankList.Result.Message)), LogStatus.Error, "GetInvoiceMatchedWithBank");
+                Logger.Write(string.Format("Müşteri Dbs banka bilgileri çekilemedi. Hata: {0}", allCustomerDbsBankList.Result.Message), LogStatus.Error, "GetInvoiceMatchedWithBank");
 
                 return new Result<List<DbsInvoice>>
                 {
                     Data = null,
                     Success = false,
-                    Message = string.Format("Müşteri Dbs banka bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(allCustomerDbsBankList.Result.Message))
+                    Message = string.Format("Müşteri Dbs banka bilgileri çekilemedi. Hata: {0}", allCustomerDbsBankList.Result.Message)
                 };
             }
 
@@ -193,24 +193,24 @@ namespace welriDor.Common.Services
 
             if (!customerList.Result.Success || customerList.Result.Data == null || customerList.Result.Data.data == null)
             {
-                Logger.Write(string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(customerList.Result.Message)), LogStatus.Error, "GetInvoiceMatchedWithCustomer");
+                Logger.Write(string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", customerList.Result.Message), LogStatus.Error, "GetInvoiceMatchedWithCustomer");
 
                 return new Result<List<DbsInvoice>>
                 {
                     Data = null,
                     Success = false,
-                    Message = string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(customerList.Result.Message))
+                    Message = string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", customerList.Result.Message)
                 };
             }
             if (!sentToBaninvoiceList.Result.Success || sentToBaninvoiceList.Result.Data == null)
             {
-                Logger.Write(string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(sentToBaninvoiceList.Result.Message)), LogStatus.Error, "GetInvoiceMatchedWithCustomer");
+                Logger.Write(string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", sentToBaninvoiceList.Result.Message), LogStatus.Error, "GetInvoiceMatchedWithCustomer");
 
                 return new Result<List<DbsInvoice>>
                 {
                     Data = null,
                     Success = false,
-                    Message = string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", JsonConvert.DeserializeObject(sentToBaninvoiceList.Result.Message))
+                    Message = string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", sentToBaninvoiceList.Result.Message)
                 };
             }
             for (int i = 0; i < result.Count; i++)
@@ -511,8 +511,7 @@ namespace welriDor.Common.Services
                 }
 
                 // Unlike the other fetches, a non-OK status here does not throw. Message keeps the
-                // raw response body, which callers pass to JsonConvert.DeserializeObject when
-                // building their error text.
+                // raw response body, which callers put into their error text.
                 if (response.StatusCode != System.Net.HttpStatusCode.OK)
                 {
                     Logger.Write("Response: " + strResponse, LogStatus.Error, "GetCustomerList");

@@ -403,8 +403,8 @@ namespace welriDor.Common.Services
         }
 
         /// <summary>
-        /// A non-200 sets ErrorMessage to the response body, which also replaces "IdmError" on a
-        /// 401. Response then stays as the empty default object.
+        /// A 401 sets ErrorMessage to "IdmError", any other non-200 to the response body. Response
+        /// then stays as the empty default object.
         /// </summary>
         public static async Task<Models.TransactionDocumentPdfComposedResponse> GetTransactionDocumentPdf(Models.TransactionDocumentPdfRequest requestModel)
         {
@@ -430,7 +430,7 @@ namespace welriDor.Common.Services
 
                 var result = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
-                // Not an early return; the non-200 branch below runs next and overwrites this
+                // Not an early return; the non-200 branch below runs next, logs and keeps this
                 // message.
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                     resultModel.ErrorMessage = "IdmError";
@@ -441,7 +441,7 @@ namespace welriDor.Common.Services
 
                     Logger.Write("Response: " + result, LogStatus.Error, "GetTransactionDocumentPdf");
 
-                    resultModel.ErrorMessage = result;
+                    resultModel.ErrorMessage = resultModel.ErrorMessage ?? result;
 
                     throw new Exception("GetTransactionDocumentPdf servisinde hata: " + result);
                 }

@@ -23,9 +23,8 @@ namespace welriDor.Common.Utility
                 return false;
             }
 
-            // The pattern is not anchored, so "TR" plus 24 digits anywhere in the text matches,
-            // and longer strings or spaced formatting are not rejected for length.
-            Regex regex = new Regex(@"TR\d{24}");
+            // The whole text must be "TR" plus 24 digits; spaced formatting is rejected.
+            Regex regex = new Regex(@"^TR\d{24}$");
             if (regex.IsMatch(iban)) return true;
             
             return false;

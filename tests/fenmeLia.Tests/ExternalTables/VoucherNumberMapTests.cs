@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using welriDor.Common.ExternalTables;
 using Xunit;
 
@@ -23,6 +25,25 @@ namespace fenmeLia.Tests.ExternalTables
 
             map.DeleteFromTable(ChequeVoucher, 4, 1);
             Assert.Equal("", map.GetVoucherNumberMap(bankId, 4, 1));
+        }
+
+        [Fact]
+        public void A_failing_query_is_not_taken_for_no_mapping_and_a_failing_write_is_logged_as_an_error()
+        {
+            var map = VoucherNumberMap.Instance(Db.Connection, Db.Log);
+            var log = Path.Combine(Path.GetDirectoryName(typeof(Db).Assembly.Location), "Logs",
+                Path.GetFileName(Path.GetDirectoryName(typeof(Db).Assembly.Location)) + "_" + DateTime.Now.ToString("dd-MM-yyyy") + ".txt");
+            int Errors(string method) => File.Exists(log) ? File.ReadAllLines(log).Count(l => l.StartsWith("[Error]") && l.Contains("=> " + method + " - ")) : 0;
+            var methods = new[] { "InsertTable", "GetVoucherNumberMapWithJoin", "DeleteFromTable" };
+            var before = methods.Select(Errors).ToList();
+
+            // A null id makes each statement fail when it runs.
+            Assert.ThrowsAny<Exception>(() => map.GetVoucherNumberMap(null, 4, 1));
+            map.InsertTable(new VoucherNumberMapModel { BankMWUniqueId = Guid.NewGuid().ToString(), ErpUniqueId = null, VoucherType = 4, VoucherTypeDetail = 1 });
+            Assert.Equal("", map.GetVoucherNumberMapWithJoin(null, 4, 1));
+            map.DeleteFromTable(null, 4, 1);
+
+            Assert.Equal(before.Select(n => n + 1), methods.Select(Errors));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using welriDor.Common;
 using welriDor.Common.ExternalTables;
 using Xunit;
@@ -40,6 +41,29 @@ namespace fenmeLia.Tests.ExternalTables
             Assert.Equal(2, await table.GetVoucherTypeAsync(id));
             Assert.Equal(0, table.GetCurrencyRate(id));
             Assert.False(table.GetVoucherTypePaymentCheckEnabled(id));
+        }
+
+        [Fact]
+        public void A_table_of_the_older_layout_gets_the_new_columns_filled_on_its_rows()
+        {
+            const string oldTable = "WELRIDOR_VOUCHERTYPE_C002OLD";
+            Db.Scalar("CREATE TABLE " + oldTable + "(Id INT IDENTITY(1,1) PRIMARY KEY, UniqueId VARCHAR(255), VoucherType INT, CreateDate DATETIME)");
+            Db.Scalar("INSERT INTO " + oldTable + "(UniqueId, VoucherType, CreateDate) VALUES (@p0, 4, GETDATE())", "old-row");
+            // The program makes the table object once, at start; this start finds the older table.
+            var instance = typeof(VoucherType).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+            var kept = instance.GetValue(null);
+            try
+            {
+                instance.SetValue(null, null);
+                var table = VoucherType.Instance(Db.Connection, Db.Log, new PosLog(1), oldTable);
+
+                Assert.Equal(2, table.GetVoucherStatus("old-row"));
+                Assert.Equal(1, Db.Scalar("SELECT COUNT(1) FROM " + oldTable + " WHERE CurrencyRate = 0 AND IsCreatePaymentCheckEnabled = @p0 AND ErpFicheNo = ''", false));
+            }
+            finally
+            {
+                instance.SetValue(null, kept);
+            }
         }
 
         [Fact]

@@ -53,6 +53,27 @@ namespace fenmeLia.Tests.Services
         }
 
         [Fact]
+        public async Task An_unreachable_service_makes_both_matchings_return_a_failure()
+        {
+            var address = FintechEhoCloudService.ConnectionApi;
+            FintechEhoCloudService.ConnectionApi = "http://127.0.0.1:9";
+            try
+            {
+                var byBank = await FintechEhoCloudDbsService.GetInvoiceMatchedWithBank(new List<DbsInvoice> { Invoice("E1", "120.01.001", "101", 10, 1) });
+                var byCustomer = await FintechEhoCloudDbsService.GetInvoiceMatchedWithCustomer(new List<DbsInvoice> { Invoice("E1", "120.01.001", "101", 10, 1) });
+
+                Assert.False(byBank.Success);
+                Assert.StartsWith("Limit bilgileri çekilemedi. Hata: System.", byBank.Message);
+                Assert.False(byCustomer.Success);
+                Assert.StartsWith("Müşteri bilgileri çekilemedi. Hata: System.", byCustomer.Message);
+            }
+            finally
+            {
+                FintechEhoCloudService.ConnectionApi = address;
+            }
+        }
+
+        [Fact]
         public async Task GetManuelInvoiceList_returns_the_manual_invoices()
         {
             var manual = await FintechEhoCloudDbsService.GetManuelInvoiceList();

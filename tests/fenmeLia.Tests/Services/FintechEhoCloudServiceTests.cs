@@ -115,6 +115,7 @@ namespace fenmeLia.Tests.Services
                 Assert.Equal("IdmError", transactions.ErrorMessage);
                 Assert.Empty(transactions.Transactions);
                 Assert.Equal("IdmError", FintechEhoCloudService.GetExchangeRateFromTCMB("USD", new DateTime(2024, 3, 5)).ErrorMessage);
+                Assert.Equal("IdmError", (await FintechEhoCloudService.GetTransactionDocumentPdf(new TransactionDocumentPdfRequest { AccountId = "acc-ak-try", BankId = "bnk-akdeniz", DocumentNumber = "DK2024030512" })).ErrorMessage);
             }
             finally
             {
