@@ -112,13 +112,13 @@ namespace fenmeLia
                         // decimals. It is only set when an opposite currency type is present.
                         if (oppositeCurrType != 0)
                         {
-                            oppositeCurrencyAmount = Math.Round(bankLog.Tutar / bankLog.KARSIDOVIZTUTAR, this._firmSettings.CurrencySettings.CurrencyDecimal);
+                            oppositeCurrencyAmount = Math.Round(bankLog.Tutar / bankLog.KARSIDOVIZTUTAR, this._firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
                         }
                         if (bankLog.DovizTipi != 0)
                         {
                             // The rate is worked out the same way, from the local total over the
                             // foreign total, and only for foreign-currency records.
-                            currencyRate = Math.Round(bankLog.Tutar / bankLog.DOVIZTUTAR, this._firmSettings.CurrencySettings.CurrencyDecimal);
+                            currencyRate = Math.Round(bankLog.Tutar / bankLog.DOVIZTUTAR, this._firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
                         }
                     }
 
@@ -140,7 +140,8 @@ namespace fenmeLia
                         ficheSerialNo = deko.FirstOrDefault()?.SeriNo;
                         // This value can be overwritten twice more: by the credit card branch,
                         // then by the last voucher line, and the last assignment wins.
-                        oppositeCurr = Constant.DorlevelCurrencyTypes.First(p => p.Key == deko.FirstOrDefault().DOVTIP).Value;
+                        int _dekoCurrSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(deko.FirstOrDefault()?.DOVTIP ?? 0);
+                        oppositeCurr = Constant.DorlevelCurrencyTypes.First(p => p.Key == _dekoCurrSiraNo).Value;
 
                         if (voucherType == ((int)TransactionVoucherType.CreditCard))
                         {
@@ -170,7 +171,7 @@ namespace fenmeLia
                             oppositeCurr = Constant.DorlevelCurrencyTypes.First(p => p.Key == dorlevelCurr).Value;
                             if (dekoFirst.DOVTIP != 0)
                             {
-                                oppositeCurrencyAmount = Math.Round(dekoFirst.TUTAR / dekoFirst.DOVTUT, this._firmSettings.CurrencySettings.CurrencyDecimal);
+                                oppositeCurrencyAmount = Math.Round(dekoFirst.TUTAR / dekoFirst.DOVTUT, this._firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
                             }
                         }
                     }
@@ -234,7 +235,7 @@ namespace fenmeLia
                         // TRY is shown as TL so it matches the currency names used elsewhere in
                         // the grid.
                         oppositeCurr = transaction.CurrencyCode == "TRY" ? "TL" : transaction.CurrencyCode;
-                        if (transaction.CurrencyCode != "TRY" && transaction.CurrencyCode != "TL")
+                        if (transaction.CurrencyCode != "TRY" && transaction.CurrencyCode != "TL" && cekOrSenetList.Count > 0)
                             currencyRate = Math.Round(cekOrSenetList.FirstOrDefault().DEKTUTAR / cekOrSenetList.FirstOrDefault().DEKDOVTUT, 4);
                     }
 
@@ -602,7 +603,9 @@ namespace fenmeLia
             // filter, the next call takes the next 70 unread movements.
             if (LoadedItems.Count < 100 && LoadedRows < _bankAccountTransactionResponse.Count && !(LoadedRows + 100 > 5000))
             {
+                var ownBeforeLoadedRows = beforeLoadedRows;
                 BindDataToTable(_bankAccountTransactionResponse.Skip(LoadedRows).Take(100 - LoadedItems.Count).ToList());
+                beforeLoadedRows = ownBeforeLoadedRows;
             }
 
             grdAccountSummary.DataSource = LoadedItems;

@@ -183,18 +183,15 @@ namespace fenmeLia
                             if (row.TransactionSlipSettings.IsPlasiyerCodeFromCurrentAccount)
                             {
                                 gridView.SetRowCellValue(rowIndex, "PlasiyerCode", ProcessHelper.GetPlasiyerCodeFromCurrentAccount(customerCode));
-                                gridView.SetFocusedRowCellValue("PlasiyerCode", ProcessHelper.GetPlasiyerCodeFromCurrentAccount(customerCode));
                             }
                             else
                             {
                                 gridView.SetRowCellValue(rowIndex, "PlasiyerCode", row.TransactionSlipSettings.PlasiyerCode);
-                                gridView.SetFocusedRowCellValue("PlasiyerCode", row.TransactionSlipSettings.PlasiyerCode);
                             }
                         }
                         else
                         {
                             gridView.SetRowCellValue(rowIndex, "PlasiyerCode", ProcessHelper.GetPlasiyerCodeFromCurrentAccount(customerCode));
-                            gridView.SetFocusedRowCellValue("PlasiyerCode", ProcessHelper.GetPlasiyerCodeFromCurrentAccount(customerCode));
                         }
                     }
                 }
@@ -357,7 +354,7 @@ namespace fenmeLia
             {
                  var row = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
                  // AccountBankCode must parse as an EhoBanks name. If it does not, the exception
-                 // ends up in the catch below, and the error is only logged.
+                 // ends up in the catch below.
                  var bankId = (EhoBanks)Enum.Parse(typeof(EhoBanks), row.AccountBankCode);
                  if (bankId != EhoBanks.IngBank && bankId != EhoBanks.HsbcBank && bankId != EhoBanks.Denizbank)
                  {
@@ -456,9 +453,10 @@ namespace fenmeLia
                  });
             }
             catch (Exception ex) {
-                // Any failure, including a parse, service or file error, is only logged under this
-                // method's name. The user sees no message.
+                // Any failure, including a parse, service or file error, is logged under this
+                // method's name, and the user is told the receipt cannot be shown.
                 ProcessHelper.Log.Write(ex.Message, LogStatus.Error, "ViewDekontPdfMenuItem_Click");
+                InfoMessage.Show("Dekont görüntüleme sağlanamamaktadır. Lütfen daha sonra tekrar deneyiniz.");
             }
         }
 

@@ -59,7 +59,7 @@ namespace fenmeLia
                     // date part is compared, so a time of day in either value does not matter.
                     var exchanage = _exchanges.Where(p => p.Currency == _currName && Convert.ToDateTime(p.Date).Date == _date.Date).FirstOrDefault();
                     if(exchanage != null)
-                        return Math.Round(Convert.ToDouble(exchanage.ExchangeRate), _firmSettings.CurrencySettings.CurrencyDecimal);
+                        return Math.Round(Convert.ToDouble(exchanage.ExchangeRate), _firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
                 }
                 var tcmbResult = FintechEhoCloudService.GetExchangeRateFromTCMB(_currName, _date);
                 // When the service returns "IdmError", the dashboard is refreshed and this form is
@@ -71,7 +71,7 @@ namespace fenmeLia
                 }
                 // Rounding uses CurrencyDecimal. For example, with 4 decimals, 32.123456 becomes
                 // 32.1235.
-                var result = Math.Round(tcmbResult.ExchangeRate, _firmSettings.CurrencySettings.CurrencyDecimal);                
+                var result = Math.Round(tcmbResult.ExchangeRate, _firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);                
                 return result;
             }
             else if (un == "ERP")
@@ -94,8 +94,7 @@ namespace fenmeLia
         {
             DorlevelAccountSummaryData dorlevelAccountSummaryData = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
             // Rows that already have an ERP slip number are locked against customer code changes.
-            // A null ErpFicheNo cell throws here.
-            if (!string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString())) { return; }
+            if (!string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo")?.ToString())) { return; }
             if (e.Button.Kind == ButtonPredefines.Delete)
             {
                 // Clearing the customer also clears the derived currency and report fields. The
@@ -290,6 +289,7 @@ namespace fenmeLia
                 if (checkBillForm.selectedCheckBills.Exists(x => x.DovCinsi != description))
                 {
                     InfoMessage.Show("Hareket para birimi ile Çek/Senet para birimi uyuşmamaktadır.");
+                    checkBillForm.Dispose();
                 }
                 else
                 {
@@ -304,6 +304,7 @@ namespace fenmeLia
                         if(totalAmount !=Math.Abs(row.Amount) &&  checkBillForm.selectedCheckBills.Count > 0)
                         {
                             InfoMessage.Show("Hareket tutarı ile Çek/Senet tutarı uyuşmamaktadır.");
+                            checkBillForm.Dispose();
                             return;
                         }
                     }

@@ -214,3 +214,14 @@ INSERT INTO TBLMCEK VALUES ('MC0301', 'A888001', '2024-10-31', 5000, 0, 0, '120.
 -- A foreign-currency customer with no fixed currency (the opposite currency is picked on the line), paid from an IBAN of its own.
 INSERT INTO TBLCASABIT VALUES ('120.03.001', 'SERBEST DOVIZ TIC. A.S.', 'MERSIN', 1, 'P01', NULL, 'N', 0, 0, 'E', NULL);
 INSERT INTO TBLCABNKSABIT VALUES (1, '120.03.001', '0067', '0791', '99905001', 'E', 'TR410006700000000099905001', 0);
+-- The statement screen tools' tests: vouchers of the BIRINCI BANKA USD account's lines scrb-1 (a bank voucher whose lines
+-- are gone), scrb-2 (a cheque collection with no cheque lines kept) and scrb-4 (a transfer from a customer).
+INSERT INTO TBLBNKHESTRA VALUES
+    ('SCRB0001', 'BH-USD-01', 'SCRB1', '2024-12-02', 'B', 3450, 1, 100, 5, 'USD DEKONT SATIRSIZ', 'scrb-1'),
+    ('SCRB0002', 'BH-USD-01', 'SCRB2', '2024-12-03', 'B', 6900, 1, 200, 5, 'USD CEK TAHSILI', 'scrb-2'),
+    ('SCRB0004', 'BH-USD-01', 'SCRB4', '2024-12-05', 'B', 12900, 1, 400, 2, 'USD HAVALE KAYITLI', 'scrb-4');
+INSERT INTO TBLBNKLOGTRA VALUES
+    ('SCRB0004', 'SCRB4', 'BH-USD-01', 0, 'B', 'H', 0, 0, '2024-12-05', '2024-12-05', '120.02.001', NULL, NULL,
+     NULL, NULL, 1, 400, 12900, 0, 0, 'USD HAVALE KAYITLI', NULL, NULL, NULL, NULL, NULL, 'SCRB4', NULL);
+INSERT INTO TBLDEKOTRA VALUES
+    ('ZB', 1, 1, 'SCRB2', 'SCRB0002', 'B', 'BH-USD-01', NULL, NULL, NULL, 'USD CEK TAHSILI', NULL, 1, 200, 6900, NULL, NULL);

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -11,7 +13,9 @@ using fenmeLia.Models;
 using fenmeLia.Tests.ProcessLayer;
 using LPlugin;
 using PdfSharp.Pdf.IO;
+using welriDor.Common.Models;
 using welriDor.Common.Models.Enums;
+using welriDor.Common.Services;
 using welriDor.Common.Utility;
 using Xunit;
 using static fenmeLia.Tests.Vouchers.Vouchers;
@@ -20,13 +24,14 @@ namespace fenmeLia.Tests.Screens
 {
     /// <summary>
     /// The statement screen's tools on the lines of an ING account (ing-1 to ing-4 of the cloud
-    /// stand-in, September 2024, ing-5, October 2024, and ing-6, November 2024): each test lists them as the user does
-    /// and works on its own lines.
+    /// stand-in, September 2024, ing-5, October 2024, and ing-6, November 2024) and of a USD account (scrb-1 to scrb-4,
+    /// December 2024): each test lists them as the user does and works on its own lines.
     /// </summary>
     [Collection("CloudService")]
     public class AccountSummaryToolsTests : ScreenTest
     {
         private static readonly string[] IngTl = { "TR320009900000000099001122;TL;0777-99001122;bnk-ing;idm;tenant-1;acc-ing-tl;0099;false", "ING BANK" };
+        private static readonly string[] BirinciUsd = { "TR580001000000000012345679;USD;0001-12345679;bnk-birinci;idm;tenant-1;acc-bir-usd;0001;false", "BIRINCI BANKA" };
         private readonly LogoPluginHost _host;
 
         public AccountSummaryToolsTests(ProcessFixture fixture)
@@ -142,6 +147,20 @@ namespace fenmeLia.Tests.Screens
         }
 
         [Fact]
+        public void S6_a_firm_without_currency_settings_still_gets_the_rate_of_a_foreign_currency_line_when_listing()
+        {
+            WithoutCurrencySettings(() =>
+            {
+                var form = OpenAccountSummary(BirinciUsd, BirinciUsd);
+                List(form, "2024-12-01", "2024-12-31", BirinciUsd);
+
+                // Rounded to no decimals, as the screen's start does for such a firm: the day's rate of a new line, and
+                // that of a saved one, 12,900 TL for 400 USD.
+                Assert.Equal(((double?)32, (double?)32), (Row(form, "scrb-3").CurrencyRate, Row(form, "scrb-4").CurrencyRate));
+            });
+        }
+
+        [Fact]
         public void S6_a_customer_picked_by_hand_gets_the_lines_receiver_account_on_its_card_when_the_line_is_saved()
         {
             var form = OpenAccountSummary(IngTl, IngTl);
@@ -160,7 +179,9 @@ namespace fenmeLia.Tests.Screens
         public void S7_a_code_applied_to_all_fills_the_selected_lines_of_the_types_that_take_it()
         {
             var form = OpenStatement();
-            Select(form, "ing-1", "ing-2", "ing-4");
+            // The focused line is the cheque line, which takes no customer code: its salesperson stays.
+            var chequePlasiyer = Row(form, "ing-2").PlasiyerCode;
+            Select(form, "ing-2", "ing-1", "ing-4");
 
             Pick(form, "setAllCustomerCodeMenuItem");
 
@@ -168,6 +189,7 @@ namespace fenmeLia.Tests.Screens
             Assert.Equal("", Row(form, "ing-1").ErpBankCode);
             Assert.Equal("120.01.001", Row(form, "ing-4").ErpCustomerCode);
             Assert.True(string.IsNullOrEmpty(Row(form, "ing-2").ErpCustomerCode));
+            Assert.Equal(chequePlasiyer, Row(form, "ing-2").PlasiyerCode);
             Assert.Contains("tanımlama", Dialogs.Texts.Last());
         }
 
@@ -190,6 +212,16 @@ namespace fenmeLia.Tests.Screens
             Assert.Equal(("openForm", "edit"), ((string)change["actType"], (string)change["mode"]));
             Assert.Contains("\"BH-TL-05\",\"" + ficheNo + "\"", (string)view["content"]);
             Assert.Equal((string)view["content"], (string)change["content"]);
+        }
+
+        [Fact]
+        public void S8_saved_lines_whose_bank_voucher_or_cheque_lines_are_missing_are_listed_as_saved()
+        {
+            var form = OpenAccountSummary(BirinciUsd, BirinciUsd);
+            List(form, "2024-12-01", "2024-12-31", BirinciUsd);
+
+            Assert.Equal(("SCRB1", "TL"), (Row(form, "scrb-1").ErpFicheNo, Row(form, "scrb-1").OppositeCurr));
+            Assert.Equal(("SCRB2", "USD", (double?)null), (Row(form, "scrb-2").ErpFicheNo, Row(form, "scrb-2").OppositeCurr, Row(form, "scrb-2").CurrencyRate));
         }
 
         [Fact]
@@ -352,6 +384,36 @@ namespace fenmeLia.Tests.Screens
             var name = Dialogs.Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
             name.Text = path;
             Dialogs.Button(dialog, b => b.Text.Replace("&", "") == "Save").PerformClick();
+        }
+
+        /// <summary>
+        /// Runs the screen against a second cloud stand-in whose firm has no currency settings (the
+        /// shipped data, its currency settings renamed away), signed in as the program does.
+        /// </summary>
+        private static void WithoutCurrencySettings(Action run)
+        {
+            var dir = Path.GetDirectoryName(typeof(AccountSummaryToolsTests).Assembly.Location);
+            var data = Path.Combine(Path.GetTempPath(), "CloudData-no-currency-settings.json");
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(dir, "CloudData.json")).Replace("\"currencySettings\"", "\"noCurrencySettings\""));
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var (api, idmToken) = (FintechEhoCloudService.ConnectionApi, FintechEhoCloudService.IdmToken);
+            var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", $"\"{Path.Combine(dir, "CloudService.exe")}\" {port} \"{data}\"") { UseShellExecute = false });
+            try
+            {
+                Pump(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
+                FintechEhoCloudService.ConnectionApi = "http://127.0.0.1:" + port;
+                Assert.Null(FintechEhoCloudService.UserMatch(new AuthUserModel { UserName = "muhasebe", Password = "gizli" }).Result);
+                run();
+            }
+            finally
+            {
+                (FintechEhoCloudService.ConnectionApi, FintechEhoCloudService.IdmToken) = (api, idmToken);
+                server.Kill();
+                server.WaitForExit();
+            }
         }
 
         /// <summary>A key pressed on a control, as the window system hands it on.</summary>
