@@ -31,27 +31,26 @@ namespace fenmeLia.Process
             DateTime last = first.AddMonths(1).AddDays(-1);
             // The week starts on this week's Monday (DayOfWeek counts Sunday as 0, the last day of
             // the week). The week end is today plus six days, not the end of the calendar week.
-            var weekStartDate = now.AddDays(-((int)now.DayOfWeek + 6) % 7).ToShortDateString();
-            var weekendDate = now.AddDays(6).ToShortDateString();
+            var weekStartDate = now.AddDays(-((int)now.DayOfWeek + 6) % 7).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var weekendDate = now.AddDays(6).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
             var dateWhere = string.Empty;
             var dateWhere2 = string.Empty;
 
             switch (dateRange)
             {
                 case "toDay":
-                    dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + DateTime.Today.ToShortDateString() + "', 103))";
-                    dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + DateTime.Today.ToShortDateString() + "', 103))";
+                    dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + DateTime.Today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
+                    dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + DateTime.Today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
                     break;
                 case "toWeek":
                     dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + weekStartDate + "', 103)) AND (TARIH <= CONVERT(dateTime, '" + weekendDate + "', 103))";
                     dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + weekStartDate + "', 103)) AND (B.TARIH <= CONVERT(dateTime, '" + weekendDate + "', 103))";
                     break;
                 case "toMonth":
-                    // Style 103 reads the literal as dd/mm/yyyy. first.ToString() and
-                    // last.ToString() follow the current culture, so the month filter gives the
-                    // intended range only when that culture writes day first.
-                    dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + first.ToString() + "', 103)) AND (TARIH <= CONVERT(dateTime, '" + last.ToString() + "', 103))";
-                    dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + first.ToString() + "', 103)) AND (B.TARIH <= CONVERT(dateTime, '" + last.ToString() + "', 103))";
+                    // Style 103 reads the literal as dd/mm/yyyy, so the dates are written that way
+                    // whatever the current culture.
+                    dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + first.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103)) AND (TARIH <= CONVERT(dateTime, '" + last.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
+                    dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + first.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103)) AND (B.TARIH <= CONVERT(dateTime, '" + last.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
                     break;
                 // "All" and any unknown value leave both filters empty, so both queries are
                 // limited only by the up-to-today condition.
@@ -140,11 +139,14 @@ namespace fenmeLia.Process
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.Pos || accountSummaryItem.VoucherType == (int)ErpVoucherType.Papara)
             {
                 OnaySelectedIndex = 11;
-                // FirstOrDefault returns null when the voucher has no receipt rows, so the next
-                // line would throw.
+                // FirstOrDefault returns null when the voucher has no receipt rows. Then no number
+                // is passed, and the form opens without a preselected record.
                 Models.DekoTraDetail dekontrl = GetDekoTra(accountSummaryItem.ErpFicheNoNew).FirstOrDefault();
-                parametreler.Add(dekontrl.SeriNo);
-                parametreler.Add(dekontrl.DekontNo.ToString());
+                if (dekontrl != null)
+                {
+                    parametreler.Add(dekontrl.SeriNo);
+                    parametreler.Add(dekontrl.DekontNo.ToString());
+                }
             }
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.CheckAndBill)
             {

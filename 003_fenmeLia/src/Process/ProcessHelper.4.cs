@@ -66,7 +66,7 @@ namespace fenmeLia.Process
                     }
                     else
                     {
-                        aciklama = accountSummaryItem.Description;
+                        aciklama = accountSummaryItem.Description ?? string.Empty;
                     }
                     string aciklama2 = "";
                     if (accountSummaryItem.VoucherType == 6)
@@ -170,7 +170,7 @@ namespace fenmeLia.Process
                         dekont.Rapor_Kodu2 = accountSummaryItem.CurrentReportCode2;
                     }
 
-                    if (accountSummaryItem.OppositeCurr != "TL" && accountSummaryItem.OppositeCurr != "TRY")
+                    if (accountSummaryItem.OppositeCurr != "TL" && accountSummaryItem.OppositeCurr != "TRY" && !string.IsNullOrEmpty(accountSummaryItem.OppositeCurr))
                     {
                         dekont.DovTL = "D";
                         dekont.DOVTIP = accountSummaryItem.OppositeCurrType;
@@ -284,6 +284,8 @@ namespace fenmeLia.Process
                 // library is freed before the kernel itself is released.
                 if (dekont != null)
                     Marshal.ReleaseComObject(dekont);
+                if (dekomas != null)
+                    Marshal.ReleaseComObject(dekomas);
                 if (dbKernel != null)
                     Marshal.ReleaseComObject(dbKernel);
                 if (netopenSirket != null)
@@ -350,7 +352,7 @@ namespace fenmeLia.Process
                 // bank-side variant.
                 if (string.IsNullOrEmpty(accountSummaryItem.GeneralExplanation))
                 {
-                    aciklama = accountSummaryItem.Description;
+                    aciklama = accountSummaryItem.Description ?? string.Empty;
                     if (accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                     {
                         aciklama = GetDescWithLogicForHavaleVirman(accountSummaryItem, BankaHavaleEftTip, karsiHesKod, false);
@@ -362,7 +364,7 @@ namespace fenmeLia.Process
 
                 if (string.IsNullOrEmpty(accountSummaryItem.YevmiyeAciklama))
                 {
-                    yAciklama = accountSummaryItem.Description;
+                    yAciklama = accountSummaryItem.Description ?? string.Empty;
                     if (accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                     {
                         yAciklama = GetDescWithLogicForHavaleVirman(accountSummaryItem, BankaHavaleEftTip, karsiHesKod, false);
@@ -374,7 +376,7 @@ namespace fenmeLia.Process
 
                 if (string.IsNullOrEmpty(accountSummaryItem.CariBankaAciklama))
                 {
-                    cariAciklama = accountSummaryItem.Description;
+                    cariAciklama = accountSummaryItem.Description ?? string.Empty;
                     if (accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                     {
                         cariAciklama = GetDescWithLogicForHavaleVirman(accountSummaryItem, BankaHavaleEftTip, karsiHesKod, true);
@@ -488,6 +490,8 @@ namespace fenmeLia.Process
             }
             finally
             {
+                if (BankaLogTra != null)
+                    Marshal.ReleaseComObject(BankaLogTra);
                 if (bankaHavaleEftVirman != null)
                     Marshal.ReleaseComObject(bankaHavaleEftVirman);
                 if (dbSorgu != null)

@@ -58,6 +58,7 @@ namespace fenmeLia.Process
                     string[] cekSenBill = accountSummaryItem.ErpCheckBillNo.Split(';');
                     foreach (string cekSenNo in cekSenBill)
                     {
+                        if (dekontCekSenet != null) Marshal.ReleaseComObject(dekontCekSenet);
                         // The detail codes are 1 = customer cheque, 2 = own cheque, 3 = customer
                         // note, 4 = own note. The same value is written to the map table and
                         // compared with CEKSENTIP when reading dekonts back, so these numbers must
@@ -155,7 +156,8 @@ namespace fenmeLia.Process
                 {
                     // The COM objects are released in reverse order of creation and
                     // FreeDorlevelLibrary runs before the kernel itself is released. Only the last
-                    // dekont is released here; the ones created in earlier loop passes are not.
+                    // dekont is released here; each earlier one was released as the next loop pass
+                    // began.
                     if (dekontCekSenet != null) Marshal.ReleaseComObject(dekontCekSenet);
                     if (rSet != null) Marshal.ReleaseComObject(rSet);
                     if (sirket != null) Marshal.ReleaseComObject(sirket);

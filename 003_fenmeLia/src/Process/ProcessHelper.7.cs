@@ -156,9 +156,10 @@ namespace fenmeLia.Process
             }
 
             // The first query matches on amount. The second matches on the receipt number instead
-            // of the amount. Both restrict by date, voucher type, currency, side and account code.
+            // of the amount, leaving out the rows of that amount, which the first one has already
+            // counted. Both restrict by date, voucher type, currency, side and account code.
             string exchangeQuery = @"SELECT count(*) FROM  TBLBNKHESTRA AS TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY WHERE TBL.TARIH = @ficheDate AND LOG.ISLEMTIPI = @voucherType AND TBL.TUTAR = @amount AND TBL.DOVIZTIPI = @currency AND TBL.BA = @ba AND TBL.NETHESKODU = @netHesCode";
-            string receiptNoQuery = @"SELECT count(*) FROM  TBLBNKHESTRA AS TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY WHERE TBL.TARIH = @ficheDate AND LOG.ISLEMTIPI = @voucherType AND TBL.BELGENO = @dekontNo AND TBL.DOVIZTIPI = @currency AND TBL.BA = @ba AND TBL.NETHESKODU = @netHesCode";
+            string receiptNoQuery = @"SELECT count(*) FROM  TBLBNKHESTRA AS TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY WHERE TBL.TARIH = @ficheDate AND LOG.ISLEMTIPI = @voucherType AND TBL.BELGENO = @dekontNo AND TBL.TUTAR <> @amount AND TBL.DOVIZTIPI = @currency AND TBL.BA = @ba AND TBL.NETHESKODU = @netHesCode";
 
             try
             {
@@ -203,6 +204,7 @@ namespace fenmeLia.Process
 
                                 cmd.Parameters.AddWithValue("ficheDate", item.TARIH);
                                 cmd.Parameters.AddWithValue("dekontNo", dekontNo);
+                                cmd.Parameters.AddWithValue("amount", item.TUTAR);
                                 cmd.Parameters.AddWithValue("currency", item.DOVIZTIPI);
                                 cmd.Parameters.AddWithValue("ba", item.BA);
                                 cmd.Parameters.AddWithValue("netHesCode", item.NETHESKODU);
@@ -377,10 +379,11 @@ namespace fenmeLia.Process
                         var currency = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), item.Currency));
                         xFisDetay.DovizTipi = currency;
                         var exchangeRate = (double)item.CurrencyRate.Value;
-                        xFisDetay.DovizTut = item.Amount;
-                        // The local amount is the foreign amount times the rate. For example, 100
-                        // at a rate of 30.5 gives 3050, and DovizTut keeps 100.
-                        xFisDetay.Tutar = item.Amount * exchangeRate;
+                        xFisDetay.DovizTut = Math.Abs(item.Amount);
+                        // The local amount is the foreign amount times the rate, both without the
+                        // sign as below. For example, 100 at a rate of 30.5 gives 3050, and
+                        // DovizTut keeps 100.
+                        xFisDetay.Tutar = Math.Abs(item.Amount) * exchangeRate;
                         xFisDetay.Dovizli = true;
                     }
                     else
@@ -407,8 +410,8 @@ namespace fenmeLia.Process
                         var currency = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), item.Currency));
                         xFisDetay.DovizTipi = currency;
                         var exchangeRate = (double)item.CurrencyRate.Value;
-                        xFisDetay.DovizTut = item.Amount;
-                        xFisDetay.Tutar = item.Amount * exchangeRate;
+                        xFisDetay.DovizTut = Math.Abs(item.Amount);
+                        xFisDetay.Tutar = Math.Abs(item.Amount) * exchangeRate;
                         xFisDetay.Dovizli = true;
                     }
                     else
@@ -430,9 +433,9 @@ namespace fenmeLia.Process
                     // Detail order and sequence order are paired by index. Detail i belongs to
                     // item i / 2 because each item added exactly two lines, so lines 0 and 1
                     // belong to item 0, and lines 2 and 3 to item 1.
-                    var yevmiyeDetaySira = GetYevmiyeDetaySira(xFis.detaySayisi());
+                    var yevmiyeDetaySira = GetYevmiyeDetaySira(xFis.detaySayisi(), xFis.Fisno);
 
-                    for (int i = 0; i < xFis.detaySayisi(); i++)
+                    for (int i = 0; i < yevmiyeDetaySira.Count; i++)
                     {
                         xFisDetay = xFis.detayOku(i);
                         string updateGuidQuery = @"UPDATE TBLMUHFIS SET GUID ='{0}' WHERE FISNO = '{1}' AND SIRA = '{2}' AND AY_KODU = {3} AND TARIH = CONVERT(dateTime, '{4}', 103)";
@@ -476,17 +479,17 @@ namespace fenmeLia.Process
         }
 
         /// <summary>
-        /// Takes the newest detaySayisi rows by KAYITTARIHI and returns their SIRA values in
-        /// ascending order. The first entry then lines up with the first detail line of the voucher
-        /// just saved. Returns an empty list when the query fails.
+        /// Takes the newest detaySayisi rows of the voucher fisNo by KAYITTARIHI and returns their
+        /// SIRA values in ascending order. The first entry then lines up with the first detail line
+        /// of the voucher just saved. Returns an empty list when the query fails.
         /// </summary>
-        public static List<int> GetYevmiyeDetaySira(int detaySayisi)
+        public static List<int> GetYevmiyeDetaySira(int detaySayisi, string fisNo)
         {
             Log.Write("Method çağrıldı.");
             var orderList = new List<int>();
 
             string sorKataSiraQuery =
-                $@"SELECT TOP {detaySayisi} SIRA FROM TBLMUHFIS ORDER BY KAYITTARIHI desc";
+                $@"SELECT TOP {detaySayisi} SIRA FROM TBLMUHFIS WHERE FISNO = @fisNo ORDER BY KAYITTARIHI desc";
 
             try
             {
@@ -497,6 +500,7 @@ namespace fenmeLia.Process
 
                     using (SqlCommand cmd = new SqlCommand(sorKataSiraQuery, conn))
                     {
+                        cmd.Parameters.AddWithValue("fisNo", fisNo);
                         SqlDataReader reader = cmd.ExecuteReader();
                         while (reader.Read())
                         {

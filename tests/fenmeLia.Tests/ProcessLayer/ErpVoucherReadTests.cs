@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
+using fenmeLia.Models;
 using fenmeLia.Process;
+using fenmeLia.VeldaTia.Enums;
+using LPlugin;
 using fenmeLia.Tests.ExternalTables;
 using NetOpenX50;
 using welriDor.Common.ExternalTables;
@@ -17,6 +20,13 @@ namespace fenmeLia.Tests.ProcessLayer
     [Collection("CloudService")]
     public class ErpVoucherReadTests : ProcessTest
     {
+        private readonly LogoPluginHost _host;
+
+        public ErpVoucherReadTests(ProcessFixture fixture)
+        {
+            _host = fixture.Host;
+        }
+
         [Fact]
         public void The_transfer_voucher_of_a_line_is_found_by_its_transaction_id()
         {
@@ -49,6 +59,18 @@ namespace fenmeLia.Tests.ProcessLayer
 
             ProcessHelper.VoucherTypeTable.InsertTable(id, (int)TransactionVoucherType.Check, 1, false, 0, "");
             Assert.Equal("CS0000000000002", ProcessHelper.GetFicheNoByUniqueIdNew(id, TransactionVoucherType.HavaleEft, TransactionVoucherType.HavaleEft, "Debit", DateTime.Today, null).ErpFicheNo);
+        }
+
+        [Fact]
+        public void A_pos_voucher_opens_on_its_first_receipt_and_one_without_receipt_lines_opens_without_a_record()
+        {
+            ProcessHelper.OpenErpSlip(new DorlevelAccountSummaryData { VoucherType = (int)ErpVoucherType.Pos, ErpFicheNoNew = "DK1" }, false);
+            var withReceipt = _host.Requests.Last();
+            ProcessHelper.OpenErpSlip(new DorlevelAccountSummaryData { VoucherType = (int)ErpVoucherType.Papara, ErpFicheNoNew = "HV0000000000001" }, false);
+            var withoutReceipt = _host.Requests.Last();
+
+            Assert.Equal(new[] { "openForm", "11", "[\"DK\",\"1\"]" }, new[] { "actType", "formId", "content" }.Select(k => (string)withReceipt[k]));
+            Assert.Equal(new[] { "openForm", "11", "[]" }, new[] { "actType", "formId", "content" }.Select(k => (string)withoutReceipt[k]));
         }
 
         [Fact]

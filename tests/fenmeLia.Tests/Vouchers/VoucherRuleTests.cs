@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using fenmeLia.Models;
 using fenmeLia.Process;
+using fenmeLia.Tests.ExternalTables;
 using fenmeLia.Tests.ProcessLayer;
 using welriDor.Common.Models;
 using welriDor.Common.Models.Enums;
@@ -62,6 +63,42 @@ namespace fenmeLia.Tests.Vouchers
 
             Assert.Equal(new[] { "B|1|200|6400", "M|1|200|6400" }, Rows("SELECT C_M, DOVTIP, DOVTUT, TUTAR FROM TBLDEKOTRA WHERE ACIKLAMA1 = @p0 ORDER BY SIRA_NO", line.Description));
             Assert.Empty(Rows("SELECT FISNO FROM TBLDEKOTRA WHERE ACIKLAMA1 = @p0", noRate.Description));
+        }
+
+        [Fact]
+        public void A_line_without_a_description_or_a_counter_currency_is_posted_all_the_same()
+        {
+            var bank = Line("Credit", 530, TransactionVoucherType.Other, "2024-05-25", null);
+            bank.AccountingCode = "780.01.001";
+            bank.DekontNo = "D30";
+            var noCounterCurrency = Line("Credit", 540, TransactionVoucherType.Other, "2024-05-25", "KARSI DOVIZI BOS");
+            noCounterCurrency.ErpCustomerCode = "120.01.001";
+            noCounterCurrency.OppositeCurr = "";
+            noCounterCurrency.DekontNo = "D38";
+            var transfer = Line("Debit", -550, TransactionVoucherType.HavaleEft, "2024-05-25", null);
+            transfer.ErpCustomerCode = "120.01.003";
+            transfer.DekontNo = "D34";
+
+            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { bank }));
+            Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { noCounterCurrency }));
+            Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(transfer));
+
+            Assert.Equal(new[] { "B|530|", "M|530|" }, Rows("SELECT C_M, TUTAR, ACIKLAMA1 FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", bank.DekontNo));
+            Assert.Equal(new[] { "B|0|540", "C|0|540" }, Rows("SELECT C_M, DOVTIP, TUTAR FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", noCounterCurrency.DekontNo));
+            Assert.Equal(new[] { "120.01.003|550|" }, Rows("SELECT KARSIHESKOD, TUTAR, ACIKLAMA FROM TBLBNKLOGTRA WHERE DEKONTNO = @p0", transfer.DekontNo));
+        }
+
+        [Fact]
+        public void A_transfer_check_counts_a_row_that_matches_by_amount_and_by_document_number_once()
+        {
+            var posted = Line("Credit", 520, TransactionVoucherType.HavaleEft, "2024-05-24", "IKINCI BANKADAN");
+            posted.ErpBankCode = "BH-TL-02";
+            posted.DekontNo = "D31";
+            Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(posted));
+
+            Assert.Equal(2, ProcessHelper.DorlevelCheckTransferList("2024-05-24 00:00:00.000", 520, 0, 0, "A", "BH-TL-02", "BH-TL-01", 1, "D31"));
+            // The same amount and number from the POS account: only the own account's row matches.
+            Assert.Equal(1, ProcessHelper.DorlevelCheckTransferList("2024-05-24 00:00:00.000", 520, 0, 0, "A", "BH-POS-01", "BH-TL-01", 1, "D31"));
         }
 
         [Fact]
@@ -172,19 +209,26 @@ namespace fenmeLia.Tests.Vouchers
         }
 
         [Fact]
-        public void A_journal_of_lines_with_different_texts_takes_the_bank_and_type_and_a_foreign_line_its_currency_amounts()
+        public void A_journal_of_lines_with_different_texts_takes_the_bank_and_type_and_a_foreign_line_its_currency_amounts_without_sign()
         {
             var interest = Dollars(Line("Credit", 10, TransactionVoucherType.PerDiem, "2024-05-30", "FAIZ"), 32);
             interest.AccountingCode = "642.01.001";
             interest.GeneralExplanation = "FAIZ GELIRI";
             var other = Dollars(Line("Credit", 20, TransactionVoucherType.PerDiem, "2024-05-30", "DIGER"), 32);
             other.AccountingCode = "649.01.001";
+            var fee = Dollars(Line("Debit", -5, TransactionVoucherType.PerDiem, "2024-05-30", "MASRAF"), 32);
+            fee.AccountingCode = "780.01.001";
+            // Another user's journal line, saved while this one is being saved.
+            Db.Scalar("INSERT INTO TBLMUHFIS (FISNO, SIRA, AY_KODU, TARIH, HES_KOD, BA, TUTAR, KAYITTARIHI) VALUES ('Y0000000000012', 9, 5, @p0, '770.01.001', '2', 1, @p1)",
+                new DateTime(2024, 5, 30), DateTime.Now.AddMinutes(1));
 
-            Assert.Equal("", ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { interest, other }));
+            Assert.Equal("", ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { interest, other, fee }));
 
-            Assert.Equal(new[] { "102.01.002|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI", "642.01.001|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI",
-                    "102.01.002|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi", "649.01.001|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi" },
-                Rows("SELECT HES_KOD, DOVIZTIP, DOVIZTUT, TUTAR, ACIKLAMA, ACIKLAMA2 FROM TBLMUHFIS WHERE FISNO IN (SELECT FISNO FROM TBLMUHFIS WHERE GUID = @p0) ORDER BY SIRA", interest.UniqueId));
+            var rows = "SELECT HES_KOD, DOVIZTIP, DOVIZTUT, TUTAR, ACIKLAMA, ACIKLAMA2, GUID FROM TBLMUHFIS WHERE FISNO IN (SELECT FISNO FROM TBLMUHFIS WHERE GUID = @p0) ORDER BY SIRA";
+            Assert.Equal(new[] { "102.01.002|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI|" + interest.UniqueId, "642.01.001|1|10|320|BIRINCI BANKA / Yevmiye Fişi|FAIZ GELIRI|" + interest.UniqueId,
+                    "102.01.002|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi|" + other.UniqueId, "649.01.001|1|20|640|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi|" + other.UniqueId,
+                    "102.01.002|1|5|160|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi|" + fee.UniqueId, "780.01.001|1|5|160|BIRINCI BANKA / Yevmiye Fişi|BIRINCI BANKA / Yevmiye Fişi|" + fee.UniqueId },
+                Rows(rows, interest.UniqueId));
         }
 
         [Fact]
