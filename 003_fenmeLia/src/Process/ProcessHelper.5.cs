@@ -46,7 +46,7 @@ namespace fenmeLia.Process
                     string generalExplanation = string.Empty;
                     if (string.IsNullOrEmpty(accountSummaryItem.GeneralExplanation))
                     {
-                        generalExplanation = accountSummaryItem.Description;
+                        generalExplanation = accountSummaryItem.Description ?? string.Empty;
                         if (accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                         {
                             generalExplanation = string.Empty;
@@ -200,13 +200,13 @@ namespace fenmeLia.Process
                     }
                     else
                     {
-                        bankItemExplanation = accountSummaryItem.Description;
+                        bankItemExplanation = accountSummaryItem.Description ?? string.Empty;
                     }
                 }
 
                 if (string.IsNullOrEmpty(accountSummaryItem.GeneralExplanation))
                 {
-                    generalExplanation = accountSummaryItem.Description;
+                    generalExplanation = accountSummaryItem.Description ?? string.Empty;
                     ///WEB'den banka çek senet ayarında açıklamadan banka çek sen numarası geçirilecekse
                     if (accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                     {
@@ -229,7 +229,7 @@ namespace fenmeLia.Process
                 // path or when a journal text is supplied.
                 if (accountSummaryItem.TransactionSlipSettings == null || (accountSummaryItem.TransactionSlipSettings != null && !accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank && string.IsNullOrEmpty(accountSummaryItem.YevmiyeAciklama)))
                 {
-                    diaryExplanation = accountSummaryItem.Description;
+                    diaryExplanation = accountSummaryItem.Description ?? string.Empty;
                 }
 
                 kasaHesabi = kernel.yeniKasa(sirket);

@@ -78,14 +78,23 @@ namespace fenmeLia.Tests.Vouchers
             var transfer = Line("Debit", -550, TransactionVoucherType.HavaleEft, "2024-05-25", null);
             transfer.ErpCustomerCode = "120.01.003";
             transfer.DekontNo = "D34";
+            var note = Line("Credit", 1800, TransactionVoucherType.Bill, "2024-05-25", null);
+            note.ErpCheckBillNo = "MS0102";
+            var cash = Line("Debit", -95, TransactionVoucherType.SafeDeposit, "2024-05-25", null);
+            cash.ErpSafeDepositCode = "KASA01";
+            cash.ErpBankCode = "BH-TL-01";
 
             Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { bank }));
             Assert.Equal("", ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { noCounterCurrency }));
             Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(transfer));
+            Assert.Equal("", ProcessHelper.CekSenetFisiOlustur(note));
+            Assert.Equal("", ProcessHelper.KasaFisiOlustur(cash));
 
             Assert.Equal(new[] { "B|530|", "M|530|" }, Rows("SELECT C_M, TUTAR, ACIKLAMA1 FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", bank.DekontNo));
             Assert.Equal(new[] { "B|0|540", "C|0|540" }, Rows("SELECT C_M, DOVTIP, TUTAR FROM TBLDEKOTRA WHERE FISNO = @p0 ORDER BY SIRA_NO", noCounterCurrency.DekontNo));
             Assert.Equal(new[] { "120.01.003|550|" }, Rows("SELECT KARSIHESKOD, TUTAR, ACIKLAMA FROM TBLBNKLOGTRA WHERE DEKONTNO = @p0", transfer.DekontNo));
+            Assert.Equal(new[] { "3|1800|" }, Rows("SELECT CEKSENTIP, DEKTUTAR, DEKONTACIK FROM TBLCEKSENDEK WHERE SC_NO = @p0", note.ErpCheckBillNo));
+            Assert.Equal(new[] { "BH-TL-01|95|" }, Rows("SELECT NETHESKODU, TUTAR, ACIKLAMA FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", cash.UniqueId));
         }
 
         [Fact]
