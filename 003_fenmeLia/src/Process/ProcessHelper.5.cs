@@ -46,7 +46,7 @@ namespace fenmeLia.Process
                     string generalExplanation = string.Empty;
                     if (string.IsNullOrEmpty(accountSummaryItem.GeneralExplanation))
                     {
-                        generalExplanation = accountSummaryItem.Description;
+                        generalExplanation = accountSummaryItem.Description ?? string.Empty;
                         if (accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                         {
                             generalExplanation = string.Empty;
@@ -58,6 +58,7 @@ namespace fenmeLia.Process
                     string[] cekSenBill = accountSummaryItem.ErpCheckBillNo.Split(';');
                     foreach (string cekSenNo in cekSenBill)
                     {
+                        if (dekontCekSenet != null) Marshal.ReleaseComObject(dekontCekSenet);
                         // The detail codes are 1 = customer cheque, 2 = own cheque, 3 = customer
                         // note, 4 = own note. The same value is written to the map table and
                         // compared with CEKSENTIP when reading dekonts back, so these numbers must
@@ -155,7 +156,8 @@ namespace fenmeLia.Process
                 {
                     // The COM objects are released in reverse order of creation and
                     // FreeDorlevelLibrary runs before the kernel itself is released. Only the last
-                    // dekont is released here; the ones created in earlier loop passes are not.
+                    // dekont is released here; each earlier one was released as the next loop pass
+                    // began.
                     if (dekontCekSenet != null) Marshal.ReleaseComObject(dekontCekSenet);
                     if (rSet != null) Marshal.ReleaseComObject(rSet);
                     if (sirket != null) Marshal.ReleaseComObject(sirket);
@@ -198,13 +200,13 @@ namespace fenmeLia.Process
                     }
                     else
                     {
-                        bankItemExplanation = accountSummaryItem.Description;
+                        bankItemExplanation = accountSummaryItem.Description ?? string.Empty;
                     }
                 }
 
                 if (string.IsNullOrEmpty(accountSummaryItem.GeneralExplanation))
                 {
-                    generalExplanation = accountSummaryItem.Description;
+                    generalExplanation = accountSummaryItem.Description ?? string.Empty;
                     ///WEB'den banka çek senet ayarında açıklamadan banka çek sen numarası geçirilecekse
                     if (accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                     {
@@ -227,7 +229,7 @@ namespace fenmeLia.Process
                 // path or when a journal text is supplied.
                 if (accountSummaryItem.TransactionSlipSettings == null || (accountSummaryItem.TransactionSlipSettings != null && !accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank && string.IsNullOrEmpty(accountSummaryItem.YevmiyeAciklama)))
                 {
-                    diaryExplanation = accountSummaryItem.Description;
+                    diaryExplanation = accountSummaryItem.Description ?? string.Empty;
                 }
 
                 kasaHesabi = kernel.yeniKasa(sirket);
