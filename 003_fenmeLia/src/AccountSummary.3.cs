@@ -321,9 +321,10 @@ namespace fenmeLia
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.VoucherType), account.VoucherType);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpCreditCardNo), string.Empty);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpSafeDepositCode), string.Empty);
-                // Status is set to Completed whether or not either code matched.
+                // As for a remittance, the line is Incomplete when neither code matched.
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.Status),
-                                        EnumHelper.GetDescription(DataStatus.Registrable));
+                                        EnumHelper.GetDescription(string.IsNullOrEmpty(account.ErpCustomerCode) && string.IsNullOrEmpty(account.ErpBankCode) ?
+                                        DataStatus.MissingInformation : DataStatus.Registrable));
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.DekontNo), account.DekontNo);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpCheckBillNo), account.ErpCheckBillNo);
                 gridView.SetRowCellValue(indexNumbers[i], nameof(DorlevelAccountSummaryData.ErpBankAccountingCode), string.Empty);

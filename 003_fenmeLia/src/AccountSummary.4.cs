@@ -88,9 +88,9 @@ namespace fenmeLia
                 {
                     Models.DorlevelAccountSummaryData accountSummary = (Models.DorlevelAccountSummaryData)gridView.GetRow(item);
 
-                    // A credit card voucher is never applied to "A" rows. They are skipped, which
-                    // is why the closing message can report a partial change.
-                    if (accountSummary.DebitOrCredit == "A" && voucherType == TransactionVoucherType.CreditCard)
+                    // A credit card voucher is never applied to "A" rows. They are skipped whenever
+                    // credit card is the type picked in the dialog, whichever button opened it.
+                    if (accountSummary.DebitOrCredit == "A" && changeSlipTypeVM.SlipType == TransactionVoucherType.CreditCard)
                         continue;
 
                     // Rows that already carry an ERP fiche number, or whose status is Registered,

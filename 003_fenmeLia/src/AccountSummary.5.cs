@@ -123,13 +123,13 @@ namespace fenmeLia
                 // above is the only feedback meanwhile.
                 var bankTransactionComposedResponse = FintechEhoCloudService.GetBankAccountTransactions(_bankAccountTransactionRequest).Result;
 
-                // On "IdmError" the form closes, but execution continues below; Close does not
-                // leave this method.
+                // On "IdmError" the form closes and nothing more is done here.
                 if (bankTransactionComposedResponse?.ErrorMessage == "IdmError")
                 {
                     SplashScreenManager.CloseForm(false);
                     _refreshDashboard();
                     this.Close();
+                    return;
                 }
                 _bankAccountTransactionResponse = bankTransactionComposedResponse?.Transactions;
 
@@ -152,6 +152,7 @@ namespace fenmeLia
                     SplashScreenManager.CloseForm(false);
                     _refreshDashboard();
                     this.Close();
+                    return;
                 }
                 // composedFirmSettings is dereferenced without a null check, so a null response
                 // ends in the catch block.
@@ -343,8 +344,8 @@ namespace fenmeLia
 
         private int FisOlustur(List<DorlevelAccountSummaryData> accountSummaryItems)
         {
-            // result2 is declared outside the loop and is not cleared per row, so a row whose
-            // voucher type matches no branch inherits the previous row's result.
+            // result2 is declared outside the loop and cleared for every row, so no row takes the
+            // previous row's result.
             var result2 = string.Empty;
             int saveCount = 0;
             foreach (var accountSummaryItem in accountSummaryItems)
@@ -353,6 +354,7 @@ namespace fenmeLia
                 // saving of later rows; the caller reads the value left by the last row to decide
                 // whether to show the failure message.
                 dialogVirmanNo = false;
+                result2 = string.Empty;
                 var errorResult = BeforeSave(accountSummaryItem);
                 if (string.IsNullOrEmpty(errorResult))
                 {

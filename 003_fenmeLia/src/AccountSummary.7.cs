@@ -43,10 +43,9 @@ namespace fenmeLia
                 var allColumnWidthBackup = new Dictionary<GridColumn, int>();
                 gridView.OptionsSelection.ShowCheckBoxSelectorInPrintExport = DefaultBoolean.True;
                 // The page header is a template that holds the literal tokens "dtStart" and
-                // "dtEnd". Once they are replaced the assignment stores the result, so a second
-                // export in the same session finds no tokens left and keeps the first export's
-                // dates.
-                gridView.OptionsPrint.RtfPageHeader = gridView.OptionsPrint.RtfPageHeader
+                // "dtEnd". It is read from the form's resources each time, so every export gets
+                // the dates shown at that moment.
+                gridView.OptionsPrint.RtfPageHeader = new System.ComponentModel.ComponentResourceManager(typeof(AccountSummary)).GetString("gridView.OptionsPrint.RtfPageHeader")
                     .Replace("dtStart", dtStart.Text)
                     .Replace("dtEnd", dtEnd.Text);
                 gridView.OptionsPrint.EnableAppearanceOddRow = true;
@@ -89,21 +88,22 @@ namespace fenmeLia
                         allColumnWidthBackup[col] = col.Width;
                     gridView.BestFitColumns();
                     // Restoring the widths after the export keeps the on-screen layout from
-                    // changing. BestFitColumns only resizes columns for the PDF. If ExportToPdf
-                    // throws, the restore and EndDataUpdate lines are skipped, so the grid keeps
-                    // the best-fit widths and stays inside the data update.
+                    // changing. BestFitColumns only resizes columns for the PDF. The restore and
+                    // EndDataUpdate run also when ExportToPdf throws.
                     gridView.ExportToPdf(sfd.FileName);
-
-                    //retrieve backup width
-                    foreach (var col in allColumnWidthBackup.Keys)
-                        col.Width = allColumnWidthBackup[col];
-                    allColumnWidthBackup.Clear();
-                    gridView.EndDataUpdate();
                     ProcessHelper.Log.Write("Export as pdf has completed.", LogStatus.Success, "SaveAsPdfButton_Click");
                 }
                 catch (Exception ex)
                 {
                     ProcessHelper.Log.Write("Exception: " + ex.Message, LogStatus.Error, "SaveAsPdfButton_Click");
+                }
+                finally
+                {
+                    //retrieve backup width
+                    foreach (var col in allColumnWidthBackup.Keys)
+                        col.Width = allColumnWidthBackup[col];
+                    allColumnWidthBackup.Clear();
+                    gridView.EndDataUpdate();
                 }
             }
         }
@@ -119,16 +119,16 @@ namespace fenmeLia
             {
                 ProcessHelper.Log.Write("Exporting as excel...", LogStatus.Info, "SaveAsExcel_Click");
                 gridView.OptionsSelection.ShowCheckBoxSelectorInPrintExport = DefaultBoolean.True;
-                gridView.OptionsPrint.RtfPageHeader = gridView.OptionsPrint.RtfPageHeader
+                gridView.OptionsPrint.RtfPageHeader = new System.ComponentModel.ComponentResourceManager(typeof(AccountSummary)).GetString("gridView.OptionsPrint.RtfPageHeader")
                     .Replace("dtStart", dtStart.Text)
                     .Replace("dtEnd", dtEnd.Text);
                 gridView.OptionsPrint.EnableAppearanceOddRow = true;
                 gridView.Columns["StringAmount"].OptionsColumn.Printable = DefaultBoolean.True;
                 // The Excel export leaves out the display-only columns. ExportAmount and Currency
-                // are not hidden here: they are shown temporarily below in place of the formatted
+                // are printed: they are shown temporarily below in place of the formatted
                 // StringAmount.
-                gridView.Columns["ExportAmount"].OptionsColumn.Printable = DefaultBoolean.False;
-                gridView.Columns["Currency"].OptionsColumn.Printable = DefaultBoolean.False;
+                gridView.Columns["ExportAmount"].OptionsColumn.Printable = DefaultBoolean.True;
+                gridView.Columns["Currency"].OptionsColumn.Printable = DefaultBoolean.True;
                 gridView.Columns["ReceiverAccountIban"].OptionsColumn.Printable = DefaultBoolean.False;
                 gridView.Columns["ErpBankCode"].OptionsColumn.Printable = DefaultBoolean.False;
                 gridView.Columns["ErpCustomerCode"].OptionsColumn.Printable = DefaultBoolean.False;
@@ -221,6 +221,9 @@ namespace fenmeLia
             EnableSaveButton();
         }
 
+        // The italic font of saved and not-transferred rows, made on the first paint that needs it.
+        private Font _italicFont;
+
         private void GridView_CustomDrawCell(object sender, RowCellCustomDrawEventArgs e)
         {
             if (e.RowHandle < 0) return;
@@ -231,7 +234,7 @@ namespace fenmeLia
                 // part of a selection that gets processed or exported.
                 gridView.UnselectRow(e.RowHandle);
                 e.Appearance.ForeColor = Color.Gray;
-                e.Appearance.Font = new Font(grdAccountSummary.Font, FontStyle.Italic);
+                e.Appearance.Font = _italicFont ?? (_italicFont = new Font(grdAccountSummary.Font, FontStyle.Italic));
             }
             else if (_status == EnumHelper.GetDescription(DataStatus.MissingInformation))
             {
@@ -253,7 +256,7 @@ namespace fenmeLia
             else if (_status == EnumHelper.GetDescription(DataStatus.NonTransferable))
             {
                 e.Appearance.ForeColor = Color.Gray;
-                e.Appearance.Font = new Font(grdAccountSummary.Font, FontStyle.Italic);
+                e.Appearance.Font = _italicFont ?? (_italicFont = new Font(grdAccountSummary.Font, FontStyle.Italic));
             }
         }
 
@@ -287,7 +290,7 @@ namespace fenmeLia
 
                 var dbSettings = FintechEhoCloudService.GetAllSettings().Result;
                 if (dbSettings.ErrorMessage == "IdmError")
-                { SplashScreenManager.CloseForm(false); _refreshDashboard(); Close(); }
+                { SplashScreenManager.CloseForm(false); _refreshDashboard(); Close(); return; }
                 _firmSettings = dbSettings.FirmSettings;
                 // When no currency source is configured, the fallback is "MB" with ERP type -1, so
                 // later currency lookups always have a source to use.
@@ -323,7 +326,7 @@ namespace fenmeLia
                 {
                     var composedResponse = FintechEhoCloudService.GetBankAccountTransactions(_bankAccountTransactionRequest).Result;
                     if (composedResponse?.ErrorMessage == "IdmError")
-                    { SplashScreenManager.CloseForm(false); _refreshDashboard(); Close(); }
+                    { SplashScreenManager.CloseForm(false); _refreshDashboard(); Close(); return; }
                     _bankAccountTransactionResponse = composedResponse?.Transactions;
                     if (_bankAccountTransactionResponse != null && _bankAccountTransactionResponse.Count > 0)
                     {
@@ -372,6 +375,7 @@ namespace fenmeLia
         private void AccountSummary_FormClosed(object sender, FormClosedEventArgs e)
         {
             SaveTransactionsScreenSettings();
+            _italicFont?.Dispose();
             Dispose();
         }
 

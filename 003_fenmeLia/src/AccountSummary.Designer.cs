@@ -598,7 +598,8 @@ namespace fenmeLia
             this.colTransactionSlipSettings,
             this.colUserDescription,
             this.colCariBankaAciklama,
-            this.colYevmiyeAciklama});
+            this.colYevmiyeAciklama,
+            this.colUniqueId});
             this.gridView.GridControl = this.grdAccountSummary;
             this.gridView.HorzScrollVisibility = DevExpress.XtraGrid.Views.Base.ScrollVisibility.Always;
             this.gridView.Name = "gridView";

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
+using welriDor.Common.Models;
+using welriDor.Common.Services;
 using Xunit;
 using static fenmeLia.Tests.Vouchers.Vouchers;
 
@@ -32,6 +35,29 @@ namespace fenmeLia.Tests.Screens
             Assert.Equal("BIRINCI BANKA", Field<ComboBox>(form, "bankSelectorComboBox").Text);
             Assert.Equal(BirinciTl[0].Split(';')[0], Field<ComboBox>(form, "accountSelectorComboBox").Text);
             Assert.Empty(Lines(form));
+        }
+
+        [Fact]
+        public void S1_a_refused_sign_in_closes_the_screen_and_refreshes_the_dashboard()
+        {
+            var idmToken = FintechEhoCloudService.IdmToken;
+            FintechEhoCloudService.IdmToken = "expired";
+            try
+            {
+                var account = new AccountInformation(BirinciTl[0], BirinciTl[1]);
+                var refreshes = 0;
+                var form = new AccountSummary(new BankAccountTransactionRequest(account, null, null), account, new List<AccountInformation> { account }, () => refreshes++);
+                Dialogs.Start();
+                form.Show();
+                Pump();
+                Assert.Equal(1, refreshes);
+                Assert.True(form.IsDisposed);
+                Assert.Empty(Dialogs.Texts);
+            }
+            finally
+            {
+                FintechEhoCloudService.IdmToken = idmToken;
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -55,6 +56,24 @@ namespace fenmeLia.Tests.Screens
             Assert.Equal("", row.ProjectCode);
             Assert.Equal(TransactionVoucherType.HavaleEft.Int(), Row(form, "ing-3").VoucherType);
             Assert.Contains("başarıyla", Dialogs.Texts.Last());
+        }
+
+        [Fact]
+        public void S5_credit_card_picked_in_the_buttons_dialog_leaves_the_credit_lines_as_they_are()
+        {
+            var form = OpenStatement();
+            Select(form, "ing-1");
+            Dialogs.Then(d => PickSlipType(d, TransactionVoucherType.Other)).Press(DialogResult.OK);
+            Press(Field<Button>(form, "changeSlipTypeButton"));
+            PressEditorButton(form, "ing-1", "DekontSeriNo");
+            Assert.Equal("DK", Row(form, "ing-1").DekontSeriNo);
+
+            Select(form, "ing-1", "ing-4");
+            Dialogs.Then(d => PickSlipType(d, TransactionVoucherType.CreditCard)).Press(DialogResult.OK);
+            Press(Field<Button>(form, "changeSlipTypeButton"));
+
+            Assert.Equal((TransactionVoucherType.Other.Int(), "DK"), (Row(form, "ing-1").VoucherType, Row(form, "ing-1").DekontSeriNo));
+            Assert.Equal(TransactionVoucherType.CreditCard.Int(), Row(form, "ing-4").VoucherType);
         }
 
         [Fact]
@@ -257,6 +276,53 @@ namespace fenmeLia.Tests.Screens
         }
 
         [Fact]
+        public void S11_the_xlsx_has_the_amount_and_currency_and_each_export_heads_with_the_dates_listed()
+        {
+            var pdf = Path.Combine(Path.GetTempPath(), "hesap-ozeti-test.pdf");
+            var xlsx = Path.Combine(Path.GetTempPath(), "hesap-ozeti-test.xlsx");
+            File.Delete(pdf);
+            File.Delete(xlsx);
+            var form = OpenStatement();
+            var headers = new List<string>();
+            View(form).PrintInitialize += (s, e) => headers.Add(View(form).OptionsPrint.RtfPageHeader);
+
+            Dialogs.Then(d => SaveAs(d, xlsx));
+            Press(Field<Button>(form, "saveAsExcelButton"));
+            using (var document = SpreadsheetDocument.Open(xlsx, false))
+            {
+                var line = document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Row>()
+                    .Select(r => r.Elements<DocumentFormat.OpenXml.Spreadsheet.Cell>().Select(c => c.InnerText).ToList()).Single(r => r.Contains("ORNEK GIDA HAVALE"));
+                Assert.Contains("900,00", line);
+                Assert.Contains("TL", line);
+            }
+            Assert.Contains($"{new DateTime(2024, 9, 1):d} - {new DateTime(2024, 9, 30):d}", headers.Last());
+
+            List(form, "2024-10-01", "2024-10-31", IngTl);
+            Dialogs.Then(d => SaveAs(d, pdf));
+            Press(Field<Button>(form, "saveAsPdfButton"));
+            Assert.Contains($"{new DateTime(2024, 10, 1):d} - {new DateTime(2024, 10, 31):d}", headers.Last());
+        }
+
+        [Fact]
+        public void S11_a_pdf_that_cannot_be_written_leaves_the_list_as_it_was()
+        {
+            var pdf = Path.Combine(Path.GetTempPath(), "hesap-ozeti-locked.pdf");
+            var form = OpenStatement();
+            var width = View(form).Columns["Description"].Width;
+
+            using (new FileStream(pdf, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+            {
+                // The file is there, so the save dialog asks to replace it: the name is given after this answer ends.
+                Dialogs.Then(d => d.BeginInvoke((Action)(() => SaveAs(d, pdf)))).Press(DialogResult.OK);
+                Press(Field<Button>(form, "saveAsPdfButton"));
+            }
+
+            Assert.Equal(width, View(form).Columns["Description"].Width);
+            List(form, "2024-10-01", "2024-10-31", IngTl);
+            Assert.Equal(new[] { "ing-5" }, Lines(form).Select(l => l.UniqueId));
+        }
+
+        [Fact]
         public void S12_f9_opens_the_menu_ctrl_c_copies_the_cell_the_balance_column_shows_and_the_grouping_is_kept()
         {
             var form = OpenStatement();
@@ -344,6 +410,13 @@ namespace fenmeLia.Tests.Screens
             var view = Field<GridView>(picker, "gridView");
             view.SelectRow(Enumerable.Range(0, view.RowCount).First(h => fits((CheckBillModel)view.GetRow(h))));
             Dialogs.Button(picker, b => b.Text == "Seç").PerformClick();
+        }
+
+        /// <summary>In the voucher type dialog, picks the type and presses "Evet".</summary>
+        private static void PickSlipType(Form dialog, TransactionVoucherType type)
+        {
+            Dialogs.Controls(dialog).OfType<ComboBox>().Single().SelectedItem = type.GetDescription();
+            Dialogs.Button(dialog, b => b.Text == "Evet").PerformClick();
         }
 
         /// <summary>Types the file's path in the save dialog and presses its save button.</summary>
