@@ -76,6 +76,7 @@ namespace fenmeLia.Process
                         if (aciklama2.Length > 50) aciklama2 = aciklama2.Substring(0, 50);
                     }
 
+                    if (dekont != null) Marshal.ReleaseComObject(dekont);
                     dekont =dekomas.KalemEkle(NetOpenX50.TDekontTip.dekBanka);
 
                     dekont.Kod = accountSummaryItem.NetHesCode;
@@ -144,6 +145,7 @@ namespace fenmeLia.Process
                         karsiCM = "C";
                     }
 
+                    Marshal.ReleaseComObject(dekont);
                     dekont = dekomas.KalemEkle(karsiDekomTipi);
 
                     dekont.Kod = karsiKod;
@@ -229,10 +231,10 @@ namespace fenmeLia.Process
                 var index = 0;
                 var positionIndex = 1;
 
-                // When both entries of a line are bank entries, there are two rows per item and
-                // the item index advances every second row. Otherwise it advances on every row.
-                // For 3 items and 6 rows, rows 1–2 map to item 1, rows 3–4 to item 2, and rows 5–6
-                // to item 3.
+                // A line whose counter-entry is a bank entry (it has an ERP bank code) has two
+                // rows, and the item index advances every second row. Any other line has one row,
+                // and the index advances on it. For 3 items and 6 rows, rows 1–2 map to item 1,
+                // rows 3–4 to item 2, and rows 5–6 to item 3.
                 var isDekomTowLineNotAllByDekomTow = accountSummaryItems.Count * 2 == entegRefNumbers.Count;
 
                 foreach (var entegRef in entegRefNumbers)
@@ -243,7 +245,7 @@ namespace fenmeLia.Process
                     
                     dbKernel.Calistir(sqlQuery);
 
-                    if (isDekomTowLineNotAllByDekomTow)
+                    if (isDekomTowLineNotAllByDekomTow || !string.IsNullOrEmpty(accountSummaryItems.Skip(index)?.FirstOrDefault()?.ErpBankCode))
                     {
                         if (positionIndex == 2)
                         {

@@ -130,6 +130,21 @@ namespace fenmeLia.Tests.Screens
         }
 
         [Fact]
+        public void S4_tags_each_bank_row_of_a_grouped_voucher_with_its_own_line()
+        {
+            var form = Open();
+            List(form, "2024-06-19", "2024-06-19", BirinciTl);
+            Assert.Equal(new[] { "BH-TL-04", "" }, Lines(form).OrderBy(r => r.UniqueId).Select(l => l.ErpBankCode ?? ""));
+            Save(form, true);
+
+            // One voucher: the line with a bank counter account has two bank rows, the fee one.
+            Assert.Equal(new[] { "BH-TL-01", "BH-TL-04" }, Rows("SELECT NETHESKODU FROM TBLBNKHESTRA WHERE YEDEK15 = @p0 ORDER BY NETHESKODU", "bir-41"));
+            Assert.Equal(new[] { "BH-TL-01" }, Rows("SELECT NETHESKODU FROM TBLBNKHESTRA WHERE YEDEK15 = @p0", "bir-42"));
+            List(form, "2024-06-19", "2024-06-19", BirinciTl);
+            Assert.All(Lines(form), l => Assert.Equal("Eşlendi" + l.UniqueId, l.Status + l.UniqueId));
+        }
+
+        [Fact]
         public void S4_saves_a_transfer_from_another_own_bank_and_asks_before_saving_one_like_it_again()
         {
             var form = Open();
