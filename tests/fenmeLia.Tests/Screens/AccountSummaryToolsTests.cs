@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -468,16 +466,11 @@ namespace fenmeLia.Tests.Screens
             var dir = Path.GetDirectoryName(typeof(AccountSummaryToolsTests).Assembly.Location);
             var data = Path.Combine(Path.GetTempPath(), "CloudData-no-currency-settings.json");
             File.WriteAllText(data, File.ReadAllText(Path.Combine(dir, "CloudData.json")).Replace("\"currencySettings\"", "\"noCurrencySettings\""));
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             var (api, idmToken) = (FintechEhoCloudService.ConnectionApi, FintechEhoCloudService.IdmToken);
-            var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", $"\"{Path.Combine(dir, "CloudService.exe")}\" {port} \"{data}\"") { UseShellExecute = false });
+            var (server, address) = Services.CloudServiceFixture.Start(data);
             try
             {
-                Pump(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
-                FintechEhoCloudService.ConnectionApi = "http://127.0.0.1:" + port;
+                FintechEhoCloudService.ConnectionApi = address;
                 Assert.Null(FintechEhoCloudService.UserMatch(new AuthUserModel { UserName = "muhasebe", Password = "gizli" }).Result);
                 run();
             }

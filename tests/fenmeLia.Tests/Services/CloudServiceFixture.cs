@@ -23,25 +23,31 @@ namespace fenmeLia.Tests.Services
 
         public CloudServiceFixture()
         {
+            var dir = Path.GetDirectoryName(typeof(CloudServiceFixture).Assembly.Location);
+            (_server, Address) = Start(Path.Combine(dir, "CloudData.json"));
+            FintechEhoCloudService.ConnectionApi = Address;
+            FintechEhoCloudService.Logger = new Log(1);
+            FintechEhoCloudDbsService.Logger = new Log(1);
+            Assert.Null(FintechEhoCloudService.GetAccessToken().Result);
+            Assert.Null(FintechEhoCloudService.UserMatch(new AuthUserModel { UserName = "muhasebe", Password = "gizli" }).Result);
+        }
+
+        /// <summary>Starts a stand-in on a free port over the data file and waits until it answers.</summary>
+        internal static (System.Diagnostics.Process, string) Start(string data)
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
 
             var dir = Path.GetDirectoryName(typeof(CloudServiceFixture).Assembly.Location);
-            _server = System.Diagnostics.Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(dir, "CloudService.exe")}\" {port} \"{Path.Combine(dir, "CloudData.json")}\"") { UseShellExecute = false });
+            var server = System.Diagnostics.Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(dir, "CloudService.exe")}\" {port} \"{data}\"") { UseShellExecute = false });
             for (var tries = 0; ; tries++)
             {
                 try { using (new TcpClient("127.0.0.1", port)) break; }
-                catch (SocketException) when (tries < 300 && !_server.HasExited) { Thread.Sleep(100); }
+                catch (SocketException) when (tries < 300 && !server.HasExited) { Thread.Sleep(100); }
             }
-
-            Address = "http://127.0.0.1:" + port;
-            FintechEhoCloudService.ConnectionApi = Address;
-            FintechEhoCloudService.Logger = new Log(1);
-            FintechEhoCloudDbsService.Logger = new Log(1);
-            Assert.Null(FintechEhoCloudService.GetAccessToken().Result);
-            Assert.Null(FintechEhoCloudService.UserMatch(new AuthUserModel { UserName = "muhasebe", Password = "gizli" }).Result);
+            return (server, "http://127.0.0.1:" + port);
         }
 
         public void Dispose()
