@@ -130,7 +130,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
             this.boundPropertyTreeList.OptionsView.ShowVertLines = false;
             this.boundPropertyTreeList.Size = new System.Drawing.Size(460, 318);
             this.boundPropertyTreeList.TabIndex = 0;
-            this.boundPropertyTreeList.FocusedNodeChanged += new DevExpress.XtraTreeList.FocusedNodeChangedEventHandler(this.treeListLookUpEdit1TreeList_FocusedNodeChanged);
+            this.boundPropertyTreeList.FocusedNodeChanged += new DevExpress.XtraTreeList.FocusedNodeChangedEventHandler(this.boundPropertyTreeList_FocusedNodeChanged);
             // 
             // colCaption
             // 
@@ -167,7 +167,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
             this.unboundButton.Size = new System.Drawing.Size(90, 29);
             this.unboundButton.TabIndex = 2;
             this.unboundButton.Text = "Unbound";
-            this.unboundButton.Click += new System.EventHandler(this.checkButton1_Click);
+            this.unboundButton.Click += new System.EventHandler(this.unboundButton_Click);
             // 
             // layoutControl1
             // 

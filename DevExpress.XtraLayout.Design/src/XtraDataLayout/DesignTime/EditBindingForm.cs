@@ -14,7 +14,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
     using DevExpress.XtraTreeList.Nodes;
 
     public partial class EditBindingForm : DesignTimeEditorForm {
-        List<LayoutElementBindingInfoTreeListWrapper> generateBindingList;
+        List<LayoutElementBindingInfoTreeListWrapper> bindingList;
         DataLayoutDesigner ownerCore;
         LayoutElementBindingInfoTreeListWrapper selectedWrapper;
         internal LayoutElementsBindingInfo info;
@@ -40,26 +40,26 @@ namespace DevExpress.XtraDataLayout.DesignTime {
             // binding list is generated only after both.
             provider.FillWithSuggestedValues(info);
             provider.CorrectLayoutElementsBindingInfo(info);
-            generateBindingList = ControlBindingHelper.GenerateBindingList(Manager, ownerCore, info);
-            layoutElementBindingInfoTreeListWrapperBindingSource.DataSource = generateBindingList;
-            IBindableComponent ibindable = null;
+            bindingList = ControlBindingHelper.GenerateBindingList(Manager, ownerCore, info);
+            layoutElementBindingInfoTreeListWrapperBindingSource.DataSource = bindingList;
+            IBindableComponent bindable = null;
             // A LayoutEditItem binds through the item itself and only EditValue is offered, so the
             // combo is locked to that single entry.
             if(layoutControlItem is LayoutEditItem) {
                 bindingPropertyComboBox.Enabled = false;
                 bindingPropertyComboBox.Properties.Items.Add("EditValue");
-                ibindable = layoutControlItem;
+                bindable = layoutControlItem;
             } else {
-                ibindable = layoutControlItem.Control;
-                bindingPropertyComboBox.Properties.Items.AddRange(ControlBindingHelper.GetBindablePropertyList(ibindable.GetType()));
+                bindable = layoutControlItem.Control;
+                bindingPropertyComboBox.Properties.Items.AddRange(ControlBindingHelper.GetBindablePropertyList(bindable.GetType()));
             }
             boundPropertyTreeList.ExpandAll();
-            if(ibindable.DataBindings.Count > 0) {
+            if(bindable.DataBindings.Count > 0) {
                 // Only the first existing binding is read. If no row's DataMember matches, item is
                 // null and no row is shown as selected.
-                LayoutElementBindingInfoTreeListWrapper item = generateBindingList.FirstOrDefault(e => e.owner != null && e.owner.DataMember == ibindable.DataBindings[0].BindingMemberInfo.BindingMember);
+                LayoutElementBindingInfoTreeListWrapper item = bindingList.FirstOrDefault(e => e.owner != null && e.owner.DataMember == bindable.DataBindings[0].BindingMemberInfo.BindingMember);
                 SelectedWrapper = item;
-                bindingPropertyComboBox.EditValue = ibindable.DataBindings[0].PropertyName;
+                bindingPropertyComboBox.EditValue = bindable.DataBindings[0].PropertyName;
             } else
                 bindingPropertyComboBox.EditValue = FindDefaultBindablePropertyName(bindingPropertyComboBox.Properties.Items);
         }
@@ -67,7 +67,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
         /// The Unbound button also carries DialogResult.OK, so clearing the selection here is what
         /// tells the caller to remove the binding.
         /// </summary>
-        void checkButton1_Click(object sender, EventArgs e) {
+        void unboundButton_Click(object sender, EventArgs e) {
             SelectedWrapper = null;
         }
         void control_KeyDown(object sender, KeyEventArgs e) {
@@ -87,7 +87,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
                 return "Text";
             return items[0];
         }
-        void treeListLookUpEdit1TreeList_FocusedNodeChanged(object sender, DevExpress.XtraTreeList.FocusedNodeChangedEventArgs e) {
+        void boundPropertyTreeList_FocusedNodeChanged(object sender, DevExpress.XtraTreeList.FocusedNodeChangedEventArgs e) {
             // A null node is ignored, so losing focus does not clear the chosen field; only
             // Unbound does.
             if(e.Node == null) return;

@@ -13,10 +13,10 @@ namespace DevExpress.XtraDataLayout.DesignTime {
     public class LayoutEditItemBehavior : VisualizersBehavior {
         public LayoutEditItemBehavior(DevExpress.XtraLayout.DesignTime.LayoutControlDesigner owner) : base(owner) { }
         public override bool OnMouseDown(Glyph g, MouseButtons button, Point mouseLoc) {
-            DevExpress.XtraLayout.DesignTime.LayoutEditItemDrawGlyph res = g as DevExpress.XtraLayout.DesignTime.LayoutEditItemDrawGlyph;
+            DevExpress.XtraLayout.DesignTime.LayoutEditItemDrawGlyph glyph = g as DevExpress.XtraLayout.DesignTime.LayoutEditItemDrawGlyph;
             // Only glyphs that do not draw a selection take part; other glyphs go to the base
             // behavior.
-            if (res != null && res.drawSelection == false) {
+            if (glyph != null && glyph.drawSelection == false) {
                 if (button == System.Windows.Forms.MouseButtons.Left) {
                     if (owner.Component != null && owner.Component.IsHandleCreated) {
                         Point p = ConvertToScreen(Point.Empty);
@@ -27,12 +27,12 @@ namespace DevExpress.XtraDataLayout.DesignTime {
                         Point tempMouseLoc = new Point(mouseLoc.X - p.X, mouseLoc.Y - p.Y);
 
                         DevExpress.XtraLayout.HitInfo.BaseLayoutItemHitInfo hitInfo = owner.Component.CalcHitInfo(tempMouseLoc);
-                        DevExpress.XtraLayout.LayoutEditItem ei = hitInfo.Item as DevExpress.XtraLayout.LayoutEditItem;
-                        if (ei != null) {
+                        DevExpress.XtraLayout.LayoutEditItem editItem = hitInfo.Item as DevExpress.XtraLayout.LayoutEditItem;
+                        if (editItem != null) {
                             // Clicks on the item but outside its client area, such as on its
                             // label, are left to the base behavior.
-                            if (ei.ViewInfo.ClientAreaRelativeToControl.Contains(tempMouseLoc)) {
-                                owner.SelectionService.SetSelectedComponents(new object[] { ei.RepositoryItem }, System.ComponentModel.Design.SelectionTypes.Primary);
+                            if (editItem.ViewInfo.ClientAreaRelativeToControl.Contains(tempMouseLoc)) {
+                                owner.SelectionService.SetSelectedComponents(new object[] { editItem.RepositoryItem }, System.ComponentModel.Design.SelectionTypes.Primary);
                                 return true;
                             }
                         }

@@ -12,9 +12,9 @@ namespace DevExpress.XtraDataLayout.DesignTime {
         internal string fakeCaption;
         internal readonly LayoutElementBindingInfo owner;
 
-        public LayoutElementBindingInfoTreeListWrapper(LayoutElementBindingInfo owner, ControlsManager manager, int id, int parenID) {
+        public LayoutElementBindingInfoTreeListWrapper(LayoutElementBindingInfo owner, ControlsManager manager, int id, int parentID) {
             this.ID = id;
-            this.ParentID = parenID;
+            this.ParentID = parentID;
             this.manager = manager;
             this.owner = owner;
             this.fakeCaption = string.Empty;
@@ -27,7 +27,7 @@ namespace DevExpress.XtraDataLayout.DesignTime {
         public string BoundPropertyName {
             get {
                 if(owner == null || owner.InnerLayoutElementsBindingInfo != null)
-                    return string.Empty; ;
+                    return string.Empty;
                 return owner.BoundPropertyName;
             }
             set {

@@ -17,12 +17,12 @@ namespace DevExpress.XtraDataLayout.DesignTime {
         }
         public override bool OnMouseLeave(Glyph g) {
             if (owner == null || owner.Component == null) return true;
-            DevExpress.XtraLayout.ILayoutControl res =  owner.Component;
-            if (res == null || res.ActiveHandler == null)
+            DevExpress.XtraLayout.ILayoutControl layoutControl = owner.Component;
+            if (layoutControl == null || layoutControl.ActiveHandler == null)
                 return true;
             // Capture is released only in the Normal handler state, so an operation still running
             // keeps the capture when the pointer leaves the glyph.
-            if (res.ActiveHandler.State == LayoutHandlerState.Normal)
+            if (layoutControl.ActiveHandler.State == LayoutHandlerState.Normal)
                 if (owner.Component.Visible)
                     owner.Component.Capture = false;
             return true;

@@ -137,10 +137,10 @@ namespace DevExpress.XtraDataLayout.DesignTime {
 			// before any row asks for its index.
 			var controls = Manager.GetOtherControls(Type.EmptyTypes);
 			foreach(var control in controls) {
-				var bitmap = System.Reflection.CustomAttributeExtensions.GetCustomAttribute(control, typeof(ToolboxBitmapAttribute)) as ToolboxBitmapAttribute;
-				if(bitmap == null)
+				var toolboxBitmap = System.Reflection.CustomAttributeExtensions.GetCustomAttribute(control, typeof(ToolboxBitmapAttribute)) as ToolboxBitmapAttribute;
+				if(toolboxBitmap == null)
 					continue;
-				var image = bitmap.GetImage(control);
+				var image = toolboxBitmap.GetImage(control);
 				editorTypeImages.AddImage(image, control.Name);
 
 				repComboBoxEditorType.Items.Add(control.Name, control.Name, GetEditorTypeImageIndex(control));

@@ -69,7 +69,7 @@ namespace DevExpress.XtraLayout.Design {
 							item.Site.Name = GetLayoutItemName(item.Control.Site.Name);
 							// The index is read before the item counts, so with 8 items i=3 gives
 							// round(37.5)=38.
-							Progress = (int)Math.Round((double)i / (double)items.Count * 100);
+							Progress = (int)Math.Round((double)i / items.Count * 100);
 						}
 					}
 				}

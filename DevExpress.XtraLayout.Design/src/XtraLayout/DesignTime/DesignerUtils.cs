@@ -17,10 +17,10 @@ namespace DevExpress.XtraLayout.DesignTime {
 		public static Size MinDragSize {
 			get {
 				if(minDragSize == Size.Empty) {
-					Size double2 = SystemInformation.DragSize;
-					Size double1 = SystemInformation.DoubleClickSize;
-					minDragSize.Width = Math.Max(double2.Width, double1.Width);
-					minDragSize.Height = Math.Max(double2.Height, double1.Height);
+					Size dragSize = SystemInformation.DragSize;
+					Size doubleClickSize = SystemInformation.DoubleClickSize;
+					minDragSize.Width = Math.Max(dragSize.Width, doubleClickSize.Width);
+					minDragSize.Height = Math.Max(dragSize.Height, doubleClickSize.Height);
 				}
 				return minDragSize;
 			}

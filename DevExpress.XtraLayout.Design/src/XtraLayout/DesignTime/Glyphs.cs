@@ -23,9 +23,9 @@ namespace DevExpress.XtraLayout.DesignTime {
         /// </summary>
         public override void Paint(PaintEventArgs pe) {
             pe.Graphics.FillRectangle(Brushes.Black, itemBounds);
-            pe.Graphics.DrawImage(MoveGlyph, itemBounds);
+            pe.Graphics.DrawImage(DropDownGlyph, itemBounds);
         }
-        Bitmap MoveGlyph {
+        Bitmap DropDownGlyph {
             get {
                 // The bitmap is loaded from resources once per glyph and kept for later paints and
                 // bound calculations.
@@ -45,7 +45,7 @@ namespace DevExpress.XtraLayout.DesignTime {
             inflateH = 2;
             inflateW = 20;
             itemBounds = ConvertToScreen(itemBounds);
-            Size size = MoveGlyph.Size;
+            Size size = DropDownGlyph.Size;
             // The marker is shifted right only when the item is wider than the image plus 20.
             if(itemBounds.Width > size.Width + inflateW) itemBounds.X += inflateW;
             if(itemBounds.Height > size.Height * 2) {

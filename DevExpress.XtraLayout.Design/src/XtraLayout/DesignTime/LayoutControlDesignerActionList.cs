@@ -27,8 +27,8 @@ namespace DevExpress.XtraLayout.DesignTime {
 			return items;
 		}
 		public void RenameItems() {
-			using(var viewModel = new RenameItemsForm(Control, designer.DesignerHost)) {
-				viewModel.ShowDialog();
+			using(var form = new RenameItemsForm(Control, designer.DesignerHost)) {
+				form.ShowDialog();
 			}
 		}
 		public void DeleteUnusedItems() {
@@ -40,11 +40,11 @@ namespace DevExpress.XtraLayout.DesignTime {
 			// enumerating Container.Components would change the collection mid-loop.
 			var itemsToDelete = new List<BaseLayoutItem>();
 			foreach (var item in designer.DesignerHost.Container.Components) {
-				var layoutControlItem = item as BaseLayoutItem;
+				var layoutItem = item as BaseLayoutItem;
 				// Only layout items without an Owner count as unused.
-				if (layoutControlItem == null || layoutControlItem.Owner != null)
+				if (layoutItem == null || layoutItem.Owner != null)
 					continue;
-				itemsToDelete.Add(layoutControlItem);
+				itemsToDelete.Add(layoutItem);
 			}
 			foreach (var item in itemsToDelete)
 				designer.DesignerHost.DestroyComponent(item);
@@ -52,15 +52,15 @@ namespace DevExpress.XtraLayout.DesignTime {
 		public void ShowCustomization() {
 			designer.ShowCustomization(true);
 			// Closes the smart-tag panel so the Show/Hide entry it showed is not left stale.
-			var DesignerActionUIService = designer.DesignerHost.GetService<DesignerActionUIService>();
-			if(DesignerActionUIService != null)
-				DesignerActionUIService.HideUI(Component);
+			var actionUIService = designer.DesignerHost.GetService<DesignerActionUIService>();
+			if(actionUIService != null)
+				actionUIService.HideUI(Component);
 		}
 		public void HideCustomization() {
 			designer.ShowCustomization(false);
-			var DesignerActionUIService = designer.DesignerHost.GetService<DesignerActionUIService>();
-			if(DesignerActionUIService != null)
-				DesignerActionUIService.HideUI(Component);
+			var actionUIService = designer.DesignerHost.GetService<DesignerActionUIService>();
+			if(actionUIService != null)
+				actionUIService.HideUI(Component);
 		}
 		public LayoutControl Control { get { return designer.Component; } }
 		public System.Windows.Forms.DockStyle Dock {
