@@ -439,13 +439,13 @@ namespace fenmeLia
                     {
                         // The document number is cut to 15 characters. For example, a 20-character
                         // number keeps its first 15.
-                        if (transaction.DocumetNumber?.Length > 15)
+                        if (transaction.DocumentNumber?.Length > 15)
                         {
-                            depositorNo = transaction.DocumetNumber.Substring(0, 15);
+                            depositorNo = transaction.DocumentNumber.Substring(0, 15);
                         }
                         else
                         {
-                            depositorNo = transaction.DocumetNumber;
+                            depositorNo = transaction.DocumentNumber;
                         }
                     }
 
@@ -532,7 +532,7 @@ namespace fenmeLia
                     DekontNo = depositorNo,
                     ErpSafeDepositCode = safeDepositCode,
                     Balance = transaction.NetBalance,
-                    BankDekontNo = transaction.DocumetNumber,
+                    BankDekontNo = transaction.DocumentNumber,
                     IsNonTransferable = deletedErpRecord,
                     AccountBankName = transaction.AccountBankName,
                     AccountIban = transaction.AccountIban,

@@ -613,11 +613,11 @@ namespace fenmeLia.Process
                     // "Credit", "Alacak" and "A" all count as the credit side and select the open
                     // status. Any other value, including null, selects the closed status, so a new
                     // credit spelling must be added here and in the EUC branch below.
-                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionLCDocumentType.GlveemOpn : (int)TransactionLCDocumentType.GlveemClsd;
+                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionLCDocumentType.ChequeOpn : (int)TransactionLCDocumentType.ChequeClsd;
                 }
                 if (transactionVoucherTypeInt == (int)TransactionVoucherType.Bill)  //Mail Order - Senetler
                 {
-                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionEUCDocumentType.InvloveemOpn : (int)TransactionEUCDocumentType.InvloveemClsd;
+                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionEUCDocumentType.PnoteOpn : (int)TransactionEUCDocumentType.PnoteClsd;
                 }
                 welriDor.Common.ExternalTables.VoucherNumberMap voucherNumberMapTable = welriDor.Common.ExternalTables.VoucherNumberMap.Instance(AppSettings.DbInfo.Connection, Log);
 
@@ -728,11 +728,11 @@ namespace fenmeLia.Process
                 var statusId = 1;
                 if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check) //Mail Order - Esnaftan Alınan Çek
                 {
-                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionLCDocumentType.GlveemOpn : (int)TransactionLCDocumentType.GlveemClsd;
+                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionLCDocumentType.ChequeOpn : (int)TransactionLCDocumentType.ChequeClsd;
                 }
                 if (transactionVoucherTypeInt == (int)TransactionVoucherType.Bill)  //Mail Order - Senetler
                 {
-                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionEUCDocumentType.InvloveemOpn : (int)TransactionEUCDocumentType.InvloveemClsd;
+                    statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionEUCDocumentType.PnoteOpn : (int)TransactionEUCDocumentType.PnoteClsd;
                 }
                 welriDor.Common.ExternalTables.VoucherNumberMap voucherNumberMapTable = welriDor.Common.ExternalTables.VoucherNumberMap.Instance(AppSettings.DbInfo.Connection, Log);
 

@@ -58,7 +58,7 @@ namespace fenmeLia.Tests.Services
             Assert.Equal(new DateTime(2024, 3, 5, 23, 30, 0), late.Time);
             Assert.Equal(DateTimeKind.Unspecified, late.Time.Kind);
             Assert.Equal(-2500, late.Amount);
-            Assert.Equal("DK2024030512", late.DocumetNumber);
+            Assert.Equal("DK2024030512", late.DocumentNumber);
         }
 
         [Fact]

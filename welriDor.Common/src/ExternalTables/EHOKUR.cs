@@ -39,7 +39,7 @@ namespace welriDor.Common.ExternalTables
       /// </summary>
       private void CreateTable()
         {
-            bool _TableCreated = false;
+            bool viewExists = false;
             using (SqlConnection checkConn = new SqlConnection(_connectionString))
             {
                 checkConn.Open();
@@ -49,14 +49,14 @@ namespace welriDor.Common.ExternalTables
                     {
                         while (reader.Read())
                         {
-                            _TableCreated = true;
+                            viewExists = true;
                             break;
                         }
                     }
                 }
             }
 
-            if (!_TableCreated)
+            if (!viewExists)
             {
                 var sb = new StringBuilder();
                 sb.Append("CREATE VIEW [dbo].[EHOKUR] ");

@@ -84,7 +84,7 @@ namespace welriDor.Common.ExternalTables
                 using (var conn = new SqlConnection(_connectionString))
                 {
                     conn.Open();
-                    using (var comm = new SqlCommand($"SELECT SettingKey, SettingValue, ModifiedDate FROM EHOSETTINGS", conn))
+                    using (var comm = new SqlCommand("SELECT SettingKey, SettingValue, ModifiedDate FROM EHOSETTINGS", conn))
                     {
                         using (SqlDataReader sdr = comm.ExecuteReader())
                         {

@@ -252,13 +252,13 @@ namespace welriDor.Common.ExternalTables
                         command.Parameters.AddWithValue("ExpireDate", (object)model.ExpireDate ?? DBNull.Value);
                         // Null strings are stored as empty strings, which keeps them matching the
                         // empty-string parameters used in the lookups.
-                        command.Parameters.AddWithValue("BankCode", (object)(model.BankCode ?? string.Empty));
-                        command.Parameters.AddWithValue("TransactionId", (object)(model.TransactionId ?? string.Empty));
-                        command.Parameters.AddWithValue("UserEmail", (object)(model.UserEmail ?? string.Empty));
+                        command.Parameters.AddWithValue("BankCode", model.BankCode ?? string.Empty);
+                        command.Parameters.AddWithValue("TransactionId", model.TransactionId ?? string.Empty);
+                        command.Parameters.AddWithValue("UserEmail", model.UserEmail ?? string.Empty);
                         // A null status is stored as NULL. IsLocked never counts such a row,
                         // because NULL is not in (0,1).
                         command.Parameters.AddWithValue("Status", (object)model.Status ?? DBNull.Value);
-                        command.Parameters.AddWithValue("ErrorMessage", (object)(model.ErrorMessage ?? string.Empty));
+                        command.Parameters.AddWithValue("ErrorMessage", model.ErrorMessage ?? string.Empty);
                         command.ExecuteNonQuery();
                     }
                 }

@@ -103,7 +103,7 @@ namespace welriDor.Common.ExternalTables
                     if (conn.State != ConnectionState.Open)
                         conn.Open();
 
-                    using (SqlCommand comm = new SqlCommand(query.ToString(), conn))
+                    using (SqlCommand comm = new SqlCommand(query, conn))
                     {
                         // AddWithValue with a null string throws when the command runs; the catch
                         // below logs that and no row is written.

@@ -47,7 +47,7 @@ namespace welriDor.Common.ExternalTables
             CreateTableAsync().Wait();
             // Existing tables from an earlier layout get these columns, and their existing rows
             // get the given default. A new table already has them, so nothing happens.
-            AddNewColumnAsync("Status", "INT", 2).Wait();
+            AddNewColumnAsync("Status", "INT", (int)DataStatus.Paired).Wait();
             AddNewColumnAsync("CurrencyRate", "FLOAT", 0).Wait();
             AddNewColumnAsync("IsCreatePaymentCheckEnabled", "bit", false).Wait();
             AddNewColumnAsync("ErpFicheNo", "varchar(100)", "").Wait();
@@ -137,7 +137,7 @@ namespace welriDor.Common.ExternalTables
                     if (conn.State != ConnectionState.Open)
                         conn.Open();
 
-                    using (SqlCommand comm = new SqlCommand(query.ToString(), conn))
+                    using (SqlCommand comm = new SqlCommand(query, conn))
                     {
                         // A null uniqueId or erpFicheNo throws when the command runs; the catch
                         // logs it and nothing is written.
@@ -199,7 +199,7 @@ namespace welriDor.Common.ExternalTables
                     if (conn.State != ConnectionState.Open)
                         await conn.OpenAsync();
 
-                    using (SqlCommand comm = new SqlCommand(query.ToString(), conn))
+                    using (SqlCommand comm = new SqlCommand(query, conn))
                     {
                         comm.Parameters.AddWithValue("uniqueId", uniqueId);
                         comm.Parameters.AddWithValue("voucherType", voucherType);
@@ -231,7 +231,7 @@ namespace welriDor.Common.ExternalTables
                     {
                         // A null id is sent as an empty string because AddWithValue cannot take
                         // null; so a row with an empty UniqueId can still match.
-                        comm.Parameters.AddWithValue("uniqueId", (object)uniqueId ?? string.Empty);
+                        comm.Parameters.AddWithValue("uniqueId", uniqueId ?? string.Empty);
                         using (SqlDataReader r = comm.ExecuteReader())
                         {
                             while (r.Read())
@@ -260,7 +260,7 @@ namespace welriDor.Common.ExternalTables
                         await conn.OpenAsync().ConfigureAwait(false);
                     using (SqlCommand comm = new SqlCommand("SELECT TOP 1 VoucherType FROM " + _tableName + " WHERE UniqueId = @uniqueId", conn))
                     {
-                        comm.Parameters.AddWithValue("uniqueId", (object)uniqueId ?? string.Empty);
+                        comm.Parameters.AddWithValue("uniqueId", uniqueId ?? string.Empty);
                         using (SqlDataReader r = await comm.ExecuteReaderAsync().ConfigureAwait(false))
                         {
                             while (await r.ReadAsync().ConfigureAwait(false))
@@ -284,7 +284,7 @@ namespace welriDor.Common.ExternalTables
         /// </summary>
         public bool GetVoucherTypePaymentCheckEnabled(string uniqueId)
         {
-            bool vcemetPaymentCheckEnabled = false;
+            bool paymentCheckEnabled = false;
             try
             {
                 using (SqlConnection conn = new SqlConnection(_connectionString))
@@ -293,12 +293,12 @@ namespace welriDor.Common.ExternalTables
                         conn.Open();
                     using (SqlCommand comm = new SqlCommand("SELECT TOP 1 IsCreatePaymentCheckEnabled FROM " + _tableName + " WHERE UniqueId = @uniqueId order by Id desc", conn))
                     {
-                        comm.Parameters.AddWithValue("uniqueId", (object)uniqueId ?? string.Empty);
+                        comm.Parameters.AddWithValue("uniqueId", uniqueId ?? string.Empty);
                         using (SqlDataReader r = comm.ExecuteReader())
                         {
                             while (r.Read())
                             {
-                                vcemetPaymentCheckEnabled = (bool)r["IsCreatePaymentCheckEnabled"];
+                                paymentCheckEnabled = (bool)r["IsCreatePaymentCheckEnabled"];
                             }
                         }
                     }
@@ -308,7 +308,7 @@ namespace welriDor.Common.ExternalTables
             {
                 _log.Write("Error while getting value from " + _tableName + ". Exception: " + ex.Message, LogStatus.Info, "GetVoucherTypePaymentCheckEnabled");
             }
-            return vcemetPaymentCheckEnabled;
+            return paymentCheckEnabled;
         }
 
         public int? GetVoucherStatus(string uniqueId)
@@ -322,7 +322,7 @@ namespace welriDor.Common.ExternalTables
                         conn.Open();
                     using (SqlCommand comm = new SqlCommand("SELECT TOP 1 Status FROM " + _tableName + " WHERE UniqueId = @uniqueId", conn))
                     {
-                        comm.Parameters.AddWithValue("uniqueId", (object)uniqueId ?? string.Empty);
+                        comm.Parameters.AddWithValue("uniqueId", uniqueId ?? string.Empty);
                         using (SqlDataReader r = comm.ExecuteReader())
                         {
                             while (r.Read())
@@ -351,7 +351,7 @@ namespace welriDor.Common.ExternalTables
                         conn.Open();
                     using (SqlCommand comm = new SqlCommand("SELECT TOP 1 CurrencyRate FROM " + _tableName + " WHERE UniqueId = @uniqueId", conn))
                     {
-                        comm.Parameters.AddWithValue("uniqueId", (object)uniqueId ?? string.Empty);
+                        comm.Parameters.AddWithValue("uniqueId", uniqueId ?? string.Empty);
                         using (SqlDataReader r = comm.ExecuteReader())
                         {
                             while (r.Read())
@@ -422,7 +422,7 @@ namespace welriDor.Common.ExternalTables
                         conn.Open();
                     using (SqlCommand comm = new SqlCommand("SELECT TOP 1 ErpFicheNo FROM " + _tableName + " WHERE UniqueId = @uniqueId", conn))
                     {
-                        comm.Parameters.AddWithValue("uniqueId", (object)uniqueId ?? string.Empty);
+                        comm.Parameters.AddWithValue("uniqueId", uniqueId ?? string.Empty);
                         using (SqlDataReader r = comm.ExecuteReader())
                         {
                             while (r.Read())
@@ -456,7 +456,7 @@ namespace welriDor.Common.ExternalTables
                         conn.Open();
                     using (SqlCommand comm = new SqlCommand("SELECT TOP 1 ErpFicheNo, VoucherType FROM " + _tableName + " WHERE UniqueId = @uniqueId", conn))
                     {
-                        comm.Parameters.AddWithValue("uniqueId", (object)uniqueId ?? string.Empty);
+                        comm.Parameters.AddWithValue("uniqueId", uniqueId ?? string.Empty);
                         using (SqlDataReader r = comm.ExecuteReader())
                         {
                             while (r.Read())

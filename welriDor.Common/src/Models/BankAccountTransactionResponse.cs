@@ -90,11 +90,8 @@ public class BankAccountTransactionResponse
     [JsonProperty(PropertyName = "chequePnoteNumber")]
     public string ChequePnoteNumber { get; set; }
 
-    /// <summary>
-    /// The property name is spelled as shown; only the JSON key "documentNumber" is fixed.
-    /// </summary>
     [JsonProperty(PropertyName = "documentNumber")]
-    public string DocumetNumber { get; set; }
+    public string DocumentNumber { get; set; }
 
     [JsonProperty(PropertyName = "integrationDefinitionId")]
     public string IntegrationDefinitionId { get; set; }

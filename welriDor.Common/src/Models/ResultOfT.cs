@@ -13,7 +13,7 @@ namespace welriDor.Common.Models
     {
         public bool Success { get; set; } = true;
         public string Message { get; set; }
-        private T data = default(T);
+        private T data;
 
         public ErrorScope ErrorScope { get; set; } = ErrorScope.None;
         /// <summary>

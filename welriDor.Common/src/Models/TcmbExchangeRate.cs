@@ -5,7 +5,7 @@ namespace welriDor.Common.Models;
 /// </summary>
 public class TcmbExchangeRate
 {
-    public string Curreny { get; set; }
+    public string Currency { get; set; }
 
     public string BuyOrSale { get; set; }
 

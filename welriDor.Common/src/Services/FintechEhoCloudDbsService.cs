@@ -58,9 +58,9 @@ namespace welriDor.Common.Services
             // This seeds the working limit from the bank's available limit. Matching can then run
             // even when the manual-invoice fetch fails, because the deduction step below only
             // overwrites this seed when that fetch succeeded.
-            dbsLimits.Result.Data.LimitList.ForEach(t0 =>
+            dbsLimits.Result.Data.LimitList.ForEach(limit =>
             {
-                t0.CalculatedLimit = t0.AvailableLimit;
+                limit.CalculatedLimit = limit.AvailableLimit;
             });
 
             if (!customerList.Result.Success || customerList.Result.Data == null || customerList.Result.Data.data == null)
@@ -88,35 +88,35 @@ namespace welriDor.Common.Services
 
             //--------- Müşteri Eşleştirme ------------//
             //Clouddaki müşterilere ait faturalar alınır ve müşteri numarası(Id) ve adı faturalara eşlenir
-            result = result.Where(t0 => customerList.Result.Data.data.Any(st0 => st0.LogicalRef == t0.CustomerLogicalRef)).OrderBy(t0 => t0.DueDate).ThenBy(t0 => t0.CustomerId).ToList();
+            result = result.Where(invoice => customerList.Result.Data.data.Any(customer => customer.LogicalRef == invoice.CustomerLogicalRef)).OrderBy(invoice => invoice.DueDate).ThenBy(invoice => invoice.CustomerId).ToList();
             // Assignment needs both Code and LogicalRef to match. The filter above checks only
             // LogicalRef, so an invoice can stay in the result with CustomerId and CustomerName
             // left unset.
-            result.ForEach(t0 =>
+            result.ForEach(invoice =>
             {
-                var customer = customerList.Result.Data.data.FirstOrDefault(st0 => st0.Code == t0.CustomerCode && st0.LogicalRef == t0.CustomerLogicalRef);
+                var customer = customerList.Result.Data.data.FirstOrDefault(cloudCustomer => cloudCustomer.Code == invoice.CustomerCode && cloudCustomer.LogicalRef == invoice.CustomerLogicalRef);
                 if (customer != null)
                 {
-                    t0.CustomerId = customer.Id;
-                    t0.CustomerName = customer.Name;
+                    invoice.CustomerId = customer.Id;
+                    invoice.CustomerName = customer.Name;
                 }
             });
 
             //manuel girilen faturalar varsa müşteri limitlerinden düşürülür
             if (manuelInvoiceList.Result.Success && manuelInvoiceList.Result.Data != null)
             {
-                dbsLimits.Result.Data.LimitList.ForEach(t0 =>
+                dbsLimits.Result.Data.LimitList.ForEach(limit =>
                 {
                     // Manual invoices are summed per bank and customer pair. Example:
                     // AvailableLimit 10000 with manual invoices of 2500 and 1500 gives
                     // CalculatedLimit 6000. A pair with no manual invoices sums to 0 and keeps its
                     // full limit.
-                    t0.CalculatedLimit = t0.AvailableLimit - manuelInvoiceList.Result.Data.Where(t1 => t1.IntegrationDefinitionId == t0.BankId && t1.CustomerId == t0.CustomerId).Sum(t2 => t2.Amount);
+                    limit.CalculatedLimit = limit.AvailableLimit - manuelInvoiceList.Result.Data.Where(manualInvoice => manualInvoice.IntegrationDefinitionId == limit.BankId && manualInvoice.CustomerId == limit.CustomerId).Sum(manualInvoice => manualInvoice.Amount);
                 });
             }
 
             //----------- Banka Eşleştirme --------------//
-            erpInvoiceList = erpInvoiceList.OrderBy(t0 => t0.DueDate).ToList();
+            erpInvoiceList = erpInvoiceList.OrderBy(invoice => invoice.DueDate).ToList();
             // Invoices are walked in due-date order, so earlier-due invoices use up limit first.
             // Example: with 6000 left, invoices of 4000 (due first) and 3000 mean only the 4000
             // one gets this bank.
@@ -132,12 +132,12 @@ namespace welriDor.Common.Services
 
                 // Banks are tried from the lowest Priority value upward. A customer with no bank
                 // rows gets no assignment.
-                var customerDbsBankList = allCustomerDbsBankList.Result.Data.Where(t0 => t0.CustomerId == invoice.CustomerId).OrderBy(t0 => t0.Priority).ToList();
+                var customerDbsBankList = allCustomerDbsBankList.Result.Data.Where(customerBank => customerBank.CustomerId == invoice.CustomerId).OrderBy(customerBank => customerBank.Priority).ToList();
                 for (int j = 0; j < customerDbsBankList.Count; j++)
                 {
                     // A bank linked to the customer but without a limit record is passed over. If
                     // several records match, only the first is used.
-                    var dbsLimitableBank = dbsLimits.Result.Data.LimitList.Where(t0 => t0.CustomerId == invoice.CustomerId && t0.BankId == customerDbsBankList[j].IntegrationDefinitionId).FirstOrDefault();
+                    var dbsLimitableBank = dbsLimits.Result.Data.LimitList.Where(limit => limit.CustomerId == invoice.CustomerId && limit.BankId == customerDbsBankList[j].IntegrationDefinitionId).FirstOrDefault();
                     if (dbsLimitableBank != null)
                     {
                         // An exact fit is accepted. Example: amount 6000 against CalculatedLimit
@@ -183,12 +183,11 @@ namespace welriDor.Common.Services
         /// <returns></returns>
         public static async Task<Result<List<DbsInvoice>>> GetInvoiceMatchedWithCustomer(List<DbsInvoice> erpInvoiceList)
         {
-            var result = erpInvoiceList;
             //Müşteri bilgilerini cloudda listeler
             var customerList = GetCustomerList();
             //Clouddaki faturaların son halleri getirilir
             //(Bankaya gönderilmiş durumlar, -gecikmiş-, -banka Hatasonucu kapalılar-)
-            var sentToBaninvoiceList = GetInvoicesSentToBank();
+            var sentToBankInvoiceList = GetInvoicesSentToBank();
 
 
             if (!customerList.Result.Success || customerList.Result.Data == null || customerList.Result.Data.data == null)
@@ -202,46 +201,46 @@ namespace welriDor.Common.Services
                     Message = string.Format("Müşteri bilgileri çekilemedi. Hata: {0}", customerList.Result.Message)
                 };
             }
-            if (!sentToBaninvoiceList.Result.Success || sentToBaninvoiceList.Result.Data == null)
+            if (!sentToBankInvoiceList.Result.Success || sentToBankInvoiceList.Result.Data == null)
             {
-                Logger.Write(string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", sentToBaninvoiceList.Result.Message), LogStatus.Error, "GetInvoiceMatchedWithCustomer");
+                Logger.Write(string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", sentToBankInvoiceList.Result.Message), LogStatus.Error, "GetInvoiceMatchedWithCustomer");
 
                 return new Result<List<DbsInvoice>>
                 {
                     Data = null,
                     Success = false,
-                    Message = string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", sentToBaninvoiceList.Result.Message)
+                    Message = string.Format("Bankaya gönderilmiş durumundaki faturalar çekilemedi. Hata: {0}", sentToBankInvoiceList.Result.Message)
                 };
             }
-            for (int i = 0; i < result.Count; i++)
+            for (int i = 0; i < erpInvoiceList.Count; i++)
             {
                 // The match needs both customer code and LogicalRef. A match on only one of them
                 // counts as not matched.
-                var customer = customerList.Result.Data.data.FirstOrDefault(st0 => st0.Code == result[i].CustomerCode && st0.LogicalRef == result[i].CustomerLogicalRef);
+                var customer = customerList.Result.Data.data.FirstOrDefault(cloudCustomer => cloudCustomer.Code == erpInvoiceList[i].CustomerCode && cloudCustomer.LogicalRef == erpInvoiceList[i].CustomerLogicalRef);
                 //Fatura listesindeki müşteri cloudda bulunuyorsa clouddaki müşteri idsi ve adı dbsInvoices'e atılır. Bulunamıyorsa CustomerId,CustomerName değerleri doldurulmaz
                 if (customer != null)
                 {
                     // Invoices are marked rather than removed. Every ERP invoice stays in the
                     // result, and its SavableStatus tells the caller how to treat it.
-                    result[i].CustomerId = customer.Id;
-                    result[i].CustomerName = customer.Name;
+                    erpInvoiceList[i].CustomerId = customer.Id;
+                    erpInvoiceList[i].CustomerName = customer.Name;
 
                     // Daha önce bankaya gönderilmiş faturalar işaretlenir
-                    var invoice = sentToBaninvoiceList.Result.Data.FirstOrDefault(t0 => t0.InvoiceNo == result[i].InvoiceNo && t0.PayNo == result[i].PayNo);
+                    var invoice = sentToBankInvoiceList.Result.Data.FirstOrDefault(sentInvoice => sentInvoice.InvoiceNo == erpInvoiceList[i].InvoiceNo && sentInvoice.PayNo == erpInvoiceList[i].PayNo);
                     if (invoice != null)
                     {
-                        result[i].SavableStatus = DbsSavableStatus.PreviouslySentToBank;
+                        erpInvoiceList[i].SavableStatus = DbsSavableStatus.PreviouslySentToBank;
                     }
                 }
                 // Erpden gelen müşteri bilgisi cloudda bulunmuyorsa eşleşmedi olarak işaretlenir
                 else
                 {
-                    result[i].SavableStatus = DbsSavableStatus.CustomerNotMatched;
+                    erpInvoiceList[i].SavableStatus = DbsSavableStatus.CustomerNotMatched;
                 }
             }
             return new Result<List<DbsInvoice>>
             {
-                Data = result,
+                Data = erpInvoiceList,
                 Success = true
             };
         }
@@ -407,11 +406,6 @@ namespace welriDor.Common.Services
             Result<List<CustomerDbsBankResponseModel>> resultModel = new Result<List<CustomerDbsBankResponseModel>>();
             resultModel.Data = new List<CustomerDbsBankResponseModel>();
 
-            var requestModel = new
-            {
-            };
-
-            string requestBody = JsonConvert.SerializeObject(requestModel);
             string postUrl = FintechEhoCloudService.ConnectionApi + "/dbs/GetAllCustomerDbsBankList";
 
             // This endpoint is called with GET and no content. The other calls send POST with a

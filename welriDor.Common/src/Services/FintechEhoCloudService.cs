@@ -256,11 +256,11 @@ namespace welriDor.Common.Services
 
             // Dates are sent as day-only strings, so the time of day is dropped: for example
             // 2024-03-05 17:30 is sent as "2024-03-05".
-            string postReq = ConnectionApi + "/Currency/GetExchangeRates?dtStart=" + dtStart.ToString("yyyy-MM-dd") + "&dtEnd=" + dtEnd.ToString("yyyy-MM-dd");
+            string postUrl = ConnectionApi + "/Currency/GetExchangeRates?dtStart=" + dtStart.ToString("yyyy-MM-dd") + "&dtEnd=" + dtEnd.ToString("yyyy-MM-dd");
 
             HttpRequestMessage httpRequestMessage = new HttpRequestMessage
             {
-                RequestUri = new Uri(postReq),
+                RequestUri = new Uri(postUrl),
                 Method = HttpMethod.Post,
                 Headers = { { "Authorization", "Bearer " + AccessToken }, { "IdmToken", IdmToken } },
             };

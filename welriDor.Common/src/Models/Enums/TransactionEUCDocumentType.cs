@@ -6,7 +6,7 @@ namespace welriDor.Common.Models.Enums
     /// </summary>
     public enum TransactionEUCDocumentType
     {
-        InvloveemOpn = 3,
-        InvloveemClsd = 4
+        PnoteOpn = 3,
+        PnoteClsd = 4
     }
 }

@@ -6,7 +6,7 @@ namespace welriDor.Common.Models.Enums
     /// </summary>
     public enum TransactionLCDocumentType
     {
-        GlveemOpn = 1,
-        GlveemClsd = 2
+        ChequeOpn = 1,
+        ChequeClsd = 2
     }
 }

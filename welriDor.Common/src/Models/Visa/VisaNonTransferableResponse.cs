@@ -5,7 +5,7 @@ namespace welriDor.Common.Models.Visa
     /// <summary>
     /// Marks every id in Ids as transferable or non-transferable in a single call.
     /// </summary>
-    public class VisaNonTransaferableResponse
+    public class VisaNonTransferableResponse
     {
         public List<string> Ids { get; set; }
         public bool IsNoneTransferable { get; set; }
