@@ -1,4 +1,4 @@
--- Part of the SQL Server stand-in: made-up rows for the plug-in's DBS objects (003_fenmeLia/sql/dbs.sql), run
+-- Part of the SQL Server stand-in: made-up rows for the plug-in's DBS objects (fenmeLia/sql/dbs.sql), run
 -- after that script: customer 120.01.002 is a DBS customer with invoice FAT2024000001 in two instalments, whose
 -- ERP customer movements are in erp-schema.sql.
 UPDATE TBLCASABITEK SET EHODBSCARI = 'E' WHERE CARI_KOD = '120.01.002';
