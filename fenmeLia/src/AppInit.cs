@@ -44,14 +44,14 @@ namespace fenmeLia
                 ExecuteAction = "{}",
                 GetConfig = "{\"type\":\"user\"}",
                 PluginIconBase64String = "iVBORw0KGgoAAAANSUhEUgAAADAAAAAwCAYAAABXAvmHAAAAAXNSR0IArs4c6QAAAERlWElmTU0AKgAAAAgAAYdpAAQAAAABAAAAGgAAAAAAA6ABAAMAAAABAAEAAKACAAQAAAABAAAAMKADAAQAAAABAAAAMAAAAADbN2wMAAADyElEQVRoBe1afUgUQRR/u/dRlx/Zd6ciGlkWRJRaEFFKZWqRUmFEEv4R9Fd/9I8RkUkfBkZQUFQWJBJUBFlQaFp0RWJgZSZiGImEphlaEd7pfXjNrN3enXc7zOwsdQsO3O3se29mfr97783szY4AuMy+lQgedyUIkAVer1WSReqXIPSDF2xgMJbCcHGvMAHe1YZpRCpmBVzDYDCtNIB5x1VksEbBKJLFFhwtohQ2kQyThA2FvBjxMU8iIHmAZKADnagDjESIuidgJNILozx6eAUcOrgMrAtnhNHSib4NOqC07A3U3PlM14BgxUSgqDAZKk6kE7qjUy2Yb4HqK+vBbBbhRs0nukYKVkwE8rYkyN2MjLjgqa0fnK5xWUZTSU6KhszVc0EQBKi6uE5qwkOCiUBUlEnGmL29Hlpah+R7lsqB/akSeC1IMBEIBKkWPO7D94tjD/CSUE0gkIyaulYkuAkYDYKUjLQkRkc9MO6dsA5HorfPDvXP+mi7A24C7c0FkLYkjnrAF68GIAvlj69gErPipkHlyQwpnIr3LGIiwL2QJVijfFiorvHWifVj6eJY2f7y9U65bjYb5DpNhZtAuEFOn2sDPEtdqvIDC7QzGQVoasiXRXaHR66zVrhDaPKADx9/geNnWiWxDYULnvPXZswLMsMzjygKQTK1N5p7YGh4LAjL5HusRPg1K5oT2Ls7BXKy4wHPTvjRY+um+BCw3r+zUIhChUDzELJYjPCkNgfG0VypVZiQeHF7YMwZPgGVwDscbhIeZh23Bzbk1UFSIv1U2t3zmxkkqQETgXC519n1C74O2KGiLB2MaHqkKSajCHjF1aIwEVDKPbvdDS+bBsBkootInMTHTr3TAj//owRG4XJ74W5tjyaAWDuh+8lYe/2H9kwhFA5X9/tdkJIcE6TK3dkg3dffzwmSB9640D+5jfl10NzyPVDMXOf2wGTwGEFsrFn6kNDgfElMoJ+9lPri9kDlhfYQD3R0/pDGu/egR2lccKL143XLoKKeVsFN4Ej5W8WxikpsijqtFNwEpnKA0xXcHpjKAU4PqJ5GM1fN4Rza35ynL6YQwtuJvvL8Ua6qrUVfe9/VjNaDzVn+94qBY/hsSFcmAnWNfVCyL1XqD28zFmxLIvWtSofHYCkGmF5YTtug4+NPcI55YHlaHMRE+/dJaduT7PrRI/nZ8x/gWnUXySxEJ8DMm0pPySHGkShQncSRQmaKwP/2BHrRjc4e6LUg7OhFNzo4odeCsOv+sIeIj6zgUx9ox/K2LsJJCnmEFWNG2P8AJvQgJjcNs+IAAAAASUVORK5CYII=",
-                GetExtension = SetMenuExtension()
+                GetExtension = GetMenuExtension()
             };
 
             // The log level setting starts at Off, which turns file logging off until a user
             // raises it.
             PluginInfo.Widgets = new System.Collections.Generic.List<PluginWidgetInfo>
             {
-                new PluginWidgetInfo{ tag = 1,
+                new PluginWidgetInfo{ tag = AppHelper.WidgetSettingTagId,
                 name = "Online Hesap Özeti Uygulaması",
                 header = "Online Hesap Özeti Uygulaması",
                 description = PluginInfo.PluginDescription,
@@ -72,7 +72,7 @@ namespace fenmeLia
         {
         }
 
-        private string SetMenuExtension()
+        private string GetMenuExtension()
         {
             return string.Empty;
         }
@@ -162,7 +162,7 @@ namespace fenmeLia
                 NTraceBase<NTraceMsgPack, NTrace>.TraceSettings = new NTraceSettings()
                 {
                     AutoFlush = true,
-                    EnableFileLog = logLevel == LogLevel.Off ? false : true,
+                    EnableFileLog = logLevel != LogLevel.Off,
                     FileLogPath = "PluginTestAppLogs\\log.txt",
                     FileMaxCount = 10,
                     FileMaxSize = 10,
@@ -266,8 +266,7 @@ namespace fenmeLia
                                         
             // Both cultures are set only on the calling thread, so UI text and number or date
             // formatting inside the dashboard follow Turkish rules.
-            CultureInfo culture = new CultureInfo("tr");
-            Thread.CurrentThread.CurrentUICulture = culture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("tr");
             Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
 
             // The theme is read before the dashboard is created, so the form picks up the colours
@@ -312,22 +311,19 @@ namespace fenmeLia
             // This call throws WebView2RuntimeNotFoundException when no runtime is installed. That
             // is caught below before any dashboard window is created. Other exceptions are not
             // caught here and reach the host.
-            string webView = CoreWebView2Environment.GetAvailableBrowserVersionString();
+            CoreWebView2Environment.GetAvailableBrowserVersionString();
             ProcessHelper.Dashboard = new Dashboard();
 
             // The request's parent handle is read and stored on AppHelper before the dashboard is
-            // re-parented, and line 289 then reads that stored value.
+            // re-parented, and the assignment below then reads that stored value.
             SetParent(ProcessHelper.Dashboard.Handle, ParseFormHandle(request));
 
             ProcessHelper.Dashboard.MainERPFormHandleId = AppHelper.MainERPFormHandleId;
             ProcessHelper.Dashboard.Show();
 
-            IntPtr Host;
-            Host = ProcessHelper.Dashboard.Handle;
-
             // The host receives the dashboard's own window handle, in the form PluginHelper
             // produces.
-            return PluginHelper.GetPluginHandle(Host.ToString());
+            return PluginHelper.GetPluginHandle(ProcessHelper.Dashboard.Handle.ToString());
             }
             catch (Microsoft.Web.WebView2.Core.WebView2RuntimeNotFoundException)
             {
@@ -364,23 +360,23 @@ namespace fenmeLia
 
                     if (ThemeInfo != null && ThemeInfo.GetValue("ActiveBorderColor") != null)
                     {
-                        string key = ThemeInfo["ActiveBorderColor"].ToString();
+                        string activeBorderColor = ThemeInfo["ActiveBorderColor"].ToString();
 
-                        if (!string.IsNullOrEmpty(key) && key.Length > 0)
+                        if (!string.IsNullOrEmpty(activeBorderColor) && activeBorderColor.Length > 0)
                         {
                             // The first two characters of the host value are dropped and "#" is
                             // put in front. A value shorter than two characters throws, and the
                             // catch keeps the colour already set.
-                            LogoBaseForm.DefaultThemeColor = $"#{key.Substring(2)}";
+                            LogoBaseForm.DefaultThemeColor = $"#{activeBorderColor.Substring(2)}";
                         }
                     }
                     if (ThemeInfo != null && ThemeInfo.GetValue("PassiveBorderColor") != null)
                     {
-                        string key = ThemeInfo["PassiveBorderColor"].ToString();
+                        string passiveBorderColor = ThemeInfo["PassiveBorderColor"].ToString();
 
-                        if (!string.IsNullOrEmpty(key) && key.Length > 0)
+                        if (!string.IsNullOrEmpty(passiveBorderColor) && passiveBorderColor.Length > 0)
                         {
-                            LogoBaseForm.DefaultPassiveThemeColor = $"#{key.Substring(2)}";
+                            LogoBaseForm.DefaultPassiveThemeColor = $"#{passiveBorderColor.Substring(2)}";
                         }
                     }
                 }

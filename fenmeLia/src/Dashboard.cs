@@ -81,7 +81,7 @@ namespace fenmeLia
             webView2.CoreWebView2.Navigate(_dashboardAddress);
         }
 
-        public void ClearAppBrowserCahce()
+        public void ClearAppBrowserCache()
         {
             _ = webView2.CoreWebView2.CallDevToolsProtocolMethodAsync("Network.clearBrowserCache", "{}");
         }

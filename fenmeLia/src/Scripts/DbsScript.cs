@@ -57,8 +57,7 @@ namespace fenmeLia.Scripts
 
                 if (customerList != null && customerList.erpCustomerListForDBS.Count > 0)
                 {
-                    var result = JsonConvert.SerializeObject(customerList.erpCustomerListForDBS);
-                    return result;
+                    return JsonConvert.SerializeObject(customerList.erpCustomerListForDBS);
                 }
                 else
                 {
@@ -104,10 +103,10 @@ namespace fenmeLia.Scripts
                 openLookup.ViewName = "CARIANA";
                 openLookup.WhereClause = "ISLETME_KODU NOT IN (-3) AND (C_YEDEK1 <> 'C' OR C_YEDEK1 IS NULL)";
                 dynamic jsonContent = JObject.Parse(AppHelper.Instance().OpenLookUp(openLookup));
-                string checkResult = jsonContent.result_Data;
-                if (!string.IsNullOrEmpty(checkResult))
+                string customerCode = jsonContent.result_Data;
+                if (!string.IsNullOrEmpty(customerCode))
                 {
-                    var erpCustomerInfo = DbsProcessHelper.GetErpCustomerInfoFromDb(checkResult);
+                    var erpCustomerInfo = DbsProcessHelper.GetErpCustomerInfoFromDb(customerCode);
                     // The reply is sent back as a call to a page function rather than as a return
                     // value; the returned task is discarded, so failures inside the script call
                     // are not caught here.
@@ -154,8 +153,7 @@ namespace fenmeLia.Scripts
                         // Matching errors get their own message, including the inner exception, so
                         // they can be told apart from errors while reading invoices.
                         var invoiceListMatchedWithCustomer = FintechEhoCloudDbsService.GetInvoiceMatchedWithCustomer(invoiceList).Result;
-                        var result = JsonConvert.SerializeObject(invoiceListMatchedWithCustomer).ToString();
-                        return result;
+                        return JsonConvert.SerializeObject(invoiceListMatchedWithCustomer);
                     }
                     catch (Exception ex)
                     {

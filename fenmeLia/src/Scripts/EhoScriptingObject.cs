@@ -78,8 +78,7 @@ namespace fenmeLia.Scripts
         {
             DorlevelNetLookUp dorlevelNetLook = new DorlevelNetLookUp();
             string lookupResult = string.Empty;
-            string selectedWindow = windowName;
-            switch (selectedWindow)
+            switch (windowName)
             {
                 case "ReceiptSerialNo":
                     dorlevelNetLook.LookUpFields.Add(new DorlevelLookUpFields() { FieldCaption = "Seri Kodu", FieldName = "SERI_NO", FieldType = 1 });
@@ -227,17 +226,17 @@ namespace fenmeLia.Scripts
         public string PosFisiOlustur(string bankPosTransactions, bool isGroupByMerchantNumber = false)
         {
             List<BankPosFisBilgisi> result = new List<BankPosFisBilgisi>();
-            var getAllTransactions = JsonConvert.DeserializeObject<List<BankPosTransaction>>(bankPosTransactions);
+            var allTransactions = JsonConvert.DeserializeObject<List<BankPosTransaction>>(bankPosTransactions);
             if (isGroupByMerchantNumber)
             {
                 // GroupBy keeps the order in which each merchant number first appears, so the
                 // output vouchers follow the input order of merchants.
-                var allData = getAllTransactions.GroupBy(g => new { g.merchantNumber }).Select(s => new { s.Key.merchantNumber, Datas = s.ToList() }).ToList();
+                var allData = allTransactions.GroupBy(g => new { g.merchantNumber }).Select(s => new { s.Key.merchantNumber, Datas = s.ToList() }).ToList();
                 foreach (var item in allData)
                     result.AddRange(ProcessHelper.PosFisiOlustur(item.Datas));
             }
             else
-                result.AddRange(ProcessHelper.PosFisiOlustur(getAllTransactions));
+                result.AddRange(ProcessHelper.PosFisiOlustur(allTransactions));
 
             return JsonConvert.SerializeObject(result);
         }
@@ -285,7 +284,7 @@ namespace fenmeLia.Scripts
         public void OpenPosSlip(string ficheNo, bool isEditMode = false)
         {
             // Insert is the default mode; edit mode is used only when requested.
-            ModeTypes modeType = (isEditMode == true) ? ModeTypes.edit : ModeTypes.@new;
+            ModeTypes modeType = isEditMode ? ModeTypes.edit : ModeTypes.@new;
 
             List<string> keyParams = new List<string>();
             // The form is keyed by serial number then voucher number, in that order, taken from
@@ -297,35 +296,32 @@ namespace fenmeLia.Scripts
 
             // The two numeric arguments select which form the host opens; keyParams must match
             // that form's key order.
-            fenmeLia.VeldaTia.AppHelper.Instance().OpenDorlevelForm(11, 2, keyParams, modeType);
+            AppHelper.Instance().OpenDorlevelForm(11, 2, keyParams, modeType);
         }
 
-        public int GetTransferCountList(string uniqueId)
+        public int GetTransferCountList(string transferReportRows)
         {
-            // Despite its name, the parameter carries a JSON list of transfer report rows, not a
-            // single id.
-            List<TransferReportModel> orderList = JsonConvert.DeserializeObject<List<TransferReportModel>>(uniqueId);
+            List<TransferReportModel> orderList = JsonConvert.DeserializeObject<List<TransferReportModel>>(transferReportRows);
 
-            int sendTransFicheSTATUS_ = ProcessHelper.GetTransferReportFicheStatus(orderList);
-            return sendTransFicheSTATUS_;
+            return ProcessHelper.GetTransferReportFicheStatus(orderList);
         }
 
         /// <summary>
         /// Any exception during parsing or checking is caught and returned as a single entry with
         /// ErrorMessage set, so the page always receives a JSON array rather than a failure.
         /// </summary>
-        public string SaveRuleDefinitionFromExcelSheet(string cloumnsHeader, string ruleDefinitions, string idmToken, string tenantId, string requiredFieldMessages)
+        public string SaveRuleDefinitionFromExcelSheet(string columnsHeader, string ruleDefinitions, string idmToken, string tenantId, string requiredFieldMessages)
         {
             List<RuleDefinitionsResponseDorlevel> result = new List<RuleDefinitionsResponseDorlevel>();
 
             try
             {
                 List<SlipSettings> slipSettings = JsonConvert.DeserializeObject<List<SlipSettings>>(ruleDefinitions);
-                List<ExcelColumnHeader> excelColumnHeader = JsonConvert.DeserializeObject<List<ExcelColumnHeader>>(cloumnsHeader);
+                List<ExcelColumnHeader> excelColumnHeader = JsonConvert.DeserializeObject<List<ExcelColumnHeader>>(columnsHeader);
                 // Each required-field message arrives as a string array; the list is passed
                 // through unchanged to the checker.
-                var RequiredFieldMessageList = JsonConvert.DeserializeObject<List<string[]>>(requiredFieldMessages);
-                result = ProcessHelper.GetRuleDefinitionsCheckFromExcelSheetDorlevel(excelColumnHeader, slipSettings, idmToken, tenantId, RequiredFieldMessageList);
+                var requiredFieldMessageList = JsonConvert.DeserializeObject<List<string[]>>(requiredFieldMessages);
+                result = ProcessHelper.GetRuleDefinitionsCheckFromExcelSheetDorlevel(excelColumnHeader, slipSettings, idmToken, tenantId, requiredFieldMessageList);
 
             }
             catch (Exception exp)
@@ -432,7 +428,7 @@ namespace fenmeLia.Scripts
 
         public void ClearBrowserCahce()
         {
-            _dashboard.ClearAppBrowserCahce();
+            _dashboard.ClearAppBrowserCache();
         }
         public void OpenWebBrowser(string url)
         {

@@ -62,9 +62,8 @@ namespace fenmeLia.Scripts
             // Each ';'-separated code is parsed as an integer and re-quoted, so "1;02" becomes
             // "'1','2'". A non-numeric part throws here, outside the try block.
             bankCode = String.Join(",", bankCode.Split(';').Select(i => $"'{Convert.ToInt32(i)}'"));
-            List<PayableFicheModel> fiches = fenmeLia.Process.ProcessHelper.GetPayableFiches(startDate, endDate, bankCode);
-            string result = JsonConvert.SerializeObject(fiches);
-            return result;
+            List<PayableFicheModel> fiches = ProcessHelper.GetPayableFiches(startDate, endDate, bankCode);
+            return JsonConvert.SerializeObject(fiches);
         }
 
         public void SelectIban(string type, bool isReceiver, string ficheNo)

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using welriDor.Common.Utility;
 
 namespace fenmeLia.VeldaTia
 {
@@ -387,13 +388,13 @@ namespace fenmeLia.VeldaTia
                     // The setting is matched by its full display name, so changing
                     // LogLevelWidgetSettingName breaks lookups of values already saved under the
                     // old name.
-                    var lap = widget.settings.FirstOrDefault(f => !string.IsNullOrEmpty(f.name) && f.name == LogLevelWidgetSettingName);
+                    var logLevelSetting = widget.settings.FirstOrDefault(f => !string.IsNullOrEmpty(f.name) && f.name == LogLevelWidgetSettingName);
 
-                    if (lap != null)
+                    if (logLevelSetting != null)
                     {
                         // TryParse writes default(LogLevel) into result on failure, so Off is
                         // restored explicitly. It accepts names or numbers, e.g. "4" or "Info".
-                        if (!Enum.TryParse(lap.value, out result))
+                        if (!Enum.TryParse(logLevelSetting.value, out result))
                         {
                             result = LogLevel.Off;
                         }
@@ -460,27 +461,27 @@ namespace fenmeLia.VeldaTia
         {
             try
             {
-                int H = 0;
-                int W = 0;
-                int Top = 0;
-                int Left = 0;
+                int height = 0;
+                int width = 0;
+                int top = 0;
+                int left = 0;
 
                 if (maximizeData != null && maximizeData.Type != JTokenType.Null)
                 {
-                    W = maximizeData["width"].Value<int>();
-                    H = maximizeData["height"].Value<int>();
-                    Left = maximizeData["left"].Value<int>();
-                    Top = maximizeData["top"].Value<int>();
+                    width = maximizeData["width"].Value<int>();
+                    height = maximizeData["height"].Value<int>();
+                    left = maximizeData["left"].Value<int>();
+                    top = maximizeData["top"].Value<int>();
                 }
 
                 // A rectangle with both sizes zero, or a null payload, leaves the previous values
                 // in place.
-                if (H > 0 || W > 0)
+                if (height > 0 || width > 0)
                 {
-                    LogoBaseForm.FormMaxHeight = H;
-                    LogoBaseForm.FormMaxWidth = W;
-                    LogoBaseForm.FormTopPosition = Top;
-                    LogoBaseForm.FormLeftPosition = Left;
+                    LogoBaseForm.FormMaxHeight = height;
+                    LogoBaseForm.FormMaxWidth = width;
+                    LogoBaseForm.FormTopPosition = top;
+                    LogoBaseForm.FormLeftPosition = left;
                 }
 
             }
@@ -515,7 +516,7 @@ namespace fenmeLia.VeldaTia
         /// <summary>
         /// formu açmaya yarar formId verilen cinsten bir ekran açılır
         /// </summary>
-        public string OpenForm(string formId, ModeTypes? modeParam = null, string refId = "0")
+        public string OpenForm(string formId, ModeTypes? modeParam = null, string refId = Constant.DefaultEmptyRefId)
         {
             try
             {
@@ -619,13 +620,13 @@ namespace fenmeLia.VeldaTia
         /// Host uygulamadaki Rest Panelini yönetmeye yarar. Bu metod genel geçerli mail,metin,dosya indirme,dosya upload, application registry gibi restful servisleri çağırır
         /// </summary>
         /// <param name="method">restservis cağrı tipi (POST, GET, PUT, DELETE, PATCH)</param>
-        /// <param name="urlPram">restservis adresi ve parametreleri backslash ile ayrılabilir</param>
+        /// <param name="urlParam">restservis adresi ve parametreleri backslash ile ayrılabilir</param>
         /// <param name="content">restservise gönder</param>
         /// <param name="restApiVersion">hedef restapi versiyon bilgisi</param>
         /// <param name="firmNo">çalışılan firma </param>
         /// <param name="username">request üzerinde kullanılan username</param>
         /// <param name="password">request üzerinde kullanılan passsword</param>
-        public string RestCall(RestMethod method, string urlPram, string content, string restApiVersion = "", string firmNo = "0", string username = "", string password = "")
+        public string RestCall(RestMethod method, string urlParam, string content, string restApiVersion = "", string firmNo = Constant.DefaultEmptyFirmNo, string username = "", string password = "")
         {
             try
             {
@@ -635,15 +636,15 @@ namespace fenmeLia.VeldaTia
 
 
                 // An explicit restApiVersion overrides the one set in Load.
-                var preferedRestVersiyon = !string.IsNullOrEmpty(restApiVersion) ? restApiVersion : _restServiceVersion;
+                var preferredRestVersion = !string.IsNullOrEmpty(restApiVersion) ? restApiVersion : _restServiceVersion;
 
                 HostExecutionReq reqParam = new HostExecutionReq
                 {
                     actType = HostActionType.restApi.ToString(),
                     restMethod = method.ToString(),
-                    urlParam = urlPram,
+                    urlParam = urlParam,
                     content = content,
-                    restApiVer = preferedRestVersiyon,
+                    restApiVer = preferredRestVersion,
                     firmId = firmNo,
                     progId = _progId,
                     username = username,
@@ -665,27 +666,27 @@ namespace fenmeLia.VeldaTia
         /// </summary>
         /// <typeparam name="T">Dönülecek result nesnesinin data tipi</typeparam>
         /// <param name="method">restservis cağrı tipi (POST, GET, PUT, DELETE, PATCH)</param>
-        /// <param name="urlPram">restservis adresi ve parametreleri backslash ile ayrılabilir</param>
+        /// <param name="urlParam">restservis adresi ve parametreleri backslash ile ayrılabilir</param>
         /// <param name="content">restservise gönder</param>
         /// <param name="firmNo">çalışılan firma </param>
         /// <param name="username">request üzerinde kullanılan username</param>
         /// <param name="password">request üzerinde kullanılan passsword</param>
-        public HostRestCallResult<T> RestCall<T>(RestMethod method, string urlPram, string content, string restApiVersion = "", string firmNo = "0", string username = "", string password = "")
+        public HostRestCallResult<T> RestCall<T>(RestMethod method, string urlParam, string content, string restApiVersion = "", string firmNo = Constant.DefaultEmptyFirmNo, string username = "", string password = "")
         {
             try
             {
                 if (string.IsNullOrEmpty(restApiVersion) && string.IsNullOrEmpty(_restServiceVersion)) throw new Exception("Rest versiyon bilgisi ya da AppInit rest servis tipi set edilmelidir");
 
-                var preferedRestVersiyon = !string.IsNullOrEmpty(restApiVersion) ? restApiVersion : _restServiceVersion;
+                var preferredRestVersion = !string.IsNullOrEmpty(restApiVersion) ? restApiVersion : _restServiceVersion;
 
 
                 HostExecutionReq reqParam = new HostExecutionReq
                 {
                     actType = HostActionType.restApi.ToString(),
                     restMethod = method.ToString(),
-                    urlParam = urlPram,
+                    urlParam = urlParam,
                     content = content,
-                    restApiVer = preferedRestVersiyon,
+                    restApiVer = preferredRestVersion,
                     firmId = firmNo,
                     progId = _progId,
                     username = username,
@@ -802,7 +803,7 @@ namespace fenmeLia.VeldaTia
             {
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, new IntPtr(0));
 
-                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainFormHandle, AppInit.GWL_EXSTYLE) | 0u | 128u);
+                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainFormHandle, AppInit.GWL_EXSTYLE) | AppInit.WS_OVERLAPPED | AppInit.WS_EX_TOOLWINDOW);
 
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, MainERPFormHandleId);
 
@@ -824,7 +825,7 @@ namespace fenmeLia.VeldaTia
             {
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, new IntPtr(0));
 
-                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainForm.Handle, AppInit.GWL_EXSTYLE) | 0u | 128u);
+                AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_EXSTYLE, AppInit.GetWindowLong(mainForm.Handle, AppInit.GWL_EXSTYLE) | AppInit.WS_OVERLAPPED | AppInit.WS_EX_TOOLWINDOW);
 
                 AppInit.SetWindowLong(targetForm.Handle, AppInit.GWL_HWNDPARENT, MainERPFormHandleId);
 

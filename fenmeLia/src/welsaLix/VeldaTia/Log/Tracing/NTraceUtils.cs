@@ -22,7 +22,6 @@ namespace welsaLix.VeldaTia.Log.Tracing
             TMsgPack content
         ) where TMsgPack : NTraceMsgPack
         {
-            var msgPack = content;
             var cat = content.GetCategoryString();
 
             // With a category the categorized delegate is used for both lines, otherwise the plain
@@ -32,12 +31,12 @@ namespace welsaLix.VeldaTia.Log.Tracing
             else
                 writelineDlg(content.ToString());
 
-            if (Common.Common.Assigned(msgPack.Ex))
+            if (Common.Common.Assigned(content.Ex))
             {
                 if (Common.Common.Assigned(cat))
-                    writelineCtgDlg(GetBaseExceptionMessage(msgPack.Ex), cat);
+                    writelineCtgDlg(GetBaseExceptionMessage(content.Ex), cat);
                 else
-                    writelineDlg(GetBaseExceptionMessage(msgPack.Ex));
+                    writelineDlg(GetBaseExceptionMessage(content.Ex));
             }
         }
 
@@ -46,16 +45,13 @@ namespace welsaLix.VeldaTia.Log.Tracing
             TMsgPack content
         ) where TMsgPack : NTraceMsgPack
         {
-            var msgPack = content;
-            var cat = content.GetCategoryString();
-
             // The pack itself goes along with each line, so the sink can read its fields beyond
             // the text.
-            writelineDlg(content.ToString(), msgPack);
+            writelineDlg(content.ToString(), content);
 
-            if (Common.Common.Assigned(msgPack.Ex))
+            if (Common.Common.Assigned(content.Ex))
             {
-                writelineDlg(GetBaseExceptionMessage(msgPack.Ex), msgPack);
+                writelineDlg(GetBaseExceptionMessage(content.Ex), content);
             }
         }
 
@@ -65,12 +61,12 @@ namespace welsaLix.VeldaTia.Log.Tracing
         /// </summary>
         private static String FetchDetailsAndReturnRealMsg(Exception ex, StringBuilder sb = null)
         {
-            String InnerExMsg = String.Empty;
+            String innerExMsg = String.Empty;
 
             // The recursive result wins in the return below, so without a builder the innermost
             // exception's message is returned.
             if (Common.Common.Assigned(ex.InnerException))
-                InnerExMsg = FetchDetailsAndReturnRealMsg(ex.InnerException, sb);
+                innerExMsg = FetchDetailsAndReturnRealMsg(ex.InnerException, sb);
 
             if (Common.Common.Assigned(sb))
             {
@@ -87,7 +83,7 @@ namespace welsaLix.VeldaTia.Log.Tracing
 
             // With a builder, the innermost frame returns the full text and outer frames pass that
             // on, so the result is identical to sb.ToString().
-            return (Common.Common.Assigned(InnerExMsg) ? InnerExMsg :
+            return (Common.Common.Assigned(innerExMsg) ? innerExMsg :
                     Common.Common.Assigned(sb) ? sb.ToString() :
                     ex.Message);
         }
