@@ -381,7 +381,7 @@ namespace fenmeLia
                         var transferErpAmount = transferAmount;
 
                         var Banka_List = ProcessHelper.GetBnkHesSabitDetailFromBankCode(accountSummaryItem.ErpBankCode);
-                        var Banka_Ref = ProcessHelper.GetErpFromBnkDebt(accountSummaryItem.DebtorIban);
+                        var Banka_Ref = ProcessHelper.GetErpBankCodeByDebtorIban(accountSummaryItem.DebtorIban);
 
                         // Amounts in other currencies are converted with the row's rate and
                         // rounded to 4 decimals, e.g. 100 × 32.45678 = 3245.678.

@@ -104,7 +104,7 @@ namespace fenmeLia.Process
         /// GetErpCustomerInfoFromDb
         /// </summary>
         /// <returns> ErpCustomerForDBS </returns>
-        public static ErpCustomerForDBS GetErpCustomerInfoFromDb(string netHesCode)
+        public static ErpCustomerForDBS GetErpCustomerInfoFromDb(string erpCustomerCode)
         {
             string query = @"
                             SELECT TOP 1 
@@ -130,7 +130,7 @@ namespace fenmeLia.Process
 
                     using (SqlCommand cmd = new SqlCommand(query, sqlConnection))
                     {
-                        cmd.Parameters.AddWithValue("code", netHesCode);
+                        cmd.Parameters.AddWithValue("code", erpCustomerCode);
                         SqlDataReader reader = cmd.ExecuteReader();
 
                         while (reader.Read())
@@ -351,11 +351,11 @@ namespace fenmeLia.Process
         /// GetDorlevelOpStat
         /// </summary>        
         /// <returns> int </returns>
-        public static int GetDorlevelOpStat(welriDor.Common.Models.Enums.DbsErpInvoiceStatus processType)
+        public static int GetDorlevelOpStat(welriDor.Common.Models.Enums.DbsErpInvoiceStatus erpInvoiceStatus)
         {
             int state = 0;
 
-            switch (processType)
+            switch (erpInvoiceStatus)
             {
                 case welriDor.Common.Models.Enums.DbsErpInvoiceStatus.Charged:
                     state = 2;

@@ -19,9 +19,9 @@ namespace fenmeLia.Process
         /// number and currency to the lists, in the same order. On any error the failure is logged
         /// and a partly filled or empty model is returned instead of throwing.
         /// </summary>
-        public static AccountDefinitionModalList GetErpCustomerCodeFromDb(string netHesCode)
+        public static AccountDefinitionModalList GetErpCustomerCodeFromDb(string erpCustomerCode)
         {
-            string procedureName = "SELECT CARI_KOD, dbo.TRK(CARI_ISIM) as CARI_ISIM, bankaSabit.IBANNO AS IBANNO, bankaSabit.BANKAHESNO AS BANKAHESNO, bankaSabit.YEDEK3 AS DOVIZTIPI " +
+            string query = "SELECT CARI_KOD, dbo.TRK(CARI_ISIM) as CARI_ISIM, bankaSabit.IBANNO AS IBANNO, bankaSabit.BANKAHESNO AS BANKAHESNO, bankaSabit.YEDEK3 AS DOVIZTIPI " +
             " FROM TBLCASABIT sabit WITH(NOLOCK) " +
             "INNER JOIN TBLCABNKSABIT bankaSabit WITH(NOLOCK) ON sabit.CARI_KOD = bankaSabit.CARIKODU " +
             "WHERE sabit.CARI_KOD=@code";
@@ -32,9 +32,9 @@ namespace fenmeLia.Process
                 {
                     if (connection.State != ConnectionState.Open)
                         connection.Open();
-                    using (var command = new SqlCommand(procedureName, connection))
+                    using (var command = new SqlCommand(query, connection))
                     {
-                        command.Parameters.AddWithValue("code", netHesCode);
+                        command.Parameters.AddWithValue("code", erpCustomerCode);
 
                         SqlDataReader dataReader = command.ExecuteReader();
                         while (dataReader.Read())
@@ -66,7 +66,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static AccountDefinitionModal GetErpBankCodeFromDb(string netHesCode)
         {
-            string procedureName = "SELECT TOP 1 NETMUHKODU, ACIKLAMA, IBANNO, DOVIZTIPI, BANKAHESNO " +
+            string query = "SELECT TOP 1 NETMUHKODU, ACIKLAMA, IBANNO, DOVIZTIPI, BANKAHESNO " +
              " FROM TBLBNKHESSABIT WHERE NETHESKODU = @code ";
             AccountDefinitionModal data = new AccountDefinitionModal();
             try
@@ -75,7 +75,7 @@ namespace fenmeLia.Process
                 {
                     if (connection.State != ConnectionState.Open)
                         connection.Open();
-                    using (var command = new SqlCommand(procedureName, connection))
+                    using (var command = new SqlCommand(query, connection))
                     {
                         command.Parameters.AddWithValue("code", netHesCode);
 
@@ -109,29 +109,28 @@ namespace fenmeLia.Process
             // Throws before the try if the currency is not in DorlevelCurrencyTypes, so the caller
             // sees that exception.
             short erpCurrencyKod = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
-            string stockCommand = string.Empty;
-            string procedureName = @"SELECT TOP 1 dbo.TRK(NETHESKODU) AS NETHESKODU, ACIKLAMA FROM TBLBNKHESSABIT ";
+            string query = @"SELECT TOP 1 dbo.TRK(NETHESKODU) AS NETHESKODU, ACIKLAMA FROM TBLBNKHESSABIT ";
             // Local lira accounts are stored with DOVIZTIPI 0. Foreign currencies go through the
             // KUR table, which maps the card's DOVIZTIPI to the ERP currency number.
             if (currency == "TL" || currency == "TRY")
             {
-                procedureName += @"WHERE KILIT <> 'E' AND DURUM=0 AND DOVIZTIPI =0 AND HESAPTIPI IN(0,7,14)"+ stockCommand;
+                query += @"WHERE KILIT <> 'E' AND DURUM=0 AND DOVIZTIPI =0 AND HESAPTIPI IN(0,7,14)";
 
             }
             else
             {
-                procedureName += @"B INNER JOIN DORLEVEL..KUR K ON B.DOVIZTIPI=K.SIRA WHERE B.KILIT <> 'E' AND B.DURUM=0 AND K.NETSISSIRA = @erpCurrency AND B.HESAPTIPI IN(0,7,14)"+ stockCommand;
+                query += @"B INNER JOIN DORLEVEL..KUR K ON B.DOVIZTIPI=K.SIRA WHERE B.KILIT <> 'E' AND B.DURUM=0 AND K.NETSISSIRA = @erpCurrency AND B.HESAPTIPI IN(0,7,14)";
 
             }
             string ibanOrAccount = iban;
             // The IBAN wins over the account number whenever it passes the match check.
             if (CommonHelper.IsIbanMatch(iban) && !string.IsNullOrEmpty(iban))
             {
-                procedureName += @" AND IBANNO = @ibanOrAccountNo";
+                query += @" AND IBANNO = @ibanOrAccountNo";
             }
             else if (!string.IsNullOrEmpty(accountNo))
             {
-                procedureName += @" AND BANKAHESNO = @ibanOrAccountNo";
+                query += @" AND BANKAHESNO = @ibanOrAccountNo";
                 ibanOrAccount = accountNo;
             }
             try
@@ -140,7 +139,7 @@ namespace fenmeLia.Process
                 {
                     if (connection.State != ConnectionState.Open)
                         connection.Open();
-                    using (var command = new SqlCommand(procedureName, connection))
+                    using (var command = new SqlCommand(query, connection))
                     {
                         command.Parameters.AddWithValue("ibanOrAccountNo", ibanOrAccount?.Trim());
                         // Always added. It is simply unused when the lira branch leaves
@@ -166,9 +165,9 @@ namespace fenmeLia.Process
         /// Returns every IBAN on the customer's bank cards as a JSON array. On error, or when there
         /// are no rows, it returns "[]".
         /// </summary>
-        public static string GetIbansFromCustomerCard(string netHesCode)
+        public static string GetIbansFromCustomerCard(string erpCustomerCode)
         {
-            string procedureName = "SELECT bankaSabit.IBANNO AS IBANNO FROM TBLCASABIT sabit WITH(NOLOCK) INNER JOIN TBLCABNKSABIT bankaSabit WITH(NOLOCK) ON sabit.CARI_KOD = bankaSabit.CARIKODU WHERE sabit.CARI_KOD=@code";
+            string query = "SELECT bankaSabit.IBANNO AS IBANNO FROM TBLCASABIT sabit WITH(NOLOCK) INNER JOIN TBLCABNKSABIT bankaSabit WITH(NOLOCK) ON sabit.CARI_KOD = bankaSabit.CARIKODU WHERE sabit.CARI_KOD=@code";
 
             List<string> ibans = new List<string>();
             try
@@ -177,9 +176,9 @@ namespace fenmeLia.Process
                 {
                     if (connection.State != System.Data.ConnectionState.Open)
                         connection.Open();
-                    using (var command = new SqlCommand(procedureName, connection))
+                    using (var command = new SqlCommand(query, connection))
                     {
-                        command.Parameters.AddWithValue("code", netHesCode);
+                        command.Parameters.AddWithValue("code", erpCustomerCode);
 
                         SqlDataReader dataReader = command.ExecuteReader();
                         while (dataReader.Read())
@@ -201,14 +200,14 @@ namespace fenmeLia.Process
         /// </summary>
         public static bool UpdateFicheStatus(string ficheNo, int status)
         {
-            string procedureName = @"UPDATE TBLBNKLOGTRA SET DURUM = @status WHERE REFERANSNO = @ficheNo";
+            string query = @"UPDATE TBLBNKLOGTRA SET DURUM = @status WHERE REFERANSNO = @ficheNo";
             try
             {
                 using (var connection = new SqlConnection(AppSettings.DbInfo.Connection))
                 {
                     if (connection.State != ConnectionState.Open)
                         connection.Open();
-                    using (var command = new SqlCommand(procedureName, connection))
+                    using (var command = new SqlCommand(query, connection))
                     {
                         command.Parameters.AddWithValue("ficheNo", ficheNo);
                         command.Parameters.AddWithValue("status", status);

@@ -28,7 +28,7 @@ namespace fenmeLia.Process
             NetOpenX50.Sirket netopenSirket = null;
             NetOpenX50.Dekont dekont = null;
             NetOpenX50.Dekomas dekomas = null;
-            NetOpenX50.NetRS dbKernel = null;
+            NetOpenX50.NetRS netRS = null;
             try
             {
                 var hashCodeTokenResponse = AppHelper.Instance().GetDorlevelTrustedUpkey();
@@ -37,7 +37,7 @@ namespace fenmeLia.Process
                 kernel.HashCode = hashCodeTokenResponse;
 
                 netopenSirket = kernel.yeniSirketWithToken(NetOpenX50.TVTTipi.vtMSSQL, AppSettings.DbInfo.DatabaseName, AppSettings.DbInfo.Username, AppSettings.DbInfo.Password, AppSettings.FirmInfo.Username, "", AppSettings.FirmInfo.SSOToken, AppSettings.FirmInfo.Branch, true);
-                dbKernel = kernel.yeniNetRS(netopenSirket);
+                netRS = kernel.yeniNetRS(netopenSirket);
 
                 int dovizTipiFirst = 0;
                 double currencyValueFirst = 1;
@@ -69,7 +69,7 @@ namespace fenmeLia.Process
                         aciklama = accountSummaryItem.Description ?? string.Empty;
                     }
                     string aciklama2 = "";
-                    if (accountSummaryItem.VoucherType == 6)
+                    if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.CreditCard)
                     {
                         aciklama2 = GetCreditCardAck(accountSummaryItem.ErpCreditCardNo);
                         aciklama2 = accountSummaryItem.ErpCreditCardNo + " " + aciklama2;
@@ -108,7 +108,7 @@ namespace fenmeLia.Process
                     // 3250.
                     if (accountSummaryItem.Currency != "TL" && accountSummaryItem.Currency != "TRY")
                     {
-                        dovizTipiFirst = GetDorlevelCurrencyNumber((int)(VeldaTia.Enums.CurrencyType)Enum.Parse(typeof(VeldaTia.Enums.CurrencyType), accountSummaryItem.Currency));
+                        dovizTipiFirst = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(VeldaTia.Enums.CurrencyType), accountSummaryItem.Currency));
 
                         dekont.DOVTIP = dovizTipiFirst;
                         currencyValueFirst = accountSummaryItem.CurrencyRate.Value;
@@ -126,7 +126,7 @@ namespace fenmeLia.Process
                     // the local amount.
                     var tutar = dekont.Tutar;
 
-                    var karsiDekomTipi = NetOpenX50.TDekontTip.dekMuhasebe;
+                    var karsiDekontTipi = NetOpenX50.TDekontTip.dekMuhasebe;
                     var karsiKod = accountSummaryItem.AccountingCode;
                     var karsiCM = "M";
 
@@ -134,19 +134,19 @@ namespace fenmeLia.Process
                     // the accounting code as a ledger entry.
                     if (!string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
                     {
-                        karsiDekomTipi = NetOpenX50.TDekontTip.dekBanka;
+                        karsiDekontTipi = NetOpenX50.TDekontTip.dekBanka;
                         karsiKod = accountSummaryItem.ErpBankCode;
                         karsiCM = "B";
                     }
                     else if (!string.IsNullOrEmpty(accountSummaryItem.ErpCustomerCode))
                     {
-                        karsiDekomTipi = NetOpenX50.TDekontTip.dekCari;
+                        karsiDekontTipi = NetOpenX50.TDekontTip.dekCari;
                         karsiKod = accountSummaryItem.ErpCustomerCode;
                         karsiCM = "C";
                     }
 
                     Marshal.ReleaseComObject(dekont);
-                    dekont = dekomas.KalemEkle(karsiDekomTipi);
+                    dekont = dekomas.KalemEkle(karsiDekontTipi);
 
                     dekont.Kod = karsiKod;
 
@@ -218,15 +218,15 @@ namespace fenmeLia.Process
                     query = "UPDATE TBLDEKOTRA SET FISNO ='" + dekont.Seri_No + dekont.Dekont_No + "' WHERE SERI_NO='" + dekont.Seri_No + "' AND DEKONT_NO='" + dekont.Dekont_No + "'";
                     queryForNumber = "SELECT ENTEGREFKEY FROM TBLDEKOTRA WHERE FISNO ='" + dekont.Seri_No + dekont.Dekont_No + "' AND C_M = 'B' ";
                 }
-                dbKernel.Calistir(query);
+                netRS.Calistir(query);
 
-                dbKernel.Ac(queryForNumber);
+                netRS.Ac(queryForNumber);
 
                 List<string> entegRefNumbers = new List<string>();
-                while (!dbKernel.EOF)
+                while (!netRS.EOF)
                 {
-                    entegRefNumbers.Add(dbKernel.FieldByName("ENTEGREFKEY").AsString);
-                    dbKernel.SonrakiK();
+                    entegRefNumbers.Add(netRS.FieldByName("ENTEGREFKEY").AsString);
+                    netRS.SonrakiK();
                 }
                 var index = 0;
                 var positionIndex = 1;
@@ -235,7 +235,7 @@ namespace fenmeLia.Process
                 // rows, and the item index advances every second row. Any other line has one row,
                 // and the index advances on it. For 3 items and 6 rows, rows 1–2 map to item 1,
                 // rows 3–4 to item 2, and rows 5–6 to item 3.
-                var isDekomTowLineNotAllByDekomTow = accountSummaryItems.Count * 2 == entegRefNumbers.Count;
+                var hasTwoRowsPerItem = accountSummaryItems.Count * 2 == entegRefNumbers.Count;
 
                 foreach (var entegRef in entegRefNumbers)
                 {
@@ -243,9 +243,9 @@ namespace fenmeLia.Process
                     // Skip(index) on a short list yields null here, rather than throwing.
                     var sqlQuery = "UPDATE TBLBNKHESTRA SET YEDEK15 ='" + EscapeSqlValue(accountSummaryItems.Skip(index)?.FirstOrDefault()?.UniqueId) + "' WHERE ENTEGREFKEY='" + entegRef + "'";
                     
-                    dbKernel.Calistir(sqlQuery);
+                    netRS.Calistir(sqlQuery);
 
-                    if (isDekomTowLineNotAllByDekomTow || !string.IsNullOrEmpty(accountSummaryItems.Skip(index)?.FirstOrDefault()?.ErpBankCode))
+                    if (hasTwoRowsPerItem || !string.IsNullOrEmpty(accountSummaryItems.Skip(index)?.FirstOrDefault()?.ErpBankCode))
                     {
                         if (positionIndex == 2)
                         {
@@ -268,7 +268,7 @@ namespace fenmeLia.Process
                     if (string.IsNullOrEmpty(accountSummaryItem.GeneralExplanation) && accountSummaryItem.TransactionSlipSettings != null && accountSummaryItem.TransactionSlipSettings.IsPassDescriptionFromBank)
                     {
                         var queryUpdateAciklama = "UPDATE TBLDEKOTRA SET  ACIKLAMA1 =CONCAT(SERI_NO,'/', DEKONT_NO)  WHERE SERI_NO ='" + dekont.Seri_No + "' AND DEKONT_NO=" + dekont.Dekont_No + "";
-                        dbKernel.Calistir(queryUpdateAciklama);
+                        netRS.Calistir(queryUpdateAciklama);
                     }
                 }
                 
@@ -288,8 +288,8 @@ namespace fenmeLia.Process
                     Marshal.ReleaseComObject(dekont);
                 if (dekomas != null)
                     Marshal.ReleaseComObject(dekomas);
-                if (dbKernel != null)
-                    Marshal.ReleaseComObject(dbKernel);
+                if (netRS != null)
+                    Marshal.ReleaseComObject(netRS);
                 if (netopenSirket != null)
                     Marshal.ReleaseComObject(netopenSirket);
                 if (kernel != null)
@@ -321,17 +321,17 @@ namespace fenmeLia.Process
             try
             {
                 string karsiHesKod = accountSummaryItem.ErpCustomerCode;
-                // The default is a customer transfer to ErpCustomerCode. VoucherType 2 becomes a
-                // virement to ErpBankCode. VoucherType 1 with a bank code becomes a bank transfer.
+                // The default is a customer transfer to ErpCustomerCode. Transfer becomes a
+                // virement to ErpBankCode. HavaleEft with a bank code becomes a bank transfer.
                 var BankaHavaleEftTip = NetOpenX50.TBankaHavaleEftTip.tbCariHvl;
 
-                if (accountSummaryItem.VoucherType == 2)
+                if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer)
                 {
                     BankaHavaleEftTip = NetOpenX50.TBankaHavaleEftTip.tbVirman;
                     karsiHesKod = accountSummaryItem.ErpBankCode;
                 }
 
-                if (accountSummaryItem.VoucherType == 1 && !string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
+                if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft && !string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
                 {
                     BankaHavaleEftTip = NetOpenX50.TBankaHavaleEftTip.tbBankaHvl;
                     karsiHesKod = accountSummaryItem.ErpBankCode;
@@ -397,9 +397,9 @@ namespace fenmeLia.Process
                 bankaHavaleEftVirman = kernel.yeniBankaHavaleEftVirman(netopenSirket, BankaHavaleEftTip, cB, accountSummaryItem.NetHesCode);
 
                 // Every description is cut to at most 50 characters.
-                string aciklma1 = aciklama.Length > 50 ? aciklama.Substring(0, 50) : aciklama;
-                string aciklma2 = yAciklama.Length > 50 ? yAciklama.Substring(0, 50) : yAciklama;
-                string aciklma3 = cariAciklama.Length > 50 ? cariAciklama.Substring(0, 50) : cariAciklama;
+                string shortAciklama = aciklama.Length > 50 ? aciklama.Substring(0, 50) : aciklama;
+                string shortYevAciklama = yAciklama.Length > 50 ? yAciklama.Substring(0, 50) : yAciklama;
+                string shortKarsiAciklama = cariAciklama.Length > 50 ? cariAciklama.Substring(0, 50) : cariAciklama;
 
                 BankaLogTra = bankaHavaleEftVirman.EvrakYeni();
 
@@ -408,9 +408,9 @@ namespace fenmeLia.Process
                 BankaLogTra.NetHesKodu = accountSummaryItem.NetHesCode;
                 BankaLogTra.KarsiHesKod = karsiHesKod;
                 BankaLogTra.Tutar = accountSummaryItem.Amount < 0 ? accountSummaryItem.Amount * -1 : accountSummaryItem.Amount;
-                BankaLogTra.YevAciklama = aciklma2;
-                BankaLogTra.Aciklama = aciklma1;
-                BankaLogTra.KarsiAciklama = aciklma3;
+                BankaLogTra.YevAciklama = shortYevAciklama;
+                BankaLogTra.Aciklama = shortAciklama;
+                BankaLogTra.KarsiAciklama = shortKarsiAciklama;
                 BankaLogTra.ProjeKodu = accountSummaryItem.ProjectCode;
                 BankaLogTra.MuhRefKod = accountSummaryItem.MuhRefCode;
                 BankaLogTra.PlasiyerKodu = accountSummaryItem.PlasiyerCode;
@@ -440,7 +440,7 @@ namespace fenmeLia.Process
                     if (accountSummaryItem.CurrencyRate.HasValue)
                         BankaLogTra.Tutar = BankaLogTra.Tutar * accountSummaryItem.CurrencyRate.Value;
 
-                    BankaLogTra.DovizTipi = GetDorlevelCurrencyNumber((int)(VeldaTia.Enums.CurrencyType)Enum.Parse(typeof(VeldaTia.Enums.CurrencyType), accountSummaryItem.Currency));
+                    BankaLogTra.DovizTipi = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(VeldaTia.Enums.CurrencyType), accountSummaryItem.Currency));
                     BankaLogTra.KarsiDovizTipi = accountSummaryItem.OppositeCurrType; //bankalogtan alandır
                     BankaLogTra.KarsiDovizTutar = BankaLogTra.Tutar;
                 }
@@ -457,7 +457,7 @@ namespace fenmeLia.Process
 
                         if (cariSet.DovizliMi == "E" && (cariSet.DovizTipi != 0 || ((accountSummaryItem.OppositeCurr != "TL" && accountSummaryItem.OppositeCurr != "TRY") && !string.IsNullOrEmpty(accountSummaryItem.OppositeCurr))))
                         {
-                            var currencyType = cariSet.DovizTipi == 0 && accountSummaryItem.OppositeCurr != "TL" && accountSummaryItem.OppositeCurr != "TRY" && !string.IsNullOrEmpty(accountSummaryItem.OppositeCurr) ? GetDorlevelCurrencyNumber((int)(VeldaTia.Enums.CurrencyType)Enum.Parse(typeof(VeldaTia.Enums.CurrencyType), accountSummaryItem.OppositeCurr)) : cariSet.DovizTipi;
+                            var currencyType = cariSet.DovizTipi == 0 && accountSummaryItem.OppositeCurr != "TL" && accountSummaryItem.OppositeCurr != "TRY" && !string.IsNullOrEmpty(accountSummaryItem.OppositeCurr) ? GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(VeldaTia.Enums.CurrencyType), accountSummaryItem.OppositeCurr)) : cariSet.DovizTipi;
                             BankaLogTra.DovizTutar = Math.Abs(accountSummaryItem.Amount) / GetCurrencyValue(accountSummaryItem.Date, currencyType);
                             BankaLogTra.KarsiDovizTipi = accountSummaryItem.OppositeCurrType; //bankalogtan alandır
                             BankaLogTra.KarsiDovizTutar = BankaLogTra.Tutar;

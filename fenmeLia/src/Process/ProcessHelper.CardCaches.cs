@@ -37,16 +37,16 @@ namespace fenmeLia.Process
                 // debit, 3 = virtual POS credit, 4 = virtual POS debit. Both the English and
                 // Turkish spellings of credit ("Credit", "Alacak") map to the credit code; any
                 // other value, including null, counts as debit.
-                int type = 1;
+                int voucherTypeDetail = (int)TransactionLCDocumentType.ChequeOpn;
                 if (transactionVoucherType == TransactionVoucherType.Check)
                 {
-                    type = (debitOrCredit == "Credit" || debitOrCredit == "Alacak") ? 1 : 2;
+                    voucherTypeDetail = (debitOrCredit == "Credit" || debitOrCredit == "Alacak") ? (int)TransactionLCDocumentType.ChequeOpn : (int)TransactionLCDocumentType.ChequeClsd;
                 }
                 if (transactionVoucherType == TransactionVoucherType.PosCreditCard)
                 {
-                    type = (debitOrCredit == "Credit" || debitOrCredit == "Alacak") ? 3 : 4;
+                    voucherTypeDetail = (debitOrCredit == "Credit" || debitOrCredit == "Alacak") ? 3 : 4;
                 }
-                var checkBillDekontList = GetCheckBillDekontFromTable(uniqueId, type);
+                var checkBillDekontList = GetCheckBillDekontFromTable(uniqueId, voucherTypeDetail);
                 if (checkBillDekontList.Any())
                 {
                     return checkBillDekontList.FirstOrDefault().Description;
@@ -268,7 +268,6 @@ namespace fenmeLia.Process
             {
                 string query = "SELECT dbo.TRK(NETHESKODU) as NETHESKODU,IBANNO,dbo.TRK(BANKAHESNO) as BANKAHESNO, TCMBBANKAKODU, ACIKLAMA " +
                     " FROM BNKHESSABITOTRALL WHERE (HESAPTIPI=0 OR HESAPTIPI=14 OR HESAPTIPI=7) AND BNKHESSABITOTRALL.KILIT <> 'E'";
-                string result = string.Empty;
                 using (SqlConnection sqlConn = new SqlConnection(AppSettings.DbInfo.Connection))
                 {
                     if (sqlConn.State != System.Data.ConnectionState.Open) sqlConn.Open();
@@ -452,7 +451,7 @@ namespace fenmeLia.Process
                 if (sqlConn.State != System.Data.ConnectionState.Open) sqlConn.Open();
                 using (SqlCommand cmd = new SqlCommand(query, sqlConn))
                 {
-                    cmd.Parameters.AddWithValue("netHesCode", (object)netHesCode ?? string.Empty);
+                    cmd.Parameters.AddWithValue("netHesCode", netHesCode ?? string.Empty);
                     SqlDataReader reader = cmd.ExecuteReader();
                     while (reader.Read())
                     {
@@ -467,7 +466,7 @@ namespace fenmeLia.Process
         /// on date, amount and currency; only when no model found anything is a second pass run
         /// that matches on the document number instead of the amount.
         /// </summary>
-        public static List<DorlevelCheckTransferModel> DorlevelGetTransferList(List<DorlevelTransferModel> transferModels, int voucherType, string dekontNo)
+        public static List<DorlevelCheckTransferModel> DorlevelGetTransferList(List<DorlevelTransferModel> transferModels, int transferType, string dekontNo)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "DorlevelGetTransferList");
             Log.Default("DorlevelGetTransferList");
@@ -488,7 +487,7 @@ namespace fenmeLia.Process
                         using (SqlCommand cmd = new SqlCommand(query, sqlConn))
                         {
                             cmd.Parameters.AddWithValue("ficheDate", model.Date);
-                            cmd.Parameters.AddWithValue("voucherType", voucherType);
+                            cmd.Parameters.AddWithValue("voucherType", transferType);
                             cmd.Parameters.AddWithValue("amount", model.Amount);
                             cmd.Parameters.AddWithValue("currency", model.Curr);
                             SqlDataReader reader = cmd.ExecuteReader();
@@ -521,7 +520,7 @@ namespace fenmeLia.Process
                             using (SqlCommand cmd = new SqlCommand(query1, sqlConn))
                             {
                                 cmd.Parameters.AddWithValue("ficheDate", model.Date);
-                                cmd.Parameters.AddWithValue("voucherType", voucherType);
+                                cmd.Parameters.AddWithValue("voucherType", transferType);
                                 cmd.Parameters.AddWithValue("dekontNo", dekontNo);
                                 cmd.Parameters.AddWithValue("currency", model.Curr);
                                 SqlDataReader reader = cmd.ExecuteReader();

@@ -63,9 +63,9 @@ namespace fenmeLia.Process
                         // note, 4 = own note. The same value is written to the map table and
                         // compared with CEKSENTIP when reading dekonts back, so these numbers must
                         // not change.
-                        int voucherTypeDetail = 1;
+                        int voucherTypeDetail = (int)TransactionLCDocumentType.ChequeOpn;
                         TCekSenType tipi = TCekSenType.csMCEK;
-                        if (accountSummaryItem.VoucherType == 4)
+                        if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Check)
                         {
                             // "A" selects the customer (M) type and any other value selects the
                             // own (B) type.
@@ -73,17 +73,17 @@ namespace fenmeLia.Process
                             dekontCekSenet = kernel.yeniCSDekont(sirket, TDekCSTip.csCek);
                             //Çek - MCEK
                             //Çek - BCEK
-                            voucherTypeDetail = tipi == TCekSenType.csMCEK ? 1 : 2;
+                            voucherTypeDetail = tipi == TCekSenType.csMCEK ? (int)TransactionLCDocumentType.ChequeOpn : (int)TransactionLCDocumentType.ChequeClsd;
                         }
-                        // Only voucher types 4 and 5 create dekontCekSenet. For any other type it
+                        // Only Check and Bill create dekontCekSenet. For any other type it
                         // stays null and the first property set throws.
-                        if (accountSummaryItem.VoucherType == 5)
+                        if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Bill)
                         {
                             tipi = (accountSummaryItem.DebitOrCredit == "A" ? TCekSenType.csMSEN : TCekSenType.csBSEN);
                             dekontCekSenet = kernel.yeniCSDekont(sirket, TDekCSTip.csSenet);
                             //Senet - MSEN
                             //Senet - BSEN
-                            voucherTypeDetail = tipi == TCekSenType.csMSEN ? 3 : 4;
+                            voucherTypeDetail = tipi == TCekSenType.csMSEN ? (int)TransactionEUCDocumentType.PnoteOpn : (int)TransactionEUCDocumentType.PnoteClsd;
                         }
                         ///Çek-senet tablosuna gir
                         List<CheckBillModel> checkBillDekonts = GetCheckBills(tipi, null, cekSenNo);
@@ -251,14 +251,14 @@ namespace fenmeLia.Process
                 {
                     var currencyNum = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), accountSummaryItem.Currency));
                     kasaHesabi.DovizTipi = (short)currencyNum;
-                    var doviz1 = accountSummaryItem.CurrencyRate.Value;
+                    var currencyRate = accountSummaryItem.CurrencyRate.Value;
                     // Tutar holds the foreign amount until this point. It is copied to DovizTut
                     // first and then converted to local currency. For example, 100 at a rate of 30
                     // gives DovizTut 100 and Tutar 3000. Swapping these two lines would store 3000
                     // as the foreign amount.
                     kasaHesabi.DovizTut = kasaHesabi.Tutar;
-                    kasaHesabi.Tutar *= doviz1;
-                    kasaHesabi.Kur = doviz1;
+                    kasaHesabi.Tutar *= currencyRate;
+                    kasaHesabi.Kur = currencyRate;
                 }
                 kasaHesabi.Plasiyer_Kodu = accountSummaryItem.PlasiyerCode;
                 kasaHesabi.Proje_Kodu = accountSummaryItem.ProjectCode;
@@ -366,7 +366,7 @@ namespace fenmeLia.Process
         /// given bank movement. The CEKSENTIP filter keeps records of other cheque types, such as
         /// those it produced itself, out of updates.
         /// </summary>
-        public static List<CheckBillModel> GetCheckBillDekontFromTable(string uniqueuId, int voucherTypeDetail)
+        public static List<CheckBillModel> GetCheckBillDekontFromTable(string uniqueId, int voucherTypeDetail)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, nameof(GetCheckBillDekontFromTable));
             string selectCommand = "SELECT SC_NO, dbo.TRK(SC_VERILENK) AS SC_VERILENK, dbo.TRK(BANKAKODU) AS BANKAKODU, dbo.TRK(DEKPLASKODU) AS DEKPLASKODU, dbo.TRK(DEKPROJEKODU) AS DEKPROJEKODU, dbo.TRK(DEKREFKODU) AS DEKREFKODU, dbo.TRK(VIRMANHES_KOD) AS VIRMANHES_KOD, dbo.TRK(BORCCARI_KODU) AS BORCCARI_KODU, dbo.TRK(DEKONTACIK) AS DEKONTACIK, DEKDOVTUT, DEKTUTAR, dbo.TRK(SERI_NO) AS SERI_NO" +
@@ -382,7 +382,7 @@ namespace fenmeLia.Process
             {
                 // A null id becomes an empty string, so it matches nothing instead of sending a
                 // NULL parameter.
-                cmd.Parameters.AddWithValue("@uniqueId", uniqueuId ?? string.Empty);
+                cmd.Parameters.AddWithValue("@uniqueId", uniqueId ?? string.Empty);
                 SqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -418,11 +418,11 @@ namespace fenmeLia.Process
             dorlevelLookUp.ViewName = "CARIANA";
             // Records with ISLETME_KODU -3 are left out of the customer list.
             dorlevelLookUp.WhereClause = "ISLETME_KODU NOT IN (-3)";
-            string dr = AppHelper.Instance().OpenLookUp(dorlevelLookUp);
+            string lookUpResponse = AppHelper.Instance().OpenLookUp(dorlevelLookUp);
             // The dialog returns JSON whose result_Data holds the chosen field's value. With
             // ReturnIndex 1 that is the first column, the code.
-            dynamic dresponse = JObject.Parse(dr);
-            string result = dresponse.result_Data;
+            dynamic response = JObject.Parse(lookUpResponse);
+            string result = response.result_Data;
             return result;
         }
 
@@ -439,9 +439,9 @@ namespace fenmeLia.Process
             dorlevelLookUp.LookUpCation = "Doviz Kurlari Rehber";
             dorlevelLookUp.ReturnIndex = 1;
             dorlevelLookUp.ViewName = "EHOKUR";
-            string dr = AppHelper.Instance().OpenLookUp(dorlevelLookUp);
-            dynamic dresponse = JObject.Parse(dr);
-            string result = dresponse.result_Data;
+            string lookUpResponse = AppHelper.Instance().OpenLookUp(dorlevelLookUp);
+            dynamic response = JObject.Parse(lookUpResponse);
+            string result = response.result_Data;
             return result;
         }
 
@@ -459,20 +459,20 @@ namespace fenmeLia.Process
             dorlevelLookUp.LookUpCation = "Banka Hesaplari Rehber";
             dorlevelLookUp.ReturnIndex = 1;
             dorlevelLookUp.ViewName = "BNKHESSABITOTRALL";
-            // Type 1 lists usable accounts at other banks; type 2 lists the bank's own other
+            // HavaleEft lists usable accounts at other banks; Transfer lists the bank's own other
             // accounts, excluding the current one. Locked accounts are always hidden, and any
             // other type opens the dialog with no filter.
-            if (voucherType == 1)
+            if (voucherType == (int)TransactionVoucherType.HavaleEft)
             {
                 dorlevelLookUp.WhereClause = "(((HESAPTIPI=0 OR HESAPTIPI=14 OR HESAPTIPI=7) AND TCMBBANKAKODU<>'" + (tcmbBankCode ?? string.Empty).Replace("'", "''") + "') AND (BNKHESSABITOTRALL.KILIT <> 'E'))";
             }
-            if (voucherType == 2)
+            if (voucherType == (int)TransactionVoucherType.Transfer)
             {
                 dorlevelLookUp.WhereClause = "(((HESAPTIPI=0 OR HESAPTIPI=14 OR HESAPTIPI=7) AND NETHESKODU<>'" + (netHesCode ?? string.Empty).Replace("'", "''") + "' AND TCMBBANKAKODU='" + (tcmbBankCode ?? string.Empty).Replace("'", "''") + "') AND (BNKHESSABITOTRALL.KILIT <> 'E'))";
             }
-            string dr = AppHelper.Instance().OpenLookUp(dorlevelLookUp);
-            dynamic dresponse = JObject.Parse(dr);
-            string result = dresponse.result_Data;
+            string lookUpResponse = AppHelper.Instance().OpenLookUp(dorlevelLookUp);
+            dynamic response = JObject.Parse(lookUpResponse);
+            string result = response.result_Data;
             return result;
         }
     }

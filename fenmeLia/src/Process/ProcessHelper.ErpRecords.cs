@@ -25,32 +25,32 @@ namespace fenmeLia.Process
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "GetApproximateData");
             welriDor.Common.Models.ApproximateData approximateData = new welriDor.Common.Models.ApproximateData();
-            var json_serializer = string.Empty;
+            var json = string.Empty;
             var now = DateTime.Now;
             DateTime first = new DateTime(now.Year, now.Month, 1);
             DateTime last = first.AddMonths(1).AddDays(-1);
             // The week starts on this week's Monday (DayOfWeek counts Sunday as 0, the last day of
             // the week). The week end is today plus six days, not the end of the calendar week.
             var weekStartDate = now.AddDays(-((int)now.DayOfWeek + 6) % 7).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
-            var weekendDate = now.AddDays(6).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var weekEndDate = now.AddDays(6).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
             var dateWhere = string.Empty;
-            var dateWhere2 = string.Empty;
+            var bankDateWhere = string.Empty;
 
             switch (dateRange)
             {
                 case "toDay":
                     dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + DateTime.Today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
-                    dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + DateTime.Today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
+                    bankDateWhere = " AND (B.TARIH >= CONVERT(dateTime, '" + DateTime.Today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
                     break;
                 case "toWeek":
-                    dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + weekStartDate + "', 103)) AND (TARIH <= CONVERT(dateTime, '" + weekendDate + "', 103))";
-                    dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + weekStartDate + "', 103)) AND (B.TARIH <= CONVERT(dateTime, '" + weekendDate + "', 103))";
+                    dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + weekStartDate + "', 103)) AND (TARIH <= CONVERT(dateTime, '" + weekEndDate + "', 103))";
+                    bankDateWhere = " AND (B.TARIH >= CONVERT(dateTime, '" + weekStartDate + "', 103)) AND (B.TARIH <= CONVERT(dateTime, '" + weekEndDate + "', 103))";
                     break;
                 case "toMonth":
                     // Style 103 reads the literal as dd/mm/yyyy, so the dates are written that way
                     // whatever the current culture.
                     dateWhere = " AND (TARIH >= CONVERT(dateTime, '" + first.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103)) AND (TARIH <= CONVERT(dateTime, '" + last.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
-                    dateWhere2 = " AND (B.TARIH >= CONVERT(dateTime, '" + first.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103)) AND (B.TARIH <= CONVERT(dateTime, '" + last.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
+                    bankDateWhere = " AND (B.TARIH >= CONVERT(dateTime, '" + first.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103)) AND (B.TARIH <= CONVERT(dateTime, '" + last.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "', 103))";
                     break;
                 // "All" and any unknown value leave both filters empty, so both queries are
                 // limited only by the up-to-today condition.
@@ -69,7 +69,7 @@ namespace fenmeLia.Process
                     // integration key, so a movement already booked on a customer account is not
                     // counted twice. The 'AA' and 'BB' fallbacks keep two null keys from matching
                     // each other.
-                    using (SqlCommand sqlCommand = new SqlCommand("SELECT SUM(XX.BORC) AS BORC ,SUM(XX.ALACAK) AS ALACAK FROM\r\n                                                            (\r\n                                                            SELECT ISNULL(SUM(BORC),0) BORC, ISNULL(SUM(ALACAK),0) ALACAK FROM TBLCAHAR\r\n                                                            WHERE TARIH<= CONVERT(DATE, GETDATE())" + dateWhere + "UNION ALL\r\n                                                            SELECT ISNULL(SUM(CASE WHEN BA='B' THEN TUTAR ELSE 0 END),0) BORC, ISNULL(SUM(CASE WHEN BA='A' THEN TUTAR ELSE 0 END),0) ALACAK FROM TBLBNKHESTRA B WITH(NOLOCK) LEFT OUTER JOIN TBLCAHAR C ON ISNULL(B.ENTEGREFKEY,'AA')=ISNULL(C.ENT_REF_KEY,'BB')\r\n                                                            WHERE C.ENT_REF_KEY IS NULL AND B.TARIH<= CONVERT(DATE, GETDATE()) " + dateWhere2 + ")XX", dbConnection))
+                    using (SqlCommand sqlCommand = new SqlCommand("SELECT SUM(XX.BORC) AS BORC ,SUM(XX.ALACAK) AS ALACAK FROM\r\n                                                            (\r\n                                                            SELECT ISNULL(SUM(BORC),0) BORC, ISNULL(SUM(ALACAK),0) ALACAK FROM TBLCAHAR\r\n                                                            WHERE TARIH<= CONVERT(DATE, GETDATE())" + dateWhere + "UNION ALL\r\n                                                            SELECT ISNULL(SUM(CASE WHEN BA='B' THEN TUTAR ELSE 0 END),0) BORC, ISNULL(SUM(CASE WHEN BA='A' THEN TUTAR ELSE 0 END),0) ALACAK FROM TBLBNKHESTRA B WITH(NOLOCK) LEFT OUTER JOIN TBLCAHAR C ON ISNULL(B.ENTEGREFKEY,'AA')=ISNULL(C.ENT_REF_KEY,'BB')\r\n                                                            WHERE C.ENT_REF_KEY IS NULL AND B.TARIH<= CONVERT(DATE, GETDATE()) " + bankDateWhere + ")XX", dbConnection))
                     {
                         var sqlDataReader = sqlCommand.ExecuteReader();
                         if (sqlDataReader.Read())
@@ -93,14 +93,14 @@ namespace fenmeLia.Process
                         approximateData.BankTitle = string.IsNullOrEmpty(kasalarToplami?.ToString()) ? "0.00000000" : kasalarToplami?.ToString();
                     }
                 }
-                json_serializer = JsonConvert.SerializeObject(approximateData);
+                json = JsonConvert.SerializeObject(approximateData);
             }
             catch (Exception ex)
             {
                 Log.Write("Exception: " + ex.Message + " - " + ex.StackTrace, LogStatus.Error, "GetApproximateData");
             }
             Log.Write($"Response\n{{\n  \"Borc\": \"{approximateData.Debt}\",\n  \"Alacak\": \"{approximateData.CreditBalance}\",\n  \"Banka\": \"{approximateData.BankTitle}\"\n}}", LogStatus.Info, "GetApproximateData");
-            return json_serializer;
+            return json;
         }
 
         /// <summary>
@@ -112,40 +112,40 @@ namespace fenmeLia.Process
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "OpenErpSlip");
             // Debit entries ("B") are passed to the form as "1", and all others as "0".
-            var IslemTipi = accountSummaryItem.DebitOrCredit == "B" ? "1" : "0";
+            var islemTipi = accountSummaryItem.DebitOrCredit == "B" ? "1" : "0";
 
             var mode = isForChange ? AppHelper.ModeTypes.edit : AppHelper.ModeTypes.view;
 
             List<string> parametreler = new List<string>();
-            int Index = 2;
-            int OnaySelectedIndex = 37;
+            int programId = 2;
+            int moduleId = 37;
             if (accountSummaryItem.VoucherType == (int)ErpVoucherType.Virman) // Virman
             {
                 // The transfer form depends on the log record's transaction type: type 0 uses 13
                 // and any other type uses 14. When no log row exists, the record keeps its default
                 // transaction type.
-                Index = GetBankaLogTra(accountSummaryItem.ErpFicheNoNew).IslemTipi == 0 ? 13 : 14;
-                parametreler.Add(IslemTipi);
+                programId = GetBankaLogTra(accountSummaryItem.ErpFicheNoNew).IslemTipi == 0 ? 13 : 14;
+                parametreler.Add(islemTipi);
                 parametreler.Add(accountSummaryItem.NetHesCode);
                 parametreler.Add(accountSummaryItem.ErpFicheNoNew);
             }
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.GelenHavale)
             {
-                Index = 15;
-                parametreler.Add(IslemTipi);
+                programId = 15;
+                parametreler.Add(islemTipi);
                 parametreler.Add(accountSummaryItem.NetHesCode);
                 parametreler.Add(accountSummaryItem.ErpFicheNoNew);
             }
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.Pos || accountSummaryItem.VoucherType == (int)ErpVoucherType.Papara)
             {
-                OnaySelectedIndex = 11;
+                moduleId = 11;
                 // FirstOrDefault returns null when the voucher has no receipt rows. Then no number
                 // is passed, and the form opens without a preselected record.
-                Models.DekoTraDetail dekontrl = GetDekoTra(accountSummaryItem.ErpFicheNoNew).FirstOrDefault();
-                if (dekontrl != null)
+                Models.DekoTraDetail firstDekont = GetDekoTra(accountSummaryItem.ErpFicheNoNew).FirstOrDefault();
+                if (firstDekont != null)
                 {
-                    parametreler.Add(dekontrl.SeriNo);
-                    parametreler.Add(dekontrl.DekontNo.ToString());
+                    parametreler.Add(firstDekont.SeriNo);
+                    parametreler.Add(firstDekont.DekontNo.ToString());
                 }
             }
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.CheckAndBill)
@@ -156,7 +156,7 @@ namespace fenmeLia.Process
                 {
                     parametreler.Add(accountSummaryItem.ErpCheckBillNo);
                 }
-                OnaySelectedIndex = accountSummaryItem.DebitOrCredit == "A" ? 9 : 10;
+                moduleId = accountSummaryItem.DebitOrCredit == "A" ? 9 : 10;
             }
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.CreditCardTransaction)
             {
@@ -164,13 +164,13 @@ namespace fenmeLia.Process
                 {
                     parametreler.Add(accountSummaryItem.ErpCheckBillNo);
                 }
-                OnaySelectedIndex = accountSummaryItem.DebitOrCredit == "A" ? 7 : 8;
+                moduleId = accountSummaryItem.DebitOrCredit == "A" ? 7 : 8;
             }
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.KrediKartBorc)
             {
-                OnaySelectedIndex = 6;
-                Index = 2;
-                var type = GetZamanFromKasa(accountSummaryItem.UniqueId);
+                moduleId = 6;
+                programId = 2;
+                var zaman = GetZamanFromKasa(accountSummaryItem.UniqueId);
                 // Invariant culture keeps the dotted day-first date regardless of the user's
                 // locale.
                 parametreler.Add(accountSummaryItem.Date.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture));
@@ -178,18 +178,18 @@ namespace fenmeLia.Process
                 parametreler.Add(accountSummaryItem.DebitOrCredit == "B" ? "G" : "C");
                 parametreler.Add("B");
 
-                parametreler.Add(type);
+                parametreler.Add(zaman);
 
             }
             else if (accountSummaryItem.VoucherType == (int)ErpVoucherType.OtomatikHesaba)
             {
-                OnaySelectedIndex = 12;
-                Index = 4;
+                moduleId = 12;
+                programId = 4;
                 parametreler.Add(accountSummaryItem.Date.Year.ToString());
                 parametreler.Add(accountSummaryItem.Date.Month.ToString());
                 parametreler.Add(accountSummaryItem.ErpFicheNoNew);
             }
-            AppHelper.Instance().OpenDorlevelForm(OnaySelectedIndex, Index, parametreler, mode);
+            AppHelper.Instance().OpenDorlevelForm(moduleId, programId, parametreler, mode);
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace fenmeLia.Process
         public static List<Models.DekoTraDetail> GetDekoTra(string fisNo)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "GetDekoTra");
-            var lst = new List<Models.DekoTraDetail>();
+            var dekoTraDetails = new List<Models.DekoTraDetail>();
             try
             {
                 string sql = @$"WITH Dekontlar as
@@ -279,7 +279,7 @@ namespace fenmeLia.Process
                         {
                             // DOVTIP and the integer columns have no empty guard, so a NULL in
                             // them throws. The exception is caught below and ends reading early.
-                            lst.Add(new Models.DekoTraDetail()
+                            dekoTraDetails.Add(new Models.DekoTraDetail()
                             {
                                 SeriNo = reader["SERI_NO"].ToString(),
                                 DekontNo = Convert.ToInt32(reader["DEKONT_NO"].ToString()),
@@ -309,7 +309,7 @@ namespace fenmeLia.Process
             }
 
             Log.Write("Method bitti.", LogStatus.Info, "GetDekoTra");
-            return lst;
+            return dekoTraDetails;
         }
 
         /// <summary>
@@ -374,30 +374,30 @@ namespace fenmeLia.Process
 
             try
             {
-                string sql2 = $"SELECT SC_NO, VADETRH, TUTAR, SC_VERENK , SC_ABORCLU , SC_VERILENK , dbo.TRK(PLASIYER_KODU) AS PLASIYER_KODU, dbo.TRK(PROJE_KODU) AS PROJE_KODU, dbo.TRK(REFKOD) AS REFKOD, CEKSERI, DOVTUT, DOVTIP, RAPOR_KODU, RAP_KOD FROM TBL{cekSenType.ToString().Substring(2)} WHERE SC_SONDUR='B' AND";
+                string sql = $"SELECT SC_NO, VADETRH, TUTAR, SC_VERENK , SC_ABORCLU , SC_VERILENK , dbo.TRK(PLASIYER_KODU) AS PLASIYER_KODU, dbo.TRK(PROJE_KODU) AS PROJE_KODU, dbo.TRK(REFKOD) AS REFKOD, CEKSERI, DOVTUT, DOVTIP, RAPOR_KODU, RAP_KOD FROM TBL{cekSenType.ToString().Substring(2)} WHERE SC_SONDUR='B' AND";
                 // The location filter depends on the kind of paper: 'C' for the two B kinds, 'T'
                 // or 'E' for csMCEK, and 'T' for the rest.
                 if (cekSenType == TCekSenType.csBCEK || cekSenType == TCekSenType.csBSEN)
                 {
-                    sql2 += " SC_YERI = 'C'";
+                    sql += " SC_YERI = 'C'";
                 }
                 else if (cekSenType == TCekSenType.csMCEK)
                 {
-                    sql2 += " SC_YERI IN ('T','E')";
+                    sql += " SC_YERI IN ('T','E')";
                 }
                 else
                 {
-                    sql2 += " SC_YERI = 'T'";
+                    sql += " SC_YERI = 'T'";
                 }
 
                 if (!string.IsNullOrEmpty(checkSeriNo))
                 {
-                    sql2 += " AND CEKSERI=@checkSeriNo";
+                    sql += " AND CEKSERI=@checkSeriNo";
                 }
 
                 if (!string.IsNullOrEmpty(sc_no))
                 {
-                    sql2 += " AND SC_NO=@sc_no";
+                    sql += " AND SC_NO=@sc_no";
                 }
 
                 using (var dbConnection = new SqlConnection(AppSettings.DbInfo.Connection))
@@ -405,7 +405,7 @@ namespace fenmeLia.Process
                     if (dbConnection.State != System.Data.ConnectionState.Open)
                         dbConnection.Open();
 
-                    using (var sqlCommand = new SqlCommand(sql2, dbConnection))
+                    using (var sqlCommand = new SqlCommand(sql, dbConnection))
                     {
                         if (!string.IsNullOrEmpty(checkSeriNo))
                             sqlCommand.Parameters.AddWithValue("checkSeriNo", checkSeriNo);
@@ -525,22 +525,22 @@ namespace fenmeLia.Process
                 q.Ac(dorlevelQuery);
                 var dorlevelReceiverBankAccountCode = string.Empty;
 
-                bool isValidIban = true;
+                bool canInsert = true;
                 while (!q.EOF)
                 {
                     // Any matching row means the account already exists, and that alone blocks the
                     // insert.
-                    isValidIban = false;
+                    canInsert = false;
                     dorlevelReceiverBankAccountCode = q.FieldByName("CARIKODU").AsString;
                     q.SonrakiK();
                 }
 
                 if (!string.IsNullOrEmpty(accountSummaryItem.ReceiverIban) && !CommonHelper.IsIbanMatch(accountSummaryItem.ReceiverIban.Trim()))
                 {
-                    isValidIban = false;
+                    canInsert = false;
                 }
 
-                if (string.IsNullOrEmpty(dorlevelReceiverBankAccountCode) && isValidIban)
+                if (string.IsNullOrEmpty(dorlevelReceiverBankAccountCode) && canInsert)
                 {
                     var insertQuery = $"INSERT INTO TBLCABNKSABIT(ISLETME_KODU,CARIKODU,BANKAKODU,SUBEKODU,BANKAHESNO,DEFAULTMU,IBANNO,YEDEK3) VALUES({dorlevelOperationCode},'{EscapeSql(accountSummaryItem.ErpCustomerCode)}','{EscapeSql(accountSummaryItem.ReceiverBankCode)}','{EscapeSql(accountSummaryItem.ReceiverBranchCode)}','{EscapeSql(accountSummaryItem.ReceiverAccountNo)}','H','{EscapeSql(accountSummaryItem.ReceiverIban?.Trim())}',{dorlevelCurrencyType})";
                     q.Calistir(insertQuery);

@@ -44,15 +44,15 @@ namespace fenmeLia.Process
             try
             {
                 // This connection is opened but never used for a query; every lookup opens its own
-                // connection inside GetDbSpecificCharecterValue.
+                // connection inside GetDbSpecificCharacterValue.
                 using (SqlConnection connection = new SqlConnection(AppSettings.DbInfo.Connection))
                 {
                     if (connection.State != ConnectionState.Open) connection.Open();
 
-                    if (slipSettings.TransactionVoucherType == 1 || slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 6)  //caribeii parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard)  //caribeii parametresi
                     {
                         // Customer codes belonging to ISLETME_KODU -3 are left out of the search.
-                        var erpCustomerCodes = GetDbSpecificCharecterValue("CARI_KOD", "TBLCASABIT", slipSettings.ErpCustomerCode.ToLower().ToEng().ToLower(), "ISLETME_KODU NOT IN (-3)");
+                        var erpCustomerCodes = GetDbSpecificCharacterValue("CARI_KOD", "TBLCASABIT", slipSettings.ErpCustomerCode.ToLower().ToEng().ToLower(), "ISLETME_KODU NOT IN (-3)");
 
                         if (erpCustomerCodes.Count > 0)
                         {
@@ -71,9 +71,9 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.ErpCustomerCode = "";
                     }
 
-                    if (slipSettings.TransactionVoucherType == 1 || slipSettings.TransactionVoucherType == 2 || slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 6)  //bankacode parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Transfer || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard)  //bankacode parametresi
                     {
-                        var erpBankCodes = GetDbSpecificCharecterValue("NETHESKODU", "TBLBNKHESSABIT", slipSettings.ErpBankCode.ToLower().ToEng().ToLower(), "");
+                        var erpBankCodes = GetDbSpecificCharacterValue("NETHESKODU", "TBLBNKHESSABIT", slipSettings.ErpBankCode.ToLower().ToEng().ToLower(), "");
 
                         if (erpBankCodes.Count > 0)
                         {
@@ -92,14 +92,14 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.ErpBankCode = "";
                     }
 
-                    if (slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 4 || slipSettings.TransactionVoucherType == 5 || slipSettings.TransactionVoucherType == 6)  //serinoso parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Check || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Bill || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard)  //serinoso parametresi
                     {
-                        var DorlevelDekontupplySerialNumbers = GetDbSpecificCharecterValue("SERI_NO", "TBLDEKSERI", slipSettings.ReceiptSerialNo.ToLower().ToEng().ToLower(), "");
+                        var dekontSerialNumbers = GetDbSpecificCharacterValue("SERI_NO", "TBLDEKSERI", slipSettings.ReceiptSerialNo.ToLower().ToEng().ToLower(), "");
 
-                        if (DorlevelDekontupplySerialNumbers.Count > 0)
+                        if (dekontSerialNumbers.Count > 0)
                         {
-                            receiptSerialNo = DorlevelDekontupplySerialNumbers.FirstOrDefault().RealValue;
-                            excelResponse.SlipSettings.ReceiptSerialNo = DorlevelDekontupplySerialNumbers.FirstOrDefault().SetValue;
+                            receiptSerialNo = dekontSerialNumbers.FirstOrDefault().RealValue;
+                            excelResponse.SlipSettings.ReceiptSerialNo = dekontSerialNumbers.FirstOrDefault().SetValue;
                         }
                         else
                         {
@@ -113,9 +113,9 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.ReceiptSerialNo = "";
                     }
 
-                    if (slipSettings.TransactionVoucherType == 6)       //creditcardparametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard)       //creditcardparametresi
                     {
-                        var creditCards = GetDbSpecificCharecterValue("KRTKODU", "TBLKRTMAS", slipSettings.CreditCardNo.ToLower().ToEng().ToLower(), "");
+                        var creditCards = GetDbSpecificCharacterValue("KRTKODU", "TBLKRTMAS", slipSettings.CreditCardNo.ToLower().ToEng().ToLower(), "");
 
                         if (creditCards.Count > 0)
                         {
@@ -134,9 +134,9 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.CreditCardNo = "";
                     }
 
-                    if (slipSettings.TransactionVoucherType == 8) //kasakard parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit) //kasakard parametresi
                     {
-                        var safeDeposits = GetDbSpecificCharecterValue("KSMAS_KOD", "TBLKASAMAS", slipSettings.SafeDepositCard.ToLower().ToEng().ToLower(), "");
+                        var safeDeposits = GetDbSpecificCharacterValue("KSMAS_KOD", "TBLKASAMAS", slipSettings.SafeDepositCard.ToLower().ToEng().ToLower(), "");
 
                         if (safeDeposits.Count > 0)
                         {
@@ -155,9 +155,9 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.SafeDepositCard = "";
                     }
                     
-                    if (slipSettings.TransactionVoucherType == 1 || slipSettings.TransactionVoucherType == 2 || slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 6 || slipSettings.TransactionVoucherType == 8 || slipSettings.TransactionVoucherType == 10)  //accountingrefcode referanskodu parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Transfer || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.PerDiem)  //accountingrefcode referanskodu parametresi
                     {
-                        var accountingReferenceCodes = GetDbSpecificCharecterValue("GRUP_KOD", "TBLMUHAREF", slipSettings.AccountingReferenceCode.ToLower().ToEng().ToLower(), "");
+                        var accountingReferenceCodes = GetDbSpecificCharacterValue("GRUP_KOD", "TBLMUHAREF", slipSettings.AccountingReferenceCode.ToLower().ToEng().ToLower(), "");
 
                         if (accountingReferenceCodes.Count > 0)
                         {
@@ -176,10 +176,10 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.AccountingReferenceCode = "";
                     }
 
-                    if (slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 6 || slipSettings.TransactionVoucherType == 10)  //accountingconde hesapkodu parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.PerDiem)  //accountingconde hesapkodu parametresi
                     {
                         // Only accounts with AGM = 'M' are accepted as accounting codes.
-                        var accountingCodes = GetDbSpecificCharecterValue("HESAP_KODU", "TBLMUPLAN", slipSettings.AccountingCode.ToLower().ToEng().ToLower(), "AGM = 'M'");
+                        var accountingCodes = GetDbSpecificCharacterValue("HESAP_KODU", "TBLMUPLAN", slipSettings.AccountingCode.ToLower().ToEng().ToLower(), "AGM = 'M'");
 
                         if (accountingCodes.Count > 0)
                         {
@@ -198,9 +198,9 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.AccountingCode = "";
                     }
 
-                    if (slipSettings.TransactionVoucherType == 1 || slipSettings.TransactionVoucherType == 2 || slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 6 || slipSettings.TransactionVoucherType == 8)  //plasiyercode plasiyer parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Transfer || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit)  //plasiyercode plasiyer parametresi
                     {
-                        var plasiyerCodes = GetDbSpecificCharecterValue("PLASIYER_KODU", "TBLCARIPLASIYER", slipSettings.PlasiyerCode.ToLower().ToEng().ToLower(), "");
+                        var plasiyerCodes = GetDbSpecificCharacterValue("PLASIYER_KODU", "TBLCARIPLASIYER", slipSettings.PlasiyerCode.ToLower().ToEng().ToLower(), "");
 
                         if (plasiyerCodes.Count > 0)
                         {
@@ -219,9 +219,9 @@ namespace fenmeLia.Process
                         excelResponse.SlipSettings.PlasiyerCode = "";
                     }
 
-                    if (slipSettings.TransactionVoucherType == 1 || slipSettings.TransactionVoucherType == 2 || slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 6 || slipSettings.TransactionVoucherType == 8 || slipSettings.TransactionVoucherType == 10)  //projectcode proje kodu parametresi
+                    if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Transfer || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.PerDiem)  //projectcode proje kodu parametresi
                     {
-                        var projectCodes = GetDbSpecificCharecterValue("PROJE_KODU", "TBLPROJE", slipSettings.ProjectCode.ToLower().ToEng().ToLower(), "");
+                        var projectCodes = GetDbSpecificCharacterValue("PROJE_KODU", "TBLPROJE", slipSettings.ProjectCode.ToLower().ToEng().ToLower(), "");
 
                         if (projectCodes.Count > 0)
                         {
@@ -267,7 +267,7 @@ namespace fenmeLia.Process
                     }
                     else
                     {
-                        if (slipSettings.TransactionVoucherType == 3 || slipSettings.TransactionVoucherType == 4 || slipSettings.TransactionVoucherType == 5 || slipSettings.TransactionVoucherType == 6) excelResponse.ErrorMessages.Add(string.Format("(Satır: {0}, Kolon: {1}) @ Dekont seri no zorunludur. Fiş türünü kontrol ediniz.", row + 2, GetExcelColumnsRowDorlevel(columnHeaders, "Dekont Seri Numarası")));
+                        if (slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Other || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Check || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.Bill || slipSettings.TransactionVoucherType == (int)TransactionVoucherType.CreditCard) excelResponse.ErrorMessages.Add(string.Format("(Satır: {0}, Kolon: {1}) @ Dekont seri no zorunludur. Fiş türünü kontrol ediniz.", row + 2, GetExcelColumnsRowDorlevel(columnHeaders, "Dekont Seri Numarası")));
                     }
                     if (!string.IsNullOrEmpty(slipSettings.CreditCardNo))
                     {
@@ -315,14 +315,14 @@ namespace fenmeLia.Process
         }
 
         /// <summary>
-        /// Returns the Row of the header whose Value equals columnsName. If no header has that
+        /// Returns the Row of the header whose Value equals columnName. If no header has that
         /// name, Find returns null and reading .Row throws; inside GetDataFieldValueDorlevel that
         /// exception ends up as an error message and the remaining checks are skipped.
         /// </summary>
-        public static string GetExcelColumnsRowDorlevel(List<ExcelColumnHeader> excelColumnHeaders, string columnsName = "")
+        public static string GetExcelColumnsRowDorlevel(List<ExcelColumnHeader> excelColumnHeaders, string columnName = "")
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "GetExcelColumnsRowDorlevel");
-            return excelColumnHeaders.Find(cw => cw.Value == columnsName).Row;
+            return excelColumnHeaders.Find(cw => cw.Value == columnName).Row;
         }
 
         /// <summary>
@@ -332,9 +332,9 @@ namespace fenmeLia.Process
         /// tableField, tableName and tableWhereCondition are pasted into the SQL text as they are,
         /// so they must come from code, never from sheet cells.
         /// </summary>
-        public static List<DbValue> GetDbSpecificCharecterValue(string tableField, string tableName, string tableSearchValue, string tableWhereCondition = "")
+        public static List<DbValue> GetDbSpecificCharacterValue(string tableField, string tableName, string tableSearchValue, string tableWhereCondition = "")
         {
-            Log.Write("Method çağrıldı.", LogStatus.Info, "GetDbSpecificCharecterValue");
+            Log.Write("Method çağrıldı.", LogStatus.Info, "GetDbSpecificCharacterValue");
             List<DbValue> listSearchFields = new List<DbValue>();
             // The SQL side folds in two stages: dbo.TRK first, then the REPLACE chain maps each
             // Turkish letter to its ASCII twin, for example "Şişli" becomes "Sisli" before LOWER
@@ -369,8 +369,7 @@ namespace fenmeLia.Process
             // Filtering happens in memory after the whole table is read, so the cost grows with
             // table size for every single lookup. An empty list means no match; more than one
             // match is possible, and callers take the first.
-            List<DbValue> searchValues = listSearchFields.Where(dbv => dbv.Value == tableSearchValue).ToList();
-            return searchValues;
+            return listSearchFields.Where(dbv => dbv.Value == tableSearchValue).ToList();
         }
 
         /// <summary>
@@ -432,11 +431,11 @@ namespace fenmeLia.Process
         }
 
         /// <summary>
-        /// Returns the exchange rate for dovizTipi on _date, rounded to 4 decimals. TL/TRY always
+        /// Returns the exchange rate for dovizTipi on date, rounded to 4 decimals. TL/TRY always
         /// gives 1. When no source is set, "MB" is used: rates loaded at start-up come first, then
         /// the TCMB service. "ERP" reads from the accounting database. Any other setting returns 0.
         /// </summary>
-        public static double GetCurrencyValue(DateTime _date, int dovizTipi)
+        public static double GetCurrencyValue(DateTime date, int dovizTipi)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "GetCurrencyValue");
             // Ayarlardaki doviz kuru değeri kisminin secili gelen deger MB ise TCMb'den alinir
@@ -461,35 +460,32 @@ namespace fenmeLia.Process
                 {
                     // The cached rate is matched on calendar day only, with the time of day
                     // ignored; Convert.ToDateTime throws if a cached Date cannot be parsed.
-                    var _exr = exchangesFromStart.Where(p => p.Currency == _currName
-                    && Convert.ToDateTime(p.Date).Date == _date.Date).FirstOrDefault();
+                    var cachedRate = exchangesFromStart.Where(p => p.Currency == _currName
+                    && Convert.ToDateTime(p.Date).Date == date.Date).FirstOrDefault();
 
-                    if (_exr != null)
-                        return Math.Round(Convert.ToDouble(_exr.ExchangeRate), 4);
+                    if (cachedRate != null)
+                        return Math.Round(Convert.ToDouble(cachedRate.ExchangeRate), 4);
 
                 }
 
-                TcmbComposedExchangeRateResponse _data = FintechEhoCloudService.GetExchangeRateFromTCMB(_currName, _date);
+                TcmbComposedExchangeRateResponse tcmbRate = FintechEhoCloudService.GetExchangeRateFromTCMB(_currName, date);
 
                 // An "IdmError" response gives a rate of 1 rather than a failure, so the amount
                 // stays unconverted.
-                if (_data.ErrorMessage == "IdmError")
+                if (tcmbRate.ErrorMessage == "IdmError")
                 {
                     return 1;
                 }
 
 
-                double exchangeValue = Math.Round(_data.ExchangeRate, 4);
-                return exchangeValue;
+                return Math.Round(tcmbRate.ExchangeRate, 4);
             }
             else if (exchangeSource == "ERP")
             {
 
-                string exchangeValue = GetCurrencyValueFromERP(dovizTipi, _date, currencySource);
+                string exchangeValue = GetCurrencyValueFromERP(dovizTipi, date, currencySource);
 
-                double value = Math.Round(Convert.ToDouble(exchangeValue), 4);
-
-                return value;
+                return Math.Round(Convert.ToDouble(exchangeValue), 4);
             }
 
             return 0;

@@ -134,9 +134,9 @@ namespace fenmeLia.Process
                 FieldName = "ACIKLAMA",
                 FieldType = 1
             });
-            string aspMessage = AppHelper.Instance().OpenLookUp(dorlevelNetLookUp);
+            string lookUpResponse = AppHelper.Instance().OpenLookUp(dorlevelNetLookUp);
 
-            dynamic jsonObjectResponse = JObject.Parse(aspMessage);
+            dynamic jsonObjectResponse = JObject.Parse(lookUpResponse);
             return jsonObjectResponse.result_Data;
         }
 
@@ -211,7 +211,7 @@ namespace fenmeLia.Process
         /// Returns a JSON string with IbanNo and Name, or an empty string. Because the query uses
         /// an inner join, a customer with no bank row gives no result.
         /// </summary>
-        public static string GetErpCustomerCardInfo(string netHesCode)
+        public static string GetErpCustomerCardInfo(string erpCustomerCode)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "GetErpCustomerCardInfo");
             string queryString = @"SELECT CARI_KOD, CARI_ISIM, bankaSabit.IBANNO AS IBANNO FROM TBLCASABIT sabit WITH(NOLOCK) INNER JOIN TBLCABNKSABIT bankaSabit WITH(NOLOCK) ON sabit.CARI_KOD = bankaSabit.CARIKODU WHERE sabit.CARI_KOD=@code";
@@ -224,7 +224,7 @@ namespace fenmeLia.Process
 
                     using (SqlCommand command = new SqlCommand(queryString, conn))
                     {
-                        command.Parameters.AddWithValue("code", netHesCode);
+                        command.Parameters.AddWithValue("code", erpCustomerCode);
                         SqlDataReader reader = command.ExecuteReader();
                         // A customer with several bank rows returns only the IBAN from the last
                         // row read.
@@ -292,8 +292,8 @@ namespace fenmeLia.Process
                         {
                             List<RuleDefinitionsRequestDorlevel> ruleDefinitions = new List<RuleDefinitionsRequestDorlevel>();
                             // Each field is kept only for the voucher types listed beside it and
-                            // is blanked or set to false for the rest. For example, type 6 keeps
-                            // CreditCardNo and type 8 keeps SafeDepositCard. Changing which types
+                            // is blanked or set to false for the rest. For example, CreditCard keeps
+                            // CreditCardNo and SafeDeposit keeps SafeDepositCard. Changing which types
                             // use a field means changing its condition here.
                             RuleDefinitionsRequestDorlevel ruleRequest = new RuleDefinitionsRequestDorlevel()
                             {
@@ -302,29 +302,29 @@ namespace fenmeLia.Process
                                 BankAccountCode = item.BankAccountCode,
                                 BankProcessTypeCode = item.BankProcessTypeCode,
                                 BankDescription = item.BankDescription,
-                                ErpCustomerCode = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 ? excelResponseInfo.SlipSettings.ErpCustomerCode : "",
-                                ErpBankCode = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 2 || item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 ? excelResponseInfo.SlipSettings.ErpBankCode : "",
+                                ErpCustomerCode = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard ? excelResponseInfo.SlipSettings.ErpCustomerCode : "",
+                                ErpBankCode = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Transfer || item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard ? excelResponseInfo.SlipSettings.ErpBankCode : "",
                                 TransactionVoucherType = item.TransactionVoucherType,
-                                ReceiptSerialNo = item.TransactionVoucherType == 3 || item.TransactionVoucherType == 4 || item.TransactionVoucherType == 5 || item.TransactionVoucherType == 6 ? excelResponseInfo.SlipSettings.ReceiptSerialNo : "",
-                                CreditCardNo = item.TransactionVoucherType == 6 ? excelResponseInfo.SlipSettings.CreditCardNo : "",
-                                SafeDepositCard = item.TransactionVoucherType == 8 ? excelResponseInfo.SlipSettings.SafeDepositCard : "",
-                                AccountingReferenceCode = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 2 || item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 || item.TransactionVoucherType == 8 || item.TransactionVoucherType == 10 ? excelResponseInfo.SlipSettings.AccountingReferenceCode : "",
-                                AccountingCode = item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 || item.TransactionVoucherType == 10 ? excelResponseInfo.SlipSettings.AccountingCode : "",
-                                PlasiyerCode = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 2 || item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 || item.TransactionVoucherType == 8 ? excelResponseInfo.SlipSettings.PlasiyerCode : "",
-                                ProjectCode = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 2 || item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 || item.TransactionVoucherType == 8 || item.TransactionVoucherType == 10 ? excelResponseInfo.SlipSettings.ProjectCode : "",
+                                ReceiptSerialNo = item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.Check || item.TransactionVoucherType == (int)TransactionVoucherType.Bill || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard ? excelResponseInfo.SlipSettings.ReceiptSerialNo : "",
+                                CreditCardNo = item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard ? excelResponseInfo.SlipSettings.CreditCardNo : "",
+                                SafeDepositCard = item.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit ? excelResponseInfo.SlipSettings.SafeDepositCard : "",
+                                AccountingReferenceCode = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Transfer || item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || item.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit || item.TransactionVoucherType == (int)TransactionVoucherType.PerDiem ? excelResponseInfo.SlipSettings.AccountingReferenceCode : "",
+                                AccountingCode = item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || item.TransactionVoucherType == (int)TransactionVoucherType.PerDiem ? excelResponseInfo.SlipSettings.AccountingCode : "",
+                                PlasiyerCode = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Transfer || item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || item.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit ? excelResponseInfo.SlipSettings.PlasiyerCode : "",
+                                ProjectCode = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Transfer || item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard || item.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit || item.TransactionVoucherType == (int)TransactionVoucherType.PerDiem ? excelResponseInfo.SlipSettings.ProjectCode : "",
                                 Description = item.Description,
-                                IsPlasiyerCodeFromCurrentAccount = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 ? item.IsPlasiyerCodeFromCurrentAccount : false,
+                                IsPlasiyerCodeFromCurrentAccount = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard ? item.IsPlasiyerCodeFromCurrentAccount : false,
                                 IsPassDescriptionFromBank = item.IsPassDescriptionFromBank,
-                                IsCheckBillControlEnable = item.TransactionVoucherType == 4 || item.TransactionVoucherType == 5 ? item.IsCheckBillControlEnable : false,
+                                IsCheckBillControlEnable = item.TransactionVoucherType == (int)TransactionVoucherType.Check || item.TransactionVoucherType == (int)TransactionVoucherType.Bill ? item.IsCheckBillControlEnable : false,
                                 IsFromExcel = item.IsFromExcel,
                                 DetailOrGeneral = item.DetailOrGeneral,
                                 RowKey = item.RowKey ?? i + 2,
-                                CustomerOrBankDescription = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 2 || item.TransactionVoucherType == 8 ? item.CustomerOrBankDescription : "",
-                                PerDiemDescription = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 2 || item.TransactionVoucherType == 8 ? item.PerDiemDescription : "",
+                                CustomerOrBankDescription = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Transfer || item.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit ? item.CustomerOrBankDescription : "",
+                                PerDiemDescription = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Transfer || item.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit ? item.PerDiemDescription : "",
                                 CurrencyType = item.CurrencyType,
                                 DebitOrCredit = item.DebitOrCredit,
-                                CariReportCodeOne = item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 ? item.CariReportCodeOne : "",
-                                CariReportCodeTwo = item.TransactionVoucherType == 1 || item.TransactionVoucherType == 3 || item.TransactionVoucherType == 6 ? item.CariReportCodeTwo : "",
+                                CariReportCodeOne = item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard ? item.CariReportCodeOne : "",
+                                CariReportCodeTwo = item.TransactionVoucherType == (int)TransactionVoucherType.HavaleEft || item.TransactionVoucherType == (int)TransactionVoucherType.Other || item.TransactionVoucherType == (int)TransactionVoucherType.CreditCard ? item.CariReportCodeTwo : "",
                                 IdmToken = idmToken,
                                 TenantId = tenantId,
                                 ReceiverTckn = item.ReceiverTckn,
@@ -339,9 +339,9 @@ namespace fenmeLia.Process
                             // data-field errors are reported here.
                             if (excelResponseInfo.ErrorMessages.Count > 0)
                             {
-                                foreach (string errorMessages in excelResponseInfo.ErrorMessages)
+                                foreach (string errorMessage in excelResponseInfo.ErrorMessages)
                                 {
-                                    ruleResponse.Add(new RuleDefinitionsResponseDorlevel { RuleDefinitions = null, ErrorMessage = errorMessages, SuccessMessage = "Hatali" });
+                                    ruleResponse.Add(new RuleDefinitionsResponseDorlevel { RuleDefinitions = null, ErrorMessage = errorMessage, SuccessMessage = "Hatali" });
                                 }
                             }
                         }

@@ -207,7 +207,7 @@ namespace fenmeLia.Process
             Log.Write("Method çağrıldı.");
             // TOP 1 without ORDER BY over the -1 and branch rows means either row may be returned
             // when both exist.
-            string queryResult = "SELECT TOP 1 YEDEK11" +             //PROJELEMELI ALANINI ALIR
+            string query = "SELECT TOP 1 YEDEK11" +             //PROJELEMELI ALANINI ALIR
                                  " FROM TBLPARAM" +
                                  " WHERE SUBE_KODU=-1 OR SUBE_KODU=" + AppSettings.FirmInfo.Branch;
 
@@ -218,7 +218,7 @@ namespace fenmeLia.Process
                 if (connection.State != ConnectionState.Open)
                     connection.Open();
 
-                using (SqlCommand command = new SqlCommand(queryResult, connection))
+                using (SqlCommand command = new SqlCommand(query, connection))
                 {
                     SqlDataReader sqlReader = command.ExecuteReader();
 
@@ -244,7 +244,7 @@ namespace fenmeLia.Process
             Log.Write("Method çağrıldı.");
             // The setting is found through the branch table's ISLETME_KODU, so it applies per
             // business unit rather than per branch row.
-            string queryResult = "SELECT TOP 1 MUH.REF" +
+            string query = "SELECT TOP 1 MUH.REF" +
                                  " FROM TBLMUHAPRM AS MUH" +
                                  " INNER JOIN TBLSUBELER AS SUBE ON MUH.ISLETME_KODU = SUBE.ISLETME_KODU" +
                                  " WHERE SUBE.SUBE_KODU=-1 OR SUBE.SUBE_KODU=" + AppSettings.FirmInfo.Branch;
@@ -256,7 +256,7 @@ namespace fenmeLia.Process
                 if (connection.State != ConnectionState.Open)
                     connection.Open();
 
-                using (SqlCommand command = new SqlCommand(queryResult, connection))
+                using (SqlCommand command = new SqlCommand(query, connection))
                 {
                     SqlDataReader sqlReader = command.ExecuteReader();
 
@@ -277,7 +277,7 @@ namespace fenmeLia.Process
         internal static bool IsOpenPlasiyerApp()
         {
             Log.Write("Method çağrıldı.");
-            string queryResult = "SELECT TOP 1 PLASIYER_VAR" +             //PLASIYERLI ALANINI ALIR
+            string query = "SELECT TOP 1 PLASIYER_VAR" +             //PLASIYERLI ALANINI ALIR
                                  " FROM TBLPARAM" +
                                  " WHERE SUBE_KODU=-1 OR SUBE_KODU=" + AppSettings.FirmInfo.Branch;
 
@@ -287,7 +287,7 @@ namespace fenmeLia.Process
                 if (connection.State != ConnectionState.Open)
                     connection.Open();
 
-                using (SqlCommand command = new SqlCommand(queryResult, connection))
+                using (SqlCommand command = new SqlCommand(query, connection))
                 {
                     SqlDataReader sqlReader = command.ExecuteReader();
 
@@ -310,7 +310,7 @@ namespace fenmeLia.Process
             Log.Write("Method çağrıldı.");
             // Maps an ERP currency number (NETSISSIRA) to the KUR row number (SIRA).
             // GetCurrencyNumberFromDorlevelNumber does the reverse.
-            string queryResult = "SELECT TOP 1 SIRA" +
+            string query = "SELECT TOP 1 SIRA" +
                                  " FROM DORLEVEL..KUR" +
                                  " WHERE NETSISSIRA=" + currency;
 
@@ -322,7 +322,7 @@ namespace fenmeLia.Process
                 if (connection.State != ConnectionState.Open)
                     connection.Open();
 
-                using (SqlCommand command = new SqlCommand(queryResult, connection))
+                using (SqlCommand command = new SqlCommand(query, connection))
                 {
                     SqlDataReader sqlReader = command.ExecuteReader();
 
@@ -346,7 +346,7 @@ namespace fenmeLia.Process
         {
             Log.Write("Method çağrıldı.");
             // The lookup key here is SIRA, the KUR row number, not NETSISSIRA.
-            string queryResult = "SELECT TOP 1 ISIM" +
+            string query = "SELECT TOP 1 ISIM" +
                                  " FROM DORLEVEL..KUR" +
                                  " WHERE SIRA=" + currency;
 
@@ -357,7 +357,7 @@ namespace fenmeLia.Process
                 if (connection.State != ConnectionState.Open)
                     connection.Open();
 
-                using (SqlCommand command = new SqlCommand(queryResult, connection))
+                using (SqlCommand command = new SqlCommand(query, connection))
                 {
                     SqlDataReader sqlReader = command.ExecuteReader();
 
@@ -378,7 +378,7 @@ namespace fenmeLia.Process
             Log.Write("Method çağrıldı.");
             // Takes a KUR row number (SIRA) and returns its ERP number (NETSISSIRA), e.g. the SIRA
             // obtained from GetDorlevelCurrencyNumber maps back to the original ERP number.
-            string queryResult = "SELECT TOP 1 NETSISSIRA" +
+            string query = "SELECT TOP 1 NETSISSIRA" +
                                  " FROM DORLEVEL..KUR" +
                                  " WHERE SIRA=" + currency;
 
@@ -389,7 +389,7 @@ namespace fenmeLia.Process
                 if (connection.State != ConnectionState.Open)
                     connection.Open();
 
-                using (SqlCommand command = new SqlCommand(queryResult, connection))
+                using (SqlCommand command = new SqlCommand(query, connection))
                 {
                     SqlDataReader sqlReader = command.ExecuteReader();
 
@@ -412,22 +412,21 @@ namespace fenmeLia.Process
             BnkHesSabitDetail result = new BnkHesSabitDetail();
             try
             {
-                string queryResult = "SELECT TOP 1 IBANNO,BANKAHESNO,DOVIZTIPI, dbo.TRK(ACIKLAMA) AS Aciklama" +        //BNKHESSABİT TABLOSUNDAKİ İBAN NOYU BUL
+                string query = "SELECT TOP 1 IBANNO,BANKAHESNO,DOVIZTIPI, dbo.TRK(ACIKLAMA) AS Aciklama" +        //BNKHESSABİT TABLOSUNDAKİ İBAN NOYU BUL
                " FROM TBLBNKHESSABIT" +
                " WHERE NETHESKODU= @erpBankCode";
 
-                string resultValue = string.Empty;
 
                 using (SqlConnection connection = new SqlConnection(AppSettings.DbInfo.Connection))
                 {
                     if (connection.State != ConnectionState.Open)
                         connection.Open();
 
-                    using (SqlCommand command = new SqlCommand(queryResult, connection))
+                    using (SqlCommand command = new SqlCommand(query, connection))
                     {
                         // A null value would leave the parameter unbound and make the command
                         // fail, so null is sent as an empty string, which matches no account.
-                        command.Parameters.AddWithValue("@erpBankCode", (object)erpBankCode ?? string.Empty);
+                        command.Parameters.AddWithValue("@erpBankCode", erpBankCode ?? string.Empty);
                         SqlDataReader sqlReader = command.ExecuteReader();
 
                         while (sqlReader.Read())
@@ -467,23 +466,22 @@ namespace fenmeLia.Process
             {
                 // Without TOP 1, a card joined to several accounts yields several rows. The loop
                 // keeps the last one read.
-                string queryResult = @"	SELECT hes.DOVIZTIPI
+                string query = @"	SELECT hes.DOVIZTIPI
 	                                FROM [dbo].[TBLKRTMASFIRMA] frm with(NOLOCK)
 	                                join [TBLBNKHESSABIT] hes with(NOLOCK) on frm.KREDIKARTBANKAHES = hes.NETHESKODU
 	                                where KRTKODU =@cardNo";
 
-                string resultValue = string.Empty;
 
                 using (SqlConnection connection = new SqlConnection(AppSettings.DbInfo.Connection))
                 {
                     if (connection.State != ConnectionState.Open)
                         connection.Open();
 
-                    using (SqlCommand command = new SqlCommand(queryResult, connection))
+                    using (SqlCommand command = new SqlCommand(query, connection))
                     {
                         // Null card numbers are sent as empty strings so the parameter is always
                         // bound.
-                        command.Parameters.AddWithValue("@cardNo", (object)cardNo ?? string.Empty);
+                        command.Parameters.AddWithValue("@cardNo", cardNo ?? string.Empty);
                         SqlDataReader sqlReader = command.ExecuteReader();
 
                         while (sqlReader.Read())
@@ -553,19 +551,18 @@ namespace fenmeLia.Process
             CariSabitDetail result = new CariSabitDetail();
             try
             {
-                string queryResult = @"SELECT TOP 1 DOVIZ_TIPI, DOVIZLIMI, dbo.TRK(CARI_ISIM) AS CariIsim " +
+                string query = @"SELECT TOP 1 DOVIZ_TIPI, DOVIZLIMI, dbo.TRK(CARI_ISIM) AS CariIsim " +
                                        " FROM TBLCASABIT" +
                                        " WHERE CARI_KOD= @erpCariCode";
 
-                string resultValue = string.Empty;
                 using (SqlConnection connection = new SqlConnection(AppSettings.DbInfo.Connection))
                 {
                     if (connection.State != ConnectionState.Open)
                         connection.Open();
 
-                    using (SqlCommand command = new SqlCommand(queryResult, connection))
+                    using (SqlCommand command = new SqlCommand(query, connection))
                     {
-                        command.Parameters.AddWithValue("@erpCariCode", (object)erpCariCode ?? string.Empty);
+                        command.Parameters.AddWithValue("@erpCariCode", erpCariCode ?? string.Empty);
                         SqlDataReader sqlReader = command.ExecuteReader();
 
                         while (sqlReader.Read())

@@ -267,7 +267,7 @@ namespace fenmeLia.Process
                 }
             }
         }
-        internal static void UpdateDekoTraTableForIban(string newIban, string fichNo)
+        internal static void UpdateDekoTraTableForIban(string newIban, string ficheNo)
         {
             Log.Write("Method çağrıldı", LogStatus.Info, "UpdateDekoTraTableForIban");
 
@@ -288,7 +288,7 @@ namespace fenmeLia.Process
                     AppSettings.FirmInfo.Username, "", AppSettings.FirmInfo.SSOToken, AppSettings.FirmInfo.Branch, true);
                 dorlevelReader = dorlevelKernel.yeniNetRS(dorlevelSirket);
                 // Every movement sharing this REFERANSNO gets the new receiver IBAN.
-                string command = $"UPDATE TBLBNKLOGTRA SET KARSIIBANNO ='{EscapeSqlValue(newIban.Trim())}' WHERE REFERANSNO='{EscapeSqlValue(fichNo)}'";
+                string command = $"UPDATE TBLBNKLOGTRA SET KARSIIBANNO ='{EscapeSqlValue(newIban.Trim())}' WHERE REFERANSNO='{EscapeSqlValue(ficheNo)}'";
                 dorlevelReader.Calistir(command);
             }
             catch (Exception exception)

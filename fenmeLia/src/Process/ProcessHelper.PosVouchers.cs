@@ -60,22 +60,22 @@ namespace fenmeLia.Process
             string posFormError = string.Empty;
             string erpFicheNumber = string.Empty;
             PosLogger.Write($"Banka:{bankPosTransactions.FirstOrDefault().ftpBank } - Pos Numarası:{bankPosTransactions.FirstOrDefault().posNumber} - Tarih:{bankPosTransactions.FirstOrDefault().transactionDate.ToString()} - Toplam Tutar:{bankPosTransactions.Sum(s => s.grossAmount.ToDoubleWithoutSign()).ToString()} - Fiş Türü:Pos Fişi", LogStatus.Success, "PosFisiOlustur");
-            Kernel nfKernel = new Kernel();
-            Sirket CompanyUnit = null;
-            Dekont bankFile = null;
-            Dekomas dorlevelFile = null;
+            Kernel kernel = new Kernel();
+            Sirket sirket = null;
+            Dekont dekont = null;
+            Dekomas dekomas = null;
             NetRS netRS = null;
 
             try
             {
                 var hashCode = AppHelper.Instance().GetDorlevelTrustedUpkey();
-                nfKernel.HashCode = hashCode;
+                kernel.HashCode = hashCode;
 
-                CompanyUnit = nfKernel.yeniSirketWithToken(TVTTipi.vtMSSQL, AppSettings.DbInfo.DatabaseName, AppSettings.DbInfo.Username, AppSettings.DbInfo.Password, AppSettings.FirmInfo.Username, "", AppSettings.FirmInfo.SSOToken, AppSettings.FirmInfo.Branch, true);
+                sirket = kernel.yeniSirketWithToken(TVTTipi.vtMSSQL, AppSettings.DbInfo.DatabaseName, AppSettings.DbInfo.Username, AppSettings.DbInfo.Password, AppSettings.FirmInfo.Username, "", AppSettings.FirmInfo.SSOToken, AppSettings.FirmInfo.Branch, true);
 
-                netRS = nfKernel.yeniNetRS(CompanyUnit);
-                dorlevelFile = nfKernel.yeniDekomas(CompanyUnit);
-                dorlevelFile.YeniNumaraAl(bankPosTransactions.FirstOrDefault().receiptSerialNo);
+                netRS = kernel.yeniNetRS(sirket);
+                dekomas = kernel.yeniDekomas(sirket);
+                dekomas.YeniNumaraAl(bankPosTransactions.FirstOrDefault().receiptSerialNo);
 
                 int currencyNumber = 0;
                 double currencyValue = 1;
@@ -89,32 +89,32 @@ namespace fenmeLia.Process
                     var bankPosTransaction = grossAmounts.Datas.FirstOrDefault();
                     if (totalGrossAmount != 0)
                     {
-                        bankFile = dorlevelFile.KalemEkle(bankPosTransaction.transmissionType == 2 ? TDekontTip.dekBanka : 0);
+                        dekont = dekomas.KalemEkle(bankPosTransaction.transmissionType == 2 ? TDekontTip.dekBanka : 0);
                         if (bankPosTransaction.transmissionType == 2) bankLineTransactionIds.Add(bankPosTransaction.posTransactionId);
-                        bankFile.Kod = bankPosTransaction.transmissionType == 2 ? bankPosTransaction.erpBankCodeForPos : bankPosTransaction.erpCustomerCode;
-                        bankFile.C_M = bankPosTransaction.transmissionType == 2 ? "B" : "C";
-                        bankFile.B_A = totalGrossAmount > 0 ? "A" : "B";
-                        bankFile.ValorGun = 0;
-                        bankFile.ValorTrh = grossAmounts.Datas.Count > 1 ? grossAmounts.Datas.GroupBy(g => g.historyOfValor).Count() > 1 ? bankPosTransaction.transactionDate.Date : bankPosTransaction.historyOfValor.Date : bankPosTransaction.historyOfValor.Date;
-                        bankFile.Tutar = totalGrossAmount < 0 ? -1 * totalGrossAmount : totalGrossAmount;
-                        bankFile.Tarih = bankPosTransaction.transactionDate.Date;
-                        bankFile.Plasiyer = bankPosTransaction.plasiyerCode;
-                        bankFile.Proje_Kodu = bankPosTransaction.projectCode;
-                        bankFile.Referans = bankPosTransaction.accountingReferenceCode;
-                        bankFile.Aciklama1 = bankPosTransaction.transmissionType == 2 ? BnkHesSabits.FirstOrDefault(f => f.NetHesKodu == bankPosTransaction.erpBankCodeForPos)?.Aciklama + ", " + bankPosTransaction.merchantNumber : CariSabits.FirstOrDefault(f => f.CariKod == bankPosTransaction.erpCustomerCode).CariIsim + ", " + bankPosTransaction.merchantNumber;
+                        dekont.Kod = bankPosTransaction.transmissionType == 2 ? bankPosTransaction.erpBankCodeForPos : bankPosTransaction.erpCustomerCode;
+                        dekont.C_M = bankPosTransaction.transmissionType == 2 ? "B" : "C";
+                        dekont.B_A = totalGrossAmount > 0 ? "A" : "B";
+                        dekont.ValorGun = 0;
+                        dekont.ValorTrh = grossAmounts.Datas.Count > 1 ? grossAmounts.Datas.GroupBy(g => g.historyOfValor).Count() > 1 ? bankPosTransaction.transactionDate.Date : bankPosTransaction.historyOfValor.Date : bankPosTransaction.historyOfValor.Date;
+                        dekont.Tutar = totalGrossAmount < 0 ? -1 * totalGrossAmount : totalGrossAmount;
+                        dekont.Tarih = bankPosTransaction.transactionDate.Date;
+                        dekont.Plasiyer = bankPosTransaction.plasiyerCode;
+                        dekont.Proje_Kodu = bankPosTransaction.projectCode;
+                        dekont.Referans = bankPosTransaction.accountingReferenceCode;
+                        dekont.Aciklama1 = bankPosTransaction.transmissionType == 2 ? BnkHesSabits.FirstOrDefault(f => f.NetHesKodu == bankPosTransaction.erpBankCodeForPos)?.Aciklama + ", " + bankPosTransaction.merchantNumber : CariSabits.FirstOrDefault(f => f.CariKod == bankPosTransaction.erpCustomerCode).CariIsim + ", " + bankPosTransaction.merchantNumber;
                         if (bankPosTransaction.currency != "TL" && bankPosTransaction.currency != "TRY")
                         {
                             currencyNumber = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), bankPosTransaction.currency));
 
-                            bankFile.DOVTIP = currencyNumber;
+                            dekont.DOVTIP = currencyNumber;
                             currencyValue = GetCurrencyValue(bankPosTransaction.transactionDate.Date, currencyNumber);
-                            bankFile.DOVTUT = bankFile.Tutar;
-                            bankFile.Tutar = bankFile.Tutar * currencyValue;
-                            bankFile.DovTL = "D";
+                            dekont.DOVTUT = dekont.Tutar;
+                            dekont.Tutar = dekont.Tutar * currencyValue;
+                            dekont.DovTL = "D";
                         }
                         else
                         {
-                            bankFile.DovTL = "T";
+                            dekont.DovTL = "T";
                         }
                     }
                 }
@@ -125,32 +125,32 @@ namespace fenmeLia.Process
                 {
                     var combinedTotalAmount = latestPosTransaction.Datas.Sum(s => s.grossAmount.ToDouble() - (s.commissionAmount.ToDouble() + s.contributionAmount.ToDouble() + s.serviceCommissionAmount.ToDouble()));
                     var bankPosTransaction = latestPosTransaction.Datas.FirstOrDefault();
-                    bankFile = dorlevelFile.KalemEkle(TDekontTip.dekBanka);
+                    dekont = dekomas.KalemEkle(TDekontTip.dekBanka);
                     bankLineTransactionIds.Add(bankPosTransaction.posTransactionId);
-                    bankFile.Kod = bankPosTransaction.erpBankCode;
-                    bankFile.C_M = "B";
-                    bankFile.B_A = combinedTotalAmount > 0 ? "B" : "A";
-                    bankFile.ValorGun = 0;
-                    bankFile.ValorTrh = bankPosTransaction.historyOfValor.Date;
-                    bankFile.Tutar = combinedTotalAmount < 0 ? -1 * combinedTotalAmount : combinedTotalAmount;
-                    bankFile.Tarih = bankPosTransaction.transactionDate.Date;
-                    bankFile.Plasiyer = bankPosTransaction.plasiyerCode;
-                    bankFile.Proje_Kodu = bankPosTransaction.projectCode;
-                    bankFile.Referans = bankPosTransaction.accountingReferenceCode;
-                    bankFile.Aciklama1 = $"K.K. Tahsilat, {bankPosTransaction.merchantNumber}";
+                    dekont.Kod = bankPosTransaction.erpBankCode;
+                    dekont.C_M = "B";
+                    dekont.B_A = combinedTotalAmount > 0 ? "B" : "A";
+                    dekont.ValorGun = 0;
+                    dekont.ValorTrh = bankPosTransaction.historyOfValor.Date;
+                    dekont.Tutar = combinedTotalAmount < 0 ? -1 * combinedTotalAmount : combinedTotalAmount;
+                    dekont.Tarih = bankPosTransaction.transactionDate.Date;
+                    dekont.Plasiyer = bankPosTransaction.plasiyerCode;
+                    dekont.Proje_Kodu = bankPosTransaction.projectCode;
+                    dekont.Referans = bankPosTransaction.accountingReferenceCode;
+                    dekont.Aciklama1 = $"K.K. Tahsilat, {bankPosTransaction.merchantNumber}";
                     if (bankPosTransaction.currency != "TL" && bankPosTransaction.currency != "TRY")
                     {
                         currencyNumber = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), bankPosTransaction.currency));
 
-                        bankFile.DOVTIP = currencyNumber;
+                        dekont.DOVTIP = currencyNumber;
                         currencyValue = GetCurrencyValue(bankPosTransaction.transactionDate.Date, currencyNumber);
-                        bankFile.DOVTUT = bankFile.Tutar;
-                        bankFile.Tutar = bankFile.Tutar * currencyValue;
-                        bankFile.DovTL = "D";
+                        dekont.DOVTUT = dekont.Tutar;
+                        dekont.Tutar = dekont.Tutar * currencyValue;
+                        dekont.DovTL = "D";
                     }
                     else
                     {
-                        bankFile.DovTL = "T";
+                        dekont.DovTL = "T";
                     }
                 }
 
@@ -162,65 +162,65 @@ namespace fenmeLia.Process
                     if (posTransaction.Datas.Sum(s => s.commissionAmount.ToDouble() + s.contributionAmount.ToDouble() + s.serviceCommissionAmount.ToDouble()) != 0)
                     {
                         var bankPosTransaction = posTransaction.Datas.FirstOrDefault();
-                        bankFile = dorlevelFile.KalemEkle(TDekontTip.dekMuhasebe);
-                        bankFile.Kod = bankPosTransaction.accountingCode;
-                        bankFile.C_M = "M";
-                        bankFile.B_A = totalChargeAmount > 0 ? "B" : "A";
-                        bankFile.ValorGun = 0;
-                        bankFile.ValorTrh = posTransaction.Datas.Count > 1 ? posTransaction.Datas.GroupBy(g => g.historyOfValor).Count() > 1 ? bankPosTransaction.transactionDate.Date : bankPosTransaction.historyOfValor.Date : bankPosTransaction.historyOfValor.Date;
-                        bankFile.Tutar = totalChargeAmount < 0 ? -1 * totalChargeAmount : totalChargeAmount;
-                        bankFile.Tarih = bankPosTransaction.transactionDate.Date;
-                        bankFile.Plasiyer = bankPosTransaction.plasiyerCode;
-                        bankFile.Proje_Kodu = bankPosTransaction.projectCode;
-                        bankFile.Referans = bankPosTransaction.accountingReferenceCode;
-                        bankFile.Aciklama1 = $"Komisyon, {bankPosTransaction.merchantNumber}";
+                        dekont = dekomas.KalemEkle(TDekontTip.dekMuhasebe);
+                        dekont.Kod = bankPosTransaction.accountingCode;
+                        dekont.C_M = "M";
+                        dekont.B_A = totalChargeAmount > 0 ? "B" : "A";
+                        dekont.ValorGun = 0;
+                        dekont.ValorTrh = posTransaction.Datas.Count > 1 ? posTransaction.Datas.GroupBy(g => g.historyOfValor).Count() > 1 ? bankPosTransaction.transactionDate.Date : bankPosTransaction.historyOfValor.Date : bankPosTransaction.historyOfValor.Date;
+                        dekont.Tutar = totalChargeAmount < 0 ? -1 * totalChargeAmount : totalChargeAmount;
+                        dekont.Tarih = bankPosTransaction.transactionDate.Date;
+                        dekont.Plasiyer = bankPosTransaction.plasiyerCode;
+                        dekont.Proje_Kodu = bankPosTransaction.projectCode;
+                        dekont.Referans = bankPosTransaction.accountingReferenceCode;
+                        dekont.Aciklama1 = $"Komisyon, {bankPosTransaction.merchantNumber}";
                         if (bankPosTransaction.currency != "TL" && bankPosTransaction.currency != "TRY")
                         {
                             currencyNumber = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), bankPosTransaction.currency));
 
-                            bankFile.DOVTIP = currencyNumber;
+                            dekont.DOVTIP = currencyNumber;
                             currencyValue = GetCurrencyValue(bankPosTransaction.transactionDate.Date, currencyNumber);
-                            bankFile.DOVTUT = bankFile.Tutar;
-                            bankFile.Tutar = bankFile.Tutar * currencyValue;
-                            bankFile.DovTL = "D";
+                            dekont.DOVTUT = dekont.Tutar;
+                            dekont.Tutar = dekont.Tutar * currencyValue;
+                            dekont.DovTL = "D";
                         }
                         else
                         {
-                            bankFile.DovTL = "T";
+                            dekont.DovTL = "T";
                         }
                     }
                 }
 
-                dorlevelFile.Tamamla();
+                dekomas.Tamamla();
                 PosLogger.Write("Fiş Oluştur:Başarılı", LogStatus.Success, "PosFisiOlustur");
                 var updateQuery = string.Empty;
                 var readQuery = string.Empty;
-                erpFicheNumber = bankFile.Seri_No + bankFile.Dekont_No.ToString();
-                updateQuery = "UPDATE TBLDEKOTRA SET FISNO ='" + erpFicheNumber + "' WHERE SERI_NO='" + bankFile.Seri_No + "' AND DEKONT_NO='" + bankFile.Dekont_No.ToString() + "'";
-                readQuery = "SELECT ENTEGREFKEY FROM TBLDEKOTRA WHERE FISNO ='" + bankFile.Seri_No + bankFile.Dekont_No.ToString() + "' AND C_M = 'B' ";
+                erpFicheNumber = dekont.Seri_No + dekont.Dekont_No.ToString();
+                updateQuery = "UPDATE TBLDEKOTRA SET FISNO ='" + erpFicheNumber + "' WHERE SERI_NO='" + dekont.Seri_No + "' AND DEKONT_NO='" + dekont.Dekont_No.ToString() + "'";
+                readQuery = "SELECT ENTEGREFKEY FROM TBLDEKOTRA WHERE FISNO ='" + dekont.Seri_No + dekont.Dekont_No.ToString() + "' AND C_M = 'B' ";
 
                 netRS.Calistir(updateQuery);
                 netRS.Ac(readQuery);
-                List<string> enterKeyValuesFromFs = new List<string>();
+                List<string> entegRefKeys = new List<string>();
                 while (!netRS.EOF)
                 {
-                    enterKeyValuesFromFs.Add(netRS.FieldByName("ENTEGREFKEY").AsString);
+                    entegRefKeys.Add(netRS.FieldByName("ENTEGREFKEY").AsString);
                     netRS.SonrakiK();
                 }
                 int i = 0;
 
-                if (enterKeyValuesFromFs.Count > 0)
+                if (entegRefKeys.Count > 0)
                 {
                     using (SqlConnection connection = new SqlConnection(AppSettings.DbInfo.Connection))
                     {
                         if (connection.State != ConnectionState.Open) connection.Open();
-                        foreach (var enterKeyValue in enterKeyValuesFromFs)
+                        foreach (var entegRefKey in entegRefKeys)
                         {
                             string query = "UPDATE TBLBNKHESTRA SET YEDEK15 = @yedek15 WHERE ENTEGREFKEY = @entegreFKey";
                             using (SqlCommand command = new SqlCommand(query, connection))
                             {
                                 command.Parameters.AddWithValue("yedek15", $"{bankLineTransactionIds.Skip(i).FirstOrDefault()}");
-                                command.Parameters.AddWithValue("entegreFKey", enterKeyValue ?? string.Empty);
+                                command.Parameters.AddWithValue("entegreFKey", entegRefKey ?? string.Empty);
                                 command.ExecuteNonQuery();
                             }
                             i++;
@@ -236,12 +236,12 @@ namespace fenmeLia.Process
             }
             finally
             {
-                if (bankFile != null) Marshal.ReleaseComObject(bankFile);
-                if (dorlevelFile != null) Marshal.ReleaseComObject(dorlevelFile);
+                if (dekont != null) Marshal.ReleaseComObject(dekont);
+                if (dekomas != null) Marshal.ReleaseComObject(dekomas);
                 if (netRS != null) Marshal.ReleaseComObject(netRS);
-                if (CompanyUnit != null) Marshal.ReleaseComObject(CompanyUnit);
-                if (nfKernel != null) nfKernel.FreeDorlevelLibrary();
-                if (nfKernel != null) Marshal.ReleaseComObject(nfKernel);
+                if (sirket != null) Marshal.ReleaseComObject(sirket);
+                if (kernel != null) kernel.FreeDorlevelLibrary();
+                if (kernel != null) Marshal.ReleaseComObject(kernel);
             }
             foreach (var bankPosTransaction in bankPosTransactions)
             {

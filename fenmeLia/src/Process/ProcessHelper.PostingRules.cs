@@ -19,28 +19,28 @@ namespace fenmeLia.Process
         public static SlipSettings GetRuleSettings(List<SlipSettings> fromSlipSettings, DorlevelAccountSummaryData accountSummaryData, TransactionVoucherType transactionVoucherType)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info);
-            List<SlipSettings> settings2 = new List<SlipSettings>();
-            settings2.AddRange(fromSlipSettings);
+            List<SlipSettings> voucherTypeSettings = new List<SlipSettings>();
+            voucherTypeSettings.AddRange(fromSlipSettings);
 
-            if (settings2 == null || settings2.Count <= 0)
+            if (voucherTypeSettings == null || voucherTypeSettings.Count <= 0)
                 return null;
 
             if (accountSummaryData.TransactionSlipSettings != null)
             {
-                // After this, settings2 holds only rules whose TransactionVoucherType equals the
+                // After this, voucherTypeSettings holds only rules whose TransactionVoucherType equals the
                 // requested type. Any rule with a different type is dropped, whether or not its Id
                 // matches the line's own TransactionSlipSettings.
-                settings2.RemoveAll(x => ((x.Id == accountSummaryData.TransactionSlipSettings.Id &&
+                voucherTypeSettings.RemoveAll(x => ((x.Id == accountSummaryData.TransactionSlipSettings.Id &&
                                             x.TransactionVoucherType != (int)transactionVoucherType) ||
                                             !(x.TransactionVoucherType == (int)transactionVoucherType)));
             }
             else
-                settings2.RemoveAll(x => x.TransactionVoucherType != (int)transactionVoucherType);
+                voucherTypeSettings.RemoveAll(x => x.TransactionVoucherType != (int)transactionVoucherType);
 
             // A Type of exactly "Credit" maps to "A". Any other value maps to "B", and that
             // includes null and different casing. Rules store the side in the same "A"/"B" form,
             // and "0" means either side.
-            var accounetSummaryDebitOrCredit = (accountSummaryData.Type ?? "") == "Credit" ? "A" : "B";
+            var accountSummaryDebitOrCredit = (accountSummaryData.Type ?? "") == "Credit" ? "A" : "B";
 
             // settings is filled in 16 tiers, one for each mix of exact values and "0" wildcards
             // across bank, account, side and currency. The tiers are ordered by how many wildcards
@@ -50,97 +50,97 @@ namespace fenmeLia.Process
             // FirstOrDefault over this list, so the tier order is the priority order.
             var settings = new List<SlipSettings>();
             //Ayrıntılı Banka Ayarları
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
             // In each tier a field either equals the line's value or is the literal "0". A rule
             // with an empty or null field therefore never reaches any tier.
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
                                                          w.BankAccountCode == "0" &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == accountSummaryData.AccountBankCode &&
-                                                         w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                         w.DebitOrCredit == "0" &&
-                                                         w.CurrencyType == "0").ToList());
-
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
-                                                         w.BankCode == accountSummaryData.AccountBankCode &&
-                                                         w.BankAccountCode == "0" &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
-                                                         w.CurrencyType == "0").ToList());
-
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
-                                                         w.BankCode == accountSummaryData.AccountBankCode &&
-                                                         w.BankAccountCode == "0" &&
-                                                         w.DebitOrCredit == "0" &&
-                                                         w.CurrencyType == accountSummaryData.Currency).ToList());
-
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
-                                                         w.BankCode == "0" &&
-                                                         w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
-                                                         w.CurrencyType == "0").ToList());
-
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
-                                                         w.BankCode == "0" &&
-                                                         w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                         w.DebitOrCredit == "0" &&
-                                                         w.CurrencyType == accountSummaryData.Currency).ToList());
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
-                                                         w.BankCode == "0" &&
-                                                         w.BankAccountCode == "0" &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
-                                                         w.CurrencyType == accountSummaryData.Currency).ToList());
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
-                                                         w.BankCode == accountSummaryData.AccountBankCode &&
-                                                         w.BankAccountCode == "0" &&
-                                                         w.DebitOrCredit == "0" &&
-                                                         w.CurrencyType == "0").ToList());
-
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
-                                                         w.BankCode == "0" &&
                                                          w.BankAccountCode == accountSummaryData.AccountIban &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == "0").ToList());
 
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+                                                         w.BankCode == accountSummaryData.AccountBankCode &&
+                                                         w.BankAccountCode == "0" &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
+                                                         w.CurrencyType == "0").ToList());
+
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+                                                         w.BankCode == accountSummaryData.AccountBankCode &&
+                                                         w.BankAccountCode == "0" &&
+                                                         w.DebitOrCredit == "0" &&
+                                                         w.CurrencyType == accountSummaryData.Currency).ToList());
+
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+                                                         w.BankCode == "0" &&
+                                                         w.BankAccountCode == accountSummaryData.AccountIban &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
+                                                         w.CurrencyType == "0").ToList());
+
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+                                                         w.BankCode == "0" &&
+                                                         w.BankAccountCode == accountSummaryData.AccountIban &&
+                                                         w.DebitOrCredit == "0" &&
+                                                         w.CurrencyType == accountSummaryData.Currency).ToList());
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == "0" &&
-                                                         w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
+                                                         w.CurrencyType == accountSummaryData.Currency).ToList());
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+                                                         w.BankCode == accountSummaryData.AccountBankCode &&
+                                                         w.BankAccountCode == "0" &&
+                                                         w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == "0").ToList());
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+                                                         w.BankCode == "0" &&
+                                                         w.BankAccountCode == accountSummaryData.AccountIban &&
+                                                         w.DebitOrCredit == "0" &&
+                                                         w.CurrencyType == "0").ToList());
+
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+                                                         w.BankCode == "0" &&
+                                                         w.BankAccountCode == "0" &&
+                                                         w.DebitOrCredit == accountSummaryDebitOrCredit &&
+                                                         w.CurrencyType == "0").ToList());
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == "0" &&
                                                          w.CurrencyType == accountSummaryData.Currency).ToList());
             // This tier is the catch-all detailed rule with all four fields set to "0". It matches
             // any line of this voucher type.
-            settings.AddRange(settings2.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
+            settings.AddRange(voucherTypeSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Detay &&
                                                          w.BankCode == "0" &&
                                                          w.BankAccountCode == "0" &&
                                                          w.DebitOrCredit == "0" &&
@@ -151,39 +151,39 @@ namespace fenmeLia.Process
             // empty criteria in tier 1. For example, an all-"0" rule with keyword "eft" and
             // process type "12" beats an exact bank/account/side/currency rule with no keywords,
             // as long as the line's description contains "eft" and its process type is "12".
-            var cs = settings.FirstOrDefault(w => !string.IsNullOrWhiteSpace(w.BankDescription) &&
-                                                  isMatchDescription(accountSummaryData.Description, w.BankDescription) &&
+            var matchedSetting = settings.FirstOrDefault(w => !string.IsNullOrWhiteSpace(w.BankDescription) &&
+                                                  IsMatchDescription(accountSummaryData.Description, w.BankDescription) &&
                                                   !string.IsNullOrWhiteSpace(w.BankProcessTypeCode) &&
                                                   accountSummaryData.ProcessType == w.BankProcessTypeCode);
 
             // This pass covers rules with keywords and no process type. A rule counts as having no
             // process type only if BankProcessTypeCode is "" or "0". A value of null or whitespace
             // never passes here.
-            if (cs == null)
-                cs = settings.FirstOrDefault(w => !string.IsNullOrWhiteSpace(w.BankDescription) &&
-                                      isMatchDescription(accountSummaryData.Description, w.BankDescription) &&
+            if (matchedSetting == null)
+                matchedSetting = settings.FirstOrDefault(w => !string.IsNullOrWhiteSpace(w.BankDescription) &&
+                                      IsMatchDescription(accountSummaryData.Description, w.BankDescription) &&
                                       (w.BankProcessTypeCode == "" || w.BankProcessTypeCode == "0"));
 
             // This pass covers rules with a process type and no keywords.
-            if (cs == null)
-                cs = settings.FirstOrDefault(w => !string.IsNullOrWhiteSpace(w.BankProcessTypeCode) &&
+            if (matchedSetting == null)
+                matchedSetting = settings.FirstOrDefault(w => !string.IsNullOrWhiteSpace(w.BankProcessTypeCode) &&
                                                  accountSummaryData.ProcessType == w.BankProcessTypeCode &&
                                                  string.IsNullOrWhiteSpace(w.BankDescription));
 
             // This pass covers rules with no keywords and no process type. It is the plain
             // fallback within the detailed rules, and it follows the same "" or "0" rule for
             // BankProcessTypeCode as the second pass.
-            if (cs == null)
-                cs = settings.FirstOrDefault(w => (w.BankProcessTypeCode == "" || w.BankProcessTypeCode == "0") &&
+            if (matchedSetting == null)
+                matchedSetting = settings.FirstOrDefault(w => (w.BankProcessTypeCode == "" || w.BankProcessTypeCode == "0") &&
                                                      string.IsNullOrWhiteSpace(w.BankDescription));
 
-            // The general rules come from the original fromSlipSettings, not from settings2. This
-            // means they are not pre-filtered by transactionVoucherType. SetGeneralRule filters
+            // The general rules come from the original fromSlipSettings, not from voucherTypeSettings. This
+            // means they are not pre-filtered by transactionVoucherType. GetGeneralRule filters
             // them by the line's own VoucherType instead.
-            if (cs != null)
-                return cs;
+            if (matchedSetting != null)
+                return matchedSetting;
             else
-                return cs = SetGeneralRule(accountSummaryData, fromSlipSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Genel).ToList());
+                return GetGeneralRule(accountSummaryData, fromSlipSettings.Where(w => w.DetailOrGeneral == (int)RuleType.Genel).ToList());
         }
 
         /// <summary>
@@ -191,95 +191,94 @@ namespace fenmeLia.Process
         /// 16-tier order as the detailed search but ignores description and process type.
         /// BankDescription and BankProcessTypeCode on general rules play no part in the choice.
         /// </summary>
-        static SlipSettings SetGeneralRule(AccountSummaryData accountSummaryData, List<SlipSettings> slipSettings)
+        static SlipSettings GetGeneralRule(AccountSummaryData accountSummaryData, List<SlipSettings> slipSettings)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info);
-            SlipSettings settings = null;
             // This is the same mapping as in GetRuleSettings: exactly "Credit" gives "A", and
             // anything else, including null, gives "B".
-            var accounetSummaryDebitOrCredit = (accountSummaryData.Type ?? "") == "Credit" ? "A" : "B";
+            var accountSummaryDebitOrCredit = (accountSummaryData.Type ?? "") == "Credit" ? "A" : "B";
 
-            var settings3 = new List<SlipSettings>();
+            var tieredSettings = new List<SlipSettings>();
 
             #region Tüm Bilgiler
             // The first tier requires bank, account, side and currency all to match exactly. Each
             // later tier widens the match by replacing some fields with "0". The order is the same
             // as in the detailed search.
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
                                                        w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                        w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
                                                        w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                        w.CurrencyType == "0").ToList());
 
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
                                                        w.BankAccountCode == accountSummaryData.AccountIban &&
                                                        w.DebitOrCredit == "0" &&
                                                        w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
                                                        w.BankAccountCode == "0" &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                        w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
                                                        w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                        w.CurrencyType == accountSummaryData.Currency).ToList());
 
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
-                                                       w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                       w.DebitOrCredit == "0" &&
-                                                       w.CurrencyType == "0").ToList());
-
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
-                                                       w.BankAccountCode == "0" &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
-                                                       w.CurrencyType == "0").ToList());
-
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
-                                                       w.BankAccountCode == "0" &&
-                                                       w.DebitOrCredit == "0" &&
-                                                       w.CurrencyType == accountSummaryData.Currency).ToList());
-
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
-                                                       w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
-                                                       w.CurrencyType == "0").ToList());
-
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
-                                                       w.BankAccountCode == accountSummaryData.AccountIban &&
-                                                       w.DebitOrCredit == "0" &&
-                                                       w.CurrencyType == accountSummaryData.Currency).ToList());
-
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
-                                                       w.BankAccountCode == "0" &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
-                                                       w.CurrencyType == accountSummaryData.Currency).ToList());
-
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
-                                                       w.BankAccountCode == "0" &&
-                                                       w.DebitOrCredit == "0" &&
-                                                       w.CurrencyType == "0").ToList());
-
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
                                                        w.BankAccountCode == accountSummaryData.AccountIban &&
                                                        w.DebitOrCredit == "0" &&
                                                        w.CurrencyType == "0").ToList());
 
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
                                                        w.BankAccountCode == "0" &&
-                                                       w.DebitOrCredit == accounetSummaryDebitOrCredit &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
                                                        w.CurrencyType == "0").ToList());
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
+                                                       w.BankAccountCode == "0" &&
+                                                       w.DebitOrCredit == "0" &&
+                                                       w.CurrencyType == accountSummaryData.Currency).ToList());
+
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+                                                       w.BankAccountCode == accountSummaryData.AccountIban &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
+                                                       w.CurrencyType == "0").ToList());
+
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+                                                       w.BankAccountCode == accountSummaryData.AccountIban &&
+                                                       w.DebitOrCredit == "0" &&
+                                                       w.CurrencyType == accountSummaryData.Currency).ToList());
+
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+                                                       w.BankAccountCode == "0" &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
+                                                       w.CurrencyType == accountSummaryData.Currency).ToList());
+
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == accountSummaryData.AccountBankCode &&
+                                                       w.BankAccountCode == "0" &&
+                                                       w.DebitOrCredit == "0" &&
+                                                       w.CurrencyType == "0").ToList());
+
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+                                                       w.BankAccountCode == accountSummaryData.AccountIban &&
+                                                       w.DebitOrCredit == "0" &&
+                                                       w.CurrencyType == "0").ToList());
+
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+                                                       w.BankAccountCode == "0" &&
+                                                       w.DebitOrCredit == accountSummaryDebitOrCredit &&
+                                                       w.CurrencyType == "0").ToList());
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
                                                        w.BankAccountCode == "0" &&
                                                        w.DebitOrCredit == "0" &&
                                                        w.CurrencyType == accountSummaryData.Currency).ToList());
             // This tier is the all-"0" catch-all among the general rules.
-            settings3.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
+            tieredSettings.AddRange(slipSettings.Where(w => w.BankCode == "0" &&
                                                        w.BankAccountCode == "0" &&
                                                        w.DebitOrCredit == "0" &&
                                                        w.CurrencyType == "0").ToList());
@@ -290,8 +289,7 @@ namespace fenmeLia.Process
             // The voucher-type filter is applied only after the tiers are built. The first rule in
             // tier order with a matching TransactionVoucherType wins, so a better tier of another
             // voucher type is skipped rather than chosen.
-            settings = settings3.FirstOrDefault(w => w.TransactionVoucherType == accountSummaryData.VoucherType);
-            return settings;
+            return tieredSettings.FirstOrDefault(w => w.TransactionVoucherType == accountSummaryData.VoucherType);
 
         }
         /// <summary>
@@ -300,7 +298,7 @@ namespace fenmeLia.Process
         /// match ignores case. For example, the rule "havale;eft" matches the description "EFT
         /// GELEN". A null extreDesc counts as an empty description.
         /// </summary>
-        private static bool isMatchDescription(string extreDesc, string ruleDesc)
+        private static bool IsMatchDescription(string extreDesc, string ruleDesc)
         {
             Log.Write("Method çağrıldı.", LogStatus.Info);
             extreDesc = CommonHelper.ToEng((extreDesc ?? "").ToLower());

@@ -21,17 +21,17 @@ namespace fenmeLia.Process
         /// Errors are logged and swallowed, so a failed query returns whatever was counted before
         /// it failed.
         /// </summary>
-        public static int DorlevelCheckTransferList(string ficheDate, double amount, int currency, int bankCardCurrency, string debitOrCredit, string erpBankCode, string receiverAccount, int voucherType, string dekontNo)
+        public static int DorlevelCheckTransferList(string ficheDate, double amount, int currency, int bankCardCurrency, string debitOrCredit, string erpBankCode, string receiverAccount, int transferType, string dekontNo)
         {
             Log.Write("Method çağrıldı.");
             Log.Default("DorlevelCheckTransferList");
             int sonuc = 0;
 
-            var pivot = new List<DorlevelTransferModel>();
+            var transferModels = new List<DorlevelTransferModel>();
             var dorlevelCheckList = new List<DorlevelCheckTransferModel>();
             var dorlevelCheckTransaction = new List<DorlevelCheckTransferModel>();
 
-            pivot.Add(new DorlevelTransferModel
+            transferModels.Add(new DorlevelTransferModel
             {
                 Date = ficheDate,
                 Amount = amount,
@@ -40,7 +40,7 @@ namespace fenmeLia.Process
 
             // When the transfer lookup finds nothing, no check rows are built and the method
             // returns 0 without querying.
-            var dorlevelTransferList = DorlevelGetTransferList(pivot, voucherType, dekontNo);
+            var dorlevelTransferList = DorlevelGetTransferList(transferModels, transferType, dekontNo);
 
             if (dorlevelTransferList.Count > 0)
             {
@@ -49,12 +49,12 @@ namespace fenmeLia.Process
                 if (debitOrCredit == "A")
                 {
                     // Each transfer yields two lines. j == 0 is the bank side with LINENR 2, and j
-                    // == 1 is the counter account with LINENR 1. For "A" with voucherType 1, the
+                    // == 1 is the counter account with LINENR 1. For "A" with Havale_Eft, the
                     // lines are (A, erpBankCode, bankCardCurrency, 2) and (B, receiverAccount,
                     // currency, 1).
                     for (int j = 0; j < 2; j++)
                     {
-                        if (voucherType == 1)
+                        if (transferType == (int)DorlevelTransferType.Havale_Eft)
                         {
                             dorlevelCheckTransaction.Add(new DorlevelCheckTransferModel
                             {
@@ -86,7 +86,7 @@ namespace fenmeLia.Process
                 {
                     for (int j = 0; j < 2; j++)
                     {
-                        if (voucherType == 1)
+                        if (transferType == (int)DorlevelTransferType.Havale_Eft)
                         {
                             dorlevelCheckTransaction.Add(new DorlevelCheckTransferModel
                             {
@@ -101,7 +101,7 @@ namespace fenmeLia.Process
                         }
                         else
                         {
-                            // For "B" with voucherType other than 1, the accounts and currencies
+                            // For "B" with a transferType other than Havale_Eft, the accounts and currencies
                             // are swapped. Line 2 is receiverAccount in currency, and line 1 is
                             // erpBankCode in bankCardCurrency.
                             dorlevelCheckTransaction.Add(new DorlevelCheckTransferModel
@@ -122,7 +122,7 @@ namespace fenmeLia.Process
 
             if (dorlevelCheckTransaction != null)
             {
-                // For voucherType 1 the side built above is kept. For any other voucherType the
+                // For Havale_Eft the side built above is kept. For any other transferType the
                 // side is fixed by line number: line 1 always becomes "B" and line 2 always
                 // becomes "A", whatever debitOrCredit was. With "B" and a type other than 1,
                 // receiverAccount therefore ends up on "A" and erpBankCode on "B".
@@ -133,7 +133,7 @@ namespace fenmeLia.Process
                         dorlevelCheckList.Add(new DorlevelCheckTransferModel
                         {
                             TUTAR = item.TUTAR,
-                            BA = voucherType == 1 ? item.BA : "B",
+                            BA = transferType == (int)DorlevelTransferType.Havale_Eft ? item.BA : "B",
                             TARIH = item.TARIH,
                             DOVIZTIPI = item.DOVIZTIPI,
                             NETHESKODU = item.NETHESKODU,
@@ -145,7 +145,7 @@ namespace fenmeLia.Process
                         dorlevelCheckList.Add(new DorlevelCheckTransferModel
                         {
                             TUTAR = item.TUTAR,
-                            BA = voucherType == 1 ? item.BA : "A",
+                            BA = transferType == (int)DorlevelTransferType.Havale_Eft ? item.BA : "A",
                             TARIH = item.TARIH,
                             DOVIZTIPI = item.DOVIZTIPI,
                             NETHESKODU = item.NETHESKODU,
@@ -158,7 +158,7 @@ namespace fenmeLia.Process
             // The first query matches on amount. The second matches on the receipt number instead
             // of the amount, leaving out the rows of that amount, which the first one has already
             // counted. Both restrict by date, voucher type, currency, side and account code.
-            string exchangeQuery = @"SELECT count(*) FROM  TBLBNKHESTRA AS TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY WHERE TBL.TARIH = @ficheDate AND LOG.ISLEMTIPI = @voucherType AND TBL.TUTAR = @amount AND TBL.DOVIZTIPI = @currency AND TBL.BA = @ba AND TBL.NETHESKODU = @netHesCode";
+            string amountQuery = @"SELECT count(*) FROM  TBLBNKHESTRA AS TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY WHERE TBL.TARIH = @ficheDate AND LOG.ISLEMTIPI = @voucherType AND TBL.TUTAR = @amount AND TBL.DOVIZTIPI = @currency AND TBL.BA = @ba AND TBL.NETHESKODU = @netHesCode";
             string receiptNoQuery = @"SELECT count(*) FROM  TBLBNKHESTRA AS TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY WHERE TBL.TARIH = @ficheDate AND LOG.ISLEMTIPI = @voucherType AND TBL.BELGENO = @dekontNo AND TBL.TUTAR <> @amount AND TBL.DOVIZTIPI = @currency AND TBL.BA = @ba AND TBL.NETHESKODU = @netHesCode";
 
             try
@@ -170,19 +170,19 @@ namespace fenmeLia.Process
                         if (conn.State != System.Data.ConnectionState.Open)
                             conn.Open();
 
-                        using (SqlCommand cmd = new SqlCommand(exchangeQuery, conn))
+                        using (SqlCommand cmd = new SqlCommand(amountQuery, conn))
                         {
                             cmd.Parameters.AddWithValue("ficheDate", item.TARIH);
                             cmd.Parameters.AddWithValue("amount", item.TUTAR);
                             cmd.Parameters.AddWithValue("currency", item.DOVIZTIPI);
                             cmd.Parameters.AddWithValue("ba", item.BA);
                             cmd.Parameters.AddWithValue("netHesCode", item.NETHESKODU);
-                            cmd.Parameters.AddWithValue("voucherType", voucherType);
+                            cmd.Parameters.AddWithValue("voucherType", transferType);
 
-                            int exchangeCount = (int)cmd.ExecuteScalar();
+                            int amountCount = (int)cmd.ExecuteScalar();
                             // Counts from both lines are added together, so a duplicate posting
                             // can push the total above 2.
-                            sonuc += exchangeCount;
+                            sonuc += amountCount;
                         }
                     }
                 }
@@ -208,7 +208,7 @@ namespace fenmeLia.Process
                                 cmd.Parameters.AddWithValue("currency", item.DOVIZTIPI);
                                 cmd.Parameters.AddWithValue("ba", item.BA);
                                 cmd.Parameters.AddWithValue("netHesCode", item.NETHESKODU);
-                                cmd.Parameters.AddWithValue("voucherType", voucherType);
+                                cmd.Parameters.AddWithValue("voucherType", transferType);
 
                                 int receiptNoCount = (int)cmd.ExecuteScalar();
                                 sonuc += receiptNoCount;
@@ -229,10 +229,10 @@ namespace fenmeLia.Process
         /// The value is compared against both the IBAN and the plain bank account number, so either
         /// form finds the account. Returns an empty string when nothing matches or the query fails.
         /// </summary>
-        public static string GetErpFromBnkDebt(string debtorIban)
+        public static string GetErpBankCodeByDebtorIban(string debtorIban)
         {
             Log.Write("Method çağrıldı.");
-            string erpMuhasebeKodu = string.Empty;
+            string erpBankCode = string.Empty;
             string hesapKoduQuery = @"SELECT TOP 1 NETHESKODU FROM TBLBNKHESSABIT SBT WHERE SBT.IBANNO = @debtorIban OR SBT.BANKAHESNO = @debtorIban";
 
             try
@@ -249,7 +249,7 @@ namespace fenmeLia.Process
                         SqlDataReader reader = cmd.ExecuteReader();
                         while (reader.Read())
                         {
-                            erpMuhasebeKodu = reader["NETHESKODU"].ToString();
+                            erpBankCode = reader["NETHESKODU"].ToString();
                         }
                     }
                 }
@@ -259,7 +259,7 @@ namespace fenmeLia.Process
                 Log.Write("Exception: " + e.Message, LogStatus.Error);
             }
 
-            return erpMuhasebeKodu;
+            return erpBankCode;
         }
 
         public static string GetCurrencyValueFromERP(int dovtip, DateTime tarih, int cevrim)
@@ -352,16 +352,16 @@ namespace fenmeLia.Process
                 xFis.ACIK2 = accountSummaryItems.FirstOrDefault().GeneralExplanation;
                 xFis.Tarih = accountSummaryItems.FirstOrDefault().Date.Date;
 
-                string _aciklama = string.Empty;
+                string aciklama2 = string.Empty;
 
                 foreach (var item in accountSummaryItems)
                 {
                     // The second description line falls back to the voucher description when the
                     // item has no GeneralExplanation.
-                    _aciklama = aciklama;
+                    aciklama2 = aciklama;
                     if (!string.IsNullOrEmpty(item.GeneralExplanation))
                     {
-                        _aciklama = item.GeneralExplanation;
+                        aciklama2 = item.GeneralExplanation;
                     }
 
                     xFisDetay = xFis.detayYeni();
@@ -369,7 +369,7 @@ namespace fenmeLia.Process
                     xFisDetay.HesapKodu = item.ErpBankAccountingCode;
                     // The first description line is cut to 100 characters and the second to 35.
                     xFisDetay.Aciklama = aciklama.Length > 100 ? aciklama.Substring(0, 100) : aciklama;
-                    xFisDetay.Aciklama2 = _aciklama.Length > 35 ? _aciklama.Substring(0, 35) : _aciklama;
+                    xFisDetay.Aciklama2 = aciklama2.Length > 35 ? aciklama2.Substring(0, 35) : aciklama2;
 
                     // Only "TL" and "TRY" are treated as local currency. Any other value must name
                     // a CurrencyType member, or Enum.Parse throws. It also needs a CurrencyRate,
@@ -378,7 +378,7 @@ namespace fenmeLia.Process
                     {
                         var currency = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), item.Currency));
                         xFisDetay.DovizTipi = currency;
-                        var exchangeRate = (double)item.CurrencyRate.Value;
+                        var exchangeRate = item.CurrencyRate.Value;
                         xFisDetay.DovizTut = Math.Abs(item.Amount);
                         // The local amount is the foreign amount times the rate, both without the
                         // sign as below. For example, 100 at a rate of 30.5 gives 3050, and
@@ -403,13 +403,13 @@ namespace fenmeLia.Process
                     xFisDetay.BorcAlacak = (item.DebitOrCredit == "A" ? TFisAnaDetayType.adtBorc : TFisAnaDetayType.adtAlacak);
                     xFisDetay.HesapKodu = item.AccountingCode;
                     xFisDetay.Aciklama = aciklama.Length > 100 ? aciklama.Substring(0, 100) : aciklama;
-                    xFisDetay.Aciklama2 = _aciklama.Length > 35 ? _aciklama.Substring(0, 35) : _aciklama;
+                    xFisDetay.Aciklama2 = aciklama2.Length > 35 ? aciklama2.Substring(0, 35) : aciklama2;
 
                     if (item.Currency != "TL" && item.Currency != "TRY")
                     {
                         var currency = GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), item.Currency));
                         xFisDetay.DovizTipi = currency;
-                        var exchangeRate = (double)item.CurrencyRate.Value;
+                        var exchangeRate = item.CurrencyRate.Value;
                         xFisDetay.DovizTut = Math.Abs(item.Amount);
                         xFisDetay.Tutar = Math.Abs(item.Amount) * exchangeRate;
                         xFisDetay.Dovizli = true;
@@ -441,7 +441,7 @@ namespace fenmeLia.Process
                         string updateGuidQuery = @"UPDATE TBLMUHFIS SET GUID ='{0}' WHERE FISNO = '{1}' AND SIRA = '{2}' AND AY_KODU = {3} AND TARIH = CONVERT(dateTime, '{4}', 103)";
                         // Single quotes are doubled because the values are placed straight into
                         // the SQL text. The date uses dd/MM/yyyy to match style 103 in CONVERT.
-                        var param = new object[] { Convert.ToString(accountSummaryItems[i / 2].UniqueId).Replace("'", "''"), xFis.Fisno.Replace("'", "''"), yevmiyeDetaySira[i], accountSummaryItems.FirstOrDefault().Date.Month, accountSummaryItems.FirstOrDefault().Date.Date.ToString("dd/MM/yyyy") };
+                        var param = new object[] { accountSummaryItems[i / 2].UniqueId.Replace("'", "''"), xFis.Fisno.Replace("'", "''"), yevmiyeDetaySira[i], accountSummaryItems.FirstOrDefault().Date.Month, accountSummaryItems.FirstOrDefault().Date.Date.ToString("dd/MM/yyyy") };
                         string updateGuidQueryFormatted = string.Format(updateGuidQuery, param);
                         xRs.Calistir(updateGuidQueryFormatted);
                     }
@@ -488,7 +488,7 @@ namespace fenmeLia.Process
             Log.Write("Method çağrıldı.");
             var orderList = new List<int>();
 
-            string sorKataSiraQuery =
+            string detaySiraQuery =
                 $@"SELECT TOP {detaySayisi} SIRA FROM TBLMUHFIS WHERE FISNO = @fisNo ORDER BY KAYITTARIHI desc";
 
             try
@@ -498,7 +498,7 @@ namespace fenmeLia.Process
                     if (conn.State != System.Data.ConnectionState.Open)
                         conn.Open();
 
-                    using (SqlCommand cmd = new SqlCommand(sorKataSiraQuery, conn))
+                    using (SqlCommand cmd = new SqlCommand(detaySiraQuery, conn))
                     {
                         cmd.Parameters.AddWithValue("fisNo", fisNo);
                         SqlDataReader reader = cmd.ExecuteReader();
@@ -514,9 +514,7 @@ namespace fenmeLia.Process
                 Log.Write("Exception: " + e.Message, LogStatus.Error);
             }
 
-            var list = orderList.OrderBy(x => x).ToList();
-
-            return list;
+            return orderList.OrderBy(x => x).ToList();
         }
     }
 }

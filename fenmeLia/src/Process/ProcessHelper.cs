@@ -45,7 +45,7 @@ namespace fenmeLia.Process
 
             // First throws InvalidOperationException when the currency is not in
             // DorlevelCurrencyTypes. It runs before any try, so the exception reaches the caller.
-            var currencyKeyValuePair = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
+            var erpCurrency = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
             var cmdText = "SELECT TOP 1 IBANNO, DOVIZTIPI FROM TBLBNKHESSABIT ";
             // TL and TRY are stored with DOVIZTIPI 0 and are matched directly. Other currencies go
             // through the KUR table, which maps DOVIZTIPI to NETSISSIRA. Accounts must be unlocked
@@ -68,7 +68,7 @@ namespace fenmeLia.Process
                     cmd.Parameters.AddWithValue("iban", iban);
                     // @erpCurrency is added for both query forms; the TL form simply does not
                     // reference it.
-                    cmd.Parameters.AddWithValue("erpCurrency", currencyKeyValuePair);
+                    cmd.Parameters.AddWithValue("erpCurrency", erpCurrency);
 
                     // ExecuteScalar returns null when no row matches, which is the only case
                     // treated as "not found".
@@ -90,7 +90,7 @@ namespace fenmeLia.Process
             Log.Write("Method çağrıldı.", LogStatus.Info, "ControlAccountNo");
 
             bool isRecordExist = false;
-            var currencyKeyValuePair = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
+            var erpCurrency = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
             var cmdText = "SELECT TOP 1 BANKAHESNO, DOVIZTIPI FROM TBLBNKHESSABIT ";
 
             if (currency == "TL" || currency == "TRY")
@@ -110,7 +110,7 @@ namespace fenmeLia.Process
                     using (SqlCommand cmd = new SqlCommand(cmdText, sqlConnection))
                     {
                         cmd.Parameters.AddWithValue("accountNo", accountNo);
-                        cmd.Parameters.AddWithValue("erpCurrency", currencyKeyValuePair);
+                        cmd.Parameters.AddWithValue("erpCurrency", erpCurrency);
 
                         var result = cmd.ExecuteScalar();
 
@@ -142,11 +142,11 @@ namespace fenmeLia.Process
 
             if ((!string.IsNullOrEmpty(ibanNo) || !string.IsNullOrEmpty(accountNo)) && !string.IsNullOrEmpty(currency))
             {
-                var currencyKeyValuePair = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
+                var erpCurrency = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
                 string netBankCodeControl = string.Empty;
 
-                // For a debt transfer the account at netBankCode is excluded; for a receive
-                // transfer only accounts at netBankCode are accepted. With an empty netBankCode
+                // For a HavaleEft the account at netBankCode is excluded; for a Transfer only
+                // accounts at netBankCode are accepted. With an empty netBankCode
                 // neither filter is added.
                 if (voucherType == TransactionVoucherType.HavaleEft && !string.IsNullOrEmpty(netBankCode))
                 {
@@ -198,7 +198,7 @@ namespace fenmeLia.Process
                             // The value is trimmed, so surrounding spaces from the bank file do
                             // not prevent a match.
                             cmd.Parameters.AddWithValue("ibanOrAccountNo", ibanOrAccount?.Trim());
-                            cmd.Parameters.AddWithValue("erpCurrency", currencyKeyValuePair);
+                            cmd.Parameters.AddWithValue("erpCurrency", erpCurrency);
                             // @netBankCode is added only when its clause was appended above.
                             if ((voucherType == TransactionVoucherType.HavaleEft ||
                                 voucherType == TransactionVoucherType.Transfer) && !string.IsNullOrEmpty(netBankCodeControl))
@@ -253,7 +253,7 @@ namespace fenmeLia.Process
 
             if ((!string.IsNullOrEmpty(ibanNo) || !string.IsNullOrEmpty(accountNo)) && !string.IsNullOrEmpty(currency))
             {
-                var currencyKeyValuePair = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
+                var erpCurrency = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
 
                 var cmdText = "SELECT TOP 1 dbo.TRK(NETHESKODU) AS NETHESKODU, NETBANKAKODU FROM TBLBNKHESSABIT ";
                 if (currency == "TL" || currency == "TRY")
@@ -291,7 +291,7 @@ namespace fenmeLia.Process
                         if (sqlConnection.State != System.Data.ConnectionState.Open) sqlConnection.Open();
                         using (SqlCommand cmd = new SqlCommand(cmdText, sqlConnection))
                         {
-                            cmd.Parameters.AddWithValue("erpCurrency", currencyKeyValuePair);
+                            cmd.Parameters.AddWithValue("erpCurrency", erpCurrency);
                             // Null inputs are sent as DBNull. The query only references the
                             // parameters for the values that are present.
                             cmd.Parameters.AddWithValue("ibanNo", (object)ibanNo ?? DBNull.Value);
@@ -373,7 +373,7 @@ namespace fenmeLia.Process
 
             if ((!string.IsNullOrEmpty(ibanNo) || !string.IsNullOrEmpty(accountNo)) && !string.IsNullOrEmpty(currency))
             {
-                var currencyKeyValuePair = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
+                var erpCurrency = Constant.DorlevelCurrencyTypes.First(c => c.Value == currency).Key;
 
                 var cmdText = "SELECT TOP 1 dbo.TRK(NETHESKODU) AS NETHESKODU FROM TBLBNKHESSABIT ";
                 if (currency == "TL" || currency == "TRY")
@@ -409,7 +409,7 @@ namespace fenmeLia.Process
                         if (sqlConnection.State != System.Data.ConnectionState.Open) sqlConnection.Open();
                         using (SqlCommand cmd = new SqlCommand(cmdText, sqlConnection))
                         {
-                            cmd.Parameters.AddWithValue("erpCurrency", currencyKeyValuePair);
+                            cmd.Parameters.AddWithValue("erpCurrency", erpCurrency);
                             cmd.Parameters.AddWithValue("ibanNo", (object)ibanNo ?? DBNull.Value);
                             cmd.Parameters.AddWithValue("accountNo", (object)accountNo ?? DBNull.Value);
 
@@ -486,7 +486,7 @@ namespace fenmeLia.Process
                 }
             }
 
-            // The ID number lookups and the description fallback do not run for ReceiveTransfer,
+            // The ID number lookups and the description fallback do not run for Transfer,
             // so such transactions match only by IBAN or account number.
             if (!string.IsNullOrEmpty(tckNo) && string.IsNullOrEmpty(erpCustomerCode) &&
                 (voucherType == TransactionVoucherType.HavaleEft ||
@@ -597,10 +597,7 @@ namespace fenmeLia.Process
             Log.Write("Method çağrıldı.", LogStatus.Info, "GetFicheNoByUniqueIdNew");
 
             FicheModel ficheModel = new FicheModel();
-            var transactionVoucherTypeInt = 0;
-
-            var voucherType = VoucherTypeTable.GetVoucherType(uniqueId);
-            transactionVoucherTypeInt = voucherType ?? (int)transactionOldVoucherType;
+            var transactionVoucherTypeInt = VoucherTypeTable.GetVoucherType(uniqueId) ?? (int)transactionOldVoucherType;
 
             // The type stored for this uniqueId in VoucherTypeTable wins over the passed-in types,
             // so an already recorded transaction is looked up under the type it was first saved
@@ -612,7 +609,7 @@ namespace fenmeLia.Process
                 {
                     // "Credit", "Alacak" and "A" all count as the credit side and select the open
                     // status. Any other value, including null, selects the closed status, so a new
-                    // credit spelling must be added here and in the EUC branch below.
+                    // credit spelling must be added here and in the Bill branch below.
                     statusId = debitOrCredit == "Credit" || debitOrCredit == "Alacak" || debitOrCredit == "A" ? (int)TransactionLCDocumentType.ChequeOpn : (int)TransactionLCDocumentType.ChequeClsd;
                 }
                 if (transactionVoucherTypeInt == (int)TransactionVoucherType.Bill)  //Mail Order - Senetler
@@ -638,9 +635,9 @@ namespace fenmeLia.Process
             string cmdText = "SELECT REFERANSNO, dbo.TRK(REFERANSNO) AS TRK_REFERANSNO, dbo.TRK(logtra.ACIKLAMA) as ACIKLAMA FROM TBLBNKLOGTRA logtra WITH(NOLOCK) INNER JOIN TBLBNKHESTRA hestra WITH(NOLOCK) " +
                                 "ON logtra.ENTEGREFKEY = hestra.ENTEGREFKEY WHERE hestra.YEDEK15=@uniqueId";
 
-            // The query is chosen by overwriting in order: Check/Note, then BankFee, then the
-            // NETHESKODU filter is appended, and GenericAccounting replaces the whole text last. A
-            // GenericAccounting lookup therefore never filters by netHesKodu. Keep this order if
+            // The query is chosen by overwriting in order: Check/Bill, then Other, then the
+            // NETHESKODU filter is appended, and PerDiem replaces the whole text last. A
+            // PerDiem lookup therefore never filters by netHesKodu. Keep this order if
             // branches are added.
             if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check ||
                 transactionVoucherTypeInt == (int)TransactionVoucherType.Bill)
@@ -709,7 +706,7 @@ namespace fenmeLia.Process
 
         /// <summary>
         /// Same lookup as GetFicheNoByUniqueIdNew but returns only the dbo.TRK form of the number.
-        /// Here BankFee shares the Check/Note query, and there is no NETHESKODU filter. Returns an
+        /// Here Other shares the Check/Bill query, and there is no NETHESKODU filter. Returns an
         /// empty string when nothing is found or the query fails.
         /// </summary>
         public static string GetFicheNoByUniqueId(string uniqueId, TransactionVoucherType transactionVoucherType, TransactionVoucherType transactionOldVoucherType,
@@ -717,11 +714,9 @@ namespace fenmeLia.Process
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "GetFicheNoByUniqueId");
 
-            var transactionVoucherTypeInt = 0;
             var erpFicheNo = string.Empty;
 
-            var voucherType = VoucherTypeTable.GetVoucherType(uniqueId);
-            transactionVoucherTypeInt = voucherType ?? (int)transactionOldVoucherType;
+            var transactionVoucherTypeInt = VoucherTypeTable.GetVoucherType(uniqueId) ?? (int)transactionOldVoucherType;
 
             if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check || transactionVoucherTypeInt == (int)TransactionVoucherType.Bill) //Mail Order
             {
@@ -745,13 +740,11 @@ namespace fenmeLia.Process
                 }
             }
 
-            erpFicheNo = string.Empty;
-
             string cmdText = "SELECT dbo.TRK(REFERANSNO) AS REFERANSNO FROM TBLBNKLOGTRA logtra WITH(NOLOCK) INNER JOIN TBLBNKHESTRA hestra WITH(NOLOCK) " +
                  "ON logtra.ENTEGREFKEY = hestra.ENTEGREFKEY WHERE hestra.YEDEK15=@uniqueId";
 
-            // Check, Note and BankFee all read BELGENO directly from TBLBNKHESTRA.
-            // GenericAccounting is checked afterwards and overrides this choice.
+            // Check, Bill and Other all read BELGENO directly from TBLBNKHESTRA.
+            // PerDiem is checked afterwards and overrides this choice.
             if (transactionVoucherTypeInt == (int)TransactionVoucherType.Check ||
                 transactionVoucherTypeInt == (int)TransactionVoucherType.Bill ||
                 transactionVoucherTypeInt == (int)TransactionVoucherType.Other)
