@@ -36,10 +36,10 @@ namespace fenmeLia
         /// it is empty. The out parameter reports which source applies, and it is always assigned
         /// on every path.
         /// </summary>
-        public double? GetCurrencyValue(DateTime _date, int dovizTipi, out UserCurrencyResourceType oppositeCurrencyResourceType)
+        public double? GetCurrencyValue(DateTime date, int dovizTipi, out UserCurrencyResourceType oppositeCurrencyResourceType)
         {
-            string un = !string.IsNullOrEmpty(_firmSettings.CurrencySettings?.CurrencyGetOption) ? _firmSettings.CurrencySettings?.CurrencyGetOption : "MB";
-            int er = _firmSettings.CurrencySettings != null ? _firmSettings.CurrencySettings.CurrencyERPType : -1;
+            string currencyGetOption = !string.IsNullOrEmpty(_firmSettings.CurrencySettings?.CurrencyGetOption) ? _firmSettings.CurrencySettings?.CurrencyGetOption : "MB";
+            int currencyErpType = _firmSettings.CurrencySettings != null ? _firmSettings.CurrencySettings.CurrencyERPType : -1;
             // The Dorlevel currency code is mapped to a sequence number before the name lookup.
             // First throws if the number has no entry in DorlevelCurrencyTypes.
             int _dorlevelSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(dovizTipi);
@@ -50,18 +50,18 @@ namespace fenmeLia
                 oppositeCurrencyResourceType = UserCurrencyResourceType.ERP;
                 return null;
             }
-            else if (un == "MB")
+            else if (currencyGetOption == "MB")
             {
                 oppositeCurrencyResourceType = UserCurrencyResourceType.MB;
                 if (_exchanges != null && _exchanges.Count > 0)
                 {
                     // A cached rate for the same currency and calendar day is used first. Only the
                     // date part is compared, so a time of day in either value does not matter.
-                    var exchanage = _exchanges.Where(p => p.Currency == _currName && Convert.ToDateTime(p.Date).Date == _date.Date).FirstOrDefault();
-                    if(exchanage != null)
-                        return Math.Round(Convert.ToDouble(exchanage.ExchangeRate), _firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
+                    var exchange = _exchanges.Where(p => p.Currency == _currName && Convert.ToDateTime(p.Date).Date == date.Date).FirstOrDefault();
+                    if(exchange != null)
+                        return Math.Round(Convert.ToDouble(exchange.ExchangeRate), _firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
                 }
-                var tcmbResult = FintechEhoCloudService.GetExchangeRateFromTCMB(_currName, _date);
+                var tcmbResult = FintechEhoCloudService.GetExchangeRateFromTCMB(_currName, date);
                 // When the service returns "IdmError", the dashboard is refreshed and this form is
                 // closed.
                 if(tcmbResult.ErrorMessage == "IdmError")
@@ -71,15 +71,13 @@ namespace fenmeLia
                 }
                 // Rounding uses CurrencyDecimal. For example, with 4 decimals, 32.123456 becomes
                 // 32.1235.
-                var result = Math.Round(tcmbResult.ExchangeRate, _firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);                
-                return result;
+                return Math.Round(tcmbResult.ExchangeRate, _firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
             }
-            else if (un == "ERP")
+            else if (currencyGetOption == "ERP")
             {
                 oppositeCurrencyResourceType = UserCurrencyResourceType.ERP;
-                var exchangeRate = ProcessHelper.GetCurrencyValueFromERP(dovizTipi, _date, er);
-                var result = Math.Round(Convert.ToDouble(exchangeRate), _firmSettings.CurrencySettings.CurrencyDecimal);
-                return result;
+                var exchangeRate = ProcessHelper.GetCurrencyValueFromERP(dovizTipi, date, currencyErpType);
+                return Math.Round(Convert.ToDouble(exchangeRate), _firmSettings.CurrencySettings.CurrencyDecimal);
             }
             else
             {
@@ -155,8 +153,8 @@ namespace fenmeLia
             var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
             var voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 
-            // Rows already transferred, and voucher types 8 and 10, cannot take a bank code.
-            if (!string.IsNullOrEmpty(row.ErpFicheNo) || voucherType == 8 || voucherType == 10)
+            // Rows already transferred, and SafeDeposit and PerDiem, cannot take a bank code.
+            if (!string.IsNullOrEmpty(row.ErpFicheNo) || voucherType == (int)TransactionVoucherType.SafeDeposit || voucherType == (int)TransactionVoucherType.PerDiem)
             {
                 gridView.CloseEditor();
                 return;
@@ -272,7 +270,7 @@ namespace fenmeLia
             }
             else
             {
-                var description = row.AccountCurrency;
+                var accountCurrency = row.AccountCurrency;
 
                 var checkBillForm = new CheckBillForm(row.Type, (TransactionVoucherType)row.VoucherType);
                 checkBillForm.ShowDialog();
@@ -283,10 +281,10 @@ namespace fenmeLia
                     item.Currency = item.Currency == "TRY" || item.Currency == "YTL" ? "TL" : item.Currency;
                     item.DovCinsi = item.DovCinsi == "TRY" || item.DovCinsi == "YTL" ? "TL" : item.DovCinsi;
                 }
-                description = description == "TRY" || description == "YTL" ? "TL" : description;
+                accountCurrency = accountCurrency == "TRY" || accountCurrency == "YTL" ? "TL" : accountCurrency;
                 // Every selected document must be in the same currency as the transaction. If any
                 // differs, nothing is written.
-                if (checkBillForm.selectedCheckBills.Exists(x => x.DovCinsi != description))
+                if (checkBillForm.selectedCheckBills.Exists(x => x.DovCinsi != accountCurrency))
                 {
                     InfoMessage.Show("Hareket para birimi ile Çek/Senet para birimi uyuşmamaktadır.");
                     checkBillForm.Dispose();
@@ -299,7 +297,7 @@ namespace fenmeLia
                         // the Currency field matches, Amount is used, otherwise DovTutar is used.
                         // The total is compared to the absolute row amount, so outgoing negative
                         // amounts still match.
-                        var totalAmount = checkBillForm.selectedCheckBills.Select(x => description == x.Currency ? x.Amount : x.DovTutar).Sum();
+                        var totalAmount = checkBillForm.selectedCheckBills.Select(x => accountCurrency == x.Currency ? x.Amount : x.DovTutar).Sum();
                         // An empty selection skips the check and leaves the row unchanged.
                         if(totalAmount !=Math.Abs(row.Amount) &&  checkBillForm.selectedCheckBills.Count > 0)
                         {
@@ -314,14 +312,14 @@ namespace fenmeLia
                         // Multiple documents are stored as one ";"-joined string. The project,
                         // sales rep and accounting codes are de-duplicated, but the document
                         // numbers are not.
-                        var ErpFicheNo = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.CheckBillNo));
-                        var ProjeKodu = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.ProjectCode).Distinct().ToList());
-                        var PlasiyerKodu = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.PlasiyerCode).Distinct().ToList());
-                        var MuhasebeKodu = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.MuhRefCode).Distinct().ToList());
-                        gridView.SetFocusedRowCellValue("ErpCheckBillNo", ErpFicheNo);
-                        gridView.SetFocusedRowCellValue("ProjectCode", ProjeKodu);
-                        gridView.SetFocusedRowCellValue("PlasiyerCode", PlasiyerKodu);
-                        gridView.SetFocusedRowCellValue("MuhRefCode", MuhasebeKodu);
+                        var checkBillNos = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.CheckBillNo));
+                        var projectCode = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.ProjectCode).Distinct().ToList());
+                        var plasiyerCode = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.PlasiyerCode).Distinct().ToList());
+                        var muhRefCode = string.Join(";", checkBillForm.selectedCheckBills.Select(s => s.MuhRefCode).Distinct().ToList());
+                        gridView.SetFocusedRowCellValue("ErpCheckBillNo", checkBillNos);
+                        gridView.SetFocusedRowCellValue("ProjectCode", projectCode);
+                        gridView.SetFocusedRowCellValue("PlasiyerCode", plasiyerCode);
+                        gridView.SetFocusedRowCellValue("MuhRefCode", muhRefCode);
                         var currencyKeys = GetCurrencyValuesFromRow(row);
 
                         gridView.SetFocusedRowCellValue("OppositeCurrType", currencyKeys.OppositeCurrencyType);
@@ -344,11 +342,11 @@ namespace fenmeLia
                 return;
             string dorlevelDovizTuru = ProcessHelper.GetErpCurrencyFromLookUp();
 
-            int res = 0;
+            int dorlevelCurrencyType = 0;
             // A lookup result that is not an integer leaves the row unchanged.
-            if (Int32.TryParse(dorlevelDovizTuru, out res))
+            if (Int32.TryParse(dorlevelDovizTuru, out dorlevelCurrencyType))
             {
-                int _dorlevelSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(res);
+                int _dorlevelSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(dorlevelCurrencyType);
                 string _currName = Constant.DorlevelCurrencyTypes.First(p => p.Key == _dorlevelSiraNo).Value;
                 gridView.SetFocusedRowCellValue("OppositeCurrType", dorlevelDovizTuru);
                 gridView.SetFocusedRowCellValue("OppositeCurr", _currName);
@@ -356,7 +354,7 @@ namespace fenmeLia
                 // reflected on it.
                 if (row.Currency != row.OppositeCurr && row.OppositeCurr != "TL" && row.OppositeCurr != "TRY")
                 {
-                    var amount = GetCurrencyValue(row.Date, res, out var oppositeCurrencyResourceType);
+                    var amount = GetCurrencyValue(row.Date, dorlevelCurrencyType, out var oppositeCurrencyResourceType);
                     gridView.SetFocusedRowCellValue("OppositeCurrAmount", amount);
                 }
                 else gridView.SetFocusedRowCellValue("OppositeCurrAmount", "");
@@ -471,8 +469,8 @@ namespace fenmeLia
                 var data = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
                 // Enum.Parse throws if AccountBankCode is not an EhoBanks name, and this call is
                 // outside the try block.
-                var logoBank = (EhoBanks)Enum.Parse(typeof(EhoBanks), data.AccountBankCode);
-                viewDekontPdfMenuItem.Visible = logoBank == EhoBanks.IngBank || logoBank == EhoBanks.HsbcBank || logoBank == EhoBanks.Denizbank;
+                var accountBank = (EhoBanks)Enum.Parse(typeof(EhoBanks), data.AccountBankCode);
+                viewDekontPdfMenuItem.Visible = accountBank == EhoBanks.IngBank || accountBank == EhoBanks.HsbcBank || accountBank == EhoBanks.Denizbank;
                 // The receipt PDF can only be shown for a single row, so selecting two or more
                 // rows disables it.
                 viewDekontPdfMenuItem.Enabled = gridView.SelectedRowsCount < 2;

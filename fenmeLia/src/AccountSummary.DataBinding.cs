@@ -53,14 +53,14 @@ namespace fenmeLia
                 // stored.
                 int voucherType = string.IsNullOrWhiteSpace(ficheModel.ErpFicheNo) ? (int)transaction.TransactionVoucherType : ProcessHelper.VoucherTypeTable.GetVoucherType(transaction.Id) ?? (int)transaction.TransactionOldVoucherType;
                 var generalExplanation = ficheModel.GeneralExplanation;
-                // Status 3 in the type table is treated as a deleted ERP record. The payment
+                // Status NonTransferable in the type table is treated as a deleted ERP record. The payment
                 // branch below writes that same value.
-                var deletedErpRecord = ProcessHelper.VoucherTypeTable.GetVoucherStatus(transaction.Id) == 3;
+                var deletedErpRecord = ProcessHelper.VoucherTypeTable.GetVoucherStatus(transaction.Id) == (int)DataStatus.NonTransferable;
                 string erpBankCode = string.Empty;
                 string erpCustomerCode = string.Empty;
-                string custCode = string.Empty;
+                string checkBillNo = string.Empty;
                 string ficheCurrAccCode = string.Empty;
-                string depositorNo = string.Empty;
+                string dekontNo = string.Empty;
                 string plasiyerCode = string.Empty;
                 string creditCardNo = string.Empty;
                 string safeDepositCode = string.Empty;
@@ -79,7 +79,7 @@ namespace fenmeLia
                 // The rule is matched by the movement's RuleId. It is null when there are no slip
                 // settings or no match.
                 var slipSetting = this._firmSettings.SlipSettings?.FirstOrDefault(f => f.Id == transaction.RuleId);
-                string transferDesc = string.Empty;
+                string cariBankaAciklama = string.Empty;
                 string yevAciklama = string.Empty;
 
                 if (!string.IsNullOrWhiteSpace(ficheModel.ErpFicheNo))
@@ -97,13 +97,13 @@ namespace fenmeLia
                         {
                             erpCustomerCode = bankLog.KarsiHesKod;
                         }
-                        transferDesc = bankLog.KarsiAciklama;
+                        cariBankaAciklama = bankLog.KarsiAciklama;
                         yevAciklama = bankLog.YevAciklama;
                         cariReportCode2 = bankLog.CariRaporKodu2;
                         plasiyerCode = bankLog.PlasiyerKodu;
                         muhRef = bankLog.MuhRefKod;
                         erpProjectCode = bankLog.ProjeKodu;
-                        depositorNo = bankLog.DekontNo;
+                        dekontNo = bankLog.DekontNo;
                         oppositeCurrType = bankLog.KARSIDOVIZTIPI;
                         int dorlevelCurr = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(bankLog.KARSIDOVIZTIPI);
                         oppositeCurr = Constant.DorlevelCurrencyTypes.First(p => p.Key == dorlevelCurr).Value;
@@ -134,7 +134,7 @@ namespace fenmeLia
                         erpProjectCode = deko.FirstOrDefault()?.ProjeKodu;
                         plasiyerCode = deko.FirstOrDefault()?.PlasiyerKodu;
                         muhRef = deko.FirstOrDefault()?.MuhRefKodu;
-                        depositorNo = deko.FirstOrDefault()?.FisNo.ToString();
+                        dekontNo = deko.FirstOrDefault()?.FisNo.ToString();
                         cariReportCode = deko.FirstOrDefault(w => w.CM == "C")?.CariRaporKodu;
                         cariReportCode2 = deko.FirstOrDefault(w => w.CM == "C")?.CariRaporKodu2;
                         ficheSerialNo = deko.FirstOrDefault()?.SeriNo;
@@ -148,8 +148,8 @@ namespace fenmeLia
                             creditCardNo = ProcessHelper.GetCreditCardAck(ficheModel.ErpFicheNo, transaction.Id);
                             // If the credit card text contains a space, only its first word is
                             // used to look up the currency type.
-                            string[] detAmountWithoutDot = creditCardNo.Split(' ');
-                            oppositeCurrType = ProcessHelper.GetCreditCardDovizTipi(detAmountWithoutDot.Length > 1 ? detAmountWithoutDot[0] : creditCardNo);
+                            string[] creditCardNoWords = creditCardNo.Split(' ');
+                            oppositeCurrType = ProcessHelper.GetCreditCardDovizTipi(creditCardNoWords.Length > 1 ? creditCardNoWords[0] : creditCardNo);
                             int _OppositeCurrSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(oppositeCurrType);
                             oppositeCurr = Constant.DorlevelCurrencyTypes.First(p => p.Key == _OppositeCurrSiraNo).Value;
                         }
@@ -161,17 +161,17 @@ namespace fenmeLia
                             currencyRate = Math.Round(deko.FirstOrDefault().TUTAR / deko.FirstOrDefault().DOVTUT, 4);
                         }
 
-                        // Despite its name, this holds the last voucher line. Its currency sets
-                        // the final opposite currency and amount.
-                        var dekoFirst = deko.LastOrDefault();
+                        // The last voucher line's currency sets the final opposite currency and
+                        // amount.
+                        var dekoLast = deko.LastOrDefault();
 
-                        if (dekoFirst != null)
+                        if (dekoLast != null)
                         {
-                            int dorlevelCurr = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(dekoFirst.DOVTIP);
+                            int dorlevelCurr = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(dekoLast.DOVTIP);
                             oppositeCurr = Constant.DorlevelCurrencyTypes.First(p => p.Key == dorlevelCurr).Value;
-                            if (dekoFirst.DOVTIP != 0)
+                            if (dekoLast.DOVTIP != 0)
                             {
-                                oppositeCurrencyAmount = Math.Round(dekoFirst.TUTAR / dekoFirst.DOVTUT, this._firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
+                                oppositeCurrencyAmount = Math.Round(dekoLast.TUTAR / dekoLast.DOVTUT, this._firmSettings.CurrencySettings?.CurrencyDecimal ?? 0);
                             }
                         }
                     }
@@ -193,7 +193,7 @@ namespace fenmeLia
                         var cekOrSenetList = ProcessHelper.GetCheckBillDekontFromTable(transaction.Id, _voucherTypeForFilter);
                         // Several check or note numbers are deduplicated and joined with ';'. An
                         // empty list gives an empty string.
-                        custCode = string.Join(";", cekOrSenetList.Select(s => s.CheckBillNo).Distinct().ToList());
+                        checkBillNo = string.Join(";", cekOrSenetList.Select(s => s.CheckBillNo).Distinct().ToList());
 
                         // Codes 1 and 3 take the transfer account code. Codes 2 and 4 take the
                         // bank code.
@@ -241,19 +241,19 @@ namespace fenmeLia
 
                     if (voucherType == ((int)TransactionVoucherType.SafeDeposit))
                     {
-                        KasaFisModel returnedList = ProcessHelper.GetSavedSafeDepositColumnsById(transaction.Id);
-                        safeDepositCode = returnedList.KSMAS_KOD;
-                        erpBankCode = returnedList.KOD;
-                        plasiyerCode = returnedList.PLASIYER_KODU;
-                        erpProjectCode = returnedList.PROJE_KODU;
-                        muhRef = returnedList.REFKOD;
-                        transferDesc = returnedList.BankaCariAciklama;
-                        yevAciklama = returnedList.YevmiyeAciklama;
-                        generalExplanation = returnedList.GenelAciklama;
+                        KasaFisModel savedSafeDeposit = ProcessHelper.GetSavedSafeDepositColumnsById(transaction.Id);
+                        safeDepositCode = savedSafeDeposit.KSMAS_KOD;
+                        erpBankCode = savedSafeDeposit.KOD;
+                        plasiyerCode = savedSafeDeposit.PLASIYER_KODU;
+                        erpProjectCode = savedSafeDeposit.PROJE_KODU;
+                        muhRef = savedSafeDeposit.REFKOD;
+                        cariBankaAciklama = savedSafeDeposit.BankaCariAciklama;
+                        yevAciklama = savedSafeDeposit.YevmiyeAciklama;
+                        generalExplanation = savedSafeDeposit.GenelAciklama;
 
-                        if (returnedList.DOVIZTIPI != 0)
+                        if (savedSafeDeposit.DOVIZTIPI != 0)
                         {
-                            currencyRate = Math.Round(returnedList.TUTAR / returnedList.DOVIZTUTAR, 4);
+                            currencyRate = Math.Round(savedSafeDeposit.TUTAR / savedSafeDeposit.DOVIZTUTAR, 4);
                         }
                         oppositeCurrType = ProcessHelper.GetSafeDepositCurrencyType(safeDepositCode);
                         int _OppositeCurrSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(oppositeCurrType);
@@ -262,15 +262,15 @@ namespace fenmeLia
 
                     if (voucherType == ((int)TransactionVoucherType.PerDiem))
                     {
-                        var returnedList = ProcessHelper.GetSavedPerDiemColumnsById(transaction.Id, transaction.Type, transaction.Time);
-                        accountingCode = returnedList.AccountingCode;
-                        bankAccountingCode = returnedList.BankAccountingCode;
-                        erpProjectCode = returnedList.ProjectCode;
-                        muhRef = returnedList.RefCode;
+                        var savedPerDiem = ProcessHelper.GetSavedPerDiemColumnsById(transaction.Id, transaction.Type, transaction.Time);
+                        accountingCode = savedPerDiem.AccountingCode;
+                        bankAccountingCode = savedPerDiem.BankAccountingCode;
+                        erpProjectCode = savedPerDiem.ProjectCode;
+                        muhRef = savedPerDiem.RefCode;
 
-                        if (returnedList.CurrencyType != 0)
+                        if (savedPerDiem.CurrencyType != 0)
                         {
-                            currencyRate = Math.Round(returnedList.Total / returnedList.CurrencyTotal, 4);
+                            currencyRate = Math.Round(savedPerDiem.Total / savedPerDiem.CurrencyTotal, 4);
                         }
                     }
                 }
@@ -288,8 +288,8 @@ namespace fenmeLia
                             // The rule's customer code is used when it has one. Otherwise the
                             // customer is matched from the opposite party, so the salesperson code
                             // can come from that account.
-                            var _custCode = !string.IsNullOrEmpty(erpCustomerCode) ? erpCustomerCode : ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(transaction.OppositeIban, transaction.OppositeAccountNumber, transaction.OppositeIdOrTaxNumber, transaction.Description, (TransactionVoucherType)voucherType);
-                            plasiyerCode = ProcessHelper.GetPlasiyerCodeFromCurrentAccount(_custCode);
+                            var matchedCustomerCode = !string.IsNullOrEmpty(erpCustomerCode) ? erpCustomerCode : ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(transaction.OppositeIban, transaction.OppositeAccountNumber, transaction.OppositeIdOrTaxNumber, transaction.Description, (TransactionVoucherType)voucherType);
+                            plasiyerCode = ProcessHelper.GetPlasiyerCodeFromCurrentAccount(matchedCustomerCode);
                         }
                         // The rule's own salesperson code is only a fallback when the current
                         // account gave none.
@@ -304,7 +304,7 @@ namespace fenmeLia
                         accountingCode = slipSetting.AccountingCode;
                         creditCardNo = slipSetting.CreditCardNo;
                         safeDepositCode = slipSetting.SafeDepositCard;
-                        transferDesc = slipSetting.CustomerOrBankDescription;
+                        cariBankaAciklama = slipSetting.CustomerOrBankDescription;
                         yevAciklama = slipSetting.PerDiemDescription;
                         cariReportCode = slipSetting.CariReportCodeOne;
                         cariReportCode2 = slipSetting.CariReportCodeTwo;
@@ -366,27 +366,25 @@ namespace fenmeLia
 
                     if (voucherType == ((int)TransactionVoucherType.Check) || voucherType == ((int)TransactionVoucherType.Bill))
                     {
-                        var _processType = TCekSenType.csMCEK;
+                        var cekSenType = TCekSenType.csMCEK;
                         if (voucherType == ((int)TransactionVoucherType.Check))
                         {
-                            // These casts follow the same credit/debit split as the filter codes 1
-                            // to 4, shifted down to 0 to 3.
-                            _processType = (TCekSenType)((transaction.Type == "Credit" || transaction.Type == "Alacak") ? 0 : 2);
+                            cekSenType = (transaction.Type == "Credit" || transaction.Type == "Alacak") ? TCekSenType.csMCEK : TCekSenType.csBCEK;
                         }
                         if (voucherType == ((int)TransactionVoucherType.Bill))
                         {
-                            _processType = (TCekSenType)((transaction.Type == "Credit" || transaction.Type == "Alacak") ? 1 : 3);
+                            cekSenType = (transaction.Type == "Credit" || transaction.Type == "Alacak") ? TCekSenType.csMSEN : TCekSenType.csBSEN;
                         }
                         var currency = (transaction.AccountCurrency == "TRY" || transaction.AccountCurrency == "YTL") ? "TL" : transaction.AccountCurrency;
 
                         List<CheckBillModel> _cekSenetList = new List<CheckBillModel>();
                         if (!string.IsNullOrEmpty(transaction.ChequePnoteNumber))
                         {
-                            _cekSenetList = ProcessHelper.GetCheckBills(_processType, transaction.ChequePnoteNumber, "");
+                            _cekSenetList = ProcessHelper.GetCheckBills(cekSenType, transaction.ChequePnoteNumber, "");
                         }
                         else if (!string.IsNullOrEmpty(transaction.Description))
                         {
-                            _cekSenetList = ProcessHelper.GetErpChecksByDescription(transaction.Description, _processType);
+                            _cekSenetList = ProcessHelper.GetErpChecksByDescription(transaction.Description, cekSenType);
                         }
 
                         // If any check or note is in neither the account currency nor its foreign
@@ -413,7 +411,7 @@ namespace fenmeLia
 
                         if (_cekSenetList != null && _cekSenetList.Count > 0)
                         {
-                            custCode = string.Join(";", _cekSenetList.Select(s => s.CheckBillNo).Distinct().ToList());
+                            checkBillNo = string.Join(";", _cekSenetList.Select(s => s.CheckBillNo).Distinct().ToList());
                             // Values already set by the slip rule take priority over those
                             // gathered from the checks or notes.
                             erpProjectCode = !string.IsNullOrEmpty(erpProjectCode) ? erpProjectCode : string.Join(";", _cekSenetList.Select(s => s.ProjectCode).Distinct().ToList());
@@ -441,11 +439,11 @@ namespace fenmeLia
                         // number keeps its first 15.
                         if (transaction.DocumentNumber?.Length > 15)
                         {
-                            depositorNo = transaction.DocumentNumber.Substring(0, 15);
+                            dekontNo = transaction.DocumentNumber.Substring(0, 15);
                         }
                         else
                         {
-                            depositorNo = transaction.DocumentNumber;
+                            dekontNo = transaction.DocumentNumber;
                         }
                     }
 
@@ -480,13 +478,13 @@ namespace fenmeLia
                         accountingCode = string.Empty;
                     }
 
-                    // For payment movements, a type-table entry is always written with status 3,
-                    // the same status that marks a deleted ERP record. If no fiche was found but
+                    // For payment movements, a type-table entry is always written with status
+                    // NonTransferable, the same status that marks a deleted ERP record. If no fiche was found but
                     // the movement carries one, that fiche is adopted and the row is flagged
                     // non-transferable, so it later gets the Deleted status.
                     if (transaction.isPayment)
                     {
-                        ProcessHelper.VoucherTypeTable.InsertTable(transaction.Id, voucherType, 3, slipSetting?.IsCreatePaymentCheckEnabled ?? false, currencyRate.GetValueOrDefault(), transaction.ErpFicheNo ?? "");
+                        ProcessHelper.VoucherTypeTable.InsertTable(transaction.Id, voucherType, (int)DataStatus.NonTransferable, slipSetting?.IsCreatePaymentCheckEnabled ?? false, currencyRate.GetValueOrDefault(), transaction.ErpFicheNo ?? "");
                         if (string.IsNullOrEmpty(ficheModel.ErpFicheNo) && !string.IsNullOrEmpty(transaction.ErpFicheNo))
                         {
                             ficheModel.ErpFicheNo = transaction.ErpFicheNo;
@@ -527,9 +525,9 @@ namespace fenmeLia
                     MuhRefCode = muhRef,
                     AccountingCode = accountingCode,
                     DekontSeriNo = ficheSerialNo,
-                    ErpCheckBillNo = custCode,
+                    ErpCheckBillNo = checkBillNo,
                     GeneralExplanation = generalExplanation,
-                    DekontNo = depositorNo,
+                    DekontNo = dekontNo,
                     ErpSafeDepositCode = safeDepositCode,
                     Balance = transaction.NetBalance,
                     BankDekontNo = transaction.DocumentNumber,
@@ -549,7 +547,7 @@ namespace fenmeLia
                     OppositeCurrencyCanChange = false,
                     TransactionSlipSettings = slipSetting,
                     OppositeIdOrTaxNumber = transaction.OppositeIdOrTaxNumber,
-                    CariBankaAciklama = transferDesc,
+                    CariBankaAciklama = cariBankaAciklama,
                     YevmiyeAciklama = yevAciklama,
                     CurrentReportCode = cariReportCode,
                     CurrentReportCode2 = cariReportCode2,
@@ -563,18 +561,18 @@ namespace fenmeLia
                 if (string.IsNullOrEmpty(ficheModel.ErpFicheNo))
                 {
                     // For rows with no fiche, the currency values are recomputed from the row.
-                    var fieldAutomision = GetCurrencyValuesFromRow(row);
-                    row.OppositeCurrType = fieldAutomision.OppositeCurrencyType;
-                    row.OppositeCurr = fieldAutomision.OppositeCurrencyName;
+                    var currencyValues = GetCurrencyValuesFromRow(row);
+                    row.OppositeCurrType = currencyValues.OppositeCurrencyType;
+                    row.OppositeCurr = currencyValues.OppositeCurrencyName;
                     // The computed rate replaces the row's rate unless it is null or exactly 1.
-                    row.CurrencyRate = fieldAutomision.CurrencyAmount is not null && fieldAutomision.CurrencyAmount != 1 ? fieldAutomision.CurrencyAmount : row.CurrencyRate;
-                    row.OppositeCurrencyCanChange = fieldAutomision.OppositeCurrencyCanChange;
+                    row.CurrencyRate = currencyValues.CurrencyAmount is not null && currencyValues.CurrencyAmount != 1 ? currencyValues.CurrencyAmount : row.CurrencyRate;
+                    row.OppositeCurrencyCanChange = currencyValues.OppositeCurrencyCanChange;
 
                     // The computed opposite amount is used only when an opposite currency type
                     // came back.
-                    if (fieldAutomision.OppositeCurrencyType != 0)
+                    if (currencyValues.OppositeCurrencyType != 0)
                     {
-                        row.OppositeCurrAmount = fieldAutomision.OppositeCurrencyAmount;
+                        row.OppositeCurrAmount = currencyValues.OppositeCurrencyAmount;
                     }
                 }
 
@@ -583,9 +581,9 @@ namespace fenmeLia
                     row.Status = EnumHelper.GetDescription(DataStatus.NonTransferable);
                 else
                 {
-                    string fromRow = "";
-                    row.Status = !string.IsNullOrEmpty(ficheModel.ErpFicheNo) ? EnumHelper.GetDescription(DataStatus.Paired) : GetSummaryStatusText(out fromRow, row);
-                    row.MissingField = fromRow;
+                    string missingField = "";
+                    row.Status = !string.IsNullOrEmpty(ficheModel.ErpFicheNo) ? EnumHelper.GetDescription(DataStatus.Paired) : GetSummaryStatusText(out missingField, row);
+                    row.MissingField = missingField;
                 }
 
                 bindingList.Add(row);

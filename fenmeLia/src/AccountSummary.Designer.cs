@@ -437,7 +437,7 @@ namespace fenmeLia
             this.creditCardSlipMenuItem.Name = "creditCardSlipMenuItem";
             this.creditCardSlipMenuItem.Size = new System.Drawing.Size(249, 26);
             this.creditCardSlipMenuItem.Text = "Kredi Kartı Fişi";
-            this.creditCardSlipMenuItem.Click += new System.EventHandler(this.creditCardSlipSlipMenuItem_Click);
+            this.creditCardSlipMenuItem.Click += new System.EventHandler(this.CreditCardSlipMenuItem_Click);
             // 
             // safeDepositSlipMenuItem
             // 
@@ -621,7 +621,7 @@ namespace fenmeLia
             this.gridView.PrintInitialize += new DevExpress.XtraGrid.Views.Base.PrintInitializeEventHandler(this.GridView_PrintInitialize);
             this.gridView.Click += new System.EventHandler(this.GridView_Click);
             this.gridView.ValidatingEditor += new DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler(this.gridView_ValidatingEditor);
-            this.gridView.KeyDown += new System.Windows.Forms.KeyEventHandler(this.gridView1KeyDown);
+            this.gridView.KeyDown += new System.Windows.Forms.KeyEventHandler(this.GridView_KeyDown);
             this.gridView.TopRowChanged += new System.EventHandler(this.GridView_TopRowChanged);
             // 
             // colAccountBankName

@@ -166,7 +166,7 @@ namespace fenmeLia
 
         #endregion Save Buttons
 
-        #region Init
+        #region Keyboard
 
         private void AccountSummary_KeyUp(object sender, KeyEventArgs e)
         {
@@ -185,7 +185,7 @@ namespace fenmeLia
             grdAccountSummary.ContextMenuStrip.Show(pt);
         }
 
-        #endregion Init
+        #endregion Keyboard
 
         private void GridView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -205,14 +205,14 @@ namespace fenmeLia
             // rows and selecting none.
             if (IsHeaderClicked)
             {
-                if (count == 0)
+                if (headerSelectionChangeCount == 0)
                 {
-                    count++;
+                    headerSelectionChangeCount++;
                     IsHeaderClicked = false;
                 }
                 else
                 {
-                    count--;
+                    headerSelectionChangeCount--;
                     IsHeaderClicked = false;
                     gridView.ClearSelection();
                 }
@@ -245,7 +245,7 @@ namespace fenmeLia
                 var missingFields = gridView.GetRowCellValue(e.RowHandle, "MissingField").ToString();
                 var missingFieldList = missingFields.Split(',');
 
-                if (missingFieldList.Contains(e.Column.FieldName.ToString()))
+                if (missingFieldList.Contains(e.Column.FieldName))
                 {
                     using (var p = new Pen(Brushes.Red))
                     {
@@ -366,7 +366,7 @@ namespace fenmeLia
             catch (Exception ex)
             {
                 // Only the stack trace is logged here, not the exception message.
-                fenmeLia.Process.ProcessHelper.Log.Write(ex.StackTrace.ToString(), LogStatus.Error, "AccountSummary_Load");
+                ProcessHelper.Log.Write(ex.StackTrace, LogStatus.Error, "AccountSummary_Load");
                 SplashScreenManager.CloseForm(false);
                 InfoMessage.Show("İşleminizi gerçekleştiremiyoruz. Lütfen bizimle iletişime geçiniz. ");
             }
@@ -379,7 +379,7 @@ namespace fenmeLia
             Dispose();
         }
 
-        public void gridView1KeyDown(object sender, KeyEventArgs e)
+        public void GridView_KeyDown(object sender, KeyEventArgs e)
         {
             // CTRL+C pressed
             if (e.Control && e.KeyCode == Keys.C)
@@ -417,8 +417,7 @@ namespace fenmeLia
             if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpSafeDepositCode))
             {
                 //safedeposit
-                var x = ProcessHelper.GetSafeDepositCurrencyType(dorlevelAccountSummaryData.ErpSafeDepositCode);
-                result.OppositeCurrencyType = x;
+                result.OppositeCurrencyType = ProcessHelper.GetSafeDepositCurrencyType(dorlevelAccountSummaryData.ErpSafeDepositCode);
             }
             else if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpBankCode))
             {
@@ -429,12 +428,12 @@ namespace fenmeLia
             else if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpCustomerCode))
             {
                 //cari hesap no
-                var x = ProcessHelper.GetCariSabitDetailByCariCode(dorlevelAccountSummaryData.ErpCustomerCode);
-                result.OppositeCurrencyType = x.DovizTipi;
+                var cariDetail = ProcessHelper.GetCariSabitDetailByCariCode(dorlevelAccountSummaryData.ErpCustomerCode);
+                result.OppositeCurrencyType = cariDetail.DovizTipi;
                 // A customer account that is marked as foreign currency ("E") but has currency
                 // type 0 has no fixed currency, so the counter currency is flagged as one the user
                 // can change.
-                if (x.DovizliMi == "E" && x.DovizTipi == 0)
+                if (cariDetail.DovizliMi == "E" && cariDetail.DovizTipi == 0)
                 {
                     result.OppositeCurrencyCanChange = true;
                 }
@@ -447,10 +446,10 @@ namespace fenmeLia
                 // used for the lookup.
                 string[] erpBillCheckNoSourceList = dorlevelAccountSummaryData.ErpCheckBillNo.Split(';');
 
-                // Voucher type 4 means checks and anything else means bills. "A" chooses the
+                // Check means checks and anything else means bills. "A" chooses the
                 // customer-side type (csMCEK or csMSEN), and otherwise the own-side type (csBCEK
                 // or csBSEN) is used.
-                if (dorlevelAccountSummaryData.VoucherType == 4)
+                if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Check)
                 {
                     if (dorlevelAccountSummaryData.DebitOrCredit == "A")
                         checkBillModel = ProcessHelper.GetCheckBillFromTable(TCekSenType.csMCEK, erpBillCheckNoSourceList[0]);
@@ -472,8 +471,7 @@ namespace fenmeLia
             else if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpCreditCardNo))
             {
                 //kredi kartı no
-                var result2 = ProcessHelper.GetCreditCardDovizTipi(dorlevelAccountSummaryData.ErpCreditCardNo);
-                result.OppositeCurrencyType = result2;
+                result.OppositeCurrencyType = ProcessHelper.GetCreditCardDovizTipi(dorlevelAccountSummaryData.ErpCreditCardNo);
             }
 
             var _OppositeCurrSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(result.OppositeCurrencyType);
@@ -484,14 +482,14 @@ namespace fenmeLia
                 result.userCurrencyResourceType = userCurrencyResourceType;
             }
             // The counter currency rate is fetched only when that currency is non-zero, differs
-            // from the row's currency, and the voucher type is 1, 2, 3 or 6. When it is fetched,
+            // from the row's currency, and the voucher type is HavaleEft, Transfer, Other or CreditCard. When it is fetched,
             // its resource type replaces the one set for the row's currency.
             if (result.OppositeCurrencyType != 0 && result.CurrencyType != result.OppositeCurrencyType)
             {
-                if (dorlevelAccountSummaryData.VoucherType == 2 ||
-                    dorlevelAccountSummaryData.VoucherType == 1 ||
-                    dorlevelAccountSummaryData.VoucherType == 3 ||
-                    dorlevelAccountSummaryData.VoucherType == 6)
+                if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Transfer ||
+                    dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.HavaleEft ||
+                    dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Other ||
+                    dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.CreditCard)
                 {
                     result.OppositeCurrencyAmount = GetCurrencyValue(dorlevelAccountSummaryData.Date, result.OppositeCurrencyType, out UserCurrencyResourceType userCurrencyResourceType);
                     result.userCurrencyResourceType = userCurrencyResourceType;

@@ -180,7 +180,7 @@ namespace fenmeLia
             catch (Exception ex)
             {
                 // Only the stack trace is logged, not the exception message.
-                ProcessHelper.Log.Write(ex.StackTrace.ToString(), LogStatus.Error, "GetDataButton_Click");
+                ProcessHelper.Log.Write(ex.StackTrace, LogStatus.Error, "GetDataButton_Click");
                 SplashScreenManager.CloseForm(false);
                 InfoMessage.Show("İşleminizi gerçekleştiremiyoruz. Lütfen bizimle iletişime geçiniz. ");
             }
@@ -228,14 +228,14 @@ namespace fenmeLia
                 if (comboAsGrouping.SelectedIndex == 0)
                 {
 
-                    var selectedVirman = gridSelectedItems.Where(w => w.VoucherType == (int)TransactionVoucherType.Other
+                    var groupableItems = gridSelectedItems.Where(w => w.VoucherType == (int)TransactionVoucherType.Other
                     || w.VoucherType == (int)TransactionVoucherType.PerDiem 
                     || (w.VoucherType == (int)TransactionVoucherType.CreditCard && w.DebitOrCredit == "B"));
 
                     // Rows are merged into one voucher only when account, voucher type, calendar
                     // day and slip series all match; two transfers on the same account and day but
                     // in different series produce separate vouchers.
-                    var multipleSavedVouchers = selectedVirman.GroupBy(g => new { g.AccountId, g.VoucherType, g.Date.Date,g.DekontSeriNo }).Select(s => new
+                    var multipleSavedVouchers = groupableItems.GroupBy(g => new { g.AccountId, g.VoucherType, g.Date.Date,g.DekontSeriNo }).Select(s => new
                     {
                         voucherType = s.Key.VoucherType,
                         Datas = s.ToList()
@@ -259,13 +259,13 @@ namespace fenmeLia
 
                         if (string.IsNullOrEmpty(errorResult))
                         {
-                            var result2 = string.Empty;
+                            var voucherError = string.Empty;
                             if (item.Datas.FirstOrDefault().VoucherType == (int)TransactionVoucherType.PerDiem) 
-                                result2 = ProcessHelper.YevmiyeFisiOlustur(item.Datas);
+                                voucherError = ProcessHelper.YevmiyeFisiOlustur(item.Datas);
                             else
-                                result2 = ProcessHelper.BankaBorcAlacakFisiOlustur(item.Datas);
+                                voucherError = ProcessHelper.BankaBorcAlacakFisiOlustur(item.Datas);
 
-                            if (string.IsNullOrEmpty(result2))
+                            if (string.IsNullOrEmpty(voucherError))
                             {
                                 var genelAciklama = $"{item.Datas.FirstOrDefault().AccountBankName} / {((TransactionVoucherType)item.Datas.FirstOrDefault().VoucherType).GetDescription()}";
 
@@ -289,7 +289,7 @@ namespace fenmeLia
                             {
                                 foreach (var s in item.Datas)
                                 {
-                                    gridView.SetRowCellValue(s.SelectedIndex, "TransactionResult", result2);
+                                    gridView.SetRowCellValue(s.SelectedIndex, "TransactionResult", voucherError);
                                 }
                             }
                         }
@@ -344,9 +344,9 @@ namespace fenmeLia
 
         private int FisOlustur(List<DorlevelAccountSummaryData> accountSummaryItems)
         {
-            // result2 is declared outside the loop and cleared for every row, so no row takes the
+            // voucherError is declared outside the loop and cleared for every row, so no row takes the
             // previous row's result.
-            var result2 = string.Empty;
+            var voucherError = string.Empty;
             int saveCount = 0;
             foreach (var accountSummaryItem in accountSummaryItems)
             {
@@ -354,34 +354,34 @@ namespace fenmeLia
                 // saving of later rows; the caller reads the value left by the last row to decide
                 // whether to show the failure message.
                 dialogVirmanNo = false;
-                result2 = string.Empty;
+                voucherError = string.Empty;
                 var errorResult = BeforeSave(accountSummaryItem);
                 if (string.IsNullOrEmpty(errorResult))
                 {
                     if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer)
                     {
-                        List<DorlevelTransferModel> BnkHareketFisi_Lines_list = new List<DorlevelTransferModel>();
+                        List<DorlevelTransferModel> transferLines = new List<DorlevelTransferModel>();
 
                         if (accountSummaryItem.CustomerCodeManual)
                             ProcessHelper.UpdateCustomerCard(accountSummaryItem);
 
                         var dekontNo = string.IsNullOrEmpty(accountSummaryItem.DekontNo) ? accountSummaryItem.BankDekontNo : accountSummaryItem.DekontNo;
 
-                        var Tarih_ = accountSummaryItem.Date.ToString("yyyy-MM-dd 00:00:00.000");
-                        var BorcAlacak_ = accountSummaryItem.DebitOrCredit;
-                        var Doviz_ = ProcessHelper.GetDorlevelCurrencyNumber((int)(CurrencyType)Enum.Parse(typeof(CurrencyType), accountSummaryItem.Currency));
-                        var TransferType = accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer ? (int)DorlevelTransferType.Virman : (int)DorlevelTransferType.Havale_Eft;
+                        var ficheDate = accountSummaryItem.Date.ToString("yyyy-MM-dd 00:00:00.000");
+                        var debitOrCredit = accountSummaryItem.DebitOrCredit;
+                        var currency = ProcessHelper.GetDorlevelCurrencyNumber((int)Enum.Parse(typeof(CurrencyType), accountSummaryItem.Currency));
+                        var transferType = accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer ? (int)DorlevelTransferType.Virman : (int)DorlevelTransferType.Havale_Eft;
 
                         // For a debit ("B") row the amount string has its first character dropped,
                         // which assumes it starts with a minus sign; e.g. -1250.5 becomes 1250.5.
                         // A debit amount without a leading sign would lose its first digit
                         // instead.
-                        var transferAmount = BorcAlacak_ == "B" ? Convert.ToDouble(accountSummaryItem.Amount.ToString().Remove(0, 1)) : accountSummaryItem.Amount;
+                        var transferAmount = debitOrCredit == "B" ? Convert.ToDouble(accountSummaryItem.Amount.ToString().Remove(0, 1)) : accountSummaryItem.Amount;
 
                         var transferErpAmount = transferAmount;
 
-                        var Banka_List = ProcessHelper.GetBnkHesSabitDetailFromBankCode(accountSummaryItem.ErpBankCode);
-                        var Banka_Ref = ProcessHelper.GetErpBankCodeByDebtorIban(accountSummaryItem.DebtorIban);
+                        var bankAccount = ProcessHelper.GetBnkHesSabitDetailFromBankCode(accountSummaryItem.ErpBankCode);
+                        var debtorBankCode = ProcessHelper.GetErpBankCodeByDebtorIban(accountSummaryItem.DebtorIban);
 
                         // Amounts in other currencies are converted with the row's rate and
                         // rounded to 4 decimals, e.g. 100 × 32.45678 = 3245.678.
@@ -398,36 +398,36 @@ namespace fenmeLia
                             if (i == 0)
                             {
                                 //1.Hareket
-                                BnkHareketFisi_Lines_list.Add(new DorlevelTransferModel()
+                                transferLines.Add(new DorlevelTransferModel()
                                 {
-                                    Date = Tarih_,
+                                    Date = ficheDate,
                                     Amount = transferErpAmount,
-                                    Curr = Banka_List.DovizTipi,
+                                    Curr = bankAccount.DovizTipi,
 
                                 });
                             }
                             else if (i == 1)
                             {
                                 //2.Hareket
-                                BnkHareketFisi_Lines_list.Add(new DorlevelTransferModel()
+                                transferLines.Add(new DorlevelTransferModel()
                                 {
-                                    Date = Tarih_,
+                                    Date = ficheDate,
                                     Amount = transferErpAmount,
-                                    Curr = Doviz_
+                                    Curr = currency
                                 });
                             }
                         }
 
-                        var modelResultDorlevel = ProcessHelper.DorlevelGetTransferList(BnkHareketFisi_Lines_list, TransferType, dekontNo);
+                        var existingTransfers = ProcessHelper.DorlevelGetTransferList(transferLines, transferType, dekontNo);
 
-                        if (modelResultDorlevel != null && modelResultDorlevel.Count > 0)
+                        if (existingTransfers != null && existingTransfers.Count > 0)
                         {
-                            var virmanCountDorlevel = ProcessHelper.DorlevelCheckTransferList(Tarih_, transferErpAmount, Doviz_, Banka_List.DovizTipi, BorcAlacak_, accountSummaryItem.ErpBankCode, Banka_Ref, TransferType, dekontNo);
+                            var matchingTransferCount = ProcessHelper.DorlevelCheckTransferList(ficheDate, transferErpAmount, currency, bankAccount.DovizTipi, debitOrCredit, accountSummaryItem.ErpBankCode, debtorBankCode, transferType, dekontNo);
 
                             // The duplicate warning appears only when the check finds more than
                             // one matching transfer; a single match counts as normal and the
                             // voucher is created without asking.
-                            if (virmanCountDorlevel > 1)
+                            if (matchingTransferCount > 1)
                             {
                                 var message = $"{accountSummaryItem.Date.ToShortDateString()} tarihinde {accountSummaryItem.Amount.ToString("#,##0.00", new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." })} {accountSummaryItem.Currency}'lik fiş daha önce oluşturulmuştur. Tekrar Oluşturmak istediğinize emin misiniz ?";
                                 var result = InfoMessage.Show(message, MessageBoxButtons.YesNo);
@@ -435,7 +435,7 @@ namespace fenmeLia
                                 if (result == DialogResult.Yes)
                                 {
                                     dialogVirmanNo = false;
-                                    result2 = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
+                                    voucherError = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
                                 }
                                 else
                                 {
@@ -452,43 +452,43 @@ namespace fenmeLia
                             else
                             {
                                 dialogVirmanNo = false;
-                                result2 = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
+                                voucherError = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
                             }
                         }
                         else
                         {
                             dialogVirmanNo = false;
-                            result2 = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
+                            voucherError = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
                         }
                     }
                     else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Other || accountSummaryItem.VoucherType == (int)TransactionVoucherType.CreditCard)
                     {
-                        result2 = ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { accountSummaryItem });
+                        voucherError = ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { accountSummaryItem });
                     }
                     else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Check || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Bill)
                     {
-                        result2 = ProcessHelper.CekSenetFisiOlustur(accountSummaryItem);
+                        voucherError = ProcessHelper.CekSenetFisiOlustur(accountSummaryItem);
                     }
                     else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.SafeDeposit)
                     {
-                        result2 = ProcessHelper.KasaFisiOlustur(accountSummaryItem);
+                        voucherError = ProcessHelper.KasaFisiOlustur(accountSummaryItem);
                     }
                     else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.PerDiem)
                     {
-                        result2 = ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { accountSummaryItem });
+                        voucherError = ProcessHelper.YevmiyeFisiOlustur(new List<DorlevelAccountSummaryData> { accountSummaryItem });
                     }
 
-                    // A declined duplicate leaves result2 empty, so the dialogVirmanNo check keeps
+                    // A declined duplicate leaves voucherError empty, so the dialogVirmanNo check keeps
                     // it from being counted and from AfterSave running; its row gets the empty
                     // result text.
-                    if (string.IsNullOrEmpty(result2) && !dialogVirmanNo)
+                    if (string.IsNullOrEmpty(voucherError) && !dialogVirmanNo)
                     {
                         AfterSave(accountSummaryItem, null);
                         saveCount += 1;
                     }
                     else
                     {
-                        gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "TransactionResult", result2);
+                        gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "TransactionResult", voucherError);
                     }
                 }
                 else
@@ -527,8 +527,7 @@ namespace fenmeLia
                     // if the receiver account IBAN is empty and the bank code was not chosen by
                     // hand; when the setting is off, only for a hand-chosen bank code. HavaleEft
                     // follows the hand-chosen rule alone.
-                    var tranfersAppSettingForVirman = _firmSettings.NotificationSettings.IsTransferFicheErpBankCodeUpdate;
-                    if (tranfersAppSettingForVirman)
+                    if (_firmSettings.NotificationSettings.IsTransferFicheErpBankCodeUpdate)
                     {
                         if (string.IsNullOrEmpty(accountSummaryItem.ReceiverAccountIban) && !accountSummaryItem.BankCodeManual)
                         {

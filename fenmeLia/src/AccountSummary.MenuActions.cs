@@ -28,45 +28,45 @@ namespace fenmeLia
             if (string.IsNullOrEmpty(accountSummaryItem.NetHesCode))
                 return "Banka Hesap Kodu bulunamadı. Banka Hesap Kayıtlarında " + accountSummaryItem.AccountIban + " iban nolu hesabı kontrol ediniz.";
 
-            // Voucher types 4 and 5 skip the column-based checks for project, accounting reference
+            // Check and Bill skip the column-based checks for project, accounting reference
             // and salesperson codes. A visible column makes its code mandatory for every other
             // type.
-            if (accountSummaryItem.VoucherType != 4 && accountSummaryItem.VoucherType != 5)
+            if (accountSummaryItem.VoucherType != (int)TransactionVoucherType.Check && accountSummaryItem.VoucherType != (int)TransactionVoucherType.Bill)
             {
                 if(colProjectCode.Visible && string.IsNullOrEmpty(accountSummaryItem.ProjectCode))
                     return "Proje uygulaması açık olduğundan, her kayıt için proje kodu seçimi zorunludur!";
                 if (colMuhRefCode.Visible && string.IsNullOrEmpty(accountSummaryItem.MuhRefCode))
                     return "Muhasebe uygulaması açık olduğundan, her kayıt için muhasebe referans kodu seçimi zorunludur!";
-                // Type 10 is also exempt from the salesperson requirement, even when the
+                // PerDiem is also exempt from the salesperson requirement, even when the
                 // salesperson column is visible.
-                if (colPlasiyerCode.Visible && string.IsNullOrEmpty(accountSummaryItem.PlasiyerCode) && accountSummaryItem.VoucherType != 10)
+                if (colPlasiyerCode.Visible && string.IsNullOrEmpty(accountSummaryItem.PlasiyerCode) && accountSummaryItem.VoucherType != (int)TransactionVoucherType.PerDiem)
                     return "Plasiyer uygulaması açık olduğundan, her kayıt için plasiyer kodu seçimi zorunludur!";
             }
 
             // This is an else-if chain, so only the first branch whose type and condition both
-            // match can return. For type 10, a missing bank accounting code is reported before a
+            // match can return. For PerDiem, a missing bank accounting code is reported before a
             // missing accounting code.
-            if (accountSummaryItem.VoucherType == 1 && string.IsNullOrEmpty(accountSummaryItem.ErpCustomerCode) && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
+            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft && string.IsNullOrEmpty(accountSummaryItem.ErpCustomerCode) && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
                 return "ERP Cari Hesap bilgisi veya ERP Banka Kodu bilgisi zorunludur.";
 
-            else if (accountSummaryItem.VoucherType == 2 && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
+            else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.Transfer && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
                 return "ERP Banka Kodu bilgisi zorunludur.";
 
-            else if (accountSummaryItem.VoucherType == 10 && string.IsNullOrEmpty(accountSummaryItem.ErpBankAccountingCode))
+            else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.PerDiem && string.IsNullOrEmpty(accountSummaryItem.ErpBankAccountingCode))
                 return "Banka Muhasebe Kodu bilgisi zorunludur.";
 
-            else if (accountSummaryItem.VoucherType == 10 && string.IsNullOrEmpty(accountSummaryItem.AccountingCode))
+            else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.PerDiem && string.IsNullOrEmpty(accountSummaryItem.AccountingCode))
                 return "ERP Muhasebe Kodu bilgisi zorunludur.";
 
-            else if ((accountSummaryItem.VoucherType == 3 || accountSummaryItem.VoucherType == 4 || accountSummaryItem.VoucherType == 5 || accountSummaryItem.VoucherType == 6) && string.IsNullOrEmpty(accountSummaryItem.DekontSeriNo))
+            else if ((accountSummaryItem.VoucherType == (int)TransactionVoucherType.Other || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Check || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Bill || accountSummaryItem.VoucherType == (int)TransactionVoucherType.CreditCard) && string.IsNullOrEmpty(accountSummaryItem.DekontSeriNo))
                 return "Dekont Seri No bilgisi zorunludur. Lütfen Online Hesap Özeti Uygulaması -> Kural Tanımları ekranından doldurunuz.";
 
-            else if ((accountSummaryItem.VoucherType == 4 || accountSummaryItem.VoucherType == 5) && string.IsNullOrEmpty(accountSummaryItem.ErpCheckBillNo))
+            else if ((accountSummaryItem.VoucherType == (int)TransactionVoucherType.Check || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Bill) && string.IsNullOrEmpty(accountSummaryItem.ErpCheckBillNo))
                 return "ERP Çek/Senet No bilgisi zorunludur.";
 
-            else if (accountSummaryItem.VoucherType == 6)
+            else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.CreditCard)
             {
-                // Type 6 takes its requirements from the row's slip settings instead of column
+                // CreditCard takes its requirements from the row's slip settings instead of column
                 // visibility. When the settings are null or a setting is empty, that code is not
                 // required.
                 if (!string.IsNullOrEmpty(accountSummaryItem.TransactionSlipSettings?.AccountingReferenceCode) && string.IsNullOrEmpty(accountSummaryItem?.MuhRefCode))
@@ -77,9 +77,9 @@ namespace fenmeLia
                     return "Proje uygulaması açık olduğundan, her kayıt için proje kodu seçimi zorunludur!";
             }
 
-            // This check sits outside the chain and runs for types 3 and 6. It passes if at least
+            // This check sits outside the chain and runs for Other and CreditCard. It passes if at least
             // one of the customer, bank or accounting codes is filled.
-            if ((accountSummaryItem.VoucherType == 3 || accountSummaryItem.VoucherType == 6) && string.IsNullOrEmpty(accountSummaryItem.ErpCustomerCode) && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode) && string.IsNullOrEmpty(accountSummaryItem.AccountingCode))
+            if ((accountSummaryItem.VoucherType == (int)TransactionVoucherType.Other || accountSummaryItem.VoucherType == (int)TransactionVoucherType.CreditCard) && string.IsNullOrEmpty(accountSummaryItem.ErpCustomerCode) && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode) && string.IsNullOrEmpty(accountSummaryItem.AccountingCode))
                 return "ERP Cari Hesap Kodu, ERP Banka Kodu, ERP Muhasebe Kodu alanlarından birini seçmek zorunludur.";
 
 
@@ -93,7 +93,7 @@ namespace fenmeLia
         /// other voucher type keeps 1. The credit side is recognised from any of the three
         /// spellings "Credit", "Alacak" and "A".
         /// </summary>
-        private void SetCheckBillColumns(string uniqueuId, int selectedIndex, string debitOrCredit, int voucherType)
+        private void SetCheckBillColumns(string uniqueId, int selectedIndex, string debitOrCredit, int voucherType)
         {
             var checkType = 1;
             if (voucherType == (int)TransactionVoucherType.Check)
@@ -108,7 +108,7 @@ namespace fenmeLia
                     ? 3
                     : 4;
             }
-            var checkBillList = ProcessHelper.GetCheckBillDekontFromTable(uniqueuId, checkType);
+            var checkBillList = ProcessHelper.GetCheckBillDekontFromTable(uniqueId, checkType);
 
             // Odd checkTypes (1, 3) take the transfer account and debit customer codes. Even
             // checkTypes (2, 4) take the bank code and the other customer field. Distinct values
@@ -158,10 +158,10 @@ namespace fenmeLia
                 {
                     var dataVoucherType = Convert.ToInt32(gridView.GetRowCellValue(rowIndex, "VoucherType"));
                     DorlevelAccountSummaryData row = (DorlevelAccountSummaryData)gridView.GetRow(rowIndex);
-                    // Only types 1, 3 and 6 take a customer code. Setting it clears the bank and
+                    // Only HavaleEft, Other and CreditCard take a customer code. Setting it clears the bank and
                     // accounting codes, so the row keeps a single counterparty, and marks the code
                     // as entered by hand.
-                    if (dataVoucherType == 1 || dataVoucherType == 3 || dataVoucherType == 6)
+                    if (dataVoucherType == (int)TransactionVoucherType.HavaleEft || dataVoucherType == (int)TransactionVoucherType.Other || dataVoucherType == (int)TransactionVoucherType.CreditCard)
                     {
                         gridView.SetRowCellValue(rowIndex, "ErpCustomerCode", customerCode);
                         gridView.SetRowCellValue(rowIndex, "CustomerCodeManual", true);
@@ -208,9 +208,9 @@ namespace fenmeLia
                 foreach (var rowIndex in gridView.GetSelectedRows())
                 {
                     var dataVoucherType = Convert.ToInt32(gridView.GetRowCellValue(rowIndex, "VoucherType"));
-                    // The project code applies to every type except 4 and 5, the same types
+                    // The project code applies to every type except Check and Bill, the same types
                     // exempted in BeforeSave.
-                    if (dataVoucherType != 4 && dataVoucherType != 5)
+                    if (dataVoucherType != (int)TransactionVoucherType.Check && dataVoucherType != (int)TransactionVoucherType.Bill)
                     {
                         gridView.SetRowCellValue(rowIndex, "ProjectCode", projectCode);
                     }
@@ -223,10 +223,10 @@ namespace fenmeLia
         private void setAllBankCodeForHavaleEftMenuItem_Click(object sender, EventArgs e)
         {
             var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
-            // The second argument picks the lookup variant: 1 here, 2 for virement, 3 for other
-            // bank slips and 6 for credit card. The account code comes from the focused row but
+            // The second argument, the voucher type, picks the lookup variant: HavaleEft here,
+            // Transfer, Other and CreditCard below. The account code comes from the focused row but
             // applies to every selected row of the matching type.
-            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, 1);
+            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, (int)TransactionVoucherType.HavaleEft);
             if (!string.IsNullOrEmpty(bankCode))
             {
                 SetAllBankCode(bankCode, TransactionVoucherType.HavaleEft);
@@ -236,7 +236,7 @@ namespace fenmeLia
         private void setAllBankCodeForVirmanMenuItem_Click(object sender, EventArgs e)
         {
             var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
-            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, 2);
+            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, (int)TransactionVoucherType.Transfer);
             if (!string.IsNullOrEmpty(bankCode))
             {
                 SetAllBankCode(bankCode, TransactionVoucherType.Transfer);
@@ -246,7 +246,7 @@ namespace fenmeLia
         private void setAllBankCodeForOtherMenuItem_Click(object sender, EventArgs e)
         {
             var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
-            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, 3);
+            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, (int)TransactionVoucherType.Other);
             if (!string.IsNullOrEmpty(bankCode))
             {
                 SetAllBankCode(bankCode, TransactionVoucherType.Other);
@@ -256,7 +256,7 @@ namespace fenmeLia
         private void setAllBankCodeForCreditCardMenuItem_Click(object sender, EventArgs e)
         {
             var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
-            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, 6);
+            var bankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, (int)TransactionVoucherType.CreditCard);
             if (!string.IsNullOrEmpty(bankCode))
             {
                 SetAllBankCode(bankCode, TransactionVoucherType.CreditCard);
@@ -297,10 +297,10 @@ namespace fenmeLia
             {
                 foreach (var rowIndex in gridView.GetSelectedRows())
                 {
-                    // This is an unboxing cast, so the cell must hold an int. For types 3, 6 and
-                    // 10, the accounting code replaces the customer and bank codes.
+                    // This is an unboxing cast, so the cell must hold an int. For Other,
+                    // CreditCard and PerDiem, the accounting code replaces the customer and bank codes.
                     var dataVoucherType = (int) gridView.GetRowCellValue(rowIndex, "VoucherType");
-                    if (dataVoucherType == 3 || dataVoucherType == 6 || dataVoucherType == 10)
+                    if (dataVoucherType == (int)TransactionVoucherType.Other || dataVoucherType == (int)TransactionVoucherType.CreditCard || dataVoucherType == (int)TransactionVoucherType.PerDiem)
                     {
                         gridView.SetRowCellValue(rowIndex, "AccountingCode", accountingCode);
                         gridView.SetRowCellValue(rowIndex, "ErpCustomerCode", "");
@@ -319,8 +319,9 @@ namespace fenmeLia
                 foreach (var rowIndex in gridView.GetSelectedRows())
                 {
                     var dataVoucherType = (int)gridView.GetRowCellValue(rowIndex, "VoucherType");
-                    // The accounting reference code applies to types 1, 2, 3, 6, 8 and 10.
-                    if (dataVoucherType == 3 || dataVoucherType == 2 || dataVoucherType == 1 || dataVoucherType == 6 ||dataVoucherType == 8 ||dataVoucherType == 10)
+                    // The accounting reference code applies to HavaleEft, Transfer, Other,
+                    // CreditCard, SafeDeposit and PerDiem.
+                    if (dataVoucherType == (int)TransactionVoucherType.Other || dataVoucherType == (int)TransactionVoucherType.Transfer || dataVoucherType == (int)TransactionVoucherType.HavaleEft || dataVoucherType == (int)TransactionVoucherType.CreditCard ||dataVoucherType == (int)TransactionVoucherType.SafeDeposit ||dataVoucherType == (int)TransactionVoucherType.PerDiem)
                     {
                         gridView.SetRowCellValue(rowIndex, "MuhRefCode", accountingRefCode);
                     }
@@ -338,8 +339,8 @@ namespace fenmeLia
                 {
                     var dataVoucherType = (int)gridView.GetRowCellValue(rowIndex, "VoucherType");
                     // The salesperson code applies to the same types as the accounting reference
-                    // code, except type 10.
-                    if (dataVoucherType == 3 || dataVoucherType == 2 || dataVoucherType == 1 || dataVoucherType == 6 ||dataVoucherType == 8)
+                    // code, except PerDiem.
+                    if (dataVoucherType == (int)TransactionVoucherType.Other || dataVoucherType == (int)TransactionVoucherType.Transfer || dataVoucherType == (int)TransactionVoucherType.HavaleEft || dataVoucherType == (int)TransactionVoucherType.CreditCard ||dataVoucherType == (int)TransactionVoucherType.SafeDeposit)
                     {
                         gridView.SetRowCellValue(rowIndex, "PlasiyerCode", plasiyerCode);
                     }
@@ -470,7 +471,7 @@ namespace fenmeLia
         {
             ChangeSlipType(TransactionVoucherType.Transfer);
         }
-        private void creditCardSlipSlipMenuItem_Click(object sender, EventArgs e)
+        private void CreditCardSlipMenuItem_Click(object sender, EventArgs e)
         {
             ChangeSlipType(TransactionVoucherType.CreditCard);
         }

@@ -338,18 +338,18 @@ namespace fenmeLia
                     colBankAccountingCode.Visible = false;
 
                 // Both counts are compared with the total. Example: with 3 rows, all "B" makes
-                // debitCountCC true, and all "A" makes creditCountCC true. Because "A" rows were
+                // allDebitForCreditCard true, and all "A" makes allCreditForCreditCard true. Because "A" rows were
                 // skipped for credit card, only the first case normally applies. With 0 rows, 0 ==
-                // 0, so debitCountCC is true and the success message is shown.
-                var debitCountCC = accountSummaries.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.CreditCard && x.DebitOrCredit == "B").Count == accountSummaries.Count;
-                var creditCountCC = accountSummaries.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.CreditCard && x.DebitOrCredit == "A").Count == accountSummaries.Count;
+                // 0, so allDebitForCreditCard is true and the success message is shown.
+                var allDebitForCreditCard = accountSummaries.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.CreditCard && x.DebitOrCredit == "B").Count == accountSummaries.Count;
+                var allCreditForCreditCard = accountSummaries.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.CreditCard && x.DebitOrCredit == "A").Count == accountSummaries.Count;
                 string message = string.Empty;
 
                 // Any other slip type, or a credit card change where every row was "B", gets the
                 // full success message. A mix gets the message that only the debit rows changed.
-                if (changeSlipTypeVM.SlipType != TransactionVoucherType.CreditCard || debitCountCC)
+                if (changeSlipTypeVM.SlipType != TransactionVoucherType.CreditCard || allDebitForCreditCard)
                     message = "Seçilen kayıtların fiş türü başarıyla değiştirilmiştir.";
-                else if (creditCountCC)
+                else if (allCreditForCreditCard)
                     message = string.Empty;
                 else
                     message = "\"Borç\" durumunda olan kayıtların fiş türü başarıyla değiştirilmiştir.";
@@ -370,12 +370,12 @@ namespace fenmeLia
         /// </summary>
         private void SetInitialDateValidation()
         {
-            var conditionValidationRuleDateEnd = new ConditionValidationRule();
-            conditionValidationRuleDateEnd.ConditionOperator = ConditionOperator.IsNotBlank;
-            conditionValidationRuleDateEnd.ErrorText = "Başlangıç ve bitiş tarihi girişi zorunludur.";
-            conditionValidationRuleDateEnd.ErrorType = ErrorType.Critical;
-            dxValidationProvider1.SetValidationRule(dtStart, conditionValidationRuleDateEnd);
-            dxValidationProvider1.SetValidationRule(dtEnd, conditionValidationRuleDateEnd);
+            var requiredDatesRule = new ConditionValidationRule();
+            requiredDatesRule.ConditionOperator = ConditionOperator.IsNotBlank;
+            requiredDatesRule.ErrorText = "Başlangıç ve bitiş tarihi girişi zorunludur.";
+            requiredDatesRule.ErrorType = ErrorType.Critical;
+            dxValidationProvider1.SetValidationRule(dtStart, requiredDatesRule);
+            dxValidationProvider1.SetValidationRule(dtEnd, requiredDatesRule);
         }
 
         /// <summary>
@@ -441,12 +441,12 @@ namespace fenmeLia
         }
 
         /// <summary>
-        /// Selects every Registrable row from afterThis to the end. Existing selections are not
+        /// Selects every Registrable row from fromRowHandle to the end. Existing selections are not
         /// cleared. A null status is skipped.
         /// </summary>
-        private void SelectRegistrableData(int afterThis)
+        private void SelectRegistrableData(int fromRowHandle)
         {
-            for (int i = afterThis; i < gridView.DataRowCount; i++)
+            for (int i = fromRowHandle; i < gridView.DataRowCount; i++)
             {
                 if (gridView.GetRowCellValue(i, "Status")?.ToString() == DataStatus.Registrable.GetDescription())
                 {

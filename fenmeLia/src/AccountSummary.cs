@@ -148,7 +148,7 @@ namespace fenmeLia
         private List<DorlevelAccountSummaryData> LoadedItems = new List<DorlevelAccountSummaryData>();
         private int SelectAllButtonStatus = 0;
         private bool IsHeaderClicked = false;
-        private int count = 0;
+        private int headerSelectionChangeCount = 0;
         private System.ComponentModel.IContainer components = null;
         /// <summary>
         /// Form for one account statement request. accountInfo selects the bank and account, and a

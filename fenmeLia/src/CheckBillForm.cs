@@ -99,9 +99,7 @@ namespace fenmeLia
                 // "Alacak" and "Credit" are both accepted, so either spelling selects the customer
                 // side; any other value selects the debt side.
                 cekSenType = (_debitOrCredit == "Alacak" || _debitOrCredit == "Credit" ? NetOpenX50.TCekSenType.csMCEK : NetOpenX50.TCekSenType.csBCEK);
-                // The caption depends on csMCEK's numeric value being 0; the bond branch compares
-                // the enum members instead.
-                this.FormCaption = (int)cekSenType == 0 ? "Müşteri Çekleri" : "Borç Çekleri";            
+                this.FormCaption = cekSenType == NetOpenX50.TCekSenType.csMCEK ? "Müşteri Çekleri" : "Borç Çekleri";            
             }
             if (_voucherType == welriDor.Common.Models.Enums.TransactionVoucherType.Bill)
             {
@@ -123,13 +121,13 @@ namespace fenmeLia
             GridView detailView = sender as GridView;
             // Looks columns up by field name, so renaming Amount or DovTutar in the designer makes
             // this lookup return null.
-            var amount = ((DevExpress.XtraGrid.Columns.GridColumn)detailView.Columns["Amount"]);
+            var amount = detailView.Columns["Amount"];
             amount.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Custom;
             // Gives a thousands separator and two decimals, e.g. 1234.5 shows as 1,234.50; the
             // separator symbols follow the current culture.
             amount.DisplayFormat.FormatString = "{0:0,0.00}";
 
-            var dovTutar = ((DevExpress.XtraGrid.Columns.GridColumn)detailView.Columns["DovTutar"]);
+            var dovTutar = detailView.Columns["DovTutar"];
             dovTutar.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Custom;
             dovTutar.DisplayFormat.FormatString = "{0:0,0.00}";
         }

@@ -40,7 +40,7 @@ namespace fenmeLia
         private Button rhbButton;
         private Button button1;
         private Button btnUserInfo;
-        private Button btnConncetion;
+        private Button btnConnection;
         private Button btnGetTrustedKey;
         private Button btnNetopenX;
         private Button button2;
@@ -120,17 +120,17 @@ namespace fenmeLia
         private void button1_Click(object sender, EventArgs e)
         {
             List<string> arguments = new List<string> { "test" };
-            var result = AppHelper.Instance().
+            AppHelper.Instance().
                 OpenDorlevelForm(4, 16, arguments);
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnUserInfo_Click(object sender, EventArgs e)
         {
             richTextBox1.Clear();
             richTextBox1.Text = AppHelper.Instance().GetUserConfig().Serialize();
         }
 
-        private void btnConncetion_Click(object sender, EventArgs e)
+        private void btnConnection_Click(object sender, EventArgs e)
         {
             richTextBox1.Clear();
             richTextBox1.Text = AppHelper.Instance().GetConnectionConfig().Serialize();
@@ -146,23 +146,23 @@ namespace fenmeLia
         {
             Kernel kernel = new Kernel();
             Sirket sirket = null;
-            var trustedkey = AppHelper.Instance().GetDorlevelTrustedUpkey();
+            var trustedKey = AppHelper.Instance().GetDorlevelTrustedUpkey();
             var user = AppHelper.Instance().GetUserConfig();
-            var conncetion = AppHelper.Instance().GetConnectionConfig();
+            var connection = AppHelper.Instance().GetConnectionConfig();
 
             // The trusted key is assigned before the session is created, so yeniSirketWithToken
             // runs with it.
-            kernel.HashCode = trustedkey;
+            kernel.HashCode = trustedKey;
             // The numeric DBType from the connection config is cast straight to TVTTipi, so both
             // must use the same numbering.
-            NetOpenX50.TVTTipi DatabaseType = (NetOpenX50.TVTTipi)conncetion.DBType;
+            NetOpenX50.TVTTipi databaseType = (NetOpenX50.TVTTipi)connection.DBType;
             // The session uses the database login from the connection config and the ERP user's
             // SSO token and branch. The password argument for the ERP user is left empty.
             sirket = kernel.yeniSirketWithToken(
-               DatabaseType,
-               conncetion.dbname,
-               conncetion.username,
-               conncetion.password,
+               databaseType,
+               connection.dbname,
+               connection.username,
+               connection.password,
                user.Username,
                "",
                user.SSOToken,
@@ -174,7 +174,7 @@ namespace fenmeLia
             richTextBox1.Text = $"NetopenX şirket yaratıldı \n {kernel.Version}\n BasisiClassMainFormHandle: {sirket.DBSessionId}";
         }
 
-        private void button2_Click_1(object sender, EventArgs e)
+        private void button2_Click(object sender, EventArgs e)
         {
             richTextBox1.Clear();
             // A GET on /ARPs. The raw reply text is shown as it is.
@@ -201,7 +201,7 @@ namespace fenmeLia
         {
             // The token task is started but never awaited. The dashboard opens whether or not the
             // token arrives.
-            Task<string> accessToken = FintechEhoCloudService.GetAccessToken();
+            FintechEhoCloudService.GetAccessToken();
 
             Dashboard dashboard = new Dashboard();
             dashboard.BringToFront();
@@ -214,7 +214,7 @@ namespace fenmeLia
             richTextBox1.Text = _appSettings.FirmInfo.VknTckn;
         }
 
-        private void appSettingBtn_Click(object sender, EventArgs e)
+        private void appSettingConfigBtn_Click(object sender, EventArgs e)
         {
             richTextBox1.Clear();
             richTextBox1.Text = AppHelper.Instance().GetAppSettingConfig().Serialize();
@@ -302,9 +302,7 @@ namespace fenmeLia
 
             // The reply must be a JSON object for this cast to succeed.
             JObject responseJson = (JObject)JsonConvert.DeserializeObject(responseBody);
-            string AccessToken = responseJson["access_token"].Value<string>();
-
-            return AccessToken;
+            return responseJson["access_token"].Value<string>();
         }
 
         /// <summary>
@@ -314,7 +312,7 @@ namespace fenmeLia
         /// </summary>
         private static async Task<string> GetTokenAsync(string logoCcClientId, string logoCcClientSecret, string url)
         {
-            string AccessToken = string.Empty;
+            string accessToken = string.Empty;
 
             try
             {
@@ -345,10 +343,9 @@ namespace fenmeLia
 
                 string responseBody = await response.Content.ReadAsStringAsync();
 
-                object result = Newtonsoft.Json.JsonConvert.DeserializeObject(responseBody);
-                JObject responseJson = (JObject)result;
+                JObject responseJson = (JObject)JsonConvert.DeserializeObject(responseBody);
 
-                AccessToken = responseJson["access_token"].Value<string>();
+                accessToken = responseJson["access_token"].Value<string>();
 
             }
             catch (Exception ex)
@@ -357,7 +354,7 @@ namespace fenmeLia
                 Console.Error.WriteLine("Exception: " + ex.Message);
             }
 
-            return AccessToken;
+            return accessToken;
         }
 
         /// <summary>
@@ -388,7 +385,7 @@ namespace fenmeLia
             button2 = new Button();
             btnNetopenX = new Button();
             btnGetTrustedKey = new Button();
-            btnConncetion = new Button();
+            btnConnection = new Button();
             btnUserInfo = new Button();
             button1 = new Button();
             textBox1 = new TextBox();
@@ -428,7 +425,7 @@ namespace fenmeLia
             panel2.Controls.Add(button2);
             panel2.Controls.Add(btnNetopenX);
             panel2.Controls.Add(btnGetTrustedKey);
-            panel2.Controls.Add(btnConncetion);
+            panel2.Controls.Add(btnConnection);
             panel2.Controls.Add(btnUserInfo);
             panel2.Controls.Add(button1);
             panel2.Controls.Add(textBox1);
@@ -464,7 +461,7 @@ namespace fenmeLia
             appSettingConfigBtn.TabIndex = 12;
             appSettingConfigBtn.Text = "GetAppSettingConfig";
             appSettingConfigBtn.UseVisualStyleBackColor = true;
-            appSettingConfigBtn.Click += new EventHandler(appSettingBtn_Click);
+            appSettingConfigBtn.Click += new EventHandler(appSettingConfigBtn_Click);
 
             // vknTcknBtn
             vknTcknBtn.Location = new Point(12, 337);
@@ -509,7 +506,7 @@ namespace fenmeLia
             button2.TabIndex = 7;
             button2.Text = "Dorlevel RestCall";
             button2.UseVisualStyleBackColor = true;
-            button2.Click += new EventHandler(button2_Click_1);
+            button2.Click += new EventHandler(button2_Click);
 
             // btnNetopenX
             btnNetopenX.Location = new Point(12, 188);
@@ -529,14 +526,14 @@ namespace fenmeLia
             btnGetTrustedKey.UseVisualStyleBackColor = true;
             btnGetTrustedKey.Click += new EventHandler(btnGetTrustedKey_Click);
 
-            // btnConncetion
-            btnConncetion.Location = new Point(12, 101);
-            btnConncetion.Name = "btnConncetion";
-            btnConncetion.Size = new Size(353, 23);
-            btnConncetion.TabIndex = 4;
-            btnConncetion.Text = "GetConnection";
-            btnConncetion.UseVisualStyleBackColor = true;
-            btnConncetion.Click += new EventHandler(btnConncetion_Click);
+            // btnConnection
+            btnConnection.Location = new Point(12, 101);
+            btnConnection.Name = "btnConnection";
+            btnConnection.Size = new Size(353, 23);
+            btnConnection.TabIndex = 4;
+            btnConnection.Text = "GetConnection";
+            btnConnection.UseVisualStyleBackColor = true;
+            btnConnection.Click += new EventHandler(btnConnection_Click);
 
             // btnUserInfo
             btnUserInfo.Location = new Point(12, 72);
@@ -545,7 +542,7 @@ namespace fenmeLia
             btnUserInfo.TabIndex = 3;
             btnUserInfo.Text = "GetUserInfo";
             btnUserInfo.UseVisualStyleBackColor = true;
-            btnUserInfo.Click += new EventHandler(button2_Click);
+            btnUserInfo.Click += new EventHandler(btnUserInfo_Click);
 
             // button1
             button1.Location = new Point(12, 43);
