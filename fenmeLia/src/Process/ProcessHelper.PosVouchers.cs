@@ -254,7 +254,7 @@ namespace fenmeLia.Process
 
                 if (string.IsNullOrEmpty(posFormError) && !string.IsNullOrEmpty(erpFicheNumber))
                 {
-                    VoucherTypeTable.InsertTable(bankPosTransaction.posTransactionId, (int)Status.Successfull, (int)Status.ErpFicheCreated, false, 0, erpFicheNumber);
+                    VoucherTypeTable.InsertTable(bankPosTransaction.posTransactionId, (int)Status.Successful, (int)Status.ErpFicheCreated, false, 0, erpFicheNumber);
                 }
             }
 

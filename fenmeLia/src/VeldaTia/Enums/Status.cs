@@ -6,7 +6,7 @@ namespace fenmeLia.VeldaTia.Enums
     /// </summary>
     public enum Status
     {
-        Successfull = 1,
+        Successful = 1,
         ErpFicheCreated = 2
     }
 }
