@@ -470,12 +470,12 @@ namespace fenmeLia.Process
         {
             Log.Write("Method çağrıldı.", LogStatus.Info, "DorlevelGetTransferList");
             Log.Default("DorlevelGetTransferList");
-            string query = string.Empty;
-            string query1 = string.Empty;
+            string amountQuery = string.Empty;
+            string dekontNoQuery = string.Empty;
             List<DorlevelCheckTransferModel> dorlevelCheckTransferModels = new List<DorlevelCheckTransferModel>();
-            query = "SELECT TBL.DOVIZTIPI, TBL.TUTAR, TBL.BA, TBL.TARIH, TBL.NETHESKODU, TBL.BELGENO FROM TBLBNKHESTRA TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY " +
+            amountQuery = "SELECT TBL.DOVIZTIPI, TBL.TUTAR, TBL.BA, TBL.TARIH, TBL.NETHESKODU, TBL.BELGENO FROM TBLBNKHESTRA TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY " +
                 "WHERE TBL.TARIH = @ficheDate and LOG.ISLEMTIPI = @voucherType and TBL.TUTAR = @amount and TBL.DOVIZTIPI = @currency";
-            query1 = "SELECT TBL.DOVIZTIPI, TBL.TUTAR, TBL.BA, TBL.TARIH, TBL.NETHESKODU, TBL.BELGENO FROM TBLBNKHESTRA TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY " +
+            dekontNoQuery = "SELECT TBL.DOVIZTIPI, TBL.TUTAR, TBL.BA, TBL.TARIH, TBL.NETHESKODU, TBL.BELGENO FROM TBLBNKHESTRA TBL WITH(NOLOCK) INNER JOIN TBLBNKLOGTRA LOG WITH(NOLOCK) ON TBL.ENTEGREFKEY = LOG.ENTEGREFKEY " +
                 "WHERE TBL.TARIH = @ficheDate and LOG.ISLEMTIPI = @voucherType and TBL.BELGENO = @dekontNo and TBL.DOVIZTIPI = @currency";
             try
             {
@@ -484,7 +484,7 @@ namespace fenmeLia.Process
                     using (SqlConnection sqlConn = new SqlConnection(AppSettings.DbInfo.Connection))
                     {
                         if (sqlConn.State != System.Data.ConnectionState.Open) sqlConn.Open();
-                        using (SqlCommand cmd = new SqlCommand(query, sqlConn))
+                        using (SqlCommand cmd = new SqlCommand(amountQuery, sqlConn))
                         {
                             cmd.Parameters.AddWithValue("ficheDate", model.Date);
                             cmd.Parameters.AddWithValue("voucherType", transferType);
@@ -517,7 +517,7 @@ namespace fenmeLia.Process
                         using (SqlConnection sqlConn = new SqlConnection(AppSettings.DbInfo.Connection))
                         {
                             if (sqlConn.State != System.Data.ConnectionState.Open) sqlConn.Open();
-                            using (SqlCommand cmd = new SqlCommand(query1, sqlConn))
+                            using (SqlCommand cmd = new SqlCommand(dekontNoQuery, sqlConn))
                             {
                                 cmd.Parameters.AddWithValue("ficheDate", model.Date);
                                 cmd.Parameters.AddWithValue("voucherType", transferType);

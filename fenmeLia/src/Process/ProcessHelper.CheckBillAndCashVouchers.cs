@@ -275,8 +275,8 @@ namespace fenmeLia.Process
                 // item looks for the "A" row, and any other value looks for the "B" row. The row
                 // is found by the voucher number, so Fisno must be set before Islem runs and must
                 // not change afterwards.
-                string q = "UPDATE TBLBNKHESTRA SET YEDEK15 ='" + (accountSummaryItem.UniqueId ?? string.Empty).Replace("'", "''") + "' WHERE HARTURU = 4 AND BA='" + (accountSummaryItem.DebitOrCredit == "B" ? "A" : "B") + "' AND BELGENO='" + kasaHesabi.Fisno + "'";
-                rSet.Calistir(q);
+                string updateQuery = "UPDATE TBLBNKHESTRA SET YEDEK15 ='" + (accountSummaryItem.UniqueId ?? string.Empty).Replace("'", "''") + "' WHERE HARTURU = 4 AND BA='" + (accountSummaryItem.DebitOrCredit == "B" ? "A" : "B") + "' AND BELGENO='" + kasaHesabi.Fisno + "'";
+                rSet.Calistir(updateQuery);
                 // The " .ÇEK.FNO:" and " .YAT.FNO:" suffixes set above end with "FNO" on purpose.
                 // In that case the voucher number is added to the end of the description in both
                 // the integration table and the accounting voucher table, so the text reads as
@@ -289,8 +289,8 @@ namespace fenmeLia.Process
                     rSet.Calistir(query);
 
                     ///Dorlevel muhasebe fiş kaydını da güncelliyoruz.
-                    string query1 = "UPDATE TBLMUHFIS SET ACIKLAMA = ACIKLAMA + '" + kasaHesabi.Fisno + "' WHERE ENTEGREFKEY='" + kasaHesabi.Entegrefkey + "'";
-                    rSet.Calistir(query1);
+                    string muhFisQuery = "UPDATE TBLMUHFIS SET ACIKLAMA = ACIKLAMA + '" + kasaHesabi.Fisno + "' WHERE ENTEGREFKEY='" + kasaHesabi.Entegrefkey + "'";
+                    rSet.Calistir(muhFisQuery);
                 }
 
             }
