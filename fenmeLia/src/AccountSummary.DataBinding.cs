@@ -53,8 +53,8 @@ namespace fenmeLia
                 // stored.
                 int voucherType = string.IsNullOrWhiteSpace(ficheModel.ErpFicheNo) ? (int)transaction.TransactionVoucherType : ProcessHelper.VoucherTypeTable.GetVoucherType(transaction.Id) ?? (int)transaction.TransactionOldVoucherType;
                 var generalExplanation = ficheModel.GeneralExplanation;
-                // Status NonTransferable in the type table is treated as a deleted ERP record. The payment
-                // branch below writes that same value.
+                // Status NonTransferable in the type table is treated as a deleted ERP record. The
+                // payment branch below writes that same value.
                 var deletedErpRecord = ProcessHelper.VoucherTypeTable.GetVoucherStatus(transaction.Id) == (int)DataStatus.NonTransferable;
                 string erpBankCode = string.Empty;
                 string erpCustomerCode = string.Empty;
@@ -479,9 +479,9 @@ namespace fenmeLia
                     }
 
                     // For payment movements, a type-table entry is always written with status
-                    // NonTransferable, the same status that marks a deleted ERP record. If no fiche was found but
-                    // the movement carries one, that fiche is adopted and the row is flagged
-                    // non-transferable, so it later gets the Deleted status.
+                    // NonTransferable, the same status that marks a deleted ERP record. If no fiche
+                    // was found but the movement carries one, that fiche is adopted and the row is
+                    // flagged non-transferable, so it later gets the Deleted status.
                     if (transaction.isPayment)
                     {
                         ProcessHelper.VoucherTypeTable.InsertTable(transaction.Id, voucherType, (int)DataStatus.NonTransferable, slipSetting?.IsCreatePaymentCheckEnabled ?? false, currencyRate.GetValueOrDefault(), transaction.ErpFicheNo ?? "");

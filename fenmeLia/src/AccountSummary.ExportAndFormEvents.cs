@@ -446,7 +446,7 @@ namespace fenmeLia
                 // used for the lookup.
                 string[] erpBillCheckNoSourceList = dorlevelAccountSummaryData.ErpCheckBillNo.Split(';');
 
-                // Check means checks and anything else means bills. "A" chooses the
+                // Check selects cheques and anything else selects notes. "A" chooses the
                 // customer-side type (csMCEK or csMSEN), and otherwise the own-side type (csBCEK
                 // or csBSEN) is used.
                 if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Check)
@@ -482,8 +482,9 @@ namespace fenmeLia
                 result.userCurrencyResourceType = userCurrencyResourceType;
             }
             // The counter currency rate is fetched only when that currency is non-zero, differs
-            // from the row's currency, and the voucher type is HavaleEft, Transfer, Other or CreditCard. When it is fetched,
-            // its resource type replaces the one set for the row's currency.
+            // from the row's currency, and the voucher type is HavaleEft, Transfer, Other or
+            // CreditCard. When it is fetched, its resource type replaces the one set for the row's
+            // currency.
             if (result.OppositeCurrencyType != 0 && result.CurrencyType != result.OppositeCurrencyType)
             {
                 if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Transfer ||

@@ -158,9 +158,9 @@ namespace fenmeLia
                 {
                     var dataVoucherType = Convert.ToInt32(gridView.GetRowCellValue(rowIndex, "VoucherType"));
                     DorlevelAccountSummaryData row = (DorlevelAccountSummaryData)gridView.GetRow(rowIndex);
-                    // Only HavaleEft, Other and CreditCard take a customer code. Setting it clears the bank and
-                    // accounting codes, so the row keeps a single counterparty, and marks the code
-                    // as entered by hand.
+                    // Only HavaleEft, Other and CreditCard take a customer code. Setting it clears
+                    // the bank and accounting codes, so the row keeps a single counterparty, and
+                    // marks the code as entered by hand.
                     if (dataVoucherType == (int)TransactionVoucherType.HavaleEft || dataVoucherType == (int)TransactionVoucherType.Other || dataVoucherType == (int)TransactionVoucherType.CreditCard)
                     {
                         gridView.SetRowCellValue(rowIndex, "ErpCustomerCode", customerCode);

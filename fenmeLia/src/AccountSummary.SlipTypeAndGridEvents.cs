@@ -338,9 +338,10 @@ namespace fenmeLia
                     colBankAccountingCode.Visible = false;
 
                 // Both counts are compared with the total. Example: with 3 rows, all "B" makes
-                // allDebitForCreditCard true, and all "A" makes allCreditForCreditCard true. Because "A" rows were
-                // skipped for credit card, only the first case normally applies. With 0 rows, 0 ==
-                // 0, so allDebitForCreditCard is true and the success message is shown.
+                // allDebitForCreditCard true, and all "A" makes allCreditForCreditCard true.
+                // Because "A" rows were skipped for credit card, only the first case normally
+                // applies. With 0 rows, 0 == 0, so allDebitForCreditCard is true and the success
+                // message is shown.
                 var allDebitForCreditCard = accountSummaries.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.CreditCard && x.DebitOrCredit == "B").Count == accountSummaries.Count;
                 var allCreditForCreditCard = accountSummaries.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.CreditCard && x.DebitOrCredit == "A").Count == accountSummaries.Count;
                 string message = string.Empty;

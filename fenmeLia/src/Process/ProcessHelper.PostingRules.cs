@@ -27,9 +27,9 @@ namespace fenmeLia.Process
 
             if (accountSummaryData.TransactionSlipSettings != null)
             {
-                // After this, voucherTypeSettings holds only rules whose TransactionVoucherType equals the
-                // requested type. Any rule with a different type is dropped, whether or not its Id
-                // matches the line's own TransactionSlipSettings.
+                // After this, voucherTypeSettings holds only rules whose TransactionVoucherType
+                // equals the requested type. Any rule with a different type is dropped, whether or
+                // not its Id matches the line's own TransactionSlipSettings.
                 voucherTypeSettings.RemoveAll(x => ((x.Id == accountSummaryData.TransactionSlipSettings.Id &&
                                             x.TransactionVoucherType != (int)transactionVoucherType) ||
                                             !(x.TransactionVoucherType == (int)transactionVoucherType)));
@@ -177,9 +177,9 @@ namespace fenmeLia.Process
                 matchedSetting = settings.FirstOrDefault(w => (w.BankProcessTypeCode == "" || w.BankProcessTypeCode == "0") &&
                                                      string.IsNullOrWhiteSpace(w.BankDescription));
 
-            // The general rules come from the original fromSlipSettings, not from voucherTypeSettings. This
-            // means they are not pre-filtered by transactionVoucherType. GetGeneralRule filters
-            // them by the line's own VoucherType instead.
+            // The general rules come from the original fromSlipSettings, not from
+            // voucherTypeSettings. This means they are not pre-filtered by transactionVoucherType.
+            // GetGeneralRule filters them by the line's own VoucherType instead.
             if (matchedSetting != null)
                 return matchedSetting;
             else

@@ -101,9 +101,9 @@ namespace fenmeLia.Process
                         }
                         else
                         {
-                            // For "B" with a transferType other than Havale_Eft, the accounts and currencies
-                            // are swapped. Line 2 is receiverAccount in currency, and line 1 is
-                            // erpBankCode in bankCardCurrency.
+                            // For "B" with a transferType other than Havale_Eft, the accounts and
+                            // currencies are swapped. Line 2 is receiverAccount in currency, and
+                            // line 1 is erpBankCode in bankCardCurrency.
                             dorlevelCheckTransaction.Add(new DorlevelCheckTransferModel
                             {
                                 TUTAR = amount,
